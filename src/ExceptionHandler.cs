@@ -1,0 +1,201 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class ExceptionHandler : MonoBehaviour
+{
+    /// <summary>
+    /// Read in Awake, so it has to be set before the object wakes.
+    /// </summary>
+    public bool IsHandler = true;
+    public const string URL = "http://track.example/v2/app_log";
+    public bool IsQuitWhenException;
+
+    private void Awake()
+    {
+        if ( !IsHandler ) 
+        {
+            return;
+        }
+
+        Application.logMessageReceived += OnConsoleLog;
+
+        // Kept across scene loads so the log subscription and running uploads survive.
+        DontDestroyOnLoad( gameObject );
+    }
+
+    private void RemoveLogHandler()
+    {
+        if ( !IsHandler ) 
+        {
+            return;
+        }
+
+        Application.logMessageReceived -= OnConsoleLog;
+    }
+
+    private void OnConsoleLog( string log, string stackTrace, LogType type )
+    {
+        // Offline logs are dropped, not queued.
+        if ( Application.internetReachability == NetworkReachability.NotReachable ) 
+        {
+            return;
+        }
+
+        // Only errors and exceptions are uploaded. Warnings, asserts and plain logs are ignored.
+        if ( type == LogType.Exception || type == LogType.Error ) {
+
+            string str1 = JsonUtility.ToJson( CrashReport.Create( (int)type, log, stackTrace ) );
+
+            // The signature covers this exact JSON text plus the package name, so the body must be
+            // this same string in UTF-8. The result is lowercased.
+            string sign = RequestSigner.cxm( str1 + "com.eldara.girlgenius2.int", System.Text.Encoding.UTF8 ).ToLower();
+
+            byte[] data = System.Text.Encoding.UTF8.GetBytes( str1 );
+            StartCoroutine( UploadLog( data, sign ) );
+
+            if ( IsQuitWhenException ) 
+            {
+                // Quit is requested right after the upload starts, without waiting for it.
+                Application.Quit();
+            }
+        }
+
+    }
+
+    IEnumerator UploadLog( byte[] data, string sign, Action onFailure = null, Action onSuccess = null)
+    {
+        UnityWebRequest request = new UnityWebRequest( URL, "POST" );
+
+        request.SetRequestHeader( "Content-Type", "application/json" );
+        request.SetRequestHeader( "sign", sign );
+        request.uploadHandler = new UploadHandlerRaw( data );
+        yield return request.SendWebRequest();
+
+        // Only the error text and done state decide the outcome. OnConsoleLog passes no callbacks.
+        if ( !string.IsNullOrEmpty( request.error ) || !request.isDone ) {
+            if ( onFailure != null ) 
+            {
+                onFailure();
+            }
+        }
+        else if ( onSuccess != null ) 
+        {
+            onSuccess();
+        }
+
+        request.Dispose();
+        request = null;
+    }
+
+}
+
+/// <summary>
+/// JsonUtility serializes public fields under their names, so renaming one changes the uploaded
+/// JSON keys.
+/// </summary>
+public class CrashReport
+{
+	private const string OffsetFormat = "{0,-30}";
+
+    private const string GmtPrefix = "GMT";
+
+	public string UserId = "";
+
+	public string PackageName = "";
+
+	public string Platform = "";
+
+	public string Channel = "";
+
+	public string version = "";
+
+	public string VersionCode = "";
+
+	public string EventType = "";
+
+	public string StackTrace = "";
+
+	public string DeviceModel = "";
+
+	public string OperatingSystem = "";
+
+	public string LogTime = "";
+
+	public string TimeZoneOffset = "";
+
+	public string LogType = "";
+
+	public string Condition = "";
+
+	public string Reserved1 = "";
+
+	public string Reserved2 = "";
+
+	public string Reserved3 = "";
+
+	public string Reserved4 = "";
+
+	public string Reserved5 = "";
+
+	public string Reserved6 = "";
+
+	public static CrashReport Create( int code, string msg, string msg2 )
+	{
+		CrashReport request = new CrashReport();
+		request.UserId = FileUtils.buw();
+		request.PackageName = "com.eldara.girlgenius2.int";
+		request.Platform = "Android";
+		request.Channel = FileUtils.bus();
+		request.version = Application.version;
+
+		if ( AbTestManager.IsTestEnabled ) 
+		{
+			request.VersionCode = AbTestManager.GroupIndex;
+		}
+		else 
+		{
+			// Version digits are right-padded with zeros to four: "1.2" gives "1200" and "1.2.3"
+			// gives "1230". Longer results stay as they are.
+			string str2 = Application.version.Replace( ".", "" );
+			for ( int i = 0, length = 4 - str2.Length; i < length; i++ )
+			{
+				str2 += "0";
+			}
+
+            request.VersionCode = str2;
+		}
+
+        request.EventType = "crash";
+		request.StackTrace = msg2;
+		request.DeviceModel = SystemInfo.deviceModel;
+		request.OperatingSystem = SystemInfo.operatingSystem;
+		request.LogTime = string.Format( "{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now );
+
+		DateTime nowUTC = DateTime.Now.ToUniversalTime();
+
+		TimeSpan tss = System.TimeZone.CurrentTimeZone.GetUtcOffset( nowUTC );
+		// The offset is left-aligned in 30 characters, so trailing spaces remain. +08:00:00
+		// becomes "GMT+08:00", -05:00:00 becomes "GMT-05:00", and +05:30:00 stays "GMT+05:30:00".
+		var temp = string.Format( OffsetFormat, tss );
+		temp = temp.Replace( ":00:00", ":00" );
+		if ( !temp.Contains( "-" ) )
+		{
+            temp = "GMT+" + temp;
+		}
+		else
+		{
+            temp = GmtPrefix + temp;
+        }
+		
+        request.TimeZoneOffset = temp;
+
+        // This is Unity's LogType number: 0 for Error, 4 for Exception.
+        request.LogType = code.ToString();
+		request.Condition = msg;
+
+		return request;
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using System;
+using UnityEngine.UI;
+using System.Collections;
+
+
+/// <summary>
+/// Moves a text label from start to end, then runs the callback and destroys itself.
+/// </summary>
+public class ExpAnimation : MonoBehaviour
+{
+    public Text Label_txt;
+    public float Duration = 0.5f;
+
+    System.Action fcall;
+
+    public void Play(string s, Vector3 start, Vector3 end, System.Action call)
+    {
+        Label_txt.text = s;
+        fcall = call;
+        start.z = 0;
+        end.z = 0;
+        this.transform.localPosition = start;
+        StartCoroutine(_Begin(start, end));
+    }
+
+    IEnumerator _Begin(Vector3 start, Vector3 end)
+    {
+        float time = 0;
+        yield return new WaitWhile(() =>
+        {
+            transform.localPosition = Vector3.Lerp(start, end, time / Duration);
+            time += Time.fixedDeltaTime;
+            return time < Duration;
+        });
+        // The callback fires before the object is destroyed.
+        if (fcall != null)
+        {
+            fcall();
+        }
+        GameObject.Destroy(gameObject);
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using UnityEngine;
+
+public class GModeDrawRecognizer : GModeBase
+{
+	public override bool IsComplete
+	{
+		get
+		{
+			return this.b_IsFinish;
+		}
+	}
+
+	public override void Begin(Action<string> _fCallback)
+	{
+		base.Begin(_fCallback);
+		this.times = 0;
+	}
+
+	public override void Finish(string _key = "")
+	{
+		base.Finish(_key);
+		Haptics.Vibrate(2);
+	}
+
+	/// <summary>
+	/// After three unrecognised attempts the step is finished anyway, so the player cannot get
+	/// stuck.
+	/// </summary>
+	public void OnRecognize(RecognitionResult _result)
+	{
+		if (this.times >= 3)
+		{
+			this.b_IsFinish = true;
+			this.Finish("");
+			Debug.Log("Over Times");
+			MagicTavernHelper.SendSignalQuite("cheat", new object[0]);
+		}
+		else if (_result != RecognitionResult.Unknown())
+		{
+			this.b_IsFinish = true;
+			this.Finish("");
+			Debug.Log("Result: " + _result.detectedPattern.name);
+		}
+		else
+		{
+			this.times++;
+			Debug.Log("?");
+		}
+	}
+
+	private bool b_IsFinish;
+
+	private int times;
+}

@@ -1,0 +1,152 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class GModeSlingShot : GModeBase, IBeginDragHandler, IEventSystemHandler, IDragHandler, IEndDragHandler
+{
+	protected override void Awake()
+	{
+		// base.Start is what this Awake calls. The large trigger collider is created disabled and
+		// only turned on in Begin, so drags are received only once the step is active.
+		base.Start();
+		base.enabled = false;
+		this.m_PathLine = this.CreatePathLine("PathLine");
+		this.m_PathLine.gameObject.SetActive(false);
+		if (this.shotObj != null)
+		{
+			this.shotObj.GetComponent<Rigidbody2D>().isKinematic = true;
+		}
+		this.boxCollider2D = base.gameObject.AddComponent<BoxCollider2D>();
+		// Sized 50 by 50 so the trigger covers the whole play area and a drag can begin anywhere.
+		this.boxCollider2D.size = Vector2.one * 50f;
+		this.boxCollider2D.isTrigger = true;
+		this.boxCollider2D.enabled = false;
+	}
+
+	public override void Begin(Action<string> _fCallback)
+	{
+		base.Begin(_fCallback);
+		base.enabled = true;
+		this.boxCollider2D.enabled = true;
+		if (this.shotObj != null)
+		{
+			this.shotObj.gameObject.SetActive(true);
+		}
+	}
+
+	public void OnBeginDrag(PointerEventData eventData)
+	{
+		this.m_DefaultPos = (this.m_InputPos = Camera.main.ScreenToWorldPoint(eventData.position));
+	}
+
+	public void OnDrag(PointerEventData eventData)
+	{
+		this.m_InputPos = Camera.main.ScreenToWorldPoint(eventData.position);
+		this.m_InputPos.z = 0f;
+		if (Vector3.Distance(this.m_InputPos, this.m_DefaultPos) > this.dragMaxLength)
+		{
+			// Drag is clamped to dragMaxLength; e.g. max 2 and a pointer 5 units away gives a shot
+			// point 2 units along the same direction.
+			this.m_ShotPos = this.m_DefaultPos + (this.m_InputPos - this.m_DefaultPos).normalized * this.dragMaxLength;
+		}
+		else
+		{
+			this.m_ShotPos = this.m_InputPos;
+		}
+		float num = Vector3.Distance(this.m_ShotPos, this.m_DefaultPos);
+		// The preview is drawn from the projectile, offset by the drag, with its strength scaled
+		// by the drag ratio from 0 to 1.
+		this.DrawTrack(num / this.dragMaxLength, this.shotObj.transform.position, this.m_ShotPos - this.m_DefaultPos + this.shotObj.transform.position);
+		if (this.m_InputPos != this.lastInputPos)
+		{
+			Haptics.Vibrate(1);
+		}
+		this.lastInputPos = this.m_InputPos;
+	}
+
+	public void OnEndDrag(PointerEventData eventData)
+	{
+		this.m_PathLine.gameObject.SetActive(false);
+		float num = Vector3.Distance(this.m_ShotPos, this.m_DefaultPos);
+		// Drags of one unit or less are cancelled: the item stays kinematic and the player can
+		// drag again.
+		if (num > 1f)
+		{
+			Vector3 normalized = (this.m_DefaultPos - this.m_ShotPos).normalized;
+			Rigidbody2D component = this.shotObj.GetComponent<Rigidbody2D>();
+			component.isKinematic = false;
+			// The launch is opposite to the drag and scales linearly; half the max drag gives half
+			// of shotSpeed.
+			component.velocity = new Vector2(normalized.x, normalized.y) * this.shotSpeed * num / this.dragMaxLength;
+			component.AddTorque(this.torqueForce);
+			// Clearing shotObj means a later drag has no item to launch.
+			this.shotObj = null;
+			this.Finish("");
+		}
+	}
+
+	private void DrawTrack(float _percent, Vector3 _shotPos, Vector3 _startPos)
+	{
+		this.m_PathLine.gameObject.SetActive(true);
+		Vector3 normalized = (_shotPos - _startPos).normalized;
+		Vector3[] array = new Vector3[this.pathSegmentsCount];
+		array[0] = _shotPos;
+		Vector2 vector = new Vector2(normalized.x, normalized.y) * this.shotSpeed * _percent;
+		for (int i = 1; i < this.pathSegmentsCount; i++)
+		{
+			// Each preview point steps five physics ticks ahead and uses p = p0 + v t + ½ g t²,
+			// ignoring drag and collisions.
+			float num2 = (float)i * Time.fixedDeltaTime * 5f;
+			array[i] = (Vector2)array[0] + vector * num2 + 0.5f * Physics2D.gravity * Mathf.Pow(num2, 2f);
+		}
+		this.m_PathLine.positionCount = this.pathSegmentsCount;
+		this.m_PathLine.SetPositions(array);
+	}
+
+	public LineRenderer CreatePathLine(string name)
+	{
+		LineRenderer lineRenderer = new GameObject("Line - " + name).AddComponent<LineRenderer>();
+		lineRenderer.sharedMaterial = this.lineMaterial;
+		lineRenderer.startWidth = this.lineWidth;
+		lineRenderer.endWidth = this.lineWidth;
+		lineRenderer.colorGradient = this.lineGradient;
+		lineRenderer.useWorldSpace = true;
+		lineRenderer.numCornerVertices = 20;
+		lineRenderer.numCapVertices = 20;
+		return lineRenderer;
+	}
+
+	public GameObject shotObj;
+
+	public float shotSpeed = 10f;
+
+	public float dragMaxLength = 2f;
+
+	public float torqueForce = 10f;
+
+	public int pathSegmentsCount = 15;
+
+	public int pathSegmentsScale = 2;
+
+	[Header("Line")]
+	[SerializeField]
+	private Material lineMaterial;
+
+	[SerializeField]
+	private Gradient lineGradient;
+
+	[SerializeField]
+	private float lineWidth = 0.2f;
+
+	private LineRenderer m_PathLine;
+
+	private Vector3 m_InputPos;
+
+	private Vector3 m_DefaultPos;
+
+	private Vector3 m_ShotPos;
+
+	private Vector3 lastInputPos;
+
+	private BoxCollider2D boxCollider2D;
+}

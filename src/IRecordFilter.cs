@@ -1,0 +1,7 @@
+public interface IRecordFilter
+{
+	/// <summary>
+	/// ids and properties are parallel arrays, matched by index.
+	/// </summary>
+	void Apply(dg[] ids, object[] properties);
+}

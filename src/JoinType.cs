@@ -1,0 +1,9 @@
+/// <summary>
+/// Corner shape used when offsetting paths.
+/// </summary>
+public enum JoinType
+{
+	jtSquare,
+	jtRound,
+	jtMiter
+}

@@ -1,0 +1,10 @@
+namespace LitJson
+{
+
+    /// <summary>
+    /// Writes one value of type T to the given writer; registered per type.
+    /// </summary>
+    public delegate void ExporterFunc<T>(T obj, cp writer);
+
+
+}

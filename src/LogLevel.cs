@@ -1,0 +1,12 @@
+public enum LogLevel
+{
+	/// <summary>
+	/// Starts at 1 and rises with severity, so comparing values filters by level.
+	/// </summary>
+	Verbose = 1,
+	Debug,
+	Info,
+	Warn,
+	Error,
+	Assert
+}

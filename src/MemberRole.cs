@@ -1,0 +1,11 @@
+/// <summary>
+/// Where the current JSON token sits relative to its container.
+/// </summary>
+internal enum MemberRole
+{
+	InArray,
+	InObject,
+	NotAProperty,
+	Property,
+	Value
+}

@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using UnityEngine;
+using com.adjust.sdk;
+using com.adjust.sdk.purchase;
+
+/// <summary>
+/// Adjust 埋点
+/// </summary>
+class RevenueTracker
+{
+    /// <summary>
+    /// 记录Adjust初始化并验证
+    /// </summary>
+    /// <param name="eventName">事件名</param>
+    /// <param name="parameters">参数</param>
+    public static void InitAdjust( string eventName, string parameters )
+    {
+        string appToken = "";
+
+        //增加uid
+        Adjust.addSessionCallbackParameter( "oasis_uid", FileUtils.buw() );
+
+        ServerEnvironment environment = ServerEnvironment.Production;
+        ey logLevel = ey.Suppress;
+
+        ApiEnvironment configPurchase = ApiEnvironment.Production;
+
+
+        LogLevel adjustPurchaseLogLevel = LogLevel.Error;
+
+        // Everything below runs only for a non-empty token. The session parameter above is added
+        // either way.
+        if ( appToken.Length > 0 )
+        {
+            es config = new es( appToken, environment, true );
+            config.setLogLevel( logLevel );      //设置日志类型
+            config.setSendInBackground( true );  //后台发送
+
+
+            //初始化adjust配置
+            new GameObject( "Adjust" ).AddComponent<Adjust>();     //初始化
+            Adjust.dbw( config );
+
+            fk pconfig = new fk( appToken, configPurchase );
+            pconfig.dhn( adjustPurchaseLogLevel );
+
+            new GameObject( "AdjustPurchase" ).AddComponent<AdjustPurchase>();
+
+            //初始化净收入配置
+            AdjustPurchase.dhf( pconfig );
+        }
+    }
+
+
+
+    /// <summary>
+    /// 记录购买事件
+    /// </summary>
+    /// <param name="revenue">值</param>
+    /// <param name="currency">货币</param>
+    /// <param name="transaction_id">交易编号</param>
+    public static void TrackPurchase( double revenue, string currency, string transaction_id = "" )
+    {
+        Debug.Log( "Adjust Track Purchase Event. Revenue : " + revenue + ", Currency : " + currency + ", Transaction ID : " + transaction_id );
+
+        // Every purchase uses this one event token. Revenue and currency are passed as given,
+        // without conversion.
+        ev adjustEvent = new ev( l_ADJUST_BUY_TOKEN );
+
+        adjustEvent.setRevenue( revenue, currency );//设置值和类型
+        if ( transaction_id != null && transaction_id.Length > 0 )
+        {
+            adjustEvent.dcv( transaction_id );  //设置交易ID
+        }
+        Adjust.trackEvent( adjustEvent );          //记录事件
+    }
+
+    //buy 事件ID
+    static string l_ADJUST_BUY_TOKEN = "YOUR_ADJUST_EVENT_TOKEN";
+
+
+    public static void TrackSimpleEvent( string adData )
+    {
+    }
+
+    public static void TrackParamEvent( string eventName, Dictionary<string, string> parameters )
+    {
+    }
+}

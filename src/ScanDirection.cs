@@ -1,0 +1,8 @@
+/// <summary>
+/// Sweep direction along a scanline.
+/// </summary>
+internal enum ScanDirection
+{
+	dRightToLeft,
+	dLeftToRight
+}

@@ -1,0 +1,136 @@
+using System;
+using UnityEngine;
+
+public class SpriteOutline : PostEffectsBase
+{
+    public Color outlineColor = Color.green;
+
+    [Range(0, 10)]
+    public int outlineWidth = 4;
+
+    [Range(0, 9)]
+    public int iterations = 1;
+
+    public Camera additionalCamera;
+
+    public Shader drawOccupied;
+
+    public Material GetOccupiedMaterial()
+    {
+        return GetOrCreateMaterial(drawOccupied, ref m_DrawOccupiedMaterial);
+    }
+
+    private Material m_DrawOccupiedMaterial;
+
+    public GameObject[] targets;
+
+    private MeshFilter[] m_MF1;
+    private SpriteRenderer[] m_SR1;
+    private RenderTexture tempRt;
+
+    void Awake()
+    {
+        init();
+    }
+
+    void init()
+    {
+        // CopyFrom overwrites clear flags, background and culling mask, so the three lines after
+        // it must stay after it.
+        additionalCamera.CopyFrom(TargetCamera());
+        additionalCamera.clearFlags = CameraClearFlags.SolidColor;
+        additionalCamera.backgroundColor = Color.black;
+        // The camera sees only the TransparentFX layer, which the DrawMesh calls below use, so it
+        // renders just the targets onto black.
+        additionalCamera.cullingMask = 1 << LayerMask.NameToLayer("TransparentFX");
+    }
+
+    void OnRenderImage(RenderTexture src, RenderTexture dest)
+    {
+        if (EffectMaterial() && drawOccupied && additionalCamera && targets != null)
+        {
+            // Runs every frame so the extra camera keeps following the target camera's position
+            // and projection.
+            init();
+            // Same size as the source, with no depth buffer. It is paired with ReleaseTemporary
+            // below.
+            tempRt = RenderTexture.GetTemporary(src.width, src.height, 0);
+            additionalCamera.targetTexture = tempRt;
+
+            for (int j = 0; j < targets.Length; j++)
+            {
+                if (targets[j] == null)
+                {
+                    continue;
+                }
+                m_MF1 = targets[j].GetComponentsInChildren<MeshFilter>();
+                for (int i = 0; i < m_MF1.Length; i++)
+                {
+                    // Moves this layer's bit to bit 31 and drops all others. For layer 3 and mask
+                    // 8, 8>>3 is 1 and 1<<31 is nonzero, so it is drawn. Zero means the main
+                    // camera skips this layer.
+                    if (TargetCamera().cullingMask >> m_MF1[i].gameObject.layer << 31 == 0)
+                    {
+                        continue;
+                    }
+                    // One draw per submesh, all with the same occupied material.
+                    for (int ij = 0; ij < m_MF1[i].sharedMesh.subMeshCount; ij++ )
+                    {
+                        Graphics.DrawMesh(m_MF1[i].sharedMesh, m_MF1[i].transform.localToWorldMatrix, GetOccupiedMaterial(), LayerMask.NameToLayer("TransparentFX"), additionalCamera, ij);
+                    }
+                }
+
+                m_SR1 = targets[j].GetComponentsInChildren<SpriteRenderer>();
+                for (int i = 0; i < m_SR1.Length; i++)
+                {
+                    if (TargetCamera().cullingMask >> m_SR1[i].gameObject.layer << 31 == 0)
+                    {
+                        continue;
+                    }
+                    Graphics.DrawMesh(createSpriteMesh(m_SR1[i].sprite), m_SR1[i].transform.localToWorldMatrix, GetOccupiedMaterial(), LayerMask.NameToLayer("TransparentFX"), additionalCamera, 0);
+                }
+            }
+
+            additionalCamera.Render();
+
+            // The blit source is the occupied image, and the real scene goes in as _SceneTex.
+            EffectMaterial().SetTexture("_SceneTex", src);
+            EffectMaterial().SetColor("_Color", outlineColor);
+            EffectMaterial().SetInt("_Width", outlineWidth);
+            EffectMaterial().SetInt("_Iterations", iterations);
+            Graphics.Blit(tempRt, dest, EffectMaterial());
+            RenderTexture.ReleaseTemporary(tempRt);
+
+        }
+        else
+        {
+            Graphics.Blit(src, dest);
+        }
+    }
+
+    Mesh createSpriteMesh(Sprite sprite)
+    {
+        ushort[] sTriangles = sprite.triangles;
+        int[] triangles = new int[sTriangles.Length];
+        Vector3[] vertices = new Vector3[sprite.vertices.Length];
+        for (int i = 0; i < sprite.vertices.Length; i++)
+        {
+            vertices[i] = new Vector3(sprite.vertices[i].x, sprite.vertices[i].y, 0f);
+        }
+        // The index count is a multiple of three, so the loop copies whole triangles, widening
+        // ushort to int.
+        for (int i = 0; i < triangles.Length; i += 3)
+        {
+            triangles[i] = sTriangles[i];
+            triangles[i + 1] = sTriangles[(i + 1)];
+            triangles[i + 2] = sTriangles[(i + 2)];
+        }
+        Mesh result = new Mesh
+        {
+            vertices = vertices,
+            uv = sprite.uv,
+            triangles = triangles
+        };
+        return result;
+    }
+}

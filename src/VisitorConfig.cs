@@ -1,0 +1,41 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Game Config/Visitor Config")]
+public class VisitorConfig : ScriptableObject
+{
+    public UI.Localization.LocalizatoinConfig VisitorName;
+    public UI.Localization.LocalizatoinConfig Dialog;
+
+    public int Price;
+
+    /// <summary>
+    /// New visitor assets start with IsVideo set to true.
+    /// </summary>
+    public bool IsVideo = true;
+
+    public LevelConfig UnlockLevel;
+
+    public string Key
+    {
+        get
+        {
+            return base.name;
+        }
+    }
+
+    public string Icon
+    {
+        get
+        {
+            return "Texture/VisitorIcon/" + base.name;
+        }
+    }
+
+    /// <summary>
+    /// True only when UnlockLevel is set and its Index is at least the saved level index.
+    /// </summary>
+    public bool IsUnlockLevelReached()
+    {
+        return this.UnlockLevel != null && this.UnlockLevel.Index >= SaveData.GetLevelIndex();
+    }
+}
