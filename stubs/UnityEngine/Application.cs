@@ -1,0 +1,209 @@
+// Stand-in for the Unity engine's Debug, Application, Screen, SystemInfo and PlayerPrefs. They hold
+// values the host may set; PlayerPrefs is kept in memory and written as JSON under
+// persistentDataPath by Save(), and read back at Engine.Reset.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+        Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
+    }
+    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+
+    public interface ILogger
+    {
+        bool logEnabled { get; set; }
+        LogType filterLogType { get; set; }
+        void Log(object message);
+        void Log(string tag, object message);
+        void LogError(string tag, object message);
+        void LogWarning(string tag, object message);
+        void LogException(Exception e);
+    }
+
+    sealed class Logger : ILogger
+    {
+        public bool logEnabled { get; set; } = true;
+        public LogType filterLogType { get; set; } = LogType.Log;
+        public void Log(object message) => Debug.Emit(LogType.Log, message);
+        public void Log(string tag, object message) => Debug.Emit(LogType.Log, tag + ": " + message);
+        public void LogError(string tag, object message) => Debug.Emit(LogType.Error, tag + ": " + message);
+        public void LogWarning(string tag, object message) => Debug.Emit(LogType.Warning, tag + ": " + message);
+        public void LogException(Exception e) => Debug.LogException(e);
+    }
+
+    public static class Debug
+    {
+        public static ILogger unityLogger { get; } = new Logger();
+        /// <summary>Where enabled logs are printed (the console by default; null prints nothing).</summary>
+        public static TextWriter Output = Console.Out;
+        public static bool isDebugBuild => false;
+
+        internal static void Emit(LogType type, object message, string stack = "")
+        {
+            var text = message?.ToString() ?? "Null";
+            if (unityLogger.logEnabled && Output != null) Output.WriteLine(type == LogType.Log ? text : $"[{type}] {text}");
+            Application.RaiseLog(text, stack, type);
+        }
+        public static void Log(object message) => Emit(LogType.Log, message);
+        public static void Log(object message, Object context) => Emit(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => Emit(LogType.Log, string.Format(format, args));
+        public static void LogWarning(object message) => Emit(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => Emit(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => Emit(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => Emit(LogType.Error, message);
+        public static void LogError(object message, Object context) => Emit(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => Emit(LogType.Error, string.Format(format, args));
+        public static void LogException(Exception e) => Emit(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
+        public static void LogException(Exception e, Object context) => LogException(e);
+        public static void Assert(bool condition) { if (!condition) Emit(LogType.Assert, "Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) Emit(LogType.Assert, message); }
+        public static void DrawLine(Vector3 a, Vector3 b) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
+        public static void DrawRay(Vector3 a, Vector3 d) { }
+        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
+        public static void Break() { }
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        public static event LogCallback logMessageReceivedThreaded;
+        public static event Action quitting;
+
+        public static string persistentDataPath { get; private set; } = Path.GetFullPath("save");
+        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        public static string dataPath => AppContext.BaseDirectory;
+        public static string temporaryCachePath => Path.Combine(persistentDataPath, "cache");
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static bool isEditor => false;
+        public static bool isMobilePlatform => true;
+        public static bool isPlaying => true;
+        public static bool isFocused { get; internal set; } = true;
+        public static string version => "1.0.0";
+        public static string identifier => "com.example.game";
+        public static string productName => "Game";
+        public static string companyName => "Example";
+        public static string unityVersion => "2019.4.0f1";
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static ThreadPriority backgroundLoadingPriority { get; set; }
+        /// <summary>Set by the host or a test; the game only reads it.</summary>
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        /// <summary>What the game asked for: URLs opened, and whether it quit.</summary>
+        public static readonly List<string> OpenedUrls = new List<string>();
+        public static bool QuitRequested { get; private set; }
+
+        public static void OpenURL(string url) => OpenedUrls.Add(url);
+        public static void Quit() { QuitRequested = true; quitting?.Invoke(); }
+        public static void Quit(int exitCode) => Quit();
+
+        internal static void RaiseLog(string text, string stack, LogType type)
+        {
+            logMessageReceived?.Invoke(text, stack, type);
+            logMessageReceivedThreaded?.Invoke(text, stack, type);
+        }
+
+        internal static void Reset(string path)
+        {
+            if (path != null) persistentDataPath = Path.GetFullPath(path);
+            Directory.CreateDirectory(persistentDataPath);
+            logMessageReceived = null; logMessageReceivedThreaded = null; quitting = null;
+            OpenedUrls.Clear(); QuitRequested = false; isFocused = true;
+            internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            systemLanguage = SystemLanguage.English;
+            Debug.unityLogger.logEnabled = true;
+        }
+    }
+
+    public enum ThreadPriority { Low, BelowNormal, Normal, High = 4 }
+
+    public struct Resolution { public int width, height, refreshRate; }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1080;
+        public static int height { get; set; } = 1920;
+        public static float dpi { get; set; } = 440;
+        public static Rect safeArea => new Rect(0, 0, width, height);
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        public static bool autorotateToPortrait { get; set; } = true;
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+        public static bool autorotateToLandscapeLeft { get; set; }
+        public static bool autorotateToLandscapeRight { get; set; }
+        public static int sleepTimeout { get; set; }
+        public static bool fullScreen { get; set; } = true;
+        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+
+    public static class SystemInfo
+    {
+        public static string deviceModel => "StandIn Phone";
+        public static string deviceName => "StandIn";
+        public static string deviceUniqueIdentifier => "0123456789abcdef";
+        public static string operatingSystem => "Android OS 13 / API-33";
+        public static DeviceType deviceType => DeviceType.Handheld;
+        public static int systemMemorySize => 4096;
+        public static int graphicsMemorySize => 1024;
+        public static string graphicsDeviceName => "StandIn GPU";
+        public static int processorCount => 8;
+        public static bool supportsImageEffects => true;
+        public static bool supportsRenderTextures => true;
+    }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, object> data = new Dictionary<string, object>();
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        internal static void Load()
+        {
+            data = new Dictionary<string, object>();
+            if (!File.Exists(FilePath)) return;
+            foreach (var p in JObject.Parse(File.ReadAllText(FilePath)).Properties())
+                data[p.Name] = p.Value.Type == JTokenType.Integer ? (object)(int)p.Value
+                    : p.Value.Type == JTokenType.Float ? (object)(float)p.Value : (string)p.Value;
+        }
+
+        public static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            var jo = new JObject();
+            foreach (var kv in data)
+                jo[kv.Key] = kv.Value is float f ? new JValue((double)f) : JToken.FromObject(kv.Value);
+            File.WriteAllText(FilePath, jo.ToString(Formatting.Indented, new Newtonsoft.Json.Converters.StringEnumConverter()) );
+        }
+
+        public static bool HasKey(string key) => data.ContainsKey(key);
+        public static void DeleteKey(string key) => data.Remove(key);
+        public static void DeleteAll() => data.Clear();
+        public static int GetInt(string key) => GetInt(key, 0);
+        public static int GetInt(string key, int defaultValue) => data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key) => GetFloat(key, 0f);
+        public static float GetFloat(string key, float defaultValue) => data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static string GetString(string key) => GetString(key, "");
+        public static string GetString(string key, string defaultValue) => data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static void SetInt(string key, int value) => data[key] = value;
+        public static void SetFloat(string key, float value) => data[key] = value;
+        public static void SetString(string key, string value) => data[key] = value ?? "";
+    }
+}

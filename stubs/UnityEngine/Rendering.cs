@@ -1,0 +1,354 @@
+// Stand-in for the Unity engine's rendering side: Camera (orthographic and perspective
+// screen/world mapping), renderers, materials, textures with real pixels, sprites, meshes. Nothing
+// is drawn: these hold the values the scripts set and read.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Default = 7 }
+    public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
+    public enum SpriteDrawMode { Simple, Sliced, Tiled }
+    public enum LineAlignment { View, TransformZ, Local = 1 }
+    public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment }
+
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float d) => origin + direction * d;
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float depth;
+        public int cullingMask = -1;
+        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
+        public Color backgroundColor = Color.black;
+        public RenderTexture targetTexture;
+        public Rect rect = new Rect(0, 0, 1, 1);
+
+        public static Camera main => allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
+        public static Camera current => main;
+        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().OrderBy(c => c.depth).ToArray();
+        public static int allCamerasCount => allCameras.Length;
+        public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
+        public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
+        public float aspect { get => (float)pixelWidth / pixelHeight; set { } }
+
+        float HalfHeight(float distance) => orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            float h = HalfHeight(v.z), w = h * aspect;
+            var local = new Vector3((v.x * 2 - 1) * w, (v.y * 2 - 1) * h, v.z);
+            return transform.position + transform.rotation * local;
+        }
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            var local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float h = HalfHeight(local.z), w = h * aspect;
+            return new Vector3(local.x / w * 0.5f + 0.5f, local.y / h * 0.5f + 0.5f, local.z);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
+        public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
+        public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
+        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+        public Ray ScreenPointToRay(Vector3 s)
+        {
+            if (orthographic) return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), transform.forward);
+            return new Ray(transform.position, ScreenToWorldPoint(new Vector3(s.x, s.y, 1)) - transform.position);
+        }
+        public Ray ViewportPointToRay(Vector3 v) => ScreenPointToRay(ViewportToScreenPoint(v));
+        public void Render() { }
+    }
+
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+        public bool isSupported => true;
+        public static Shader Find(string name) => new Shader { name = name };
+        public static int PropertyToID(string name) { if (!ids.TryGetValue(name, out var id)) ids[name] = id = ids.Count + 1; return id; }
+        internal static string NameOf(int id) => ids.FirstOrDefault(kv => kv.Value == id).Key ?? id.ToString();
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; } = 2000;
+        public Material() { shader = new Shader { name = "Standard" }; }
+        public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
+        public Material(Material source) { shader = source.shader; name = source.name; foreach (var kv in source.props) props[kv.Key] = kv.Value; }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public Vector2 mainTextureOffset { get => GetV("_MainTex_ST", Vector4.zero); set => props["_MainTex_ST"] = new Vector4(value.x, value.y, 0, 0); }
+        T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
+        Vector2 GetV(string n, Vector4 d) => Get(n, d);
+        public bool HasProperty(string n) => props.ContainsKey(n) || n == "_Color" || n == "_MainTex";
+        public bool HasProperty(int id) => HasProperty(Shader.NameOf(id));
+        public void SetFloat(string n, float v) => props[n] = v;
+        public void SetFloat(int id, float v) => props[Shader.NameOf(id)] = v;
+        public float GetFloat(string n) => Get(n, 0f);
+        public float GetFloat(int id) => GetFloat(Shader.NameOf(id));
+        public void SetInt(string n, int v) => props[n] = (float)v;
+        public int GetInt(string n) => (int)GetFloat(n);
+        public void SetColor(string n, Color v) => props[n] = v;
+        public void SetColor(int id, Color v) => props[Shader.NameOf(id)] = v;
+        public Color GetColor(string n) => Get(n, Color.white);
+        public void SetVector(string n, Vector4 v) => props[n] = v;
+        public void SetVector(int id, Vector4 v) => props[Shader.NameOf(id)] = v;
+        public Vector4 GetVector(string n) => Get(n, Vector4.zero);
+        public void SetTexture(string n, Texture t) => props[n] = t;
+        public void SetTexture(int id, Texture t) => props[Shader.NameOf(id)] = t;
+        public Texture GetTexture(string n) => Get<Texture>(n, null);
+        public void SetPass(int pass) { }
+        public void EnableKeyword(string k) { }
+        public void DisableKeyword(string k) { }
+        public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.props) props[kv.Key] = kv.Value; }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Clamp;
+        public int anisoLevel { get; set; }
+    }
+
+    /// <summary>Keeps real pixels (a blank placeholder is 64x64 opaque white).</summary>
+    public class Texture2D : Texture
+    {
+        Color[] pixels;
+        public TextureFormat format { get; }
+        public bool isReadable => true;
+        public Texture2D() : this(64, 64) { for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white; }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain)
+        {
+            base.width = width; base.height = height; this.format = format;
+            pixels = new Color[width * height];
+        }
+        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
+        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+        public Color[] GetPixels() => (Color[])pixels.Clone();
+        public Color[] GetPixels(int x, int y, int w, int h)
+        {
+            var r = new Color[w * h];
+            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
+            return r;
+        }
+        public Color32[] GetPixels32() => pixels.Select(c => (Color32)c).ToArray();
+        public void SetPixels(Color[] c) => Array.Copy(c, pixels, Math.Min(c.Length, pixels.Length));
+        public void SetPixels(int x, int y, int w, int h, Color[] c) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, c[j * w + i]); }
+        public void SetPixels32(Color32[] c) { for (int i = 0; i < Math.Min(c.Length, pixels.Length); i++) pixels[i] = c[i]; }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+        public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public bool LoadImage(byte[] data) => false;
+
+        /// <summary>A real PNG (RGBA, 8 bits) of the pixels.</summary>
+        public byte[] EncodeToPNG()
+        {
+            var raw = new MemoryStream();
+            for (int y = height - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < width; x++) { Color32 c = GetPixel(x, y); raw.Write(new[] { c.r, c.g, c.b, c.a }, 0, 4); }
+            }
+            var z = new MemoryStream();
+            using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
+            var png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            var ihdr = new byte[13];
+            BE(ihdr, 0, (uint)width); BE(ihdr, 4, (uint)height); ihdr[8] = 8; ihdr[9] = 6;
+            Chunk(png, "IHDR", ihdr); Chunk(png, "IDAT", z.ToArray()); Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+        static void BE(byte[] b, int o, uint v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
+        static void Chunk(Stream s, string type, byte[] data)
+        {
+            var head = new byte[8]; BE(head, 0, (uint)data.Length);
+            var t = System.Text.Encoding.ASCII.GetBytes(type); Array.Copy(t, 0, head, 4, 4);
+            s.Write(head, 0, 8); s.Write(data, 0, data.Length);
+            uint crc = 0xffffffff;
+            foreach (var b in t.Concat(data)) { crc ^= b; for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1; }
+            var c = new byte[4]; BE(c, 0, ~crc); s.Write(c, 0, 4);
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public RenderTexture() : this(256, 256, 0) { }
+        public RenderTexture(int width, int height, int depth) { base.width = width; base.height = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
+        public bool Create() => true;
+        public void Release() { }
+        public bool IsCreated() => true;
+        public void DiscardContents() { }
+        public static RenderTexture GetTemporary(int w, int h) => new RenderTexture(w, h, 0);
+        public static RenderTexture GetTemporary(int w, int h, int d) => new RenderTexture(w, h, d);
+        public static RenderTexture GetTemporary(int w, int h, int d, RenderTextureFormat f) => new RenderTexture(w, h, d, f);
+        public static void ReleaseTemporary(RenderTexture t) { }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Rect textureRect => rect;
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; } = 100;
+        public Vector4 border => Vector4.zero;
+        public Sprite() { texture = new Texture2D(); rect = new Rect(0, 0, texture.width, texture.height); pivot = rect.size / 2; }
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100);
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
+            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Vector3[] normals { get; set; } = new Vector3[0];
+        public Color[] colors { get; set; } = new Color[0];
+        public int vertexCount => vertices.Length;
+        public Bounds bounds { get; set; }
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
+        public void RecalculateBounds()
+        {
+            if (vertices.Length == 0) { bounds = default; return; }
+            var b = new Bounds(vertices[0], Vector3.zero);
+            foreach (var v in vertices) b.Encapsulate(v);
+            bounds = b;
+        }
+        public void RecalculateNormals() => normals = vertices.Select(_ => Vector3.back).ToArray();
+        public void MarkDynamic() { }
+        public void SetVertices(List<Vector3> v) => vertices = v.ToArray();
+        public void SetTriangles(int[] t, int submesh) => triangles = t;
+        public void SetTriangles(List<int> t, int submesh) => triangles = t.ToArray();
+        public void SetUVs(int channel, List<Vector2> u) => uv = u.ToArray();
+        public void SetColors(List<Color> c) => colors = c.ToArray();
+    }
+
+    public class Renderer : Component
+    {
+        Material m_Material;
+        Material[] m_Materials = new Material[0];
+        public bool enabled { get; set; } = true;
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public Material sharedMaterial { get => m_Material; set => m_Material = value; }
+        public Material material
+        {
+            get { if (m_Material != null && !m_Material.name.EndsWith(" (Instance)")) m_Material = new Material(m_Material) { name = m_Material.name + " (Instance)" }; return m_Material ??= new Material { name = "Default (Instance)" }; }
+            set => m_Material = value;
+        }
+        public Material[] sharedMaterials { get => m_Material != null ? new[] { m_Material }.Concat(m_Materials.Skip(1)).ToArray() : m_Materials; set { m_Materials = value; m_Material = value.FirstOrDefault(); } }
+        public Material[] materials { get => new[] { material }; set => sharedMaterials = value; }
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        public Mesh mesh { get; set; }
+        public Mesh sharedMesh { get => mesh; set => mesh = value; }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+        public SpriteDrawMode drawMode { get; set; }
+        public SpriteMaskInteraction maskInteraction { get; set; }
+        public Vector2 size { get => sprite != null ? (Vector2)sprite.bounds.size : Vector2.zero; set { } }
+        public override Bounds bounds => new Bounds(transform.position, sprite == null ? Vector3.zero : Vector3.Scale(sprite.bounds.size, transform.lossyScale));
+    }
+
+    public sealed class SpriteMask : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public bool isCustomRangeActive { get; set; }
+        public float alphaCutoff { get; set; } = 0.2f;
+    }
+
+    public sealed class LineRenderer : Renderer
+    {
+        Vector3[] points = new Vector3[0];
+        public int positionCount { get => points.Length; set => Array.Resize(ref points, Math.Max(0, value)); }
+        [Obsolete] public void SetVertexCount(int n) => positionCount = n;
+        public void SetPosition(int index, Vector3 p) => points[index] = p;
+        public Vector3 GetPosition(int index) => points[index];
+        public void SetPositions(Vector3[] ps) { positionCount = ps.Length; Array.Copy(ps, points, ps.Length); }
+        public int GetPositions(Vector3[] ps) { Array.Copy(points, ps, Math.Min(ps.Length, points.Length)); return points.Length; }
+        public float startWidth { get; set; } = 1;
+        public float endWidth { get; set; } = 1;
+        public float widthMultiplier { get; set; } = 1;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public bool useWorldSpace { get; set; } = true;
+        public bool loop { get; set; }
+        public int numCapVertices { get; set; }
+        public int numCornerVertices { get; set; }
+        public LineAlignment alignment { get; set; }
+        public LineTextureMode textureMode { get; set; }
+    }
+
+    public sealed class TrailRenderer : Renderer
+    {
+        public float time { get; set; } = 5;
+        public void Clear() { }
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
+        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
+        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
+        public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation) { }
+        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
+    }
+
+    public class Font : Object
+    {
+        public int fontSize { get; set; } = 16;
+    }
+}
+
+namespace UnityEngine.U2D
+{
+    public class SpriteAtlas : Object
+    {
+        public int spriteCount => 0;
+        public Sprite GetSprite(string name) => new Sprite { name = name };
+        public int GetSprites(Sprite[] sprites) => 0;
+    }
+}
