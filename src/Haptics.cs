@@ -1,4 +1,3 @@
-using DD;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -13,3 +13,7 @@ public interface IMeshSource
 	/// </summary>
 	bool Contains(Vector2 point, float radius);
 }
+
+public class g { }
+
+public class fz { }

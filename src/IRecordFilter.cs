@@ -5,3 +5,5 @@ public interface IRecordFilter
 	/// </summary>
 	void Apply(dg[] ids, object[] properties);
 }
+
+public enum dg { }

@@ -89,4 +89,8 @@ public partial class PlayReporter
         cash = 1,
         coupon = 2
     }
+
+    public enum ResourceSource
+    {
+    }
 }

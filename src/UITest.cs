@@ -1,4 +1,3 @@
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -61,7 +60,7 @@ public class UITest : UIWindowBase
         SaveData.ApplyAbMode((SaveData.AbTestMode)next);
         Label_GM_ABTest.text = SaveData.GetAbVersion() + "-" + SaveData.GetCurrentAbMode();
         // Level setup is rebuilt because the A/B mode changed.
-        LevelSetting.SetUpCreate();
+        LevelSetting.LoadLevelSettingAsset();
     }
 
     /// <summary>
@@ -77,11 +76,11 @@ public class UITest : UIWindowBase
         int.TryParse(index, out iIndex);
         // The typed level is 1-based; "5" loads index 4, and values past the end load the last
         // level.
-        iIndex = Mathf.Clamp(iIndex - 1, 0, LevelSetting.Instance().GetConfigs().Count - 1);
-        UIGamePlay.GameLevelStartType = MagicTavernHelper.StartType.MainStart;
+        iIndex = Mathf.Clamp(iIndex - 1, 0, LevelSetting.GetLevelSettingInstance().GetLevelList().Count - 1);
+        UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.MainStart;
         UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading, (preloading) =>
         {
-            preloading.Open(LevelSetting.Instance().FindConfig(iIndex));
+            preloading.Open(LevelSetting.GetLevelSettingInstance().GetLevelAt(iIndex));
         });
     }
 

@@ -69,3 +69,7 @@ public interface IStoredRecord : IList, ICollection, IEnumerable, IOrderedDictio
 	/// </summary>
 	void Attach(cp writer);
 }
+
+public enum by { }
+
+public class cp { }

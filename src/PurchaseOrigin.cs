@@ -1,0 +1,6 @@
+/// <summary>
+/// Where a purchase started; reported as a number.
+/// </summary>
+public enum PurchaseOrigin
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Vibration strengths passed to Haptics.Vibrate.
+/// </summary>
+public static class VibrateLevel
+{
+    public const int one = 1;
+}
