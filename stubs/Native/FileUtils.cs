@@ -1,0 +1,169 @@
+// Stand-in for the game's native SDK bridge (FileUtils): the phone, the ad network, the store,
+// notifications and consent, under the names the game calls. Paths, LoadText (files under
+// StreamingAssets/), ids and the network state are computed; ads show and close on the frame loop,
+// and a rewarded ad is always watched to the end; the store answers unpaid unless a test sets
+// PurchasesPaid. Toasts, notifications, URLs, native actions and vibrations are recorded in public
+// lists, cleared when the engine resets. Callbacks reach the game by name, the Unity way:
+// GameObject.Find(name).SendMessage(method, arg).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+public static class FileUtils
+{
+    public enum ConsentStatus { UNKNOWN, NO_USER_CONSENT, USER_CONSENT }
+
+    /// <summary>What GetConsentStatus answers; a test may set it.</summary>
+    public static ConsentStatus Consent = ConsentStatus.USER_CONSENT;
+    /// <summary>Whether an interstitial or a rewarded ad is ready; a test may set it.</summary>
+    public static bool AdsReady = true;
+    /// <summary>Whether the store answers a purchase as paid; only a test sets it.</summary>
+    public static bool PurchasesPaid;
+    /// <summary>Whether the screen has a notch (the iPhone X layout); a test may set it.</summary>
+    public static bool HasNotch;
+
+    public static readonly List<string> Toasts = new List<string>();
+    /// <summary>Reminder texts scheduled and not cancelled.</summary>
+    public static readonly List<string> Notifications = new List<string>();
+    public static bool NotificationsRegistered { get; private set; }
+    public static readonly List<string> Urls = new List<string>();
+    /// <summary>Native actions by code: 7000/7001 feed show/hide, 8001 real-name window, 9001/9002 privacy/agreement, 7000 more games.</summary>
+    public static readonly List<(int code, string arg)> Actions = new List<(int, string)>();
+    public static readonly List<int> Vibrations = new List<int>();
+    /// <summary>Ads shown: "interstitial" or "rewarded:" and the placement.</summary>
+    public static readonly List<string> AdsShown = new List<string>();
+    public static string Clipboard { get; private set; }
+    public static bool BannerShown { get; private set; }
+    public static bool ConsentChecked { get; private set; }
+    public static bool AdsConsent { get; private set; } = true;
+
+    public static event Action<string> PurchaseFailed;
+
+    static Action interstitialShown, interstitialDismissed, crossShown, crossDismissed;
+    static Action<string, int> rewardedStarted, rewardedClosed;
+    static Action<int> adClicked;
+    static event Action authenticationSuccess, authenticationDate;
+    static readonly HashSet<string> rewarded = new HashSet<string>();
+    static readonly List<Action> later = new List<Action>();
+
+    static FileUtils()
+    {
+        Engine.AfterUpdate += RunLater;
+        Engine.Resetting += Reset;
+    }
+
+    static void Reset()
+    {
+        Consent = ConsentStatus.USER_CONSENT; AdsReady = true; PurchasesPaid = false; HasNotch = false;
+        Toasts.Clear(); Notifications.Clear(); Urls.Clear(); Actions.Clear(); Vibrations.Clear(); AdsShown.Clear();
+        NotificationsRegistered = false; Clipboard = null; BannerShown = false; ConsentChecked = false; AdsConsent = true;
+        PurchaseFailed = null; authenticationSuccess = null; authenticationDate = null;
+        rewarded.Clear(); later.Clear();
+    }
+
+    /// <summary>Runs on the next frame, as the native side answers.</summary>
+    static void Later(Action a) => later.Add(a);
+
+    static void RunLater()
+    {
+        var due = later.ToArray();
+        later.Clear();
+        foreach (var a in due)
+            try { a(); }
+            catch (Exception e) { Debug.LogException(e); }
+    }
+
+    // ---------- boot and consent ----------
+    public static void Start(string appId, string appKey, bool debug) { }
+    public static void SetSdkMode(int mode) { }
+    public static ConsentStatus GetConsentStatus() => Consent;
+    public static void OnConsentChecked() => ConsentChecked = true;
+    public static void UpdateConsent(bool adsAllowed) => AdsConsent = adsAllowed;
+
+    // ---------- ids, files, device ----------
+    public static string buw() => SystemInfo.deviceUniqueIdentifier;
+    public static string GetAdid() => SystemInfo.deviceUniqueIdentifier;
+    public static string GetBuildType() => Application.platform == RuntimePlatform.IPhonePlayer ? "APP_STORE" : "GOOGLE_PLAY";
+    public static string bus() => GetBuildType();
+    public static string GetDeviceModel() => SystemInfo.deviceModel;
+    public static string GetWritablePath(string path) => Application.persistentDataPath + "/" + path;
+    public static string brq(string path) => Directory.CreateDirectory(Path.Combine(Application.temporaryCachePath, path)).FullName;
+    public static string LoadText(string path)
+    {
+        var file = Path.Combine(Application.streamingAssetsPath, path);
+        return File.Exists(file) ? File.ReadAllText(file) : null;
+    }
+    public static bool bui() => HasNotch;
+    public static bool IsValid() => HasNotch;
+    public static bool IsNetworkAvailable() => Application.internetReachability != NetworkReachability.NotReachable;
+    public static void Vibrate(int type) => Vibrations.Add(type);
+    public static void ShowToast(string text) => Toasts.Add(text);
+    public static void copyToClipBoard(string title, string text, string icon) => Clipboard = text;
+
+    // ---------- notifications ----------
+    public static void CancelAllNotifications() => Notifications.Clear();
+    public static void ScheduleNotifications(string nextDay, string thirdDay, string fourthDay) => Notifications.AddRange(new[] { nextDay, thirdDay, fourthDay });
+    public static void buy() => NotificationsRegistered = true;
+
+    // ---------- native actions and URLs ----------
+    public static void bqt(int code, string arg) => Actions.Add((code, arg));
+    public static void OpenWindow(int code, string arg) => Actions.Add((code, arg));
+    public static void OpenUrl(int code, string arg) => Actions.Add((code, arg));
+    public static void GetMoreGames(int code, string arg) => Actions.Add((code, arg));
+    public static void OpenUrl(string url, bool inApp) => Urls.Add(url);
+    /// <summary>The rate prompt, pointing at the store page.</summary>
+    public static void btz(string title, string message, string url) => Urls.Add(url);
+
+    // ---------- real-name authentication ----------
+    public static void AddAuthenticationSuccessListener(Action a) => authenticationSuccess += a;
+    public static void RemoveAuthenticationSuccessListener(Action a) => authenticationSuccess -= a;
+    public static void AddAuthenticationDateListener(Action a) => authenticationDate += a;
+    public static void RemoveAuthenticationDateListener(Action a) => authenticationDate -= a;
+
+    // ---------- ads ----------
+    public static void bsw(Action onShown) => interstitialShown = onShown;
+    public static void bsy(Action onDismissed) => interstitialDismissed = onDismissed;
+    public static void bvq(Action<string, int> onStarted) => rewardedStarted = onStarted;
+    public static void bvo(Action<string, int> onClosed) => rewardedClosed = onClosed;
+    public static void btc(Action onShown) => crossShown = onShown;
+    public static void bte(Action onDismissed) => crossDismissed = onDismissed;
+    public static void btg(Action<int> onClicked) => adClicked = onClicked;
+    /// <summary>Starts the ad network.</summary>
+    public static void bsj() { }
+    public static void ShowBanner(int position) => BannerShown = true;
+    public static void bsl() => BannerShown = false;
+    public static void bsm() => BannerShown = false;
+    /// <summary>Hides every ad when hide is true.</summary>
+    public static void bsq(bool hide) { if (hide) BannerShown = false; }
+    public static bool bti() => AdsReady;
+    /// <summary>Shows an interstitial: shown on the next frame, dismissed on the one after.</summary>
+    public static void ShowInterstitial()
+    {
+        AdsShown.Add("interstitial");
+        Later(() => { interstitialShown?.Invoke(); Later(() => interstitialDismissed?.Invoke()); });
+    }
+    public static bool bvv(bool free, string tag) => AdsReady;
+    /// <summary>Plays a rewarded ad: it starts on the next frame and closes, watched to the end, on the one after.</summary>
+    public static void bvw(string placement, bool play)
+    {
+        AdsShown.Add("rewarded:" + placement);
+        rewarded.Remove(placement);
+        Later(() =>
+        {
+            rewardedStarted?.Invoke(placement, 0);
+            Later(() => { rewarded.Add(placement); rewardedClosed?.Invoke(placement, 0); });
+        });
+    }
+    /// <summary>Whether the last rewarded ad at this placement was watched to the end.</summary>
+    public static bool bvs(string placement) => rewarded.Contains(placement);
+
+    // ---------- store ----------
+    /// <summary>
+    /// Asks the store for a SKU. It answers on the next frame through the IAP object's
+    /// HandleNativeCallback("12110##@##code##@##sku"): code 0 (paid) when a test set PurchasesPaid,
+    /// otherwise 100 (cancelled, unpaid).
+    /// </summary>
+    public static void Purchase(string sku) => Later(() =>
+        GameObject.Find("__IAP_MANAGER__")?.SendMessage("HandleNativeCallback", "12110##@##" + (PurchasesPaid ? 0 : 100) + "##@##" + sku));
+}
