@@ -23,14 +23,7 @@ public class GModeDragAway : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
     /// <summary>
     /// Never complete while dragging or before Awake has recorded the start position.
     /// </summary>
-    public override bool IsComplete()
-    {
-        if (b_IsDrag)
-            return false;
-        if (!defaultPos.HasValue)
-            return false;
-        return (Vector2.Distance(base.transform.position, defaultPos.Value) >= m_DistanceAway);
-    }
+    public override bool IsComplete => !b_IsDrag && defaultPos.HasValue && Vector2.Distance(base.transform.position, defaultPos.Value) >= m_DistanceAway;
 
     protected override void Awake()
     {
@@ -47,7 +40,7 @@ public class GModeDragAway : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
     void Update () {
         // Lerp by deltaTime * LerpSpeed closes that fraction of the gap each frame. At 60 fps and
         // speed 10, that is about 17% per frame. A completed object is left where it was dropped.
-        if (!b_IsDrag && !IsComplete())
+        if (!b_IsDrag && !IsComplete)
         {
             ReturnToDefaultPosition(Vector3.Lerp(base.transform.position, defaultPos.Value, Time.deltaTime * LerpSpeed));
         }
@@ -86,7 +79,7 @@ public class GModeDragAway : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
     public void OnEndDrag(PointerEventData eventData)
     {
         b_IsDrag = false;
-        if (IsComplete())
+        if (IsComplete)
         {
             Haptics.Vibrate(2);
             Finish("");

@@ -54,7 +54,7 @@ public class GModeLinkPointController : GModeBase
 
 	public bool IsLinking()
 	{
-		if (IsComplete())
+		if (IsComplete)
 		{
 			return false;
 		}
@@ -77,10 +77,7 @@ public class GModeLinkPointController : GModeBase
 		}
 	}
 
-	public override bool IsComplete()
-	{
-		return b_IsAllLink;
-	}
+	public override bool IsComplete => b_IsAllLink;
 
 	protected override void Awake()
 	{
@@ -144,7 +141,7 @@ public class GModeLinkPointController : GModeBase
           Haptics.Vibrate(1);
         }
 
-		if (IsComplete())
+		if (IsComplete)
 		{
 			// On completion the line is drawn one last time without the pointer segment.
 			UpdateLines(null);

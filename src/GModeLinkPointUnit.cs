@@ -62,7 +62,7 @@ public class GModeLinkPointUnit : MonoBehaviour, IBeginDragHandler, IDragHandler
 
 		GModeLinkPointController.GetInstance().SetLinking(false);
 
-		if (!GModeLinkPointController.GetInstance().IsComplete())
+		if (!GModeLinkPointController.GetInstance().IsComplete)
 		{
 			// Letting go before every cell is linked clears the path back to the start.
 			GModeLinkPointController.GetInstance().ResetLinks();

@@ -32,10 +32,7 @@ public class GModeMaskShow : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
 	private bool b_IsVibrate = false;
 	private bool b_IsFinish = false;
 
-	public override bool IsComplete()
-	{
-		return b_IsFinish;
-	}
+	public override bool IsComplete => b_IsFinish;
 
 	protected override void Awake()
 	{
@@ -50,7 +47,7 @@ public class GModeMaskShow : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
 
 	private void Update()
 	{
-		if (IsComplete())
+		if (IsComplete)
 		{
 			return;
 		}
@@ -107,7 +104,7 @@ public class GModeMaskShow : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
 
 	public void OnBeginDrag(PointerEventData eventData)
 	{
-		if (IsComplete() || b_IsLock)
+		if (IsComplete || b_IsLock)
 		{
 			return;
 		}
@@ -120,7 +117,7 @@ public class GModeMaskShow : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
 
 	public void OnDrag(PointerEventData eventData)
 	{
-		if (IsComplete() || b_IsLock)
+		if (IsComplete || b_IsLock)
 		{
 			return;
 		}

@@ -58,7 +58,7 @@ public class GModeSlotCodeController : GModeBase
 		bool flag = true;
 		foreach (GModeSlotCodeUnit gmodeSlotCodeUnit in this.m_Units)
 		{
-			if (!gmodeSlotCodeUnit.IsAtFinish())
+			if (!gmodeSlotCodeUnit.IsAtFinish)
 			{
 				flag = false;
 				break;

@@ -1,4 +1,5 @@
 using System;
+using com.adjust.sdk.purchase;
 
 public interface IPurchaseTracker
 {

@@ -37,7 +37,7 @@ public class SpriteOutline : PostEffectsBase
     {
         // CopyFrom overwrites clear flags, background and culling mask, so the three lines after
         // it must stay after it.
-        additionalCamera.CopyFrom(TargetCamera());
+        additionalCamera.CopyFrom(TargetCamera);
         additionalCamera.clearFlags = CameraClearFlags.SolidColor;
         additionalCamera.backgroundColor = Color.black;
         // The camera sees only the TransparentFX layer, which the DrawMesh calls below use, so it
@@ -47,7 +47,7 @@ public class SpriteOutline : PostEffectsBase
 
     void OnRenderImage(RenderTexture src, RenderTexture dest)
     {
-        if (EffectMaterial() && drawOccupied && additionalCamera && targets != null)
+        if (EffectMaterial && drawOccupied && additionalCamera && targets != null)
         {
             // Runs every frame so the extra camera keeps following the target camera's position
             // and projection.
@@ -69,7 +69,7 @@ public class SpriteOutline : PostEffectsBase
                     // Moves this layer's bit to bit 31 and drops all others. For layer 3 and mask
                     // 8, 8>>3 is 1 and 1<<31 is nonzero, so it is drawn. Zero means the main
                     // camera skips this layer.
-                    if (TargetCamera().cullingMask >> m_MF1[i].gameObject.layer << 31 == 0)
+                    if (TargetCamera.cullingMask >> m_MF1[i].gameObject.layer << 31 == 0)
                     {
                         continue;
                     }
@@ -83,7 +83,7 @@ public class SpriteOutline : PostEffectsBase
                 m_SR1 = targets[j].GetComponentsInChildren<SpriteRenderer>();
                 for (int i = 0; i < m_SR1.Length; i++)
                 {
-                    if (TargetCamera().cullingMask >> m_SR1[i].gameObject.layer << 31 == 0)
+                    if (TargetCamera.cullingMask >> m_SR1[i].gameObject.layer << 31 == 0)
                     {
                         continue;
                     }
@@ -94,11 +94,11 @@ public class SpriteOutline : PostEffectsBase
             additionalCamera.Render();
 
             // The blit source is the occupied image, and the real scene goes in as _SceneTex.
-            EffectMaterial().SetTexture("_SceneTex", src);
-            EffectMaterial().SetColor("_Color", outlineColor);
-            EffectMaterial().SetInt("_Width", outlineWidth);
-            EffectMaterial().SetInt("_Iterations", iterations);
-            Graphics.Blit(tempRt, dest, EffectMaterial());
+            EffectMaterial.SetTexture("_SceneTex", src);
+            EffectMaterial.SetColor("_Color", outlineColor);
+            EffectMaterial.SetInt("_Width", outlineWidth);
+            EffectMaterial.SetInt("_Iterations", iterations);
+            Graphics.Blit(tempRt, dest, EffectMaterial);
             RenderTexture.ReleaseTemporary(tempRt);
 
         }
