@@ -130,6 +130,7 @@ public partial class AdsManager : MonoBehaviour
         // Starting the clock here means the first interstitial waits a full interval after
         // Initialize, unless consent is withheld.
         lastInterstitialTime = DateTime.Now;
+        isInitialized = true;
 
         // 绑定事件
         FileUtils.bsw( OnInterstitialShown );

@@ -80,6 +80,13 @@ public class GameSetting : ScriptableObject
     [SpaceAttribute]
     [SerializeField]
     private ReleaseChannel m_PlatformVersion;
+    /// <summary>
+    /// Default shows the in-app shop; Editor hides it.
+    /// </summary>
+    [SerializeField]
+    private PlatForm m_PlatForm;
+
+    public enum PlatForm { Default, Editor }
 
     /// <summary>
     /// This is static and not serialized, so it is not stored in the asset and starts false each
@@ -124,6 +131,16 @@ public class GameSetting : ScriptableObject
         return GetGameInstance().m_Test_GDPR;
     }
 
+    public static bool qc()
+    {
+        return GetGameInstance().m_Test_FPS;
+    }
+
+    public static bool IsDebug()
+    {
+        return GetGameInstance().m_Test_ShowGMTools;
+    }
+
     /// <summary>
     /// Always returns false, whatever the serialized test flags hold.
     /// </summary>
@@ -160,5 +177,10 @@ public class GameSetting : ScriptableObject
     public static ReleaseChannel DefaultPlatformVersion()
     {
         return ReleaseChannel.ChineseAndroid;
+    }
+
+    public static PlatForm GetPlatForm()
+    {
+        return GetGameInstance().m_PlatForm;
     }
 }

@@ -6,5 +6,6 @@ public enum ReleaseChannel
 	International = 0,
 	AppstoreCN = 1,
 	ChineseAndroid = 2,
-	ChineseAudit = 3
+	ChineseAudit = 3,
+	Development = 4
 }

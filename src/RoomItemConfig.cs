@@ -38,6 +38,8 @@ public class RoomItemConfig : ScriptableObject
 
     public ItemType Type;
     public int Price;
+    public bool IsShoot;
+    public bool IsWatchAds;
 
     public string Key
     {

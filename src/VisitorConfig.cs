@@ -12,6 +12,7 @@ public class VisitorConfig : ScriptableObject
     /// New visitor assets start with IsVideo set to true.
     /// </summary>
     public bool IsVideo = true;
+    public bool IsIAP;
 
     public LevelConfig UnlockLevel;
 
