@@ -141,7 +141,7 @@ public class AntiAddictSystem : MonoBehaviour
         {
             UIManager.GetInstance().OpenWindow<UICertification>(UiWindowId.Certification, (ui) =>
             {
-                ui.OpenUI(openType);
+                ui.ShowCertificationType(openType);
             });
         }
     }

@@ -27,7 +27,7 @@ public class ExampleGestureHandler : MonoBehaviour {
         StopAllCoroutines();
         ClearResults();
         if (result != RecognitionResult.SharedInstance) {
-            textResult.text = result.Pattern.id + "\n" + Mathf.RoundToInt(result.Score.div() * 100) + "%";
+            textResult.text = result.Pattern.id + "\n" + Mathf.RoundToInt(result.Score.Score * 100) + "%";
             StartCoroutine(SelectResult(result.Pattern.id));
         } else {
             textResult.text = "?";

@@ -34,13 +34,13 @@ public class GModeDrawRecognizer : GModeBase
 			this.b_IsFinish = true;
 			this.Finish("");
 			Debug.Log("Over Times");
-			MagicTavernHelper.SendSignalQuite("cheat", new object[0]);
+			RenveVanHelper.SendSignalQuite("cheat", new object[0]);
 		}
-		else if (_result != RecognitionResult.Unknown())
+		else if (_result != RecognitionResult.SharedInstance)
 		{
 			this.b_IsFinish = true;
 			this.Finish("");
-			Debug.Log("Result: " + _result.detectedPattern.name);
+			Debug.Log("Result: " + _result.Pattern.name);
 		}
 		else
 		{

@@ -89,9 +89,9 @@ public class GameManager : PBase
         
         // Only the async path returns an operation; the sync path returns null.
         if (async)
-            asyncOperation= SceneManager.LoadSceneAsync(CurrentLevel.Scene);
+            asyncOperation= SceneManager.LoadSceneAsync(CurrentLevel.SceneName());
         else
-            SceneManager.LoadScene(CurrentLevel.Scene);
+            SceneManager.LoadScene(CurrentLevel.SceneName());
 
         return asyncOperation;
     }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using com.adjust.sdk.purchase;
 
 public partial class IapManager : MonoBehaviour
 {
@@ -388,7 +389,7 @@ public partial class IapManager : MonoBehaviour
             Debug.Log("Adjust Receipt Validataion Success.");
             NotifyPurchaseSuccess(PurchaseResult.Success);
 
-            RevenueTracker.SendPurchaseEvent(Convert.ToDouble(skuInfoDict[curSkuId].PriceValue), skuInfoDict[curSkuId].Currency, curTransactionId);
+            RevenueTracker.TrackPurchase(Convert.ToDouble(skuInfoDict[curSkuId].PriceValue), skuInfoDict[curSkuId].Currency, curTransactionId);
             OnVerificationDone();
         }
         else if (dataReceiver.getVerificationStatus() == PurchaseVerificationState.ADJPVerificationStateFailed)
@@ -486,7 +487,7 @@ public partial class IapManager : MonoBehaviour
 
     private static void OnPurchaseFinished(string key1, PurchaseCategory type)
     {
-        if (ProductValidator.GetIapPack(key1) == null)
+        if (ProductValidator.FindProductByKeys(key1) == null)
         {
             return;
         }

@@ -48,8 +48,8 @@ public class PartPetItem : MonoBehaviour
         Im_Icon.sprite = Resources.Load<Sprite>(m_Config.Icon);
         Im_Icon.SetNativeSize();
         Im_Select.gameObject.SetActive(false);
-        Im_Lock.gameObject.SetActive(m_Config.IsLocked());
-        Im_Icon.color = m_Config.IsLocked() ? Color.gray : Color.white;
+        Im_Lock.gameObject.SetActive(m_Config.IsItemLocked());
+        Im_Icon.color = m_Config.IsItemLocked() ? Color.gray : Color.white;
     }
 
     void Unlock()
@@ -72,7 +72,7 @@ public class PartPetItem : MonoBehaviour
         if (Im_Lock.gameObject.activeSelf)
         {
             // The tip shows the required level 1-based, so Level.Index 2 reads as level 3.
-            UIManager.GetInstance().ShowFloatingTips(string.Format(LocalizationSetting.GetInstance().GetText("2027"), m_Config.Level.Index + 1));
+            UIManager.GetInstance().ShowFloatingTips(string.Format(LocalizationSetting.GetInstance().GetText("2027"), m_Config.GetItemUnlockLevel().Index + 1));
             return;
         }
 
@@ -84,12 +84,12 @@ public class PartPetItem : MonoBehaviour
 
         if (m_Config.Price <= 0)
         {
-            AdsManager.PlayRewardVideo(AdsManager.AdPlacement.VideoGetPet, null, delegate (bool value)
+            AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.VideoGetPet, null, delegate (bool value)
             {
                 if (value)
                 {
                     Unlock();
-                    MagicTavernHelper.Log("getItem", m_Config.Key, 10);
+                    RenveVanHelper.Log("getItem", m_Config.Key, 10);
                 }
             });
         }
@@ -104,7 +104,7 @@ public class PartPetItem : MonoBehaviour
             // balance from going negative.
             Unlock();
             SaveData.AddCoin(-m_Config.Price, null, true);
-            MagicTavernHelper.Log("getItem", m_Config.Key, 11);
+            RenveVanHelper.Log("getItem", m_Config.Key, 11);
         }
     }
 }

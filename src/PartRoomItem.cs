@@ -82,7 +82,7 @@ public class PartRoomItem : MonoBehaviour
             return;
         }
 
-        Im_Lock.gameObject.SetActive(m_Unit.m_Config.IsLocked());                           //引导未开放
+        Im_Lock.gameObject.SetActive(m_Unit.m_Config.IsItemLocked());                           //引导未开放
         // The price shows only while the item is neither locked nor offered by video.
         Label_Price.transform.parent.gameObject.SetActive(!Im_Lock.gameObject.activeSelf && !Im_Video.gameObject.activeSelf);
         Im_GrayBG.gameObject.SetActive(SaveData.GetCoin() < m_Unit.m_Config.Price);
@@ -102,13 +102,13 @@ public class PartRoomItem : MonoBehaviour
         //锁定
         if (Im_Lock.gameObject.activeSelf)
         {
-            UIManager.GetInstance().ShowFloatingTips(string.Format(LocalizationSetting.GetInstance().GetText("2027"), m_Unit.m_Config.Level.Index + 1));
+            UIManager.GetInstance().ShowFloatingTips(string.Format(LocalizationSetting.GetInstance().GetText("2027"), m_Unit.m_Config.GetItemUnlockLevel().Index + 1));
             return;
         }
 
         if(Im_Video.gameObject.activeSelf)
         {
-            AdsManager.PlayRewardVideo(AdsManager.AdPlacement.RoomVideoGetItem, null,
+            AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.RoomVideoGetItem, null,
            delegate (bool value)
            {
                if (value)
@@ -117,7 +117,7 @@ public class PartRoomItem : MonoBehaviour
                    // own count.
                    UIRoom.VideoGetItemTimes++;
                    UnLockItem(true);
-                   MagicTavernHelper.Log("getItem", m_Unit.m_Config.Key, 13);
+                   RenveVanHelper.Log("getItem", m_Unit.m_Config.Key, 13);
                }
            });
             return;
@@ -127,7 +127,7 @@ public class PartRoomItem : MonoBehaviour
         {            
             SaveData.AddCoin(-m_Unit.m_Config.Price, null, true);
             UnLockItem(false);                              //解锁       
-            MagicTavernHelper.Log("getItem", m_Unit.m_Config.Key, 9);
+            RenveVanHelper.Log("getItem", m_Unit.m_Config.Key, 9);
        }
        else
        {
@@ -164,7 +164,7 @@ public class PartRoomItem : MonoBehaviour
         
         if(UIRoom.RoomGuideMT)
         {
-            MagicTavernHelper.Log("roomGuide", 3, VideoGetItemTimes, isVideo ? 1 : 2);
+            RenveVanHelper.Log("roomGuide", 3, VideoGetItemTimes, isVideo ? 1 : 2);
         }
     }
 

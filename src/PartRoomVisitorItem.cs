@@ -28,7 +28,7 @@ public class PartRoomVisitorItem : MonoBehaviour
 			}
 			if (!UIRoomVisitor.GetInstance().GetFromOtherScene())
 			{
-				MagicTavernHelper.kq("getItem", new object[]
+				RenveVanHelper.kq("getItem", new object[]
 				{
 					this.visitorConfig.Key,
 					8
@@ -64,7 +64,7 @@ public class PartRoomVisitorItem : MonoBehaviour
 		{
 			if (!UIRoomVisitor.GetInstance().GetFromOtherScene())
 			{
-				MagicTavernHelper.kq("itemPopup", new object[]
+				RenveVanHelper.kq("itemPopup", new object[]
 				{
 					1,
 					this.visitorConfig.Key,
@@ -74,7 +74,7 @@ public class PartRoomVisitorItem : MonoBehaviour
 			// The ad placement depends on whether the popup was opened from another scene. Coins
 			// are credited only in OnRewardedAdFinished when it reports success, so a failed or
 			// skipped ad leaves the card open with its button still active.
-			AdsManager.iq(UIRoomVisitor.GetInstance().GetFromOtherScene() ? AdsManager.AdPlacement.bm : AdsManager.AdPlacement.bi, null, new Action<bool>(this.OnRewardedAdFinished));
+			AdsManager.ShowRewardedVideo(UIRoomVisitor.GetInstance().GetFromOtherScene() ? AdsManager.AdPlacement.RoomVisitorMain : AdsManager.AdPlacement.RoomVisitorGameOver, null, new Action<bool>(this.OnRewardedAdFinished));
 		}
 		else
 		{
@@ -100,13 +100,13 @@ public class PartRoomVisitorItem : MonoBehaviour
 		{
 			if (!UIRoomVisitor.GetInstance().GetFromOtherScene())
 			{
-				MagicTavernHelper.kq("itemPopup", new object[]
+				RenveVanHelper.kq("itemPopup", new object[]
 				{
 					2,
 					this.visitorConfig.Key,
 					5
 				});
-				MagicTavernHelper.kq("getItem", new object[]
+				RenveVanHelper.kq("getItem", new object[]
 				{
 					this.visitorConfig.Key,
 					7
@@ -114,7 +114,7 @@ public class PartRoomVisitorItem : MonoBehaviour
 			}
 			else
 			{
-				MagicTavernHelper.kq("getItem", new object[]
+				RenveVanHelper.kq("getItem", new object[]
 				{
 					this.visitorConfig.Key,
 					12

@@ -33,14 +33,14 @@ public class RoomAreaUnit : MonoBehaviour
         {
             // The lock also shows for the area whose key RoomSceneManager currently holds, even if
             // it is unlocked, so ShowLock can play its unlock animation on it.
-            LockRoot.SetActive(Config.IsLocked() || RoomSceneManager.GetAreaKey() == Config.Key);
-            if (Config.IsLocked())
+            LockRoot.SetActive(Config.IsAreaUnlocked() || RoomSceneManager.GetAreaKey() == Config.Key);
+            if (Config.IsAreaUnlocked())
             {
                 Transform template = RoomSceneManager.GetInstance().SceneCanvas.transform.Find("Text_AreaUnlock");
                 // Copies the template text into the scene canvas, one for each locked area.
                 this.unlockText = Instantiate(template.gameObject, RoomSceneManager.GetInstance().SceneCanvas.transform).GetComponent<Text>();
                 // The area index is zero-based, so 1 is added for the number the player sees.
-                this.unlockText.text = string.Format(LocalizationSetting.GetInstance().GetText("2027"), Config.GetUnlockArea().Index + 1);
+                this.unlockText.text = string.Format(LocalizationSetting.GetInstance().GetText("2027"), Config.GetAreaUnlockLevel().Index + 1);
                 this.unlockText.gameObject.SetActive(true);
             }
         }

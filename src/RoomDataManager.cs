@@ -59,7 +59,7 @@ public class RoomDataManager : MonoBehaviour
     public bool OwnsItem(string itemKey)
     {
         // Default items count as owned without being saved.
-        return this.roomData.OwnItem.Contains(itemKey) || RoomSetting.GetInstance().IsDefaultItem(itemKey);
+        return this.roomData.OwnItem.Contains(itemKey) || RoomSetting.GetRoomSettingInstance().HasDefaultItem(itemKey);
     }
 
     /// <summary>
@@ -74,9 +74,9 @@ public class RoomDataManager : MonoBehaviour
             return string.Empty;
         }
         string result = string.Empty;
-        foreach (RoomAreaConfig roomAreaConfig in RoomSetting.GetInstance().RoomAreas)
+        foreach (RoomAreaConfig roomAreaConfig in RoomSetting.GetRoomSettingInstance().RoomAreas)
         {
-            if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsLocked())
+            if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsAreaUnlocked())
             {
                 int num = 0;
                 foreach (KeyValuePair<string, VisitorData> keyValuePair in this.roomData.Dic_Visitor)
@@ -113,9 +113,9 @@ public class RoomDataManager : MonoBehaviour
     public bool IsVisitorSlotsFull()
     {
         int num = 0;
-        foreach (RoomAreaConfig roomAreaConfig in RoomSetting.GetInstance().RoomAreas)
+        foreach (RoomAreaConfig roomAreaConfig in RoomSetting.GetRoomSettingInstance().RoomAreas)
         {
-            if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsLocked())
+            if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsAreaUnlocked())
             {
                 // Capacity is 4 for each unlocked visitor room. For example, 3 such rooms give 12
                 // places in total.
@@ -127,10 +127,10 @@ public class RoomDataManager : MonoBehaviour
 
     public bool HasUnassignedVisitor()
     {
-        foreach (VisitorConfig visitorConfig in RoomSetting.GetInstance().VisitorConfigs)
+        foreach (VisitorConfig visitorConfig in RoomSetting.GetRoomSettingInstance().VisitorConfigs)
         {
             // Only unlocked visitors without a room count as waiting.
-            if (!this.HasVisitor(visitorConfig.Key) && !visitorConfig.IsLocked())
+            if (!this.HasVisitor(visitorConfig.Key) && !visitorConfig.IsUnlockLevelReached())
             {
                 return true;
             }

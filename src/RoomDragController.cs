@@ -14,7 +14,7 @@ public class RoomDragController : MonoBehaviour, IBeginDragHandler, IEventSystem
         {
             return;
         }
-        if (RoomSceneManager.GetState() == RoomSceneManager.SceneState.Normal)
+        if (RoomSceneManager.GetState() == RoomSceneManager.CameraState.None)
         {
             // Idle motion stops during a drag, so it does not fight the player's input.
             RoomSceneManager.GetInstance().SetIdleMotion(false);
@@ -41,7 +41,7 @@ public class RoomDragController : MonoBehaviour, IBeginDragHandler, IEventSystem
         {
             return;
         }
-        if (RoomSceneManager.GetState() == RoomSceneManager.SceneState.Normal)
+        if (RoomSceneManager.GetState() == RoomSceneManager.CameraState.None)
         {
             RoomSceneManager.GetInstance().SetIdleMotion(true);
         }

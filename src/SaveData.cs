@@ -265,7 +265,7 @@ public class SaveData
         }
         // This compares against the total number of configured levels, so reaching the last index
         // fires completed_all_levels.
-        if (d >= LevelSetting.GetInstance().GetAllLevel().Count && PlayerPrefs.GetInt("completed_all_levels", 0) == 0)
+        if (d >= LevelSetting.GetLevelSettingInstance().GetLevelList().Count && PlayerPrefs.GetInt("completed_all_levels", 0) == 0)
         {
             PlayerPrefs.SetInt("completed_all_levels", 1);
             PlayerPrefs.Save();

@@ -123,7 +123,7 @@ public class ShopManager : MonoBehaviour
 
     public static void BeginPurchase(string key, int shopId, Action finish, Vector3? start = null)
     {
-        ProductValidator shop = ProductValidator.GetShope(key);
+        ProductValidator shop = ProductValidator.FindProductByKeys(key);
         if (shopId > 10000)
         {
             shopId %= 10000;
@@ -150,7 +150,7 @@ public class ShopManager : MonoBehaviour
             {
                 if (purchaseResult == IapManager.PurchaseResult.Success || purchaseResult == IapManager.PurchaseResult.IOSSandboxSuccess)
                 {
-                    IapManager.ProductInfo product = IapManager.GetSkuInfo(shop.productId);
+                    IapManager.ProductInfo product = IapManager.GetSkuInfo(shop.StoreProductId);
                     float purchaseCost_float = float.Parse(product.PriceValue);
                     string currencyType = product.Currency;
                     if (key != "VIP")
@@ -185,16 +185,16 @@ public class ShopManager : MonoBehaviour
                 }
             }
         };
-        IapManager.ClearRestoreMode(shop.productId);
+        IapManager.ClearRestoreMode(shop.StoreProductId);
     }
 
     public static void OnPurchaseSuccess(string key, Vector3? start)
     {
-        ProductValidator shop = ProductValidator.GetShope(key);
+        ProductValidator shop = ProductValidator.FindProductByKeys(key);
 
-        if (shop.coin > 0)
+        if (shop.CoinReward > 0)
         {
-            SaveData.AddCoin(shop.coin, start, true);
+            SaveData.AddCoin(shop.CoinReward, start, true);
         }
         switch (key)
         {

@@ -67,7 +67,7 @@ public class SkinManager : MonoBehaviour
         string dataString = PlayerPrefs.GetString(DataName, "");
         if (string.IsNullOrEmpty(dataString))
         {
-            myData = new SkinOwn(SkinSetting.Instance().DefaultSkin.Key);
+            myData = new SkinOwn(SkinSetting.GetSkinSettingInstance().DefaultSkin.Key);
         }
         else
         {
@@ -111,7 +111,7 @@ public class SkinManager : MonoBehaviour
 
     public void SetShowIndex(int i)
     {
-        if (i >= SkinSetting.Instance().Skins.Length)
+        if (i >= SkinSetting.GetSkinSettingInstance().Skins.Length)
         {
             myData.ShowIndex = 0;
         }
@@ -124,7 +124,7 @@ public class SkinManager : MonoBehaviour
 
     public bool OwnsSkin(string key)
     {
-        return myData.Own.Contains(key) || SkinSetting.Instance().DefaultSkin != null && key == SkinSetting.Instance().DefaultSkin.Key;
+        return myData.Own.Contains(key) || SkinSetting.GetSkinSettingInstance().DefaultSkin != null && key == SkinSetting.GetSkinSettingInstance().DefaultSkin.Key;
     }
   
     public int GetOwnedCount()

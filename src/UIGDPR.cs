@@ -32,7 +32,7 @@ public class UIGDPR : UIWindowBase
         // state rather than defaults.
         _bAllowAnalytics = SaveData.IsGdprAnalyticsAllowed();
         _bAllowAds = SaveData.IsGdprAdsAllowed();
-        AdsManager.ij();
+        AdsManager.HideBanner();
         foreach (var VARIABLE in URL_ios)
         {
             VARIABLE.SetActive(false);
@@ -55,11 +55,11 @@ public class UIGDPR : UIWindowBase
         {
             if (!_bAllowAds && _bAllowAnalytics)
             {
-                MagicTavernHelper.kq("gdpr", 1);
+                RenveVanHelper.kq("gdpr", 1);
             }
             else if (_bAllowAds && _bAllowAnalytics)
             {
-                MagicTavernHelper.kq("gdpr", 2);
+                RenveVanHelper.kq("gdpr", 2);
             }
         }
     }
@@ -98,7 +98,7 @@ public class UIGDPR : UIWindowBase
 
         // Settings are applied only after both flags are saved, so the new values take effect.
         SaveData.ApplyPrivacySettings();
-        AdsManager.ii();
+        AdsManager.ShowBanner();
         Time.timeScale = 1;
         base.Close();
     }
@@ -205,7 +205,7 @@ public class UIGDPR : UIWindowBase
         // opened.
         if (hasFocus == false)
         {
-            MagicTavernHelper.kq("gdpr", 3);
+            RenveVanHelper.kq("gdpr", 3);
         }
         
     }

@@ -17,8 +17,8 @@ public class UIGDPRTips : UIWindowBase
         {
             // Outside HouseScene a level may be running, so it is ended as a failure before
             // windows are closed.
-            MagicTavernHelper.li(MagicTavernHelper.FailReason.Fail);
-            MagicTavernHelper.lk();
+            RenveVanHelper.li(RenveVanHelper.FailReason.Fail);
+            RenveVanHelper.lk();
             UIManager.GetInstance().CloseAllWindows();
             UIManager.GetInstance().ShowGdprPage(2, delegate { UIManager.GetInstance().ShowPreloading(null); });
         }

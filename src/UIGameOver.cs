@@ -45,7 +45,7 @@ public class UIGameOver : UIWindowBase
         UIManager.ShowAdsUnlessGdpr(AdsManager.AdCloseReason.Over);
         UIManager.CreatePlayerInfoItem(base.transform);
         Btn_NoAds.gameObject.SetActive(false);
-        if (GameSetting.qh() == RoomSetting.e.Editor || SaveData.HasBoughtBundle())
+        if (GameSetting.GetPlatForm() == GameSetting.PlatForm.Editor || SaveData.HasBoughtBundle())
         {
             Btn_Shop.gameObject.SetActive(false);
         }
@@ -71,28 +71,28 @@ public class UIGameOver : UIWindowBase
             // ButtonEvent_MoreCoin pays the same amount.
             Label_MoreCoin.text = string.Concat(GameManager.CurrentLevel.Money * 4);
             StartCoroutine(CoinCollectRoutine());
-            if (SkinManager.GetInstance().GetOwnedCount() < SkinSetting.qz().Skins.Length &&
+            if (SkinManager.GetInstance().GetOwnedCount() < SkinSetting.GetSkinSettingInstance().Skins.Length &&
                 GameManager.CurrentLevel.AddSkinProgress > 0)
             {
                 m_CurrentSkin = null;
                 // Next skin to progress: first unowned skin from the show index onward, then
                 // wrapping round to the skins before it. The bar is hidden if every skin is owned.
-                for (int j = SkinManager.GetInstance().GetShowIndex(); j < SkinSetting.qz().Skins.Length; j++)
+                for (int j = SkinManager.GetInstance().GetShowIndex(); j < SkinSetting.GetSkinSettingInstance().Skins.Length; j++)
                 {
-                    if (!SkinManager.GetInstance().OwnsSkin(SkinSetting.qz().Skins[j].Key))
+                    if (!SkinManager.GetInstance().OwnsSkin(SkinSetting.GetSkinSettingInstance().Skins[j].Key))
                     {
-                        m_CurrentSkin = SkinSetting.qz().Skins[j];
+                        m_CurrentSkin = SkinSetting.GetSkinSettingInstance().Skins[j];
                         break;
                     }
                 }
 
                 if (m_CurrentSkin == null)
                 {
-                    for (int i = 0; i < SkinManager.GetInstance().GetShowIndex() && i < SkinSetting.qz().Skins.Length; i++)
+                    for (int i = 0; i < SkinManager.GetInstance().GetShowIndex() && i < SkinSetting.GetSkinSettingInstance().Skins.Length; i++)
                     {
-                        if (!SkinManager.GetInstance().OwnsSkin(SkinSetting.qz().Skins[i].Key))
+                        if (!SkinManager.GetInstance().OwnsSkin(SkinSetting.GetSkinSettingInstance().Skins[i].Key))
                         {
-                            m_CurrentSkin = SkinSetting.qz().Skins[i];
+                            m_CurrentSkin = SkinSetting.GetSkinSettingInstance().Skins[i];
                             break;
                         }
                     }
@@ -118,7 +118,7 @@ public class UIGameOver : UIWindowBase
                         if (num >= 100)
                         {
                             b_IsUnlockSkin = true;
-                            SkinManager.GetInstance().SetShowIndex(SkinSetting.qz().rb(m_CurrentSkin.Key) + 1);
+                            SkinManager.GetInstance().SetShowIndex(SkinSetting.GetSkinSettingInstance().GetSkinIndex(m_CurrentSkin.Key) + 1);
                         }
                     }
                 }
@@ -168,7 +168,7 @@ public class UIGameOver : UIWindowBase
         }
 
         // Game time is paused while an interstitial ad is shown and resumed when it closes.
-        AdsManager.im(isWin ? AdsManager.AdsShowMode.GameOverSucess : AdsManager.AdsShowMode.GameOverFail, OnAdOpened, OnAdClosed);
+        AdsManager.ShowInterstitial(isWin ? AdsManager.AdsShowMode.GameWin : AdsManager.AdsShowMode.GameFail, OnAdOpened, OnAdClosed);
         PlayReporter.ReportGameMatchEvent();
         EventTracker.ha(isWin ? "Common:win" : "Common:fail");
     }
@@ -177,7 +177,7 @@ public class UIGameOver : UIWindowBase
     {
         base.Close();
         UIManager.InitAds();
-        MagicTavernHelper.lk();
+        RenveVanHelper.lk();
     }
 
     private void SetTimeScalePaused(bool paused)
@@ -205,7 +205,7 @@ public class UIGameOver : UIWindowBase
             return;
         }
 
-        if (GameManager.CurrentLevel.ShowSaleBundle && GameSetting.qh() != RoomSetting.e.Editor && !SaveData.HasBoughtBundle())
+        if (GameManager.CurrentLevel.ShowSaleBundle && GameSetting.GetPlatForm() != GameSetting.PlatForm.Editor && !SaveData.HasBoughtBundle())
         {
             UIManager.GetInstance().OpenWindow<UISaleBundle>(UiWindowId.SaleBundle, delegate(UISaleBundle saleBundle) { saleBundle.SetIapSource(UiPanelId.GameOverSaleBundle); });
         }
@@ -222,14 +222,14 @@ public class UIGameOver : UIWindowBase
         switch (GameManager.CurrentLevel.PopWinType)
         {
             case RoomEntryMode.RoomRandom:
-                if (!RoomSetting.qv().qy())
+                if (!RoomSetting.GetRoomSettingInstance().AreRandomItemsUnlocked())
                 {
                     UIManager.GetInstance().OpenWindow<UIRoomRandom>(UiWindowId.RoomRandom, null);
                 }
 
                 break;
             case RoomEntryMode.RoomUpgrade:
-                if (!RoomSetting.qv().qx())
+                if (!RoomSetting.GetRoomSettingInstance().AreNormalItemsUnlocked())
                 {
                     UIManager.GetInstance().OpenWindow<UIRoomUpgrade>(UiWindowId.RoomUpgrade, null);
                 }
@@ -344,13 +344,13 @@ public class UIGameOver : UIWindowBase
             return time > 0;
         });
         // When time runs out, the same level is reloaded as a fail auto-replay.
-        UIGamePlay.GameLevelStartType = MagicTavernHelper.StartType.FailAutoReplay;
+        UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.FailAutoReplay;
         UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading, delegate(UIPreloading preloading) { preloading.Open(GameManager.CurrentLevel); });
     }
 
     public void ButtonEvent_MoreCoin()
     {
-        AdsManager.iq(AdsManager.AdPlacement.GameOverMoreCoin, null, delegate(bool success)
+        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.GameOverMoreCoin, null, delegate(bool success)
         {
             if (success)
             {
@@ -365,7 +365,7 @@ public class UIGameOver : UIWindowBase
     public void ButtonEvent_Replay()
     {
         Close();
-        UIGamePlay.GameLevelStartType = MagicTavernHelper.StartType.WinReplay;
+        UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.WinReplay;
         UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading, delegate(UIPreloading preloading) { preloading.Open(GameManager.CurrentLevel); });
         EventTracker.ha("Common:button");
         Haptics.Vibrate(1);
@@ -376,12 +376,12 @@ public class UIGameOver : UIWindowBase
         Close();
         if (GoNextEvent != null)
         {
-            LevelConfig level = LevelSetting.qj().qm(GameManager.CurrentLevel.Index + 1);
+            LevelConfig level = LevelSetting.GetLevelSettingInstance().GetLevelAt(GameManager.CurrentLevel.Index + 1);
             GoNextEvent(level);
         }
         else
         {
-            UIGamePlay.GameLevelStartType = MagicTavernHelper.StartType.WinContinue;
+            UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.WinContinue;
             UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading, delegate(UIPreloading preloading) { preloading.Open(null); });
         }
 
@@ -393,7 +393,7 @@ public class UIGameOver : UIWindowBase
     {
         // The countdown pauses only if the ad call returns true. A failed or cancelled ad resumes
         // it, while success leaves this window.
-        if (AdsManager.iq(AdsManager.AdPlacement.GameOverSkip, null, delegate(bool success)
+        if (AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.GameOverSkip, null, delegate(bool success)
         {
             if (success)
             {
@@ -401,7 +401,7 @@ public class UIGameOver : UIWindowBase
                 // Progress is settled before loading so the skipped level counts as passed, and
                 // the next level opens.
                 UIGamePlay.SettleLevelProgress();
-                UIGamePlay.GameLevelStartType = MagicTavernHelper.StartType.FailSkip;
+                UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.FailSkip;
                 UIManager.GetInstance()
                     .OpenWindow<UIPreloading>(UiWindowId.Preloading, delegate(UIPreloading preloading) { preloading.Open(null); });
             }
@@ -420,12 +420,12 @@ public class UIGameOver : UIWindowBase
 
     public void ButtonEvent_Hint()
     {
-        if (AdsManager.iq(AdsManager.AdPlacement.GameOverHint, null, delegate(bool success)
+        if (AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.GameOverHint, null, delegate(bool success)
         {
             if (success)
             {
                 Close();
-                UIGamePlay.GameLevelStartType = MagicTavernHelper.StartType.GameOverHintReplay;
+                UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.GameOverHintReplay;
                 UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading,
                     delegate(UIPreloading preloading) { preloading.Open(GameManager.CurrentLevel); });
             }
@@ -445,7 +445,7 @@ public class UIGameOver : UIWindowBase
     public void ButtonEvent_GiveUpSkip()
     {
         Close();
-        UIGamePlay.GameLevelStartType = MagicTavernHelper.StartType.FailClickReplay;
+        UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.FailClickReplay;
         UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading, delegate(UIPreloading preloading) { preloading.Open(GameManager.CurrentLevel); });
         EventTracker.ha("Common:button");
         Haptics.Vibrate(1);
@@ -467,7 +467,7 @@ public class UIGameOver : UIWindowBase
         {
             UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058"));
             UIManager.GetInstance().CloseAllWindows();
-            LevelConfig level = LevelSetting.qj().qm(GameManager.CurrentLevel.Index + 1);
+            LevelConfig level = LevelSetting.GetLevelSettingInstance().GetLevelAt(GameManager.CurrentLevel.Index + 1);
             UIGameOver.EnterRoomFromWin(RoomSceneManager.CameraState.Normal, level, null);
         }, null);
         EventTracker.ha("Common:button");

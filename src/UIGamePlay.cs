@@ -85,11 +85,11 @@ public class UIGamePlay : UIWindowBase
         // a fresh start. Event ids are 1001 plus the level index, so level index 0 is 1001.
         if(GameLevelStartType == RenveVanHelper.StartType.FailAutoReplay || GameLevelStartType == RenveVanHelper.StartType.FailClickReplay)
         {
-            FacebookEventHelper.LevelRestart(1001 + GameManager.CurrentLevel.Index);
+            FacebookEventHelper.LogLevelRestarted(1001 + GameManager.CurrentLevel.Index);
         }
         else
         {
-            FacebookEventHelper.LevelStart(1001 + GameManager.CurrentLevel.Index);
+            FacebookEventHelper.LogLevelStarted(1001 + GameManager.CurrentLevel.Index);
         }
 
         lastStartType = GameLevelStartType;
@@ -173,7 +173,7 @@ public class UIGamePlay : UIWindowBase
             Close();
             if (!_bWin)
             {
-                FacebookEventHelper.LevelFail(1001 + GameManager.CurrentLevel.Index);
+                FacebookEventHelper.LogLevelFailed(1001 + GameManager.CurrentLevel.Index);
             }
             RenveVanHelper.GameOverShow(_bWin ? RenveVanHelper.FailReason.Win : RenveVanHelper.FailReason.Fail);
 
@@ -206,15 +206,15 @@ public class UIGamePlay : UIWindowBase
 
         // On the last configured level the saved index is set to the level count, one past the
         // final index, and the last-played level goes back to 0.
-        if (GameManager.CurrentLevel.Index >= LevelSetting.Instance().GetLevels().Count - 1)
+        if (GameManager.CurrentLevel.Index >= LevelSetting.GetLevelSettingInstance().GetLevelList().Count - 1)
         {
-            // PassAll fires only when the saved index was still below this level, meaning this is
-            // the first time it is cleared.
+            // LogAllLevelsCompleted fires only when the saved index was still below this level,
+            // meaning this is the first time it is cleared.
             if (SaveData.GetLevelIndex() < GameManager.CurrentLevel.Index)
             {
-                FacebookEventHelper.PassAll();
+                FacebookEventHelper.LogAllLevelsCompleted();
             }
-            SaveData.SetLevelIndex(LevelSetting.Instance().GetLevels().Count);
+            SaveData.SetLevelIndex(LevelSetting.GetLevelSettingInstance().GetLevelList().Count);
             SaveData.SetLevelLastPlay(0);
 
             if (lastStartType != RenveVanHelper.StartType.WinReplay)
@@ -226,18 +226,18 @@ public class UIGamePlay : UIWindowBase
         {
             // The saved index comes from the next level config's own Index field rather than from
             // the current index plus one.
-            SaveData.SetLevelIndex(LevelSetting.Instance().GetLevelConfig(GameManager.CurrentLevel.Index +1).Index);
+            SaveData.SetLevelIndex(LevelSetting.GetLevelSettingInstance().GetLevelAt(GameManager.CurrentLevel.Index +1).Index);
             SaveData.SetLevelLastPlay(GameManager.CurrentLevel.Index + 1);
         }
        
-        FacebookEventHelper.LevelPass(1001 + GameManager.CurrentLevel.Index);
+        FacebookEventHelper.LogLevelComplete(1001 + GameManager.CurrentLevel.Index);
     }
 
     public void ButtonEvent_Skip()
     {
         // Progress is saved only when the ad reports success; a failed or cancelled ad leaves the
         // level as it is.
-        AdsManager.PlayAds(AdsManager.AdPlacement.GamePlaySkip, null, (bool success) => 
+        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.GamePlaySkip, null, (bool success) => 
         {
             if (success)
             {
@@ -255,7 +255,7 @@ public class UIGamePlay : UIWindowBase
 
     public void ButtonEvent_Hint()
     {
-        AdsManager.PlayAds(AdsManager.AdPlacement.GamePlayHint, null, (bool success) =>
+        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.GamePlayHint, null, (bool success) =>
          {
              if (success)
              {
@@ -271,7 +271,7 @@ public class UIGamePlay : UIWindowBase
     public void ButtonEvent_Replay()
     {
         // A manual replay is reported as a fail for the current level before it is reloaded.
-        FacebookEventHelper.LevelFail(1001 + GameManager.CurrentLevel.Index);
+        FacebookEventHelper.LogLevelFailed(1001 + GameManager.CurrentLevel.Index);
 
         RenveVanHelper.GameOverShow(RenveVanHelper.FailReason.GamePlayReplay);
 
@@ -279,7 +279,7 @@ public class UIGamePlay : UIWindowBase
         UIManager.GetInstance().OpenWindow(UiWindowId.Preloading, (UIPreloading _ui) => { _ui.Open(GameManager.CurrentLevel); });
 
         // The ad is requested after the reload window is opened and does not wait for a result.
-        AdsManager.PlayAdsWithoutCallback(AdsManager.AdsShowMode.GamePlayReplay);
+        AdsManager.ShowInterstitial(AdsManager.AdsShowMode.GamePlayReplay);
         EventTracker.PlayUIVioce("Common:button");
         Haptics.Vibrate(1);
     }

@@ -53,7 +53,7 @@ public class UILaunchLoading : UIWindowBase
             PlayerPrefs.SetInt("_FirstPlay_", 1);
             PlayerPrefs.Save();
             UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.MainStart;
-            GameManager.LoadLevel(LevelSetting.Instance().GetLevelConfig(0), false); //跳入第一关
+            GameManager.LoadLevel(LevelSetting.GetLevelSettingInstance().GetLevelAt(0), false); //跳入第一关
             return;
         }
         SceneManager.LoadScene("HouseScene");

@@ -42,8 +42,8 @@ public class UIMainMenu : UIWindowBase
 
         // The chapter is found from the saved level index, and its dots show levels before that
         // index as cleared.
-        LevelConfig levelConfig = LevelSetting.Instance().GetLevelConfig(SaveData.GetLevelIndex());
-        LevelChapterConfig chapterConfig = LevelSetting.Instance().GetChapterConfig(levelConfig);
+        LevelConfig levelConfig = LevelSetting.GetLevelSettingInstance().GetLevelAt(SaveData.GetLevelIndex());
+        LevelChapterConfig chapterConfig = LevelSetting.GetLevelSettingInstance().FindChapterOfLevel(levelConfig);
 
         Label_ChapterIndex[0].text = (chapterConfig.ChapterIndex + 1).ToString();
         // Two labels show the current chapter and the next one, numbered from 1.
@@ -72,7 +72,7 @@ public class UIMainMenu : UIWindowBase
         Btn_OppoMore.gameObject.SetActive(false);
 
         //判断红点
-        foreach (SkinConfig _sc in SkinSetting.Instance().Skins)
+        foreach (SkinConfig _sc in SkinSetting.GetSkinSettingInstance().Skins)
         {
             if (!SkinManager.GetInstance().OwnsSkin(_sc.Key) && SaveData.GetCoin() >= _sc.Price)
             {
@@ -80,19 +80,19 @@ public class UIMainMenu : UIWindowBase
                 break;
             }
         }
-        foreach (RoomItemConfig _sc in RoomSetting.Instance().RandomConfigs)
+        foreach (RoomItemConfig _sc in RoomSetting.GetRoomSettingInstance().RandomConfigs)
         {
             // Affordable unowned random room items light the skin red point, not the room one.
-            if (!_sc.IsFurniture() && _sc.Price > 0 && !RoomDataManager.GetInstance().OwnsItem(_sc.Key) && SaveData.GetCoin() >= _sc.Price)
+            if (!_sc.IsItemLocked() && _sc.Price > 0 && !RoomDataManager.GetInstance().OwnsItem(_sc.Key) && SaveData.GetCoin() >= _sc.Price)
             {
                 RedPoint_Skin.SetActive(true);
                 break;
             }
         }
 
-        foreach (RoomItemConfig _sc in RoomSetting.Instance().NormalConfigs)
+        foreach (RoomItemConfig _sc in RoomSetting.GetRoomSettingInstance().NormalConfigs)
         {
-            if (!_sc.IsFurniture() && _sc.Price > 0 && !RoomDataManager.GetInstance().OwnsItem(_sc.Key) && SaveData.GetCoin() >= _sc.Price)
+            if (!_sc.IsItemLocked() && _sc.Price > 0 && !RoomDataManager.GetInstance().OwnsItem(_sc.Key) && SaveData.GetCoin() >= _sc.Price)
             {
                 RedPoint_Room.SetActive(true);
                 break;
@@ -103,9 +103,9 @@ public class UIMainMenu : UIWindowBase
         // missing.
         if (!RoomDataManager.GetInstance().IsVisitorSlotsFull())
         {
-            foreach (VisitorConfig _sc in RoomSetting.Instance().VisitorConfigs)
+            foreach (VisitorConfig _sc in RoomSetting.GetRoomSettingInstance().VisitorConfigs)
             {
-                if (!RoomDataManager.GetInstance().HasVisitor(_sc.Key) && !_sc.IsSpecial())
+                if (!RoomDataManager.GetInstance().HasVisitor(_sc.Key) && !_sc.IsUnlockLevelReached())
                 {
                     RedPoint_Visitor.SetActive(true);
                     break;

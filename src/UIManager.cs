@@ -290,7 +290,7 @@ public class UIManager : MonoBehaviour
 
     public void ShowFloatingTips(string message)
     {
-        OpenWindow<UIFloatingTips>(UiWindowId.FloatingTips, uiFloatingTips => uiFloatingTips.bfr(message));
+        OpenWindow<UIFloatingTips>(UiWindowId.FloatingTips, uiFloatingTips => uiFloatingTips.ShowTip(message));
     }
 
     public static PlayerInfoItem CreatePlayerInfoItem(Transform target)
@@ -299,13 +299,13 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits for ApplicationScene.gm(), then routes through the consent page when an EU user has
+    /// Waits for ApplicationScene.IsReady(), then routes through the consent page when an EU user has
     /// not verified, or when ads or analytics consent is missing. Otherwise the callback runs
     /// directly.
     /// </summary>
     public IEnumerator WaitThenProceed(Action _callback)
     {
-        yield return new WaitUntil(() => ApplicationScene.gm());
+        yield return new WaitUntil(() => ApplicationScene.IsReady());
 
         if (SaveData.IsGdprEuUser() && !SaveData.IsGdprVerified()
             || (!SaveData.IsGdprAdsAllowed() || !SaveData.IsGdprAnalyticsAllowed()))
@@ -386,12 +386,12 @@ public class UIManager : MonoBehaviour
         // No ad is shown while the consent window is open.
         if(GetInstance().FindWindow<UIGDPR>(UiWindowId.GDPR) != null) 
             return;
-        AdsManager.ix(adType);
+        AdsManager.ShowCrossPromo(adType);
     }
     
     public static void InitAds()
     {
-        AdsManager.iy();
+        AdsManager.HideCrossPromo();
     }
     
     public static void EmptyHook()

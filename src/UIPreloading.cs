@@ -41,24 +41,24 @@ public class UIPreloading : UIWindowBase
         OnOpenEvent = (obj) =>
         {
             // A null config means "continue from save". Both saved indices are clamped to the
-            // vault size first so GetData gets an index in range.
+            // vault size first so GetLevelAt gets an index in range.
             if(obj == null)
             {
-                if(SaveData.GetLevelIndex() > LevelSetting.Instance.LevelVault.Count)
-                    SaveData.SetLevelIndex(LevelSetting.Instance.LevelVault.Count);
-                if(SaveData.GetLevelLastPlay() >= LevelSetting.Instance.LevelVault.Count)
+                if(SaveData.GetLevelIndex() > LevelSetting.GetLevelSettingInstance().GetLevelList().Count)
+                    SaveData.SetLevelIndex(LevelSetting.GetLevelSettingInstance().GetLevelList().Count);
+                if(SaveData.GetLevelLastPlay() >= LevelSetting.GetLevelSettingInstance().GetLevelList().Count)
                     SaveData.SetLevelLastPlay(0);
 
                 // Once every level is done, the level index equals the vault count; replays then
                 // come from the last-played slot, which was reset to 0 when it ran past the end.
-                if(SaveData.GetLevelIndex() < LevelSetting.Instance.LevelVault.Count)
+                if(SaveData.GetLevelIndex() < LevelSetting.GetLevelSettingInstance().GetLevelList().Count)
                 {
-                    obj = LevelSetting.Instance.GetData(SaveData.GetLevelIndex());
+                    obj = LevelSetting.GetLevelSettingInstance().GetLevelAt(SaveData.GetLevelIndex());
                     SaveData.SetLevelLastPlay(obj.Index);
                 }
                 else
                 {
-                    obj = LevelSetting.Instance.GetData(SaveData.GetLevelLastPlay());
+                    obj = LevelSetting.GetLevelSettingInstance().GetLevelAt(SaveData.GetLevelLastPlay());
                 }
             }
             GameManager.LoadLevel(obj, false);

@@ -72,7 +72,7 @@ public class UIRoom : UIWindowBase
 
         Btn_NoAds.gameObject.SetActive(false);
 
-        if(GameSetting.MarketInAppActive != 0 || SaveData.HasBoughtBundle()){
+        if(GameSetting.GetPlatForm() != GameSetting.PlatForm.Default || SaveData.HasBoughtBundle()){
             Btn_Shop.gameObject.SetActive(false);
         }else{
             Btn_Shop.gameObject.SetActive(true);
@@ -125,7 +125,7 @@ public class UIRoom : UIWindowBase
     public void RefreshItems()
     {
         // Drops the old views and the pending queue before rebuilding from the scene's units. Only
-        // residence items that are not yet owned are queued.
+        // normal items that are not yet owned are queued.
         List_Item.ForEach(x => { Destroy(x.gameObject); });
         List_Item.Clear();
         Queue_Show.Clear();
@@ -133,7 +133,7 @@ public class UIRoom : UIWindowBase
         for (int i = 0; i < RoomSceneManager.GetInstance().GetItemUnits().Count; i++)
         {
             var data = RoomSceneManager.GetInstance().GetItemUnits()[i];
-            if (data.m_Config.Type == StoreType.Residence && !RoomDataManager.GetInstance().OwnsItem(data.m_Config.Key))
+            if (data.m_Config.Type == RoomItemConfig.ItemType.Normal && !RoomDataManager.GetInstance().OwnsItem(data.m_Config.Key))
             {
                 Queue_Show.Enqueue(data);
             }
@@ -260,10 +260,10 @@ public class UIRoom : UIWindowBase
         }
         yield return new WaitForSeconds(1.5f);
         // Offers the sale bundle at most once per panel, and only after two video-bought items
-        // with no purchase and store off.
+        // with no purchase and the shop shown.
         if (SaveData.GetCurrentAbMode() == SaveData.AbTestMode.Mode_B || SaveData.GetCurrentAbMode() == SaveData.AbTestMode.Mode_D)
         {
-            if (GameSetting.MarketInAppActive == 0 && !SaveData.HasBoughtBundle() && VideoGetItemTimes >= 2 && b_PopSaleBundle == false)
+            if (GameSetting.GetPlatForm() == GameSetting.PlatForm.Default && !SaveData.HasBoughtBundle() && VideoGetItemTimes >= 2 && b_PopSaleBundle == false)
             {
                 b_PopSaleBundle = true;
                 UIManager.GetInstance().OpenWindow<UISaleBundle>(UiWindowId.SaleBundle, (obj) =>
@@ -310,10 +310,10 @@ public class UIRoom : UIWindowBase
         Haptics.Vibrate(1);
 
         if(RoomGuideMT){
-            MagicTavernHelper.LogAppsFlyer("roomGuide", 4);
+            RenveVanHelper.LogAppsFlyer("roomGuide", 4);
         }
 
-        UIGamePlay.GameLevelStartType = MagicTavernHelper.StartType.RoomNextLevel;
+        UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.RoomNextLevel;
         UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading, x => x.Open(RoomSceneManager.GetLevelConfig()));
     }
 

@@ -14,7 +14,7 @@ public class UIRoomMoney : UIWindowBase
     // Start is called before the first frame update
     IEnumerator Start()
     {
-        MagicTavernHelper.LogAppsFlyer("itemPopup", 0, "", 6);
+        RenveVanHelper.LogAppsFlyer("itemPopup", 0, "", 6);
 
         UIManager.CreatePlayerInfoItem(this.transform);
         Dialog.gameObject.SetActive(false);
@@ -57,13 +57,13 @@ public class UIRoomMoney : UIWindowBase
         EventTracker.PlayStaticEffect("Common:button");
         Haptics.Vibrate(1);
 
-        MagicTavernHelper.LogAppsFlyer("itemPopup", 1, "", 6);
+        RenveVanHelper.LogAppsFlyer("itemPopup", 1, "", 6);
 
-        AdsManager.Show(AdsManager.AdPlacement.RoomMoney, null, isSuccess =>
+        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.RoomMoney, null, isSuccess =>
         {
             if (isSuccess)
             {
-                MagicTavernHelper.LogAppsFlyer("itemPopup", 2, "", 6);
+                RenveVanHelper.LogAppsFlyer("itemPopup", 2, "", 6);
 
                 // Locks both buttons so the 400 coins can only be granted once before the delayed
                 // close.

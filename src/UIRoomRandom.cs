@@ -34,11 +34,11 @@ public class UIRoomRandom : UIWindowBase
         Btn_Nothanks.gameObject.SetActive(false);
 
         // Only items not yet owned and without IsShoot set can be drawn.
-        for (int i = 0; i < RoomSetting.GetInstance().RandomConfigs.Length; i++)
+        for (int i = 0; i < RoomSetting.GetRoomSettingInstance().RandomConfigs.Length; i++)
         {
-            if (!RoomSetting.GetInstance().RandomConfigs[i].IsShoot && !RoomDataManager.GetInstance().OwnsItem(RoomSetting.GetInstance().RandomConfigs[i].Key))
+            if (!RoomSetting.GetRoomSettingInstance().RandomConfigs[i].IsShoot && !RoomDataManager.GetInstance().OwnsItem(RoomSetting.GetRoomSettingInstance().RandomConfigs[i].Key))
             {
-                List_Award.Add(RoomSetting.GetInstance().RandomConfigs[i]);
+                List_Award.Add(RoomSetting.GetRoomSettingInstance().RandomConfigs[i]);
             }
         }
         // The reward is chosen before any ball is tapped, so every ball leads to the same item.
@@ -136,7 +136,7 @@ public class UIRoomRandom : UIWindowBase
         Haptics.Vibrate(1);
 
         RenveVanHelper.LogEvent("itemPopup", new object[] { 1, awardConfig.Key, 3 });
-        AdsManager.ShowReward(AdsManager.AdPlacement.RoomRandom, null, (isShow) =>
+        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.RoomRandom, null, (isShow) =>
         {
             if (isShow)
             {

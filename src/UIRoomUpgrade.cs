@@ -21,11 +21,11 @@ public class UIRoomUpgrade : UIWindowBase
     {
         UIManager.InitAds();
         List<RoomItemConfig> List_Normal = new List<RoomItemConfig>();
-        for (int i = 0; i < RoomSetting.GetInstance().NormalConfigs.Length; i++)
+        for (int i = 0; i < RoomSetting.GetRoomSettingInstance().NormalConfigs.Length; i++)
         {
-            if (!RoomSetting.GetInstance().NormalConfigs[i].IsShoot && !RoomDataManager.GetInstance().OwnsItem(RoomSetting.GetInstance().NormalConfigs[i].Key))
+            if (!RoomSetting.GetRoomSettingInstance().NormalConfigs[i].IsShoot && !RoomDataManager.GetInstance().OwnsItem(RoomSetting.GetRoomSettingInstance().NormalConfigs[i].Key))
             {
-                List_Normal.Add(RoomSetting.GetInstance().NormalConfigs[i]);
+                List_Normal.Add(RoomSetting.GetRoomSettingInstance().NormalConfigs[i]);
             }
         }
         // With nothing to offer the window closes before m_Config is set, so the button handlers
@@ -55,7 +55,7 @@ public class UIRoomUpgrade : UIWindowBase
         Haptics.Vibrate(1);
 
         RenveVanHelper.LogEvent("itemPopup", new object[] { 1, m_Config.Key, 4 });
-        AdsManager.ShowReward(AdsManager.AdPlacement.RoomUpgrade, null, (isShow) =>
+        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.RoomUpgrade, null, (isShow) =>
         {
             if (isShow)
             {
@@ -69,7 +69,7 @@ public class UIRoomUpgrade : UIWindowBase
                 OnCloseOpen = null;
                 Close();
                 
-                LevelSetting.GetInstance().GetLevelConfig(GameManager.CurrentLevel.Index + 1);
+                LevelSetting.GetLevelSettingInstance().GetLevelAt(GameManager.CurrentLevel.Index + 1);
                 UIManager.GetInstance().OpenWindow<UINewAward>(UiWindowId.NewAward, (temp) => {
                     temp.OnCloseOpen = savedCloseOpen;
                     temp.ShowAward(Im_Icon.sprite, false);

@@ -78,16 +78,16 @@ public class UIRoomVisitor : UIWindowBase
             if (GetUIRoomVisitorOpenTimes() <= 0)
             {//第一次打开
                 Btn_Close.gameObject.SetActive(false);
-                List_Visitor.AddRange(RoomSetting.GetInstance().VisitorFirstConfigs);
+                List_Visitor.AddRange(RoomSetting.GetRoomSettingInstance().VisitorFirstConfigs);
                 SetFirstTime(true);
             }
             else
             {
-                for (int i = 0; i < RoomSetting.GetInstance().VisitorConfigs.Length; i++)
+                for (int i = 0; i < RoomSetting.GetRoomSettingInstance().VisitorConfigs.Length; i++)
                 {
-                    if (!RoomDataManager.GetInstance().HasVisitor(RoomSetting.GetInstance().VisitorConfigs[i].Key) && !RoomSetting.GetInstance().VisitorConfigs[i].IsIAP)
+                    if (!RoomDataManager.GetInstance().HasVisitor(RoomSetting.GetRoomSettingInstance().VisitorConfigs[i].Key) && !RoomSetting.GetRoomSettingInstance().VisitorConfigs[i].IsIAP)
                     {
-                        List_Visitor.Add(RoomSetting.GetInstance().VisitorConfigs[i]);
+                        List_Visitor.Add(RoomSetting.GetRoomSettingInstance().VisitorConfigs[i]);
                     }
                 }
             }

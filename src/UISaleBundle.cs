@@ -53,7 +53,7 @@ public class UISaleBundle : UIWindowBase
                 if (IAPSource == UiPanelId.GameOverSaleBundle)
                 {
                     UIManager.GetInstance().CloseAllWindows();
-                    LevelConfig nextLevel = LevelSetting.GetInstance().GetLevelConfig(GameManager.CurrentLevel.Index + 1);
+                    LevelConfig nextLevel = LevelSetting.GetLevelSettingInstance().GetLevelAt(GameManager.CurrentLevel.Index + 1);
                     UIGameOver.EnterRoomFromWin(RoomSceneManager.CameraState.Normal, nextLevel, null);
                 }
             }

@@ -125,7 +125,7 @@ public class UISetting : UIWindowBase
         OnCloseOpen = null;
         Close();
         UIManager.GetInstance().OpenWindow<UICertification>(UiWindowId.Certification, (win) =>{
-            win.SetFrom(UICertification.CertificationType.RealName);
+            win.ShowCertificationType(UICertification.CertificationType.RealName);
         });
     }
 
@@ -136,7 +136,7 @@ public class UISetting : UIWindowBase
         OnCloseOpen = null;
         Close();
         UIManager.GetInstance().OpenWindow<UICertification>(UiWindowId.Certification, (win) =>{
-            win.SetFrom(UICertification.CertificationType.Logout);
+            win.ShowCertificationType(UICertification.CertificationType.Logout);
         });
     }
 
@@ -152,7 +152,7 @@ public class UISetting : UIWindowBase
     void RestoreFinish(string itemID,IapManager.PurchaseResult result)
     {
         // Repeated purchases and iOS sandbox results count as successful restores as well.
-        if (result == IapManager.PurchaseResult.success || result == IapManager.PurchaseResult.RepeatedPurchase || result == IapManager.PurchaseResult.IOSSandboxSuccess)
+        if (result == IapManager.PurchaseResult.Success || result == IapManager.PurchaseResult.RepeatedPurchase || result == IapManager.PurchaseResult.IOSSandboxSuccess)
         {
             Debug.Log("恢复购买成功: " + itemID);
             PlayerPrefs.SetInt("_RestoreSuccess_", 1);

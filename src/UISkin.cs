@@ -61,9 +61,9 @@ public class UISkin : UIWindowBase
     {
         Btn_NoAds.gameObject.SetActive(false);
         
-        // The bundle button shows only in the normal no-ads GM state and while the bundle is
+        // The bundle button shows only on the Default platform and while the bundle is
         // unbought.
-        if((GameSetting.GetNoAdsGMState() != GMNoAdsState.Normal || SaveData.HasBoughtBundle()))
+        if((GameSetting.GetPlatForm() != GameSetting.PlatForm.Default || SaveData.HasBoughtBundle()))
         {
             Btn_Shop.gameObject.SetActive(false);
         }
@@ -86,7 +86,7 @@ public class UISkin : UIWindowBase
         TabCanvas.sortingOrder = GetSortingOrder() + 2;
 
         // Sorts a copy by IndexUI so the shared Skins array keeps its own order.
-        List<SkinConfig> list_skin = new List<SkinConfig>(SkinSetting.Instance().Skins);
+        List<SkinConfig> list_skin = new List<SkinConfig>(SkinSetting.GetSkinSettingInstance().Skins);
         list_skin.Sort((a, b) => { return a.IndexUI.CompareTo(b.IndexUI); });
         GameObject temp = null;
         for (int i = 0; i < list_skin.Count; i++)
@@ -97,10 +97,10 @@ public class UISkin : UIWindowBase
                 temp = GameObject.Instantiate(Obj_Floor, Tab_Root[0].transform);
             }
             PartSkinItem item = GameObject.Instantiate(Obj_Item, temp.transform);
-            item.SetUp(list_skin[i]);
-            // Every skin whose IsUnlockLevel is true is selected in turn, so the last such skin in
+            item.SetConfig(list_skin[i]);
+            // Every skin whose IsSelectShown is true is selected in turn, so the last such skin in
             // IndexUI order ends up selected, with no animation.
-            if(item.IsUnlockLevel())
+            if(item.IsSelectShown)
             {
                 SelectItem(item, false);
             }
@@ -108,20 +108,20 @@ public class UISkin : UIWindowBase
 
         // Pets reuse temp, but i starts at 0 so the first pet always opens a fresh row under
         // Tab_Root[1].
-        for (int i = 0; i < RoomSetting.Instance().RandomConfigs.Length; i++)
+        for (int i = 0; i < RoomSetting.GetRoomSettingInstance().RandomConfigs.Length; i++)
         {
             if (i % 3 == 0)
             {
                 temp = GameObject.Instantiate(Obj_Floor, Tab_Root[1].transform);
             }
             PartPetItem item = GameObject.Instantiate(Obj_Pet, temp.transform);
-            item.Bind(RoomSetting.Instance().RandomConfigs[i]);
+            item.Bind(RoomSetting.GetRoomSettingInstance().RandomConfigs[i]);
         }
 
         m_PlayerInfo = UIManager.CreatePlayerInfoItem(transform);
 
-        LevelConfig config = LevelSetting.Instance().FindConfig(SaveData.GetLevelLastPlay());
-        LevelSetting.Instance().SetCurrentLevelConfig(config);
+        LevelConfig config = LevelSetting.GetLevelSettingInstance().GetLevelAt(SaveData.GetLevelLastPlay());
+        GameManager.CurrentLevel = config;
 
         ButtonEvent_Tab(0);
 
@@ -163,10 +163,10 @@ public class UISkin : UIWindowBase
     {
         if(m_CurrentItem != null)
         {
-            m_CurrentItem.SetSelect(false);
+            m_CurrentItem.IsSelectShown = false;
         }
         m_CurrentItem = item;
-        m_CurrentItem.SetSelect(true);
+        m_CurrentItem.IsSelectShown = true;
 
         SkinManager.GetInstance().SetUseSkin(item.m_Config.Key);
 

@@ -49,7 +49,7 @@ public class UISkinUnlock : UIWindowBase
         }
         // Analytics step 0 marks the popup shown; the last argument is 1 for a level skin and 2
         // otherwise.
-        MagicTavernHelper.Log("itemPopup", 0, m_Config.Key, b_IsLevelSkin ? 1 : 2);
+        RenveVanHelper.Log("itemPopup", 0, m_Config.Key, b_IsLevelSkin ? 1 : 2);
     }
 
     void UnlockSkin()
@@ -86,8 +86,8 @@ public class UISkinUnlock : UIWindowBase
     {
         EventTracker.Play("Common:button");
         Haptics.Vibrate(1);
-        MagicTavernHelper.Log("itemPopup", 1, m_Config.Key, b_IsLevelSkin ? 1 : 2);
-        AdsManager.PlayRewardVideo(b_IsLevelSkin ? AdsManager.AdPlacement.UnlockLevelSkin : AdsManager.AdPlacement.UnlockSkin,
+        RenveVanHelper.Log("itemPopup", 1, m_Config.Key, b_IsLevelSkin ? 1 : 2);
+        AdsManager.ShowRewardedVideo(b_IsLevelSkin ? AdsManager.AdPlacement.LevelGetSkin : AdsManager.AdPlacement.ProgressGetSkin,
              null,
            delegate (bool value)
            {
@@ -95,8 +95,8 @@ public class UISkinUnlock : UIWindowBase
                if (value)
                {
                    UnlockSkin(); 
-                   MagicTavernHelper.Log("itemPopup", 2, m_Config.Key, b_IsLevelSkin ? 1 : 2);
-                   MagicTavernHelper.Log("getItem", m_Config.Key, b_IsLevelSkin ? 3 : 4);
+                   RenveVanHelper.Log("itemPopup", 2, m_Config.Key, b_IsLevelSkin ? 1 : 2);
+                   RenveVanHelper.Log("getItem", m_Config.Key, b_IsLevelSkin ? 3 : 4);
                }
            });
     }
