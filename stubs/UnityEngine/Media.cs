@@ -43,7 +43,27 @@ namespace UnityEngine
         internal AnimationEvent[] events = new AnimationEvent[0];
         public AnimationEvent[] animationEvents => events;
         public void AddEvent(AnimationEvent e) => events = events.Append(e).OrderBy(x => x.time).ToArray();
-        public void SampleAnimation(GameObject go, float time) { }
+        internal readonly List<(string path, string property, AnimationCurve curve)> curves = new List<(string, string, AnimationCurve)>();
+        /// <summary>A curve on a Transform property (localPosition.x, localEulerAngles.z, localScale.y...).</summary>
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            curves.RemoveAll(c => c.path == relativePath && c.property == propertyName);
+            curves.Add((relativePath, propertyName, curve));
+            if (curve.length > 0) length = Math.Max(length, curve.keys.Max(k => k.time));
+        }
+        public void SampleAnimation(GameObject go, float time)
+        {
+            foreach (var (path, property, curve) in curves)
+            {
+                var t = path == "" ? go.transform : go.transform.Find(path);
+                var parts = property.Split('.');
+                if (t == null || parts.Length != 2) continue;
+                int i = parts[1][0] - 'x';
+                var v = parts[0] == "localPosition" ? t.localPosition : parts[0] == "localScale" ? t.localScale : t.localEulerAngles;
+                v[i] = curve.Evaluate(time);
+                if (parts[0] == "localPosition") t.localPosition = v; else if (parts[0] == "localScale") t.localScale = v; else t.localEulerAngles = v;
+            }
+        }
     }
 
     public sealed class AnimationState
@@ -135,8 +155,9 @@ namespace UnityEngine
                 if (s.time >= s.length)
                 {
                     if (s.wrapMode == WrapMode.Loop || wrapMode == WrapMode.Loop) { s.time -= s.length; Fire(s, -1, s.time); }
-                    else Finish(s);
+                    else { s.clip.SampleAnimation(gameObject, s.length); Finish(s); continue; }
                 }
+                s.clip.SampleAnimation(gameObject, s.time);
             }
         }
 
@@ -232,7 +253,7 @@ namespace UnityEngine
         public int channels => 2;
     }
 
-    public static class AudioListener
+    public sealed class AudioListener : Behaviour
     {
         public static bool pause { get; set; }
         public static float volume { get; set; } = 1;

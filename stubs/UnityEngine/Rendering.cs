@@ -72,6 +72,12 @@ namespace UnityEngine
         }
         public Ray ViewportPointToRay(Vector3 v) => ScreenPointToRay(ViewportToScreenPoint(v));
         public void Render() { }
+        public void CopyFrom(Camera o)
+        {
+            orthographic = o.orthographic; orthographicSize = o.orthographicSize; fieldOfView = o.fieldOfView; nearClipPlane = o.nearClipPlane;
+            farClipPlane = o.farClipPlane; depth = o.depth; cullingMask = o.cullingMask; clearFlags = o.clearFlags; backgroundColor = o.backgroundColor;
+            transform.position = o.transform.position; transform.rotation = o.transform.rotation;
+        }
     }
 
     public class Shader : Object
@@ -218,6 +224,10 @@ namespace UnityEngine
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100;
         public Vector4 border => Vector4.zero;
+        /// <summary>The sprite's quad in local units around its pivot.</summary>
+        public Vector2[] vertices { get { var mn = -pivot / pixelsPerUnit; var mx = (rect.size - pivot) / pixelsPerUnit; return new[] { mn, new Vector2(mn.x, mx.y), mx, new Vector2(mx.x, mn.y) }; } }
+        public ushort[] triangles => new ushort[] { 0, 1, 2, 2, 3, 0 };
+        public Vector2[] uv => new[] { new Vector2(0, 0), new Vector2(0, 1), new Vector2(1, 1), new Vector2(1, 0) };
         public Sprite() { texture = new Texture2D(); rect = new Rect(0, 0, texture.width, texture.height); pivot = rect.size / 2; }
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100);
@@ -233,6 +243,7 @@ namespace UnityEngine
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Color[] colors { get; set; } = new Color[0];
         public int vertexCount => vertices.Length;
+        public int subMeshCount { get; set; } = 1;
         public Bounds bounds { get; set; }
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
         public void RecalculateBounds()
@@ -269,6 +280,10 @@ namespace UnityEngine
         public Material[] sharedMaterials { get => m_Material != null ? new[] { m_Material }.Concat(m_Materials.Skip(1)).ToArray() : m_Materials; set { m_Materials = value; m_Material = value.FirstOrDefault(); } }
         public Material[] materials { get => new[] { material }; set => sharedMaterials = value; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        MaterialPropertyBlock block;
+        public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.Clear(); if (block != null) dest.CopyFrom(block); }
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { block = new MaterialPropertyBlock(); if (properties != null) block.CopyFrom(properties); }
+        public bool HasPropertyBlock() => block != null;
     }
 
     public sealed class MeshFilter : Component
@@ -313,6 +328,7 @@ namespace UnityEngine
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public bool useWorldSpace { get; set; } = true;
+        public Gradient colorGradient { get; set; } = new Gradient();
         public bool loop { get; set; }
         public int numCapVertices { get; set; }
         public int numCornerVertices { get; set; }
@@ -333,8 +349,27 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
         public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
         public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
+        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera, int submeshIndex) { }
         public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation) { }
         public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
+    }
+
+    public static class GL
+    {
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+        public static void PushMatrix() { }
+        public static void PopMatrix() { }
+        public static void LoadOrtho() { }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawLine(Vector3 a, Vector3 b) { }
     }
 
     public class Font : Object

@@ -1,0 +1,321 @@
+// Stand-in for UnityEngine.EventSystems: event data, handler interfaces, EventTrigger,
+// ExecuteEvents and the EventSystem. PointerRouter plays the input module: each frame it takes the
+// pointers from Input, finds through the main camera the UI graphic or the 2D collider under each
+// (UI first), and sends the pointer, drag and click events as Unity's input module does; it also
+// sends OnMouseDown/OnMouseDrag/OnMouseUp to colliders. Tap(object) sends a tap to a named object.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
+
+    public enum MoveDirection { Left, Up, Right, Down, None }
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { currentInputModule = null; }
+        public BaseInputModule currentInputModule { get; }
+        public GameObject selectedObject { get => EventSystem.current?.currentSelectedGameObject; set => EventSystem.current?.SetSelectedGameObject(value); }
+        public bool used { get; private set; }
+        public void Use() => used = true;
+        public void Reset() => used = false;
+    }
+
+    public class AxisEventData : BaseEventData
+    {
+        public AxisEventData(EventSystem es) : base(es) { }
+        public Vector2 moveVector { get; set; }
+        public MoveDirection moveDir { get; set; }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject { get; set; }
+        public float distance;
+        public Vector3 worldPosition, worldNormal;
+        public Vector2 screenPosition;
+        public int sortingOrder, depth, index;
+        public bool isValid => gameObject != null;
+        public void Clear() => this = default;
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+        public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public int pointerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public Vector2 scrollDelta { get; set; }
+        public InputButton button { get; set; }
+        public int clickCount { get; set; }
+        public float clickTime { get; set; }
+        public bool eligibleForClick { get; set; }
+        public bool useDragThreshold { get; set; } = true;
+        public bool dragging { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
+        public RaycastResult pointerPressRaycast { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject lastPress { get; set; }
+        public GameObject rawPointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public List<GameObject> hovered { get; } = new List<GameObject>();
+        public Camera enterEventCamera => Camera.main;
+        public Camera pressEventCamera => Camera.main;
+        public bool IsPointerMoving() => delta.sqrMagnitude > 0;
+        public bool IsScrolling() => false;
+    }
+
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() => isActiveAndEnabled;
+        public bool IsDestroyed() => this == null;
+    }
+
+    public abstract class BaseInputModule : UIBehaviour { }
+    public class StandaloneInputModule : BaseInputModule { }
+    public class TouchInputModule : BaseInputModule { }
+    public abstract class BaseRaycaster : UIBehaviour { }
+    public class PhysicsRaycaster : BaseRaycaster { }
+    public class Physics2DRaycaster : PhysicsRaycaster { }
+
+    public class EventSystem : UIBehaviour
+    {
+        static readonly List<EventSystem> systems = new List<EventSystem>();
+        public static EventSystem current { get => systems.FirstOrDefault(s => s != null && s.isActiveAndEnabled); set { } }
+        public GameObject firstSelectedGameObject;
+        public int pixelDragThreshold = 10;
+        public bool sendNavigationEvents = true;
+        public GameObject currentSelectedGameObject { get; private set; }
+        public bool alreadySelecting => false;
+        public bool isFocused => true;
+
+        protected virtual void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
+        protected virtual void OnDisable() => systems.Remove(this);
+
+        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
+        public void SetSelectedGameObject(GameObject selected, BaseEventData data)
+        {
+            if (selected == currentSelectedGameObject) return;
+            ExecuteEvents.Execute<IDeselectHandler>(currentSelectedGameObject, data, (h, d) => h.OnDeselect(d));
+            currentSelectedGameObject = selected;
+            ExecuteEvents.Execute<ISelectHandler>(selected, data, (h, d) => h.OnSelect(d));
+        }
+        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
+        public bool IsPointerOverGameObject(int pointerId) => PointerRouter.OverUI(pointerId < 0 ? 0 : pointerId);
+        public void RaycastAll(PointerEventData data, List<RaycastResult> results)
+        {
+            results.Clear();
+            var hit = PointerRouter.Raycast(data.position);
+            if (hit.isValid) results.Add(hit);
+        }
+    }
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+        public static EventFunction<IPointerEnterHandler> pointerEnterHandler => (h, d) => h.OnPointerEnter((PointerEventData)d);
+        public static EventFunction<IPointerExitHandler> pointerExitHandler => (h, d) => h.OnPointerExit((PointerEventData)d);
+        public static EventFunction<IPointerDownHandler> pointerDownHandler => (h, d) => h.OnPointerDown((PointerEventData)d);
+        public static EventFunction<IPointerUpHandler> pointerUpHandler => (h, d) => h.OnPointerUp((PointerEventData)d);
+        public static EventFunction<IPointerClickHandler> pointerClickHandler => (h, d) => h.OnPointerClick((PointerEventData)d);
+        public static EventFunction<IBeginDragHandler> beginDragHandler => (h, d) => h.OnBeginDrag((PointerEventData)d);
+        public static EventFunction<IDragHandler> dragHandler => (h, d) => h.OnDrag((PointerEventData)d);
+        public static EventFunction<IEndDragHandler> endDragHandler => (h, d) => h.OnEndDrag((PointerEventData)d);
+        public static EventFunction<ISubmitHandler> submitHandler => (h, d) => h.OnSubmit(d);
+
+        public static bool Execute<T>(GameObject target, BaseEventData data, EventFunction<T> f) where T : IEventSystemHandler
+        {
+            if (target == null || !target.activeInHierarchy) return false;
+            var hs = target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
+            foreach (var h in hs)
+            {
+                try { f(h, data); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+            return hs.Length > 0;
+        }
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root?.transform; t != null; t = t.parent)
+                if (t.gameObject.GetComponents<T>().Any(h => !(h is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
+            return null;
+        }
+        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => go != null && go.GetComponents<T>().Length > 0;
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData data, EventFunction<T> f) where T : IEventSystemHandler
+        {
+            var h = GetEventHandler<T>(root);
+            if (h != null) Execute(h, data, f);
+            return h;
+        }
+    }
+
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IDragHandler, IDropHandler, IPointerDownHandler,
+        IPointerUpHandler, IPointerClickHandler, ISelectHandler, IDeselectHandler, IScrollHandler, IMoveHandler, IUpdateSelectedHandler,
+        IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, ISubmitHandler, ICancelHandler
+    {
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
+        public virtual void OnDrag(PointerEventData eventData) { }
+        public virtual void OnDrop(PointerEventData eventData) { }
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerClick(PointerEventData eventData) { }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
+        public virtual void OnScroll(PointerEventData eventData) { }
+        public virtual void OnMove(AxisEventData eventData) { }
+        public virtual void OnUpdateSelected(BaseEventData eventData) { }
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
+        public virtual void OnBeginDrag(PointerEventData eventData) { }
+        public virtual void OnEndDrag(PointerEventData eventData) { }
+        public virtual void OnSubmit(BaseEventData eventData) { }
+        public virtual void OnCancel(BaseEventData eventData) { }
+    }
+
+    /// <summary>The input module of this stand-in (see the file's head).</summary>
+    public static class PointerRouter
+    {
+        sealed class State { public PointerEventData data; public GameObject mouseDown; public bool overUI; }
+        static readonly Dictionary<int, State> states = new Dictionary<int, State>();
+        static PointerRouter() { Engine.Resetting += () => states.Clear(); }
+
+        internal static bool OverUI(int id) => states.TryGetValue(id, out var s) && s.overUI;
+
+        /// <summary>The UI graphic under a screen point, else the 2D collider under it through the main camera.</summary>
+        public static RaycastResult Raycast(Vector2 screen)
+        {
+            var ui = Graphic.RaycastAt(screen);
+            if (ui != null) return new RaycastResult { gameObject = ui.gameObject, screenPosition = screen, worldPosition = ui.transform.position, sortingOrder = ui.canvas?.sortingOrder ?? 0 };
+            var col = ColliderAt(screen, out var world);
+            return col == null ? new RaycastResult { screenPosition = screen } : new RaycastResult { gameObject = col.gameObject, screenPosition = screen, worldPosition = world };
+        }
+
+        static Collider2D ColliderAt(Vector2 screen, out Vector3 world)
+        {
+            world = default;
+            var cam = Camera.main;
+            if (cam == null) return null;
+            world = cam.ScreenToWorldPoint(new Vector3(screen.x, screen.y, -cam.transform.position.z));
+            var camZ = cam.transform.position.z;
+            return Physics2D.OverlapPointAll(world, cam.cullingMask)
+                .OrderByDescending(c => c.GetComponent<Renderer>()?.sortingOrder ?? 0)
+                .ThenBy(c => Mathf.Abs(c.transform.position.z - camZ)).FirstOrDefault();
+        }
+
+        internal static void Process()
+        {
+            foreach (var (id, pos, delta, phase) in Input.Pointers())
+            {
+                if (!states.TryGetValue(id, out var s)) states[id] = s = new State();
+                var es = EventSystem.current;
+                var hit = Raycast(pos);
+                s.overUI = hit.isValid && hit.gameObject.GetComponent<Graphic>() != null;
+                if (phase == TouchPhase.Began)
+                {
+                    s.data = new PointerEventData(es) { pointerId = id, position = pos, pressPosition = pos, pointerCurrentRaycast = hit, pointerPressRaycast = hit, eligibleForClick = true, clickCount = 1, clickTime = Time.unscaledTime };
+                    if (!s.overUI) { var col = ColliderAt(pos, out _); s.mouseDown = col?.gameObject; if (id == 0 && col != null) Send(col.gameObject, "OnMouseDown"); }
+                    if (es == null) continue;
+                    var d = s.data;
+                    var press = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(hit.gameObject, d, (h, e) => h.OnPointerDown((PointerEventData)e))
+                                ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit.gameObject);
+                    d.pointerPress = press; d.rawPointerPress = hit.gameObject; d.pointerEnter = hit.gameObject;
+                    es.SetSelectedGameObject(ExecuteEvents.GetEventHandler<ISelectHandler>(hit.gameObject));
+                    d.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(hit.gameObject);
+                    if (d.pointerDrag != null) ExecuteEvents.Execute<IInitializePotentialDragHandler>(d.pointerDrag, d, (h, e) => h.OnInitializePotentialDrag((PointerEventData)e));
+                    continue;
+                }
+                if (s.data == null) continue;
+                var data = s.data;
+                data.position = pos; data.delta = delta; data.pointerCurrentRaycast = hit;
+                if (phase == TouchPhase.Moved || phase == TouchPhase.Stationary)
+                {
+                    if (id == 0 && s.mouseDown != null) Send(s.mouseDown, "OnMouseDrag");
+                    if (data.pointerDrag == null || EventSystem.current == null) continue;
+                    if (!data.dragging && (!data.useDragThreshold || (pos - data.pressPosition).magnitude >= (EventSystem.current?.pixelDragThreshold ?? 10)))
+                    {
+                        ExecuteEvents.Execute<IBeginDragHandler>(data.pointerDrag, data, (h, e) => h.OnBeginDrag((PointerEventData)e));
+                        data.dragging = true;
+                        if (data.pointerPress != data.pointerDrag)
+                        {
+                            ExecuteEvents.Execute<IPointerUpHandler>(data.pointerPress, data, (h, e) => h.OnPointerUp((PointerEventData)e));
+                            data.eligibleForClick = false; data.pointerPress = null; data.rawPointerPress = null;
+                        }
+                    }
+                    if (data.dragging && phase == TouchPhase.Moved) ExecuteEvents.Execute<IDragHandler>(data.pointerDrag, data, (h, e) => h.OnDrag((PointerEventData)e));
+                }
+                else if (phase == TouchPhase.Ended)
+                {
+                    if (id == 0 && s.mouseDown != null)
+                    {
+                        Send(s.mouseDown, "OnMouseUp");
+                        if (ColliderAt(pos, out _)?.gameObject == s.mouseDown) Send(s.mouseDown, "OnMouseUpAsButton");
+                    }
+                    s.mouseDown = null;
+                    if (EventSystem.current != null)
+                    {
+                        ExecuteEvents.Execute<IPointerUpHandler>(data.pointerPress, data, (h, e) => h.OnPointerUp((PointerEventData)e));
+                        var click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit.gameObject);
+                        if (data.eligibleForClick && data.pointerPress != null && click == data.pointerPress)
+                            ExecuteEvents.Execute<IPointerClickHandler>(click, data, (h, e) => h.OnPointerClick((PointerEventData)e));
+                        if (data.dragging)
+                        {
+                            ExecuteEvents.ExecuteHierarchy<IDropHandler>(hit.gameObject, data, (h, e) => h.OnDrop((PointerEventData)e));
+                            ExecuteEvents.Execute<IEndDragHandler>(data.pointerDrag, data, (h, e) => h.OnEndDrag((PointerEventData)e));
+                        }
+                    }
+                    s.data = null;
+                }
+            }
+        }
+
+        static void Send(GameObject go, string message)
+        {
+            foreach (var m in go.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Engine.CallMessage(m, message, null, true);
+        }
+
+        /// <summary>A tap on an object: pointer down, up and click, as a finger lifted where it pressed.
+        /// False if the object is inactive, not interactable, or nothing on it handles a tap.</summary>
+        public static bool Tap(GameObject target)
+        {
+            if (target == null || !target.activeInHierarchy) return false;
+            var sel = target.GetComponent<Selectable>();
+            if (sel != null && !sel.IsInteractable()) return false;
+            var screen = (Vector2)target.transform.position;
+            var data = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen, eligibleForClick = true, clickCount = 1,
+                pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = screen } };
+            data.pointerPressRaycast = data.pointerCurrentRaycast;
+            var down = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(target, data, (h, e) => h.OnPointerDown((PointerEventData)e));
+            var click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            data.pointerPress = down ?? click;
+            ExecuteEvents.Execute<IPointerUpHandler>(data.pointerPress, data, (h, e) => h.OnPointerUp((PointerEventData)e));
+            if (click != null) ExecuteEvents.Execute<IPointerClickHandler>(click, data, (h, e) => h.OnPointerClick((PointerEventData)e));
+            if (down == null && click == null && target.GetComponent<Collider2D>() != null) { Send(target, "OnMouseDown"); Send(target, "OnMouseUp"); Send(target, "OnMouseUpAsButton"); return true; }
+            return down != null || click != null;
+        }
+    }
+}

@@ -1,0 +1,131 @@
+// Stand-in for UnityEngine.Networking.UnityWebRequest: sends real HTTP (HttpClient) off the frame
+// loop; the request's operation is done once the answer (or the failure) is in, and a coroutine
+// that yields it waits until then. Also AndroidJavaClass/AndroidJavaObject: there is no Java here,
+// so calls are recorded and answered by a registered stand-in of that Java class, or with defaults.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class UploadHandler : IDisposable
+    {
+        internal byte[] payload;
+        public byte[] data => payload;
+        public string contentType { get; set; }
+        public void Dispose() { }
+    }
+    public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { payload = data; } }
+
+    public class DownloadHandler : IDisposable
+    {
+        internal byte[] bytes = new byte[0];
+        public byte[] data => bytes;
+        public string text => System.Text.Encoding.UTF8.GetString(bytes);
+        public void Dispose() { }
+    }
+    public sealed class DownloadHandlerBuffer : DownloadHandler { }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        static readonly HttpClient client = new HttpClient();
+        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
+        UnityWebRequestAsyncOperation op;
+
+        public UnityWebRequest() { }
+        public UnityWebRequest(string url) : this(url, "GET") { }
+        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
+        public UnityWebRequest(string url, string method, DownloadHandler d, UploadHandler u) : this(url, method) { downloadHandler = d; uploadHandler = u; }
+
+        public string url { get; set; }
+        public string method { get; set; }
+        public int timeout { get; set; }
+        public UploadHandler uploadHandler { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        public bool isDone => op != null && op.isDone;
+        public string error { get; private set; }
+        public long responseCode { get; private set; }
+        public Result result { get; private set; }
+        public bool isNetworkError => result == Result.ConnectionError;
+        public bool isHttpError => result == Result.ProtocolError;
+        public void SetRequestHeader(string name, string value) => headers[name] = value;
+        public string GetRequestHeader(string name) => headers.TryGetValue(name, out var v) ? v : null;
+
+        public static UnityWebRequest Get(string url) => new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null);
+        public static UnityWebRequest Post(string url, string postData) =>
+            new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(postData ?? "")) { contentType = "application/x-www-form-urlencoded" });
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var msg = new HttpRequestMessage(new HttpMethod(method ?? "GET"), url);
+            if (uploadHandler != null)
+            {
+                msg.Content = new ByteArrayContent(uploadHandler.payload ?? new byte[0]);
+                if (headers.TryGetValue("Content-Type", out var ct) || uploadHandler.contentType != null)
+                    msg.Content.Headers.TryAddWithoutValidation("Content-Type", ct ?? uploadHandler.contentType);
+            }
+            foreach (var h in headers.Where(h => h.Key != "Content-Type")) msg.Headers.TryAddWithoutValidation(h.Key, h.Value);
+            Task.Run(async () =>
+            {
+                try
+                {
+                    var resp = await client.SendAsync(msg);
+                    responseCode = (long)resp.StatusCode;
+                    var body = await resp.Content.ReadAsByteArrayAsync();
+                    if (downloadHandler != null) downloadHandler.bytes = body;
+                    if (resp.IsSuccessStatusCode) result = Result.Success;
+                    else { result = Result.ProtocolError; error = "HTTP/1.1 " + responseCode; }
+                }
+                catch (Exception e) { result = Result.ConnectionError; error = e.Message; }
+                op.m_Done = true;
+            });
+            return op;
+        }
+        public void Abort() { }
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        /// <summary>Every call made: (class, method, arguments).</summary>
+        public static readonly List<(string cls, string method, object[] args)> Calls = new List<(string, string, object[])>();
+        static readonly Dictionary<string, Func<string, object[], object>> standIns = new Dictionary<string, Func<string, object[], object>>();
+        static AndroidJavaObject() { Engine.Resetting += () => Calls.Clear(); }
+
+        /// <summary>Registers the stand-in that answers calls on a Java class.</summary>
+        public static void Register(string className, Func<string, object[], object> answer) => standIns[className] = answer;
+
+        protected readonly string className;
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        object Send(string method, object[] args)
+        {
+            Calls.Add((className, method, args ?? new object[0]));
+            return standIns.TryGetValue(className, out var f) ? f(method, args ?? new object[0]) : null;
+        }
+        static T As<T>(object o) => o is T t ? t : default;
+        public void Call(string method, params object[] args) => Send(method, args);
+        public T Call<T>(string method, params object[] args) => As<T>(Send(method, args));
+        public void CallStatic(string method, params object[] args) => Send(method, args);
+        public T CallStatic<T>(string method, params object[] args) => As<T>(Send(method, args));
+        public T GetStatic<T>(string field) => As<T>(Send("get:" + field, null));
+        public T Get<T>(string field) => As<T>(Send("get:" + field, null));
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}

@@ -1,0 +1,460 @@
+// Stand-in for the Unity engine's 2D physics (and the little of 3D physics the scripts use).
+// Colliders are shapes in world space: a skeleton (points or segments, closed for polygons) grown by
+// a radius (circle, capsule, edge radius). Overlap, point and ray queries are computed for real;
+// each fixed step moves rigidbodies by velocity and gravity (no contact solving) and sends
+// trigger and collision enter/stay/exit messages between overlapping colliders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum ForceMode2D { Force, Impulse }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
+    public enum CollisionDetectionMode2D { Discrete, Continuous }
+    public enum CapsuleDirection2D { Vertical, Horizontal }
+
+    public abstract class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public bool usedByEffector;
+        public PhysicsMaterial2D sharedMaterial;
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+        public Bounds bounds
+        {
+            get
+            {
+                var (pts, _, r) = Shape();
+                var b = new Bounds(pts[0], Vector3.zero);
+                foreach (var p in pts) b.Encapsulate(p);
+                b.extents += new Vector3(r, r, 0);
+                return b;
+            }
+        }
+        /// <summary>The shape in world space: skeleton points, whether they close a polygon, and the radius around them.</summary>
+        internal abstract (Vector2[] pts, bool closed, float radius) Shape();
+        internal Vector2 W(Vector2 local) => transform.TransformPoint(local + offset);
+        internal float Scale => Mathf.Max(Mathf.Abs(transform.lossyScale.x), Mathf.Abs(transform.lossyScale.y));
+
+        public bool OverlapPoint(Vector2 p) => Geometry2D.Contains(Shape(), p);
+        public bool IsTouching(Collider2D other) => other != null && Geometry2D.Overlap(Shape(), other.Shape());
+        public bool IsTouchingLayers(int mask = -1) => Physics2D.Colliders().Any(c => c != this && (mask & 1 << c.gameObject.layer) != 0 && IsTouching(c));
+        public Vector2 ClosestPoint(Vector2 p) => Geometry2D.Closest(Shape(), p);
+        public int OverlapCollider(ContactFilter2D filter, Collider2D[] results)
+        {
+            int n = 0;
+            foreach (var c in Physics2D.Colliders()) if (c != this && n < results.Length && IsTouching(c)) results[n++] = c;
+            return n;
+        }
+    }
+
+    public sealed class PhysicsMaterial2D : Object { public float friction = 0.4f, bounciness; }
+    public struct ContactFilter2D { public bool useTriggers; public LayerMask layerMask; public bool useLayerMask; }
+
+    public sealed class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        public float edgeRadius;
+        public bool autoTiling;
+        internal override (Vector2[], bool, float) Shape()
+        {
+            var h = size / 2;
+            return (new[] { W(new Vector2(-h.x, -h.y)), W(new Vector2(-h.x, h.y)), W(new Vector2(h.x, h.y)), W(new Vector2(h.x, -h.y)) }, true, edgeRadius * Scale);
+        }
+    }
+
+    public sealed class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal override (Vector2[], bool, float) Shape() => (new[] { W(Vector2.zero) }, false, radius * Scale);
+    }
+
+    public sealed class CapsuleCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(0.5f, 1);
+        public CapsuleDirection2D direction;
+        internal override (Vector2[], bool, float) Shape()
+        {
+            bool v = direction == CapsuleDirection2D.Vertical;
+            float r = (v ? size.x : size.y) / 2, half = Mathf.Max(0, (v ? size.y : size.x) / 2 - r);
+            var a = v ? new Vector2(0, -half) : new Vector2(-half, 0);
+            return (new[] { W(a), W(-a) }, false, r * Scale);
+        }
+    }
+
+    public sealed class PolygonCollider2D : Collider2D
+    {
+        public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(-0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, -0.5f) };
+        public int pathCount { get => 1; set { } }
+        public Vector2[] GetPath(int i) => points;
+        public void SetPath(int i, Vector2[] path) => points = path;
+        public void SetPath(int i, List<Vector2> path) => points = path.ToArray();
+        public int GetTotalPointCount() => points.Length;
+        internal override (Vector2[], bool, float) Shape() => (points.Select(W).ToArray(), true, 0);
+    }
+
+    public sealed class EdgeCollider2D : Collider2D
+    {
+        public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
+        public float edgeRadius;
+        public int pointCount => points.Length;
+        public int edgeCount => Math.Max(0, points.Length - 1);
+        public bool SetPoints(List<Vector2> p) { points = p.ToArray(); return true; }
+        internal override (Vector2[], bool, float) Shape() => (points.Select(W).ToArray(), false, edgeRadius * Scale);
+    }
+
+    public sealed class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity, gravityScale = 1, drag, angularDrag = 0.05f, inertia = 1;
+        [SerializeField] float m_Mass = 1;
+        public bool useAutoMass, simulated = true, freezeRotation, useFullKinematicContacts;
+        public RigidbodyType2D bodyType;
+        public RigidbodyConstraints2D constraints;
+        public RigidbodyInterpolation2D interpolation;
+        public CollisionDetectionMode2D collisionDetectionMode;
+        Vector2? movePosition; float? moveRotation;
+        bool sleeping;
+
+        public float mass { get => useAutoMass ? Mathf.Max(0.0001f, AutoArea()) : m_Mass; set => m_Mass = value; }
+        float AutoArea() => GetComponentsInChildren<Collider2D>().Sum(c => { var b = c.bounds.size; return b.x * b.y; });
+        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
+        public Vector2 worldCenterOfMass => transform.position;
+        public void MovePosition(Vector2 p) => movePosition = p;
+        public void MoveRotation(float r) => moveRotation = r;
+        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
+        public void AddForce(Vector2 f, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic) velocity += mode == ForceMode2D.Impulse ? f / mass : f / mass * Time.fixedDeltaTime; sleeping = false; }
+        public void AddTorque(float t) => angularVelocity += t / Mathf.Max(inertia, 1e-4f) * Mathf.Rad2Deg * Time.fixedDeltaTime;
+        public void Sleep() { sleeping = true; velocity = Vector2.zero; angularVelocity = 0; }
+        public void WakeUp() => sleeping = false;
+        public bool IsSleeping() => sleeping;
+        public bool IsAwake() => !sleeping;
+
+        internal void Step(float dt)
+        {
+            if (!simulated || !gameObject.activeInHierarchy || bodyType == RigidbodyType2D.Static) return;
+            if (movePosition != null) { position = movePosition.Value; movePosition = null; }
+            if (moveRotation != null) { rotation = moveRotation.Value; moveRotation = null; }
+            if (sleeping) return;
+            if (bodyType == RigidbodyType2D.Dynamic)
+            {
+                velocity += Physics2D.gravity * gravityScale * dt;
+                velocity *= 1f / (1f + drag * dt);
+                angularVelocity *= 1f / (1f + angularDrag * dt);
+            }
+            var v = velocity;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
+            if (v != Vector2.zero) transform.position += (Vector3)(v * dt);
+            if (angularVelocity != 0 && !freezeRotation && (constraints & RigidbodyConstraints2D.FreezeRotation) == 0)
+                transform.rotation = Quaternion.AngleAxis(angularVelocity * dt, Vector3.forward) * transform.rotation;
+        }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; set; }
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public float distance { get; set; }
+        public float fraction { get; set; }
+        public Vector2 centroid => point;
+        public Transform transform => collider?.transform;
+        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
+        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
+    }
+
+    public struct ContactPoint2D
+    {
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public Collider2D collider { get; set; }
+        public Collider2D otherCollider { get; set; }
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
+        public Rigidbody2D otherRigidbody => otherCollider?.attachedRigidbody;
+        public GameObject gameObject => collider?.gameObject;
+        public Transform transform => collider?.transform;
+        public Vector2 relativeVelocity { get; internal set; }
+        public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
+        public int contactCount => contacts.Length;
+        public ContactPoint2D GetContact(int i) => contacts[i];
+        public bool enabled => true;
+    }
+
+    public static class Physics2D
+    {
+        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1, IgnoreRaycastLayer = 1 << 2;
+        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+        public static bool queriesHitTriggers { get; set; } = true;
+        public static bool queriesStartInColliders { get; set; } = true;
+        public static bool autoSimulation { get; set; } = true;
+        static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
+
+        static Physics2D()
+        {
+            Engine.FixedStep += () => { if (autoSimulation) Simulate(Time.fixedDeltaTime); };
+            Engine.Resetting += () => { touching.Clear(); ignored.Clear(); gravity = new Vector2(0, -9.81f); };
+        }
+
+        internal static IEnumerable<Collider2D> Colliders(int mask = AllLayers) =>
+            Object.FindObjectsOfType<Collider2D>().Where(c => (mask & 1 << c.gameObject.layer) != 0 && (queriesHitTriggers || !c.isTrigger));
+
+        public static Collider2D OverlapPoint(Vector2 p, int layerMask = DefaultRaycastLayers) => OverlapPointAll(p, layerMask).FirstOrDefault();
+        public static Collider2D[] OverlapPointAll(Vector2 p, int layerMask = DefaultRaycastLayers) => Colliders(layerMask).Where(c => c.OverlapPoint(p)).ToArray();
+        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) => OverlapBoxAll(point, size, angle, layerMask).FirstOrDefault();
+        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
+        {
+            var q = Quaternion.AngleAxis(angle, Vector3.forward); var h = size / 2;
+            var box = (new[] { new Vector2(-h.x, -h.y), new Vector2(-h.x, h.y), new Vector2(h.x, h.y), new Vector2(h.x, -h.y) }.Select(v => point + (Vector2)(q * v)).ToArray(), true, 0f);
+            return Colliders(layerMask).Where(c => Geometry2D.Overlap(c.Shape(), box)).ToArray();
+        }
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
+            Colliders(layerMask).Where(c => Geometry2D.Overlap(c.Shape(), (new[] { point }, false, radius))).ToArray();
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            var dir = direction.normalized;
+            var hits = new List<RaycastHit2D>();
+            foreach (var c in Colliders(layerMask))
+            {
+                var s = c.Shape();
+                if (Geometry2D.Contains(s, origin))
+                {
+                    if (queriesStartInColliders) hits.Add(new RaycastHit2D { collider = c, point = origin, normal = -dir, distance = 0 });
+                    continue;
+                }
+                if (dir == Vector2.zero) continue;
+                var t = Geometry2D.Ray(s, origin, dir, out var n);
+                if (t <= distance) hits.Add(new RaycastHit2D { collider = c, point = origin + dir * t, normal = n, distance = t, fraction = float.IsInfinity(distance) ? 0 : t / distance });
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+        public static RaycastHit2D Linecast(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers) => Raycast(a, b - a, (b - a).magnitude, layerMask);
+        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true) { if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); } }
+
+        /// <summary>One physics step: move the bodies, then send the contact messages.</summary>
+        public static void Simulate(float dt)
+        {
+            foreach (var rb in Object.FindObjectsOfType<Rigidbody2D>()) rb.Step(dt);
+            var cols = Object.FindObjectsOfType<Collider2D>();
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < cols.Length; i++)
+                for (int j = i + 1; j < cols.Length; j++)
+                {
+                    var a = cols[i]; var b = cols[j];
+                    var ra = a.attachedRigidbody; var rb = b.attachedRigidbody;
+                    if (ra == null && rb == null || ra == rb || ignored.Contains((a, b))) continue;
+                    if (!a.isTrigger && !b.isTrigger && !(ra != null && ra.bodyType == RigidbodyType2D.Dynamic || rb != null && rb.bodyType == RigidbodyType2D.Dynamic)) continue;
+                    if (a.IsTouching(b)) now.Add((a, b));
+                }
+            foreach (var p in now) Contact(p, touching.Contains(p) ? "Stay" : "Enter");
+            foreach (var p in touching.Where(p => !now.Contains(p)).ToArray()) Contact(p, "Exit");
+            touching.Clear(); touching.UnionWith(now);
+        }
+
+        static void Contact((Collider2D a, Collider2D b) p, string phase)
+        {
+            bool trigger = p.a.isTrigger || p.b.isTrigger;
+            Send(p.a, p.b, trigger, phase);
+            Send(p.b, p.a, trigger, phase);
+        }
+
+        static void Send(Collider2D self, Collider2D other, bool trigger, string phase)
+        {
+            if (self == null || other == null || !self.gameObject.activeInHierarchy) return;
+            object arg = other;
+            if (!trigger)
+            {
+                var rel = (other.attachedRigidbody?.velocity ?? Vector2.zero) - (self.attachedRigidbody?.velocity ?? Vector2.zero);
+                var point = Geometry2D.Closest(self.Shape(), other.bounds.center);
+                arg = new Collision2D { collider = other, otherCollider = self, relativeVelocity = rel, contacts = new[] { new ContactPoint2D { point = point, normal = ((Vector2)self.bounds.center - point).normalized, collider = other, otherCollider = self } } };
+            }
+            var message = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
+            var targets = new List<GameObject> { self.gameObject };
+            var body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
+            foreach (var g in targets)
+                foreach (var m in g.GetComponents<MonoBehaviour>())
+                    if (m.isActiveAndEnabled) Engine.CallMessage(m, message, new[] { arg }, true);
+        }
+    }
+
+    /// <summary>Distances, containment and ray casts on shapes given as skeleton + radius.</summary>
+    static class Geometry2D
+    {
+        static IEnumerable<(Vector2, Vector2)> Segments((Vector2[] pts, bool closed, float r) s)
+        {
+            if (s.pts.Length == 1) { yield return (s.pts[0], s.pts[0]); yield break; }
+            for (int i = 0; i + 1 < s.pts.Length; i++) yield return (s.pts[i], s.pts[i + 1]);
+            if (s.closed && s.pts.Length > 2) yield return (s.pts[s.pts.Length - 1], s.pts[0]);
+        }
+
+        static bool InPolygon(Vector2[] p, Vector2 q)
+        {
+            bool inside = false;
+            for (int i = 0, j = p.Length - 1; i < p.Length; j = i++)
+                if ((p[i].y > q.y) != (p[j].y > q.y) && q.x < (p[j].x - p[i].x) * (q.y - p[i].y) / (p[j].y - p[i].y) + p[i].x) inside = !inside;
+            return inside;
+        }
+
+        static Vector2 ClosestOnSegment(Vector2 a, Vector2 b, Vector2 q)
+        {
+            var ab = b - a; float l = ab.sqrMagnitude;
+            return l < 1e-12f ? a : a + ab * Mathf.Clamp01(Vector2.Dot(q - a, ab) / l);
+        }
+
+        internal static Vector2 Closest((Vector2[] pts, bool closed, float r) s, Vector2 q)
+        {
+            if (s.closed && InPolygon(s.pts, q)) return q;
+            var best = Segments(s).Select(e => ClosestOnSegment(e.Item1, e.Item2, q)).OrderBy(c => (c - q).sqrMagnitude).First();
+            var d = (q - best).magnitude;
+            return d <= s.r ? q : best + (q - best) / d * s.r;
+        }
+
+        internal static bool Contains((Vector2[] pts, bool closed, float r) s, Vector2 q) =>
+            s.closed && InPolygon(s.pts, q) || Segments(s).Any(e => (ClosestOnSegment(e.Item1, e.Item2, q) - q).magnitude <= s.r);
+
+        static bool Cross(Vector2 a, Vector2 b, Vector2 c, Vector2 d)
+        {
+            float D(Vector2 p, Vector2 q, Vector2 r) => (q.x - p.x) * (r.y - p.y) - (q.y - p.y) * (r.x - p.x);
+            float d1 = D(c, d, a), d2 = D(c, d, b), d3 = D(a, b, c), d4 = D(a, b, d);
+            return (d1 > 0) != (d2 > 0) && (d3 > 0) != (d4 > 0);
+        }
+
+        static float SegDist(Vector2 a, Vector2 b, Vector2 c, Vector2 d)
+        {
+            if (Cross(a, b, c, d)) return 0;
+            return Mathf.Min(Mathf.Min((ClosestOnSegment(c, d, a) - a).magnitude, (ClosestOnSegment(c, d, b) - b).magnitude),
+                             Mathf.Min((ClosestOnSegment(a, b, c) - c).magnitude, (ClosestOnSegment(a, b, d) - d).magnitude));
+        }
+
+        internal static bool Overlap((Vector2[] pts, bool closed, float r) a, (Vector2[] pts, bool closed, float r) b)
+        {
+            if (a.closed && b.pts.Any(p => InPolygon(a.pts, p)) || b.closed && a.pts.Any(p => InPolygon(b.pts, p))) return true;
+            float reach = a.r + b.r;
+            foreach (var e in Segments(a)) foreach (var f in Segments(b)) if (SegDist(e.Item1, e.Item2, f.Item1, f.Item2) <= reach) return true;
+            return false;
+        }
+
+        /// <summary>Distance along a unit ray to the shape's outline (infinity if missed).</summary>
+        internal static float Ray((Vector2[] pts, bool closed, float r) s, Vector2 o, Vector2 dir, out Vector2 normal)
+        {
+            float best = float.PositiveInfinity; normal = Vector2.zero;
+            foreach (var (a, b) in Segments(s))
+            {
+                if (s.r > 0)
+                {
+                    foreach (var c in new[] { a, b })
+                    {
+                        var oc = o - c; float bq = Vector2.Dot(oc, dir), cq = oc.sqrMagnitude - s.r * s.r, disc = bq * bq - cq;
+                        if (disc < 0) continue;
+                        float t = -bq - Mathf.Sqrt(disc);
+                        if (t >= 0 && t < best) { best = t; normal = (o + dir * t - c).normalized; }
+                    }
+                    var side = (b - a).sqrMagnitude > 0 ? new Vector2(-(b - a).y, (b - a).x).normalized * s.r : Vector2.zero;
+                    foreach (var off in new[] { side, -side }) Edge(a + off, b + off, o, dir, ref best, ref normal);
+                }
+                else Edge(a, b, o, dir, ref best, ref normal);
+            }
+            return best;
+        }
+
+        static void Edge(Vector2 a, Vector2 b, Vector2 o, Vector2 dir, ref float best, ref Vector2 normal)
+        {
+            var e = b - a; float den = dir.x * e.y - dir.y * e.x;
+            if (Mathf.Abs(den) < 1e-9f) return;
+            var ao = a - o;
+            float t = (ao.x * e.y - ao.y * e.x) / den, u = (ao.x * dir.y - ao.y * dir.x) / den;
+            if (t < 0 || u < 0 || u > 1 || t >= best) return;
+            best = t;
+            var n = new Vector2(-e.y, e.x).normalized;
+            normal = Vector2.Dot(n, dir) > 0 ? -n : n;
+        }
+    }
+
+    // ---------- 3D: the few members the scripts use ----------
+    public struct RaycastHit
+    {
+        public Collider collider { get; set; }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Transform transform => collider?.transform;
+        public Rigidbody rigidbody => collider?.attachedRigidbody;
+    }
+
+    public abstract class Collider : Behaviour
+    {
+        public bool isTrigger;
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        public abstract Bounds bounds { get; }
+    }
+    public sealed class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
+    }
+    public sealed class SphereCollider : Collider
+    {
+        public Vector3 center; public float radius = 0.5f;
+        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * (2 * radius * transform.lossyScale.x));
+    }
+    public sealed class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public float mass = 1;
+        public bool isKinematic, useGravity = true;
+    }
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public GameObject gameObject => collider?.gameObject;
+        public Transform transform => collider?.transform;
+        public Rigidbody rigidbody => collider?.attachedRigidbody;
+        public Vector3 relativeVelocity { get; internal set; }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        static IEnumerable<Collider> All(int mask) => Object.FindObjectsOfType<Collider>().Where(c => (mask & 1 << c.gameObject.layer) != 0);
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers) =>
+            All(layerMask).Where(c => c.bounds.Intersects(new Bounds(center, halfExtents * 2))).ToArray();
+        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray, out hit, maxDistance, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            hit = default; float best = maxDistance;
+            foreach (var c in All(layerMask))
+            {
+                var b = c.bounds; float tmin = 0, tmax = best;
+                bool ok = true;
+                for (int i = 0; i < 3 && ok; i++)
+                {
+                    if (Mathf.Abs(ray.direction[i]) < 1e-9f) { ok = ray.origin[i] >= b.min[i] && ray.origin[i] <= b.max[i]; continue; }
+                    float t1 = (b.min[i] - ray.origin[i]) / ray.direction[i], t2 = (b.max[i] - ray.origin[i]) / ray.direction[i];
+                    tmin = Mathf.Max(tmin, Mathf.Min(t1, t2)); tmax = Mathf.Min(tmax, Mathf.Max(t1, t2)); ok = tmin <= tmax;
+                }
+                if (ok && tmin <= best) { best = tmin; hit = new RaycastHit { collider = c, point = ray.GetPoint(tmin), distance = tmin, normal = -ray.direction }; }
+            }
+            return hit.collider != null;
+        }
+    }
+}
