@@ -19,7 +19,6 @@ public static class WJSound2D
     public static void SetMuteSoundEffect(bool mute)
     {
         PlayerPrefsHelper.SaveInt(MuteSoundEffectKey, mute ? 1 : 0);
-        EffectInstance().mute = mute;
     }
 
     public static void SetMuteBackground(bool mute)
@@ -35,7 +34,7 @@ public static class WJSound2D
     }
 
     /// <summary>
-    /// Plays a clip from Resources/Sound once.
+    /// Plays a clip from Resources/Sound once, unless sound effects are muted.
     /// </summary>
     public static void PlaySoundEffect(string clipName, float volume)
     {
