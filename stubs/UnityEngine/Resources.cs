@@ -147,10 +147,10 @@ namespace UnityEngine
 
         static Object ResolveInPrefab(GameObject root, string path, Type t)
         {
-            if (!typeof(GameObject).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)) return Load(path, t);
+            if (t != typeof(Object) && !typeof(GameObject).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)) return Load(path, t);
             var target = path == "" || path == "." ? root.transform : root.transform.Find(path);
             if (target == null) throw new InvalidDataException($"Prefab {root.name}: no object at {path}");
-            if (t == typeof(GameObject)) return target.gameObject;
+            if (t == typeof(GameObject) || t == typeof(Object)) return target.gameObject;
             return target.GetComponent(t) ?? throw new InvalidDataException($"Prefab {root.name}: {path} has no {t.Name}");
         }
 
@@ -159,7 +159,8 @@ namespace UnityEngine
         public static void SetDefaultComponent(Type field, Type component) => concrete[field] = component;
 
         /// <summary>Stands in for the references a designer wires in the editor: each empty
-        /// GameObject or component field of the game's scripts gets a child named after the field.</summary>
+        /// GameObject or component field of the game's scripts gets the child named after the field
+        /// (made if the prefab doesn't list it), carrying that component.</summary>
         static void AddMissingChildren(Component c, int depth)
         {
             if (depth > 3 || c.GetType().Assembly == typeof(Object).Assembly) return;
@@ -169,10 +170,14 @@ namespace UnityEngine
                 if (!typeof(GameObject).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)) continue;
                 if (f.GetValue(c) is Object o && o != null) continue;
                 if (t.IsAbstract && !concrete.TryGetValue(t, out t)) continue;
-                var child = new GameObject(f.Name, true, c.transform is RectTransform || t == typeof(RectTransform) ? typeof(RectTransform) : typeof(Transform));
-                child.transform.SetParent(c.transform, false);
+                var child = c.transform.Find(f.Name)?.gameObject;
+                if (child == null)
+                {
+                    child = new GameObject(f.Name, true, c.transform is RectTransform || t == typeof(RectTransform) ? typeof(RectTransform) : typeof(Transform));
+                    child.transform.SetParent(c.transform, false);
+                }
                 if (t == typeof(GameObject)) { f.SetValue(c, child); continue; }
-                var comp = typeof(Transform).IsAssignableFrom(t) ? child.transform : child.AddComponent(t);
+                var comp = typeof(Transform).IsAssignableFrom(t) ? (t.IsInstanceOfType(child.transform) ? child.transform : child.AddComponent(t)) : child.GetComponent(t) ?? child.AddComponent(t);
                 f.SetValue(c, comp);
                 AddMissingChildren(comp, depth + 1);
             }

@@ -17,15 +17,48 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
+    /// <summary>A listener wired in the editor: a method by name on the target object, with an optional fixed argument.</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string method = "";
+        public string argument;
+    }
+
     [Serializable]
     public abstract class UnityEventBase
     {
+        public List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] internal List<Delegate> listeners = new List<Delegate>();
         protected void Add(Delegate d) => (listeners ??= new List<Delegate>()).Add(d);
         protected void Remove(Delegate d) => listeners?.Remove(d);
         protected Delegate[] Current => listeners?.ToArray() ?? new Delegate[0];
         public void RemoveAllListeners() => listeners?.Clear();
-        public int GetPersistentEventCount() => 0;
+        public int GetPersistentEventCount() => m_PersistentCalls.Count;
+
+        protected void CallPersistent(object[] args)
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+            {
+                var go = call.target as GameObject ?? (call.target as Component)?.gameObject;
+                if (go == null) continue;
+                var receivers = call.target is Component c ? new Component[] { c } : go.GetComponents<MonoBehaviour>();
+                foreach (var r in receivers)
+                {
+                    var m = r.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)
+                        .FirstOrDefault(x => x.Name == call.method && x.GetParameters().Length <= 1);
+                    if (m == null) continue;
+                    var ps = m.GetParameters();
+                    object[] a = ps.Length == 0 ? null
+                        : string.IsNullOrEmpty(call.argument) ? (args.Length > 0 ? new[] { args[0] } : new object[] { null })
+                        : new[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, call.argument) : Convert.ChangeType(call.argument, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+                    try { m.Invoke(r, a); }
+                    catch (System.Reflection.TargetInvocationException e) { throw e.InnerException ?? e; }
+                    break;
+                }
+            }
+        }
     }
 
     [Serializable]
@@ -33,7 +66,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction a) => Add(a);
         public void RemoveListener(UnityAction a) => Remove(a);
-        public void Invoke() { foreach (UnityAction a in Current) a(); }
+        public void Invoke() { CallPersistent(new object[0]); foreach (UnityAction a in Current) a(); }
     }
 
     [Serializable]
@@ -41,7 +74,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> a) => Add(a);
         public void RemoveListener(UnityAction<T0> a) => Remove(a);
-        public void Invoke(T0 v) { foreach (UnityAction<T0> a in Current) a(v); }
+        public void Invoke(T0 v) { CallPersistent(new object[] { v }); foreach (UnityAction<T0> a in Current) a(v); }
     }
 
     [Serializable]
@@ -49,7 +82,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1> a) => Add(a);
         public void RemoveListener(UnityAction<T0, T1> a) => Remove(a);
-        public void Invoke(T0 v, T1 w) { foreach (UnityAction<T0, T1> a in Current) a(v, w); }
+        public void Invoke(T0 v, T1 w) { CallPersistent(new object[] { v, w }); foreach (UnityAction<T0, T1> a in Current) a(v, w); }
     }
 }
 
