@@ -19,7 +19,7 @@ public static class Host
         Scenes.Register();
         Application.logMessageReceived += (text, stack, type) =>
         {
-            if (!Debug.unityLogger.logEnabled && (type == LogType.Error || type == LogType.Exception)) Console.WriteLine($"[{type}] {text}");
+            if (!Debug.unityLogger.logEnabled && (type == LogType.Error || type == LogType.Exception)) Console.WriteLine($"[{type}] {text}" + (type == LogType.Exception ? "\n" + stack : ""));
         };
         SceneManager.LoadScene("ApplicationScene");
         Engine.Step();

@@ -162,7 +162,7 @@ namespace UnityEngine
             }
             protected override JsonContract CreateContract(Type t)
             {
-                var c = base.CreateContract(t);
+                var c = typeof(Object).IsAssignableFrom(t) ? CreateObjectContract(t) : base.CreateContract(t);
                 if (c is JsonObjectContract oc)
                 {
                     if (!t.IsValueType && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
@@ -175,7 +175,6 @@ namespace UnityEngine
                 }
                 return c;
             }
-            protected override JsonDictionaryContract CreateDictionaryContract(Type t) => base.CreateDictionaryContract(t);
         }
 
         /// <summary>Object references: {"instanceID":n} in JsonUtility; in assets and prefabs a path

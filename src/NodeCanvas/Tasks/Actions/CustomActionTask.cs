@@ -223,4 +223,30 @@ namespace NodeCanvas.Tasks.Actions
             }
         }
     }
+
+    [Name("Game Mode Begin")]
+    [Category("✫ Custom")]
+    public class GameModeBegin : ActionTask<Transform>
+    {
+        public GModeBase mode;
+        // Finish keys that win the stage; any other key the mode reports loses it.
+        public string[] winKeys = { "" };
+
+        protected override string info
+        {
+            get { return mode != null ? "Begin " + mode.name : "Begin (no mode)"; }
+        }
+
+        protected override void OnExecute()
+        {
+            // The mode reports its finish key once. The stage's mode is then over, and the key
+            // decides whether the level advances.
+            mode.Begin(key =>
+            {
+                EndAction();
+                GameManager.GetInstance().OnLevelModeOver?.Invoke();
+                GameManager.GetInstance().AdvanceLevel(System.Array.IndexOf(winKeys, key) >= 0);
+            });
+        }
+    }
 }
