@@ -15,6 +15,7 @@ public static class Host
     /// <summary>Fresh engine with its persistentDataPath at saveDir, the scenes registered, and the launch scene loaded.</summary>
     public static void Start(string saveDir)
     {
+        NewProcess();
         Engine.Reset(saveDir);
         Scenes.Register();
         Application.logMessageReceived += (text, stack, type) =>
@@ -24,6 +25,26 @@ public static class Host
         SceneManager.LoadScene("ApplicationScene");
         Engine.Step();
     }
+
+    /// <summary>A launch starts a new process: the game's static fields get back the values they had
+    /// before the first launch (collections and plain objects as fresh copies).</summary>
+    static List<(FieldInfo field, object value)> initialStatics;
+    static void NewProcess()
+    {
+        initialStatics ??= typeof(ApplicationScene).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToList();
+        foreach (var (field, value) in initialStatics) field.SetValue(null, Copy(value));
+    }
+
+    static object Copy(object v) => v switch
+    {
+        null or string or Delegate or UnityEngine.Object => v,
+        Array a => a.Clone(),
+        System.Collections.IEnumerable e => Activator.CreateInstance(v.GetType(), e),
+        _ when v.GetType().IsValueType => v,
+        _ => typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null),
+    };
 
     public static void Wait(float seconds) => Engine.Run(seconds);
 

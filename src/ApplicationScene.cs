@@ -130,6 +130,7 @@ public class ApplicationScene : WJApplication {
         base.gameObject.AddComponent<LevelDataManager>();
         base.gameObject.AddComponent<SkinManager>();
         base.gameObject.AddComponent<RoomDataManager>();
+        base.gameObject.AddComponent<FacebookEventHelper>();
         if (SaveData.GetLevelIndex() < LevelSetting.GetLevelSettingInstance().GetLevelList().Count)
         {
             SaveData.UpdateClearCount(true);

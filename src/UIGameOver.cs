@@ -304,10 +304,11 @@ public class UIGameOver : UIWindowBase
     private IEnumerator HintLightRoutine()
     {
         // Reparenting to the window keeps the light in place while its former parent animates.
+        Transform lightHolder = HintLightTrans.parent;
         HintLightTrans.SetParent(transform);
         Vector3 startPosition = HintLightTrans.position;
         yield return new WaitForSeconds(0.5f);
-        HintLightTrans.parent.GetComponent<Animation>().Play();
+        lightHolder.GetComponent<Animation>().Play();
         yield return new WaitForSeconds(0.5f);
         float elapsed = 0f;
         yield return new WaitWhile(delegate

@@ -208,9 +208,9 @@ public class UIGamePlay : UIWindowBase
         // final index, and the last-played level goes back to 0.
         if (GameManager.CurrentLevel.Index >= LevelSetting.GetLevelSettingInstance().GetLevelList().Count - 1)
         {
-            // LogAllLevelsCompleted fires only when the saved index was still below this level,
+            // LogAllLevelsCompleted fires only when the saved index had not passed this level,
             // meaning this is the first time it is cleared.
-            if (SaveData.GetLevelIndex() < GameManager.CurrentLevel.Index)
+            if (SaveData.GetLevelIndex() <= GameManager.CurrentLevel.Index)
             {
                 FacebookEventHelper.LogAllLevelsCompleted();
             }

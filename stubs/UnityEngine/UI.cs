@@ -24,6 +24,7 @@ namespace UnityEngine.Events
         public Object target;
         public string method = "";
         public string argument;
+        public Object objectArgument;
     }
 
     [Serializable]
@@ -50,7 +51,9 @@ namespace UnityEngine.Events
                         .FirstOrDefault(x => x.Name == call.method && x.GetParameters().Length <= 1);
                     if (m == null) continue;
                     var ps = m.GetParameters();
+                    var p0 = ps.Length == 0 ? null : ps[0].ParameterType;
                     object[] a = ps.Length == 0 ? null
+                        : call.objectArgument != null ? new object[] { call.objectArgument is GameObject og && typeof(Component).IsAssignableFrom(p0) ? og.GetComponent(p0) : call.objectArgument }
                         : string.IsNullOrEmpty(call.argument) ? (args.Length > 0 ? new[] { args[0] } : new object[] { null })
                         : new[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, call.argument) : Convert.ChangeType(call.argument, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
                     try { m.Invoke(r, a); }

@@ -1,0 +1,161 @@
+using System.Linq;
+using Facebook.Unity;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Playing a level from the host's start: stage flow, HUD, result screen and progress.</summary>
+public class LevelTests
+{
+    /// <summary>A later launch whose saved level is index, started from the main menu.</summary>
+    static void PlayLevel(int index, int coins = 0)
+    {
+        Game.Boot();
+        PlayerPrefs.SetInt("_FirstPlay_", 1);
+        PlayerPrefs.SetInt("LevelIndex", index);
+        PlayerPrefs.SetInt("Coin", coins);
+        Host.Wait(5);
+        Host.Tap("Btn_StartGame");
+        Host.Wait(1.5f);
+    }
+
+    /// <summary>Drags the level's Piece onto the named target, as a finger would.</summary>
+    static void DragPieceTo(string target)
+    {
+        Vector2 Screen(string name) => Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
+        var from = Screen("Piece");
+        var to = Screen(target);
+        Host.Pointer(from.x, from.y, true);
+        Host.Pointer(from.x + 20, from.y + 20, true);
+        Host.Pointer(to.x + 20, to.y + 20, true);
+        Host.Wait(1);
+        Host.Pointer(to.x + 20, to.y + 20, false);
+        Host.Wait(1);
+    }
+
+    static T Window<T>() where T : UIWindowBase => Game.Window<T>();
+
+    [Fact]
+    public void WinningByTappingAddsTheCoinsAndContinueLoadsTheNextLevel()
+    {
+        Game.Boot();
+        Host.Wait(5);
+        Host.Tap("Target");
+        Host.Wait(2);
+        Assert.Equal("GameOver", Game.Top);
+        Assert.Equal(50, SaveData.GetCoin());
+        Assert.Equal("50", Window<UIGameOver>().Label_Coin.text);
+        Assert.Equal(1, SaveData.GetLevelIndex());
+        Assert.Equal(1, SaveData.GetLevelLastPlay());
+        Assert.Equal(20, SkinManager.GetInstance().GetProgressValue());
+        Assert.Equal(1, PlayerPrefs.GetInt("first_rate_show"));
+
+        Host.Tap("Btn_MoreCoin");
+        Host.Wait(1);
+        Assert.Equal(250, SaveData.GetCoin());
+
+        Host.Tap("Btn_Continue");
+        Host.Wait(1.5f);
+        Assert.Equal("Level02", Game.Scene);
+        Assert.Equal("GamePlay", Game.Top);
+    }
+
+    [Fact]
+    public void ALostLevelOffersItsRetryChoicesAndReplaysAfterTenSeconds()
+    {
+        PlayLevel(1);
+        DragPieceTo("Wrong");
+        var over = Window<UIGameOver>();
+        Assert.NotNull(over);
+        Assert.False(over.Root_Win.activeSelf);
+        Assert.True(over.Btn_Hint.gameObject.activeSelf);
+        Assert.Equal(1, SaveData.GetLevelIndex());
+        Assert.InRange(int.Parse(over.Label_CountDown.text), 8, 10);
+
+        Host.Wait(10);
+        Assert.Equal("Level02", Game.Scene);
+        Assert.Equal("GamePlay", Game.Top);
+        Assert.Contains(RenveVanHelper.Events, e => e.Name == "level_start" && (RenveVanHelper.StartType)e.Args[0] == RenveVanHelper.StartType.FailAutoReplay);
+    }
+
+    [Fact]
+    public void GivingUpReplaysAndTheResultHintReplaysWithTheHintShown()
+    {
+        PlayLevel(1);
+        DragPieceTo("Wrong");
+        Host.Tap("Btn_GiveUp");
+        Host.Wait(1.5f);
+        Assert.Equal("GamePlay", Game.Top);
+
+        DragPieceTo("Wrong");
+        Host.Tap("Btn_Hint");
+        Host.Wait(2.5f);
+        Assert.Equal("GamePlay", Game.Top);
+        Assert.True(GameManager.GetInstance().HintRoot.activeSelf);
+    }
+
+    [Fact]
+    public void TheHudHintShowsTheHintAfterTheVideoAndSkipSettlesTheLevel()
+    {
+        PlayLevel(2);
+        Host.Tap("Btn_Hint");
+        Host.Wait(0.5f);
+        Assert.True(GameManager.GetInstance().HintRoot.activeSelf);
+        Assert.Contains("GamePlayHint", FileUtils.AdsShown.Last());
+
+        Host.Tap("Btn_Skip");
+        Host.Wait(1.5f);
+        Assert.Equal(3, SaveData.GetLevelIndex());
+        Assert.Equal("Level04", Game.Scene);
+    }
+
+    [Fact]
+    public void ReplayReloadsTheLevelAndAsksForAnInterstitial()
+    {
+        PlayLevel(2);
+        var shown = FileUtils.AdsShown.Count;
+        Host.Tap("Btn_Replay");
+        Host.Wait(1.5f);
+        Assert.Equal("Level03", Game.Scene);
+        Assert.Equal("GamePlay", Game.Top);
+        Assert.Equal(shown + 1, FileUtils.AdsShown.Count);
+    }
+
+    [Fact]
+    public void ClearingTheLastLevelEndsTheListAndContinueReplaysFromTheStart()
+    {
+        PlayLevel(9);
+        DragPieceTo("Right");
+        Assert.Equal(10, SaveData.GetLevelIndex());
+        Assert.Equal(0, SaveData.GetLevelLastPlay());
+        Assert.Contains(FB.Logged, e => e.name == "completed_all_levels");
+        Host.Tap("Btn_Continue");
+        Host.Wait(1.5f);
+        Assert.Equal("Level01", Game.Scene);
+    }
+
+    [Fact]
+    public void FullSkinProgressOpensTheSkinUnlockBeforeTheResultFollowUp()
+    {
+        PlayLevel(3);
+        SkinManager.GetInstance().AddProgress(80);
+        Host.Tap("Target");
+        Host.Wait(2);
+        Assert.Equal("SkinUnlock", Game.Top);
+        Assert.Equal(0, SkinManager.GetInstance().GetProgressValue());
+        Host.Tap("Btn_Close");
+        Host.Wait(0.5f);
+        Assert.Equal("RoomUpgrade", Game.Top);
+    }
+
+    [Fact]
+    public void TheLevelAtTheModeLimitContinuesIntoTheRoom()
+    {
+        PlayLevel(5);
+        Host.Tap("Target");
+        Host.Wait(2);
+        Host.Tap("Btn_Continue");
+        Host.Wait(2);
+        Assert.Equal("HouseScene", Game.Scene);
+        Assert.Equal(RoomSceneManager.CameraState.Normal, RoomSceneManager.GetState());
+    }
+}
