@@ -127,7 +127,10 @@ public class LevelTests
         DragPieceTo("Right");
         Assert.Equal(10, SaveData.GetLevelIndex());
         Assert.Equal(0, SaveData.GetLevelLastPlay());
-        Assert.Contains(FB.Logged, e => e.name == "completed_all_levels");
+        // Once from the saved progress and once from the first clear of the last level.
+        Assert.Equal(2, FB.Logged.Count(e => e.name == "completed_all_levels"));
+        Assert.Equal(1, PlayerPrefs.GetInt("level_achieved_10"));
+        Assert.Equal(1, SaveData.GetClearCount());
         Host.Tap("Btn_Continue");
         Host.Wait(1.5f);
         Assert.Equal("Level01", Game.Scene);
@@ -157,5 +160,47 @@ public class LevelTests
         Host.Wait(2);
         Assert.Equal("HouseScene", Game.Scene);
         Assert.Equal(RoomSceneManager.CameraState.Normal, RoomSceneManager.GetState());
+    }
+
+    [Fact]
+    public void ALevelWithTwoTreesPlaysThemInTurnWithItsStageMarkers()
+    {
+        PlayLevel(2);
+        Engine.SceneBuilders["Level03"] = () =>
+        {
+            Scenes.BuildLevel(LevelSetting.GetLevelSettingInstance().GetLevelAt(2));
+            var second = Scenes.Make("Target2", null, 0, 4);
+            second.AddComponent<BoxCollider2D>();
+            var mode = second.AddComponent<GModeClickSelect>();
+            var tree = GameObject.Find("GameManager").AddComponent<NodeCanvas.DialogueTrees.DialogueTreeController>();
+            tree.actions.Add(new NodeCanvas.Tasks.Actions.GameModeBegin { mode = mode });
+            var manager = GameObject.Find("GameManager").GetComponent<GameManager>();
+            Scenes.Set(manager, "Trees", new[] { GameObject.Find("GameManager").GetComponent<NodeCanvas.DialogueTrees.DialogueTreeController>(), tree });
+        };
+        Host.Tap("Btn_Replay");
+        Host.Wait(2);
+        var markers = Game.Window<UIGamePlay>().Root_LevelPoint;
+        Assert.Equal(2, markers.childCount);
+        Host.Tap("Target");
+        Host.Wait(0.5f);
+        Assert.Equal("GamePlay", Game.Top);
+        Assert.Equal(1, GameManager.GetInstance().GetCurrentTreeIndex());
+        Assert.True(markers.GetChild(1).GetChild(0).gameObject.activeSelf);
+        Host.Tap("Target2");
+        Host.Wait(2);
+        Assert.Equal("GameOver", Game.Top);
+        Assert.Equal(3, SaveData.GetLevelIndex());
+    }
+
+    [Fact]
+    public void TheResultScreenGoesBackToTheHouse()
+    {
+        PlayLevel(1, coins: 70);
+        DragPieceTo("Right");
+        Host.Tap("Btn_Main");
+        Host.Wait(2);
+        Assert.Equal("HouseScene", Game.Scene);
+        Assert.Equal("MainMenu", Game.Top);
+        Assert.Equal("120", Game.Window<UIMainMenu>().GetComponentInChildren<PlayerInfoCurrency>().Label_Num.text);
     }
 }
