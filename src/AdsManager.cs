@@ -524,7 +524,7 @@ public partial class AdsManager : MonoBehaviour
                 return;
             }
             //上报--未开启
-            RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentNativePlacement, RenveVanHelper.AdStatusReason.NotReady );
+            RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
             Debug.Log( "Native is not ready" );
         }
     }
@@ -596,7 +596,7 @@ public partial class AdsManager : MonoBehaviour
                 return;
             }
             //上报不可播控
-            RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.NotReady );
+            RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
 
             Debug.Log( "Cross is not ready" );
         }
