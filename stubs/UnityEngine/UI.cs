@@ -17,13 +17,14 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
-    /// <summary>A listener wired in the editor: a method by name on the target object, with an optional fixed argument.</summary>
+    /// <summary>A listener wired in the editor: a method by name on the target object, with an optional fixed argument (a value, or an object of the same prefab).</summary>
     [Serializable]
     public class PersistentCall
     {
         public Object target;
         public string method = "";
         public string argument;
+        public Object objectArgument;
     }
 
     [Serializable]
@@ -51,6 +52,7 @@ namespace UnityEngine.Events
                     if (m == null) continue;
                     var ps = m.GetParameters();
                     object[] a = ps.Length == 0 ? null
+                        : call.objectArgument != null ? new object[] { call.objectArgument is GameObject og && typeof(Component).IsAssignableFrom(ps[0].ParameterType) ? og.GetComponent(ps[0].ParameterType) : call.objectArgument }
                         : string.IsNullOrEmpty(call.argument) ? (args.Length > 0 ? new[] { args[0] } : new object[] { null })
                         : new[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, call.argument) : Convert.ChangeType(call.argument, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
                     try { m.Invoke(r, a); }
