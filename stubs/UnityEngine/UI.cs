@@ -17,7 +17,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
-    /// <summary>A listener wired in the editor: a method by name on the target object, with an optional fixed argument (a value, or an object of the same prefab).</summary>
+    /// <summary>A listener wired in the editor: a method by name on the target object, with an optional fixed argument.</summary>
     [Serializable]
     public class PersistentCall
     {
@@ -51,8 +51,9 @@ namespace UnityEngine.Events
                         .FirstOrDefault(x => x.Name == call.method && x.GetParameters().Length <= 1);
                     if (m == null) continue;
                     var ps = m.GetParameters();
+                    var p0 = ps.Length == 0 ? null : ps[0].ParameterType;
                     object[] a = ps.Length == 0 ? null
-                        : call.objectArgument != null ? new object[] { call.objectArgument is GameObject og && typeof(Component).IsAssignableFrom(ps[0].ParameterType) ? og.GetComponent(ps[0].ParameterType) : call.objectArgument }
+                        : call.objectArgument != null ? new object[] { call.objectArgument is GameObject og && typeof(Component).IsAssignableFrom(p0) ? og.GetComponent(p0) : call.objectArgument }
                         : string.IsNullOrEmpty(call.argument) ? (args.Length > 0 ? new[] { args[0] } : new object[] { null })
                         : new[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, call.argument) : Convert.ChangeType(call.argument, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
                     try { m.Invoke(r, a); }
