@@ -4,10 +4,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>A later launch (the first level already played) with these saved values, booted to the main menu.</summary>
+/// <summary>A later launch (the first level already played) with these saved values, booted to the main menu;
+/// gmTools stands for Game Setting's m_Test_ShowGMTools (this launch's settings asset).</summary>
 static class Menu
 {
-    public static UIMainMenu Boot(params (string key, int value)[] prefs)
+    public static UIMainMenu Boot(params (string key, int value)[] prefs) => Boot(false, prefs);
+    public static UIMainMenu Boot(bool gmTools, params (string key, int value)[] prefs)
     {
         var save = Game.NewSave();
         Engine.Reset(save);
@@ -15,14 +17,11 @@ static class Menu
         foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
         PlayerPrefs.Save();
         Game.Boot(save);
+        typeof(GameSetting).GetField("m_Test_ShowGMTools", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameSetting.GetGameInstance(), gmTools);
         Host.Wait(5);
         Assert.Equal("MainMenu", Game.Top);
         return Game.Window<UIMainMenu>();
     }
-
-    /// <summary>Game Setting's m_Test_ShowGMTools, as the settings asset would hold it.</summary>
-    public static void ShowGMTools(bool on) => typeof(GameSetting).GetField("m_Test_ShowGMTools", BindingFlags.NonPublic | BindingFlags.Instance)
-        .SetValue(GameSetting.GetGameInstance(), on);
 }
 
 public class WindowStackTests
@@ -89,44 +88,34 @@ public class MainMenuTests
         Assert.True(menu.Btn_NoAds.gameObject.activeSelf);
         Assert.False(menu.Btn_Debug.gameObject.activeSelf);
 
-        Menu.ShowGMTools(true);
-        try
-        {
-            menu = Menu.Boot(("LevelIndex", 5), ("NoAds", 1), ("BuyBundle", 1));
-            Assert.Equal(new[] { "2", "3" }, menu.Label_ChapterIndex.Select(l => l.text));
-            Assert.All(Dots(menu), d => Assert.Equal("guanka2_01", d));
-            Assert.False(menu.Btn_Room.gameObject.activeSelf);
-            Assert.False(menu.Btn_Visitor.gameObject.activeSelf);
-            Assert.False(menu.Btn_Shop.gameObject.activeSelf);
-            Assert.False(menu.Btn_NoAds.gameObject.activeSelf);
-            Assert.True(menu.Btn_Debug.gameObject.activeSelf);
-        }
-        finally { Menu.ShowGMTools(false); }
+        menu = Menu.Boot(true, ("LevelIndex", 5), ("NoAds", 1), ("BuyBundle", 1));
+        Assert.Equal(new[] { "2", "3" }, menu.Label_ChapterIndex.Select(l => l.text));
+        Assert.All(Dots(menu), d => Assert.Equal("guanka2_01", d));
+        Assert.False(menu.Btn_Room.gameObject.activeSelf);
+        Assert.False(menu.Btn_Visitor.gameObject.activeSelf);
+        Assert.False(menu.Btn_Shop.gameObject.activeSelf);
+        Assert.False(menu.Btn_NoAds.gameObject.activeSelf);
+        Assert.True(menu.Btn_Debug.gameObject.activeSelf);
     }
 
     [Fact]
     public void EachButtonOpensItsWindowWhoseCloseReturnsToTheMenuAndStartPlaysTheSavedLevel()
     {
-        Menu.ShowGMTools(true);
-        try
+        // The room's one-time showcase and the visitors' first (close-less) visit are behind this player.
+        Menu.Boot(true, ("LevelIndex", 7), ("_FirstShowMuseum_", 1), ("_PopRoomVisitor_", 1));
+        foreach (var (button, window, close) in new[] { ("Btn_Setting", "Setting", "Btn_Close"), ("Btn_Shop", "Shop", "Btn_Close"),
+            ("Btn_Skin", "Skin", "Btn_Close"), ("Btn_Debug", "Test", "Btn_Close"), ("Btn_Visitor", "RoomVisitor", "Btn_Close"), ("Btn_Room", "Room", "Btn_Main") })
         {
-            // The room's one-time showcase and the visitors' first (close-less) visit are behind this player.
-            Menu.Boot(("LevelIndex", 7), ("_FirstShowMuseum_", 1), ("_PopRoomVisitor_", 1));
-            foreach (var (button, window, close) in new[] { ("Btn_Setting", "Setting", "Btn_Close"), ("Btn_Shop", "Shop", "Btn_Close"),
-                ("Btn_Skin", "Skin", "Btn_Close"), ("Btn_Debug", "Test", "Btn_Close"), ("Btn_Visitor", "RoomVisitor", "Btn_Close"), ("Btn_Room", "Room", "Btn_Main") })
-            {
-                Assert.True(Host.Tap(button), button);
-                Host.Wait(3);
-                Assert.Equal(window, Game.Top);
-                Assert.True(Host.Tap(close), window);
-                Host.Wait(3);
-                Assert.Equal("MainMenu", Game.Top);
-            }
-            Host.Tap("Btn_StartGame");
+            Assert.True(Host.Tap(button), button);
             Host.Wait(3);
-            Assert.Equal("Level08", Game.Scene);
-            Assert.Equal("GamePlay", Game.Top);
+            Assert.Equal(window, Game.Top);
+            Assert.True(Host.Tap(close), window);
+            Host.Wait(3);
+            Assert.Equal("MainMenu", Game.Top);
         }
-        finally { Menu.ShowGMTools(false); }
+        Host.Tap("Btn_StartGame");
+        Host.Wait(3);
+        Assert.Equal("Level08", Game.Scene);
+        Assert.Equal("GamePlay", Game.Top);
     }
 }
