@@ -178,23 +178,29 @@ namespace UnityEngine.EventSystems
         IPointerUpHandler, IPointerClickHandler, ISelectHandler, IDeselectHandler, IScrollHandler, IMoveHandler, IUpdateSelectedHandler,
         IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, ISubmitHandler, ICancelHandler
     {
-        public virtual void OnPointerEnter(PointerEventData eventData) { }
-        public virtual void OnPointerExit(PointerEventData eventData) { }
-        public virtual void OnDrag(PointerEventData eventData) { }
-        public virtual void OnDrop(PointerEventData eventData) { }
-        public virtual void OnPointerDown(PointerEventData eventData) { }
-        public virtual void OnPointerUp(PointerEventData eventData) { }
-        public virtual void OnPointerClick(PointerEventData eventData) { }
-        public virtual void OnSelect(BaseEventData eventData) { }
-        public virtual void OnDeselect(BaseEventData eventData) { }
-        public virtual void OnScroll(PointerEventData eventData) { }
-        public virtual void OnMove(AxisEventData eventData) { }
-        public virtual void OnUpdateSelected(BaseEventData eventData) { }
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
-        public virtual void OnEndDrag(PointerEventData eventData) { }
-        public virtual void OnSubmit(BaseEventData eventData) { }
-        public virtual void OnCancel(BaseEventData eventData) { }
+        [Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+        [Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
+        /// <summary>The entries a scene wires: each event runs the callbacks of the entries of its type.</summary>
+        public List<Entry> triggers = new List<Entry>();
+        void Run(EventTriggerType id, BaseEventData d) { foreach (var e in triggers.ToArray()) if (e.eventID == id) e.callback.Invoke(d); }
+
+        public virtual void OnPointerEnter(PointerEventData eventData) => Run(EventTriggerType.PointerEnter, eventData);
+        public virtual void OnPointerExit(PointerEventData eventData) => Run(EventTriggerType.PointerExit, eventData);
+        public virtual void OnDrag(PointerEventData eventData) => Run(EventTriggerType.Drag, eventData);
+        public virtual void OnDrop(PointerEventData eventData) => Run(EventTriggerType.Drop, eventData);
+        public virtual void OnPointerDown(PointerEventData eventData) => Run(EventTriggerType.PointerDown, eventData);
+        public virtual void OnPointerUp(PointerEventData eventData) => Run(EventTriggerType.PointerUp, eventData);
+        public virtual void OnPointerClick(PointerEventData eventData) => Run(EventTriggerType.PointerClick, eventData);
+        public virtual void OnSelect(BaseEventData eventData) => Run(EventTriggerType.Select, eventData);
+        public virtual void OnDeselect(BaseEventData eventData) => Run(EventTriggerType.Deselect, eventData);
+        public virtual void OnScroll(PointerEventData eventData) => Run(EventTriggerType.Scroll, eventData);
+        public virtual void OnMove(AxisEventData eventData) => Run(EventTriggerType.Move, eventData);
+        public virtual void OnUpdateSelected(BaseEventData eventData) => Run(EventTriggerType.UpdateSelected, eventData);
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) => Run(EventTriggerType.InitializePotentialDrag, eventData);
+        public virtual void OnBeginDrag(PointerEventData eventData) => Run(EventTriggerType.BeginDrag, eventData);
+        public virtual void OnEndDrag(PointerEventData eventData) => Run(EventTriggerType.EndDrag, eventData);
+        public virtual void OnSubmit(BaseEventData eventData) => Run(EventTriggerType.Submit, eventData);
+        public virtual void OnCancel(BaseEventData eventData) => Run(EventTriggerType.Cancel, eventData);
     }
 
     /// <summary>The input module of this stand-in (see the file's head).</summary>
@@ -243,7 +249,8 @@ namespace UnityEngine.EventSystems
                     var d = s.data;
                     var press = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(hit.gameObject, d, (h, e) => h.OnPointerDown((PointerEventData)e))
                                 ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit.gameObject);
-                    d.pointerPress = press; d.rawPointerPress = hit.gameObject; d.pointerEnter = hit.gameObject;
+                    d.pointerPress = press; d.rawPointerPress = hit.gameObject;
+                    Hover(d, hit.gameObject);
                     es.SetSelectedGameObject(ExecuteEvents.GetEventHandler<ISelectHandler>(hit.gameObject));
                     d.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(hit.gameObject);
                     if (d.pointerDrag != null) ExecuteEvents.Execute<IInitializePotentialDragHandler>(d.pointerDrag, d, (h, e) => h.OnInitializePotentialDrag((PointerEventData)e));
@@ -255,6 +262,7 @@ namespace UnityEngine.EventSystems
                 if (phase == TouchPhase.Moved || phase == TouchPhase.Stationary)
                 {
                     if (id == 0 && s.mouseDown != null) Send(s.mouseDown, "OnMouseDrag");
+                    if (EventSystem.current != null) Hover(data, hit.gameObject);
                     if (data.pointerDrag == null || EventSystem.current == null) continue;
                     if (!data.dragging && (!data.useDragThreshold || (pos - data.pressPosition).magnitude >= (EventSystem.current?.pixelDragThreshold ?? 10)))
                     {
@@ -287,10 +295,27 @@ namespace UnityEngine.EventSystems
                             ExecuteEvents.ExecuteHierarchy<IDropHandler>(hit.gameObject, data, (h, e) => h.OnDrop((PointerEventData)e));
                             ExecuteEvents.Execute<IEndDragHandler>(data.pointerDrag, data, (h, e) => h.OnEndDrag((PointerEventData)e));
                         }
+                        Hover(data, null);
                     }
                     s.data = null;
                 }
             }
+        }
+
+        /// <summary>Pointer exit to the objects (and parents) the pointer left, enter to those it now is over, as a finger does.</summary>
+        static void Hover(PointerEventData d, GameObject now)
+        {
+            var old = Chain(d.pointerEnter); var next = Chain(now);
+            foreach (var g in old.Except(next)) ExecuteEvents.Execute<IPointerExitHandler>(g, d, (h, e) => h.OnPointerExit((PointerEventData)e));
+            d.pointerEnter = now;
+            foreach (var g in next.Except(old)) ExecuteEvents.Execute<IPointerEnterHandler>(g, d, (h, e) => h.OnPointerEnter((PointerEventData)e));
+        }
+
+        static List<GameObject> Chain(GameObject g)
+        {
+            var l = new List<GameObject>();
+            for (var t = g != null ? g.transform : null; t != null; t = t.parent) l.Add(t.gameObject);
+            return l;
         }
 
         static void Send(GameObject go, string message)

@@ -118,6 +118,8 @@ namespace UnityEngine
         public CollisionDetectionMode2D collisionDetectionMode;
         Vector2? movePosition; float? moveRotation;
         bool sleeping;
+        // A body moves on the fixed steps even when nothing has queried the physics yet.
+        static Rigidbody2D() => System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Physics2D).TypeHandle);
 
         public float mass { get => useAutoMass ? Mathf.Max(0.0001f, AutoArea()) : m_Mass; set => m_Mass = value; }
         float AutoArea() => GetComponentsInChildren<Collider2D>().Sum(c => { var b = c.bounds.size; return b.x * b.y; });
