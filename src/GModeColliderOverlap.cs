@@ -62,7 +62,7 @@ public class GModeColliderOverlap : GModeBase
         {
             colliders2D = Physics2D.OverlapBoxAll(
                 transform.position,
-                rangeExtents * 0.5f,
+                rangeExtents,
                 0,
                 layerMask);
             if (isLessThan ? colliders2D == null || !(colliders2D.Length > minNum) : colliders2D.Length >= minNum)

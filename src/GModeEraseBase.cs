@@ -24,6 +24,7 @@ public class GModeEraseBase : GModeBase
     protected bool isStartEraser;
     protected bool isEndEraser;
     protected Color[] alphaArry;
+    protected Color[] sourceArry;
     protected float nowRate;
 
     protected override void Start()
@@ -42,6 +43,7 @@ public class GModeEraseBase : GModeBase
         texHeight = showTexture.height;
 
         showTexture.SetPixels(tex2d.GetPixels());
+        sourceArry = tex2d.GetPixels();
         showTexture.Apply();
         // maxCount ends up as the count of pixels whose alpha is not zero, which is the
         // denominator of the finish rate.
@@ -157,11 +159,13 @@ public class GModeEraseBase : GModeBase
                                     // column 0.
                                     int imgX = i + texWidth / 2;
                                     int imgY = j + texHeight / 2;
-                                    // Only pixels that are still visible are counted, so rubbing
-                                    // the same spot twice does not raise the rate.
-                                    if (DefaultShow && alphaArry[imgY * texWidth + imgX].a != 0)
+                                    // Only pixels not yet erased (revealed, when the picture starts
+                                    // hidden) are counted, so rubbing the same spot twice does not
+                                    // raise the rate.
+                                    float alpha = DefaultShow ? 0 : sourceArry[imgY * texWidth + imgX].a;
+                                    if (alphaArry[imgY * texWidth + imgX].a != alpha)
                                     {
-                                        alphaArry[imgY * texWidth + imgX].a = 0;
+                                        alphaArry[imgY * texWidth + imgX].a = alpha;
                                         nowCount++;
                                         showTexture.SetPixel(imgX, imgY, alphaArry[imgY * texWidth + imgX]);
                                         drawed = true;

@@ -109,7 +109,7 @@ public class GModeEraseDrag : GModeEraseBase
         list[0] = control;
         for (int i = 1; i < list.Length; i++)
         {
-            float tt = t * (i + 1);
+            float tt = t * i;
             list[i] = (1 - tt) * (1 - tt) * control + 2 * tt * (1 - tt) * start + tt * tt * end;
         }
         list[list.Length - 1] = end;

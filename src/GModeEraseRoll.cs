@@ -25,6 +25,7 @@ public class GModeEraseRoll : GModeEraseBase
     {
         base.Awake();
         DefaultShow = false;
+        OnEraserEndEvent += () => Finish();
     }
     public void BeginRotate(PointerEventData eventData)
     {

@@ -37,6 +37,8 @@ public class GModeSlingShot : GModeBase, IBeginDragHandler, IEventSystemHandler,
 	public void OnBeginDrag(PointerEventData eventData)
 	{
 		this.m_DefaultPos = (this.m_InputPos = Camera.main.ScreenToWorldPoint(eventData.position));
+		// Flat, as OnDrag makes m_InputPos, so the pull is measured in the plane and not from the camera's depth.
+		this.m_DefaultPos.z = 0f;
 	}
 
 	public void OnDrag(PointerEventData eventData)

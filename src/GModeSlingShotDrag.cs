@@ -73,6 +73,10 @@ public class GModeSlingShotDrag : GModeBase
 					return;
 				}
 			}
+			else
+			{
+				this.m_ShotState = GModeSlingShotDrag.ShotState.Idle;
+			}
 			break;
 		default:
 			return;
