@@ -117,4 +117,19 @@ public class AdsTests
         Assert.Equal(RenveVanHelper.AdStatusReason.NotReady, (RenveVanHelper.AdStatusReason)report.Args[3]);
         Assert.Equal((int)AdsManager.AdCloseReason.Over, (int)report.Args[2]);
     }
+
+    [Fact]
+    public void TheConsentWindowHidesTheBannerAndTheCrossPromotionUntilItIsAnswered()
+    {
+        House(2);
+        UIManager.GetInstance().ShowGdprPage(0);
+        Assert.False(FileUtils.BannerShown);
+        Assert.False(AdsManager.b_CrossIsOpening);
+        UIManager.ShowAdsUnlessGdpr();
+        Assert.False(AdsManager.b_CrossIsOpening);
+        Game.Window<UIGDPR>().ButtonEvent_Accept(0);
+        Host.Wait(0.5f);
+        Assert.True(FileUtils.BannerShown);
+        Assert.True(AdsManager.b_CrossIsOpening);
+    }
 }
