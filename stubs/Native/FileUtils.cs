@@ -75,7 +75,8 @@ public static class FileUtils
     }
 
     // ---------- boot and consent ----------
-    public static void Start(string appId, string appKey, bool debug) { }
+    /// <summary>The native SDK comes up: its real-name service (TORVILOR.ModuHelper) starts answering.</summary>
+    public static void Start(string appId, string appKey, bool debug) => TORVILOR.ModuHelper.Register();
     public static void SetSdkMode(int mode) { }
     public static ConsentStatus GetConsentStatus() => Consent;
     public static void OnConsentChecked() => ConsentChecked = true;
