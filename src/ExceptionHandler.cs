@@ -10,7 +10,10 @@ public class ExceptionHandler : MonoBehaviour
     /// Read in Awake, so it has to be set before the object wakes.
     /// </summary>
     public bool IsHandler = true;
-    public const string URL = "http://track.example/v2/app_log";
+    /// <summary>
+    /// The crash server's address, from Game Setting.
+    /// </summary>
+    public static string URL { get { return GameSetting.CrashReportUrl(); } }
     public bool IsQuitWhenException;
 
     private void Awake()

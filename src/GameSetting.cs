@@ -89,6 +89,12 @@ public class GameSetting : ScriptableObject
     public enum PlatForm { Default, Editor }
 
     /// <summary>
+    /// Where ExceptionHandler posts crash reports.
+    /// </summary>
+    [SerializeField]
+    private string m_CrashReportUrl;
+
+    /// <summary>
     /// This is static and not serialized, so it is not stored in the asset and starts false each
     /// run.
     /// </summary>
@@ -177,6 +183,11 @@ public class GameSetting : ScriptableObject
     public static ReleaseChannel DefaultPlatformVersion()
     {
         return ReleaseChannel.ChineseAndroid;
+    }
+
+    public static string CrashReportUrl()
+    {
+        return GetGameInstance().m_CrashReportUrl;
     }
 
     public static PlatForm GetPlatForm()
