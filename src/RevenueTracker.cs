@@ -11,12 +11,10 @@ class RevenueTracker
     /// <summary>
     /// 记录Adjust初始化并验证
     /// </summary>
-    /// <param name="eventName">事件名</param>
+    /// <param name="appToken">应用 token</param>
     /// <param name="parameters">参数</param>
-    public static void InitAdjust( string eventName, string parameters )
+    public static void InitAdjust( string appToken, string parameters )
     {
-        string appToken = "";
-
         //增加uid
         Adjust.addSessionCallbackParameter( "oasis_uid", FileUtils.buw() );
 

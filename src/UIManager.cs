@@ -104,7 +104,7 @@ public class UIManager : MonoBehaviour
 
     private void Start()
     {
-        
+        RestartRefresh();
     }
 
     private void OnSceneWasLoaded(Scene scene, LoadSceneMode mode)
