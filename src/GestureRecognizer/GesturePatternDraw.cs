@@ -91,6 +91,9 @@ namespace GestureRecognizer
 					
 					points.Add(lastPoint + new Vector2(-1, 1) * endingSize);
 					points.Add(lastPoint + new Vector2(1, -1) * endingSize);
+
+					// Back to fractions of the rect, as the line points above are (relativeSize).
+					for (int i = points.Count - 4; i < points.Count; i++) points[i] = (points[i] - rect.position) / rect.size;
 				}
 			}
 			

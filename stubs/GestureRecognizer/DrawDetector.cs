@@ -2,7 +2,8 @@
 // it scores with the game's GestureScore and RecognitionResult). Strokes dragged over its rect
 // become UILineRenderer children (points as fractions of the rect); a moment after the last stroke
 // the drawing is fitted into a unit square and scored against each pattern, and OnRecognize is
-// raised with the best result, or RecognitionResult.SharedInstance when none scores enough.
+// raised with the best result, or RecognitionResult.SharedInstance when none scores enough. The
+// drawing stays until the next stroke begins a new one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,6 +25,7 @@ namespace GestureRecognizer
 
         readonly List<UILineRenderer> lines = new List<UILineRenderer>();
         GestureData data = new GestureData();
+        bool recognized;
         const int Samples = 32;
 
         /// <summary>The last drawing.</summary>
@@ -37,6 +39,7 @@ namespace GestureRecognizer
             foreach (var l in lines) Destroy(l.gameObject);
             lines.Clear();
             data = new GestureData();
+            recognized = false;
         }
 
         Vector2 ToRect(Vector2 screen, Camera cam)
@@ -48,6 +51,7 @@ namespace GestureRecognizer
 
         public void OnBeginDrag(PointerEventData e)
         {
+            if (recognized) dio();
             CancelInvoke(nameof(Recognize));
             var go = new GameObject("Line" + lines.Count, typeof(RectTransform));
             go.transform.SetParent(transform, false);
@@ -56,8 +60,7 @@ namespace GestureRecognizer
             var line = go.AddComponent<UILineRenderer>();
             line.relativeSize = true; line.LineThickness = lineThickness; line.raycastTarget = false;
             lines.Add(line);
-            data.lines.Add(new GestureLine());
-            OnDrag(e);
+            data.lines.Add(new GestureLine { points = { ToRect(e.pressPosition, e.pressEventCamera) } });
         }
 
         public void OnDrag(PointerEventData e)
@@ -72,6 +75,7 @@ namespace GestureRecognizer
 
         void Recognize()
         {
+            recognized = true;
             RecognitionResult best = null;
             foreach (var pattern in patterns.Where(p => p != null && p.gesture != null))
             {

@@ -84,8 +84,16 @@ namespace UnityEngine.EventSystems
         public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public List<GameObject> hovered { get; } = new List<GameObject>();
-        public Camera enterEventCamera => Camera.main;
-        public Camera pressEventCamera => Camera.main;
+        public Camera enterEventCamera => EventCamera(pointerCurrentRaycast.gameObject);
+        public Camera pressEventCamera => EventCamera(pointerPressRaycast.gameObject);
+        /// <summary>As the raycaster that hit: none for an overlay canvas (or a camera canvas without camera), else its camera or the main one.</summary>
+        static Camera EventCamera(GameObject hit)
+        {
+            var canvas = hit != null ? hit.GetComponentInParent<Canvas>()?.rootCanvas : null;
+            if (canvas == null) return Camera.main;
+            if (canvas.renderMode == RenderMode.ScreenSpaceOverlay || canvas.renderMode == RenderMode.ScreenSpaceCamera && canvas.worldCamera == null) return null;
+            return canvas.worldCamera != null ? canvas.worldCamera : Camera.main;
+        }
         public bool IsPointerMoving() => delta.sqrMagnitude > 0;
         public bool IsScrolling() => false;
     }

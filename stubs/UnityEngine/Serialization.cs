@@ -26,6 +26,15 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint)
         {
             if (obj == null) return "";
+            if (obj is Object)
+            {
+                // A MonoBehaviour or ScriptableObject itself is written as its fields (references inside stay instanceIDs).
+                (obj as ISerializationCallbackReceiver)?.OnBeforeSerialize();
+                var s = JsonSerializer.Create(UnitySerializer.Settings(null));
+                var jo = new JObject();
+                foreach (var f in UnitySerializer.Fields(obj.GetType())) { var v = f.GetValue(obj); jo[f.Name] = v == null ? JValue.CreateNull() : JToken.FromObject(v, s); }
+                return jo.ToString(prettyPrint ? Formatting.Indented : Formatting.None);
+            }
             return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, UnitySerializer.Settings(null));
         }
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));

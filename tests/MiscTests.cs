@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GestureRecognizer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class DrawingTests
+{
+    static GesturePattern Pattern(string id, params Vector2[] points)
+    {
+        var p = ScriptableObject.CreateInstance<GesturePattern>();
+        p.name = id; p.id = id;
+        p.gesture = new GestureData { lines = { new GestureLine { points = points.ToList() } } };
+        return p;
+    }
+
+    static GameObject Ui(string name, Transform parent, params System.Type[] types)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        if (parent != null) go.transform.SetParent(parent, false);
+        foreach (var t in types) go.AddComponent(t);
+        return go;
+    }
+
+    /// <summary>Boots to the first level and lays a screen-wide drawing area over it that knows a "V".</summary>
+    static DrawDetector Detector()
+    {
+        Game.Boot();
+        Host.Wait(5);
+        DrawDetector d = null;
+        Engine.Build(() =>
+        {
+            var canvas = Ui("DrawCanvas", null, typeof(Canvas)).GetComponent<Canvas>();
+            canvas.sortingOrder = 500;
+            var rt = (RectTransform)Ui("Draw", canvas.transform, typeof(Image)).transform;
+            rt.anchorMin = Vector2.zero; rt.anchorMax = Vector2.one; rt.sizeDelta = Vector2.zero;
+            d = rt.gameObject.AddComponent<DrawDetector>();
+            d.patterns.Add(Pattern("V", new Vector2(0, 1), new Vector2(0.5f, 0), new Vector2(1, 1)));
+        });
+        return d;
+    }
+
+    static void Stroke(params Vector2[] points)
+    {
+        Host.Pointer(points[0].x, points[0].y, true);
+        for (int n = 1; n < points.Length; n++)
+            for (int i = 1; i <= 5; i++) { var q = Vector2.Lerp(points[n - 1], points[n], i / 5f); Host.Pointer(q.x, q.y, true); }
+        Host.Pointer(points[points.Length - 1].x, points[points.Length - 1].y, false);
+        Host.Wait(1);
+    }
+
+    static void DrawV() => Stroke(new Vector2(200, 1500), new Vector2(540, 500), new Vector2(880, 1500));
+    static void DrawLine() => Stroke(new Vector2(200, 900), new Vector2(880, 900));
+
+    static GModeDrawRecognizer Mode(DrawDetector d, List<string> keys)
+    {
+        var mode = d.gameObject.AddComponent<GModeDrawRecognizer>();
+        d.OnRecognize.AddListener(mode.OnRecognize);
+        mode.Begin(keys.Add);
+        return mode;
+    }
+
+    [Fact]
+    public void ADrawnVIsRecognizedAndFinishesTheDrawingMode()
+    {
+        var keys = new List<string>();
+        var mode = Mode(Detector(), keys);
+        DrawV();
+        Assert.Equal(new[] { "" }, keys);
+        Assert.True(mode.IsComplete);
+        Assert.Contains(2, FileUtils.Vibrations);
+    }
+
+    [Fact]
+    public void AfterThreeMissesTheNextDrawingFinishesTheModeAnyway()
+    {
+        var keys = new List<string>();
+        var d = Detector();
+        Mode(d, keys);
+        for (int i = 0; i < 3; i++) DrawLine();
+        Assert.Empty(keys);
+        Assert.Single(d.diq().lines);
+        DrawLine();
+        Assert.Equal(new[] { "" }, keys);
+        Assert.Contains(RenveVanHelper.Events, e => e.Name == "cheat");
+    }
+
+    [Fact]
+    public void TheExampleHandlerShowsTheMatchAndBlinksItsReferenceOrShowsAQuestionMark()
+    {
+        var d = Detector();
+        ExampleGestureHandler handler = null;
+        GesturePatternDraw reference = null;
+        Engine.Build(() =>
+        {
+            var root = Ui("References", null, typeof(Canvas));
+            reference = Ui("RefV", root.transform).AddComponent<GesturePatternDraw>();
+            ((RectTransform)reference.transform).sizeDelta = new Vector2(200, 200);
+            reference.pattern = d.patterns[0];
+            reference.relativeSize = true; reference.LineList = true; reference.endingSize = 10;
+            handler = root.AddComponent<ExampleGestureHandler>();
+            handler.referenceRoot = root.transform;
+            handler.textResult = Ui("Result", root.transform).AddComponent<Text>();
+        });
+        d.OnRecognize.AddListener(handler.OnRecognize);
+        Host.Wait(0.1f);
+        // The reference draws the V's two segments as pairs, then an X of 10 px on its end (100,100 of the 200 px rect).
+        Assert.Equal(new[] { new Vector2(0, 1), new Vector2(0.5f, 0), new Vector2(0.5f, 0), new Vector2(1, 1),
+            new Vector2(0.95f, 0.95f), new Vector2(1.05f, 1.05f), new Vector2(0.95f, 1.05f), new Vector2(1.05f, 0.95f) }, reference.Points);
+        Assert.Equal(16, reference.VertexCount);
+
+        DrawV();
+        Assert.Matches(@"^V\n\d+%$", handler.textResult.text);
+        Assert.False(reference.gameObject.activeSelf);
+        Host.Wait(2);
+        Assert.True(reference.gameObject.activeSelf);
+        DrawLine();
+        Assert.Equal("?", handler.textResult.text);
+    }
+
+    [Fact]
+    public void TheExportToolSavesTheDrawingAsAPatternNamedByTheChosenToggle()
+    {
+        var d = Detector();
+        var m = d.gameObject.AddComponent<ExportGestureManager>();
+        Engine.Build(() =>
+        {
+            var panel = Ui("Panel", null, typeof(Canvas));
+            m.m_DrawDetector = d;
+            m.m_ToggleGroup = panel.AddComponent<ToggleGroup>();
+            m.Label_Info = Ui("Label_Info", panel.transform).AddComponent<Text>();
+            m.CloseLine = Ui("CloseLine", Ui("Lines", panel.transform).transform).AddComponent<Toggle>();
+            Ui("Pick", Ui("Star", panel.transform).transform).AddComponent<Toggle>().group = m.m_ToggleGroup;
+        });
+        Host.Wait(0.1f);
+        DrawV();
+        Assert.True(GameObject.Find("0").activeSelf);
+        Host.Tap("0");
+        Host.Tap("Pick");
+        m.ButtonEvent_CreatAssetData();
+        Assert.Equal("Save Success", m.Label_Info.text);
+        var saved = JsonUtility.FromJson<GestureSaveData>(File.ReadAllText(FileUtils.brq("") + "/GestureData"));
+        var pattern = ScriptableObject.CreateInstance<GesturePattern>();
+        JsonUtility.FromJsonOverwrite(saved.Datas.Single(), pattern);
+        Assert.Equal("Star", pattern.id);
+        Assert.True(pattern.gesture.lines.Single().closedLine);
+        Assert.Equal(d.dir()[0].Points, pattern.gesture.lines[0].points);
+    }
+}
