@@ -149,3 +149,122 @@ public class DrawingTests
         Assert.Equal(d.dir()[0].Points, pattern.gesture.lines[0].points);
     }
 }
+
+public class SmallWindowTests
+{
+    static UIManager UI => UIManager.GetInstance();
+
+    static T Open<T>(UiWindowId id, System.Action<T> then = null) where T : UIWindowBase
+    {
+        UI.OpenWindow(id, then);
+        Engine.Step();
+        return Game.Window<T>();
+    }
+
+    [Fact]
+    public void OfflineHintShowsAFloatingTipThatClosesAfterItsClip()
+    {
+        Game.Boot();
+        Host.Wait(5);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Host.Tap("Btn_Hint");
+        Assert.Equal("FloatingTips", Game.Top);
+        Assert.Equal("No network connection, please try again later", Game.Window<UIFloatingTips>().Label_Info.text);
+        Host.Wait(1.6f);
+        Assert.Equal("GamePlay", Game.Top);
+    }
+
+    [Fact]
+    public void AMessageBoxReusesTheOpenBoxThenFadesOutOrClosesByItsButton()
+    {
+        Game.Boot();
+        UIMessageBox.Show("Saved");
+        UIMessageBox.Show("Saved again");
+        var box = Game.Window<UIMessageBox>();
+        Assert.Single(Host.UIManagerWindows().OfType<UIMessageBox>());
+        Assert.Equal("Saved again", box.Text_Info.text);
+        Assert.False(box.Btn_Sure.gameObject.activeSelf);
+        Host.Wait(1.2f);
+        Assert.InRange(box.GetComponent<CanvasGroup>().alpha, 0.01f, 0.99f);
+        Host.Wait(0.5f);
+        Assert.Null(Game.Window<UIMessageBox>());
+
+        box = Open<UIMessageBox>(UiWindowId.MessageBox, b => b.SetMessageAndButton("Hello"));
+        Assert.Equal("OK", box.Text_Btn.text);
+        Host.Tap("Btn_Sure");
+        Assert.Null(Game.Window<UIMessageBox>());
+    }
+
+    [Fact]
+    public void ANewAwardShowsItsIconOnTheRightBackdropAndClosesAfterTwoSeconds()
+    {
+        Game.Boot();
+        var icon = Resources.Load<Sprite>("Texture/RoomIcon/Pet_1_Cat");
+        bool after = false;
+        var award = Open<UINewAward>(UiWindowId.NewAward, w => { w.OnCloseOpen = () => after = true; w.ShowAward(icon, true); });
+        Assert.Same(icon, award.Im_Icon.sprite);
+        Assert.True(award.MaskPet.activeSelf);
+        Assert.False(award.MaskNormal.activeSelf);
+        Host.Wait(2.1f);
+        Assert.Null(Game.Window<UINewAward>());
+        Assert.True(after);
+    }
+
+    [Fact]
+    public void BranchDialogsTypeTheirTextAndReportThePickedChoice()
+    {
+        Game.Boot();
+        bool done = false;
+        UIBranchChoice.ShowDialogNormal("Hello", true, 0.5f, () => done = true);
+        var ui = UIBranchChoice.GetInstance();
+        Assert.True(ui.DialogNormalArrow[0].activeSelf);
+        Assert.False(ui.DialogNormalArrow[1].activeSelf);
+        Host.Wait(0.1f);
+        Assert.InRange(ui.Label_DialogNormal.text.Length, 1, 4);
+        Host.Wait(0.3f);
+        Assert.Equal("Hello", ui.Label_DialogNormal.text);
+        Assert.False(done);
+        Host.Wait(0.6f);
+        Assert.True(done);
+        Assert.False(ui.Root_DialogNormal.activeSelf);
+
+        int picked = -1;
+        UIBranchChoice.ShowDialogChoice("Which one?", false, new Sprite[3], i => picked = i);
+        var buttons = ui.Root_Choice.GetComponentsInChildren<Button>();
+        Assert.Equal(3, buttons.Length);
+        UnityEngine.EventSystems.PointerRouter.Tap(buttons[1].gameObject);
+        Engine.Step();
+        Assert.Equal(1, picked);
+        Assert.False(ui.Root_DialogChoice.activeSelf);
+        Assert.Empty(ui.Root_Choice.GetComponentsInChildren<Button>());
+        Assert.Contains("button", AudioSource.PlayLog);
+    }
+
+    [Fact]
+    public void ContactUsClosesWithASoundAndAVibration()
+    {
+        Game.Boot();
+        Open<UIContactUs>(UiWindowId.ContactUs);
+        Assert.Equal("ContactUs", Game.Top);
+        Host.Tap("Btn_Close");
+        Assert.Null(Game.Window<UIContactUs>());
+        Assert.Contains("button", AudioSource.PlayLog);
+        Assert.Contains(1, FileUtils.Vibrations);
+    }
+
+    [Fact]
+    public void TheNetWarningStaysWhileOfflineAndClosesWhenTheNetworkIsBack()
+    {
+        Game.Boot();
+        Host.Wait(5);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Open<UINetWarning>(UiWindowId.NetWarning);
+        Host.Wait(1);
+        Assert.Equal("NetWarning", Game.Top);
+        Assert.False(AdsManager.b_CrossIsOpening);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Host.Wait(0.1f);
+        Assert.Null(Game.Window<UINetWarning>());
+        Assert.True(AdsManager.b_CrossIsOpening);
+    }
+}
