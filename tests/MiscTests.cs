@@ -268,3 +268,134 @@ public class SmallWindowTests
         Assert.True(AdsManager.b_CrossIsOpening);
     }
 }
+
+public class SoundTests
+{
+    [Fact]
+    public void MusicStartsWithTheGameAndCuesPlayThroughTheirClipsUnlessMuted()
+    {
+        Game.Boot();
+        var bg = WJSound2D.BgInstance();
+        Assert.True(bg.isPlaying && bg.loop);
+        Assert.Equal("BG", bg.clip.name);
+        Host.Wait(5);
+        Assert.Single(AudioSource.PlayLog, "BG");
+        Host.Tap("Btn_Hint");
+        Assert.Contains("button", AudioSource.PlayLog);
+
+        WJSound2D.SetMuteSoundEffect(true);
+        WJSound2D.SetMuteBackground(true);
+        EventTracker.Post("Common:win");
+        Assert.DoesNotContain("win", AudioSource.PlayLog);
+        Assert.True(bg.mute);
+        Assert.Equal(1, PlayerPrefs.GetInt("isSound2DMuteSoundEffect"));
+        Assert.Equal(1, PlayerPrefs.GetInt("isSound2DMuteBackground"));
+        WJSound2D.SetMuteSoundEffect(false);
+        EventTracker.ha("Common:win");
+        Assert.Contains("win", AudioSource.PlayLog);
+    }
+
+    [Fact]
+    public void CuesAreFoundByWholeKeyOrWholeSegments()
+    {
+        Assert.Same(MediaCue.FindExact("Common:close"), MediaCue.FindExact("Common", "close"));
+        Assert.Equal(0.5f, MediaCue.FindExact("Common:close").Volume);
+        Assert.Null(MediaCue.FindExact("Common:bg"));
+        Assert.Equal(new[] { "Common:scan" }, MediaCue.FindWithPrefix("Common", "scan").Select(c => c.key));
+    }
+
+    [Fact]
+    public void AnAnimatorStateWithASoundKeyPlaysItsCue()
+    {
+        Game.Boot();
+        var animator = new GameObject("Door").AddComponent<Animator>();
+        var sound = ScriptableObject.CreateInstance<SoundEffectStateMachine>();
+        sound.m_SoundKey = "stonedoor";
+        animator.behaviours = new StateMachineBehaviour[] { sound };
+        animator.Play("Open");
+        Assert.Contains("stonedoor", AudioSource.PlayLog);
+    }
+}
+
+public class WidgetTests
+{
+    static GameObject Ui(string name, params System.Type[] types)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        foreach (var t in types) go.AddComponent(t);
+        return go;
+    }
+
+    [Fact]
+    public void TheCoinBarCountsUpWhileCoinsFlyToItsIcon()
+    {
+        Game.Boot();
+        Host.Wait(5);
+        var bar = Object.FindObjectOfType<PlayerInfoCurrency>();
+        Assert.Equal("0", bar.Label_Num.text);
+        SaveData.AddCoin(100, bar.transform.position + Vector3.down * 500);
+        Host.Wait(0.5f);
+        Assert.InRange(int.Parse(bar.Label_Num.text), 30, 70);
+        Assert.True(Object.FindObjectsOfType<CoinAnimation>().Length > 2);
+        Host.Wait(0.6f);
+        Assert.Equal("100", bar.Label_Num.text);
+        Assert.Single(Object.FindObjectsOfType<CoinAnimation>());
+        Assert.Contains("goldfly", AudioSource.PlayLog);
+    }
+
+    [Fact]
+    public void AnExpLabelMovesToItsEndThenCallsBackAndGoesAway()
+    {
+        Game.Boot();
+        var exp = Ui("Exp", typeof(ExpAnimation)).GetComponent<ExpAnimation>();
+        exp.Label_txt = Ui("Label", typeof(Text)).GetComponent<Text>();
+        bool done = false;
+        exp.Play("+5", Vector3.zero, new Vector3(100, 0, 3), () => done = true);
+        Host.Wait(0.25f);
+        Assert.InRange(exp.transform.localPosition.x, 40, 60);
+        Host.Wait(0.3f);
+        Assert.True(done);
+        Assert.True(exp == null);
+    }
+
+    [Fact]
+    public void OnOffAndBouncingButtonsPlayTheirClipsWhenTapped()
+    {
+        Game.Boot();
+        var onOff = Ui("Switch", typeof(Image), typeof(Button), typeof(Animation), typeof(ButtonOnOff)).GetComponent<ButtonOnOff>();
+        onOff.m_Animation = onOff.GetComponent<Animation>();
+        onOff.m_Animation.clips = new[] { new ClipData { name = "UIButton_OnOff_On", length = 0.3f }, new ClipData { name = "UIButton_OnOff_Off", length = 0.3f } };
+        onOff.GetComponent<Button>().onClick.AddListener(onOff.ButtonEvent_Click);
+        var states = new List<bool>();
+        onOff.OnChangeState = states.Add;
+        Host.Tap("Switch");
+        Host.Tap("Switch");
+        Assert.False(onOff.IsOn());
+        Assert.Equal(new[] { true, false }, states);
+        Assert.Equal(new[] { "UIButton_OnOff_On", "UIButton_OnOff_Off" }, onOff.m_Animation.Played);
+        onOff.SetStateImmediate(true);
+        Assert.True(onOff.IsOn() && !onOff.m_Animation.isPlaying);
+
+        var bounce = Ui("Bounce", typeof(Image), typeof(Button), typeof(Animation), typeof(ButtonClickAnimation));
+        bounce.GetComponent<Animation>().clips = new[] { new ClipData { name = "UIBtn_Click_ScaleBounce", length = 0.2f } };
+        Engine.Step();
+        Host.Tap("Bounce");
+        Assert.Contains("UIBtn_Click_ScaleBounce", bounce.GetComponent<Animation>().Played);
+    }
+
+    [Fact]
+    public void TheRootEventTriggerHandsPointerEventsToAddedHandlers()
+    {
+        Game.Boot();
+        var trigger = UIManager.GetInstance().m_EventTrigger;
+        int clicks = 0, downs = 0;
+        UGUIEvent.EventParam<UnityEngine.EventSystems.PointerEventData> click = e => clicks++;
+        trigger.AddPointerClickHandler(click);
+        trigger.AddPointerDownHandler(e => downs++);
+        Host.Tap("m_EventTrigger");
+        trigger.RemovePointerClickHandler(click);
+        Host.Tap("m_EventTrigger");
+        Assert.Equal(1, clicks);
+        Assert.Equal(2, downs);
+    }
+}
