@@ -399,3 +399,239 @@ public class WidgetTests
         Assert.Equal(2, downs);
     }
 }
+
+public class CustomTaskTests
+{
+    static Spine.Unity.AnimationReferenceAsset Clip(Spine.Unity.SkeletonDataAsset data, string name)
+    {
+        var r = ScriptableObject.CreateInstance<Spine.Unity.AnimationReferenceAsset>();
+        r.skeletonDataAsset = data; r.animationName = name;
+        return r;
+    }
+
+    [Fact]
+    public void TheLevelZoomsItsCameraAndSpineTasksPoseAndPlayTheirClipsInTurn()
+    {
+        Game.Boot();
+        Host.Wait(5);
+        Assert.Equal(9.6f, Camera.main.orthographicSize, 3);
+
+        var data = ScriptableObject.CreateInstance<Spine.Unity.SkeletonDataAsset>();
+        data.slots = new Spine.SlotData[0];
+        data.animations = new[] { new Spine.Animation { name = "idle", duration = 1 }, new Spine.Animation { name = "walk", duration = 0.5f }, new Spine.Animation { name = "talk", duration = 0.4f } };
+        Spine.Unity.SkeletonAnimation spine = null;
+        NodeCanvas.DialogueTrees.DialogueTreeController tree = null;
+        Engine.Build(() =>
+        {
+            var go = new GameObject("Girl");
+            spine = go.AddComponent<Spine.Unity.SkeletonAnimation>();
+            spine.skeletonDataAsset = data;
+            tree = go.AddComponent<NodeCanvas.DialogueTrees.DialogueTreeController>();
+            tree.actions.Add(new NodeCanvas.Tasks.Actions.GameObjectDefaultState { Target = go, position = new Vector3(1, 2, 0), rotation = new Vector3(0, 0, 90) });
+            tree.actions.Add(new NodeCanvas.Tasks.Actions.SpineAnimationPlay { TargetSpine = spine, animationReference = Clip(data, "idle"), flipX = true, waitFinish = true, audioKey = "win" });
+            tree.actions.Add(new NodeCanvas.Tasks.Actions.SpinAnimationSequence { TargetSpine = spine, animationAsset = new[] {
+                new NodeCanvas.Tasks.Actions.SpinAnimationSequence.AnimationEntry { Clip = Clip(data, "walk"), FlipY = true },
+                new NodeCanvas.Tasks.Actions.SpinAnimationSequence.AnimationEntry(),
+                new NodeCanvas.Tasks.Actions.SpinAnimationSequence.AnimationEntry { Clip = Clip(data, "talk") } } });
+        });
+        tree.StartDialogue();
+        Engine.Step();
+        Assert.Equal(new Vector3(1, 2, 0), spine.transform.position);
+        Assert.Equal(90, spine.transform.eulerAngles.z, 3);
+        Assert.Equal("idle", spine.AnimationState.GetCurrent(0).Animation.Name);
+        Assert.Equal(-1, spine.skeleton.ScaleX);
+        Assert.Contains("win", AudioSource.PlayLog);
+        Host.Wait(1.1f);
+        Assert.Equal("walk", spine.AnimationState.GetCurrent(0).Animation.Name);
+        Assert.True(spine.skeleton.ScaleX == 1 && spine.skeleton.ScaleY == -1);
+        Host.Wait(0.5f);
+        Assert.Equal("talk", spine.AnimationState.GetCurrent(0).Animation.Name);
+        Assert.True(tree.isRunning);
+        Host.Wait(0.5f);
+        Assert.False(tree.isRunning);
+    }
+}
+
+public class SceneHelperTests
+{
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, $"{expected} != {actual}");
+
+    static T Add<T>(string name, Transform parent = null, float x = 0, float y = 0) where T : Component
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.transform.localPosition = new Vector3(x, y, 0);
+        return go.AddComponent<T>();
+    }
+
+    [Fact]
+    public void PerFrameHelpersTurnSwayScrollAndFollowThePointer()
+    {
+        Game.Boot();
+        Host.Wait(5);
+        Host.Pointer(540, 960, false);
+        AutoRotate spin = null; RotateAround orbit = null; RotateUV uv = null; ScrollRawUV scroll = null;
+        TrignometricRotation sway = null; ForceUpDirect upright = null; Rope rope = null;
+        Engine.Build(() =>
+        {
+            spin = Add<AutoRotate>("Spin"); spin.speed = new Vector3(0, 0, 90);
+            orbit = Add<RotateAround>("Orbit", null, 2, 0); orbit.Target = spin.transform; orbit.AngleSpeed = 1; orbit.KeepUp = true;
+            uv = Add<MeshRenderer>("Uv").gameObject.AddComponent<RotateUV>();
+            scroll = Add<RawImage>("Scroll").gameObject.AddComponent<ScrollRawUV>(); scroll.Speed = new Vector2(0.5f, 0);
+            sway = Add<TrignometricRotation>("Sway"); sway.AngleLimit = new Vector3(0, 0, 10); sway.RotationFrequency = new Vector3(0, 0, 3);
+            upright = Add<ForceUpDirect>("Upright", spin.transform);
+            rope = Add<LineRenderer>("Rope").gameObject.AddComponent<Rope>();
+            rope.gameObject.AddComponent<RopeColliders>();
+        });
+        Host.Wait(1);
+        Assert.Equal(90, spin.transform.eulerAngles.z, 1);
+        Near(new Vector2(1, Mathf.Sqrt(3)), orbit.transform.position);
+        Near(Vector3.up, orbit.transform.up);
+        Assert.Equal(10 * Mathf.Deg2Rad, uv.GetComponent<MeshRenderer>().material.GetFloat("_Angle"), 3);
+        Assert.Equal(0.5f, scroll.GetComponent<RawImage>().uvRect.x, 3);
+        Assert.Equal(10 * Mathf.Sin(Time.timeSinceLevelLoad * 3), Mathf.DeltaAngle(0, sway.transform.localEulerAngles.z), 2);
+        Near(Vector3.up, upright.transform.up);
+
+        // The rope hangs from the pointer and follows it; its collider is a closed band around the line.
+        var line = rope.GetComponent<LineRenderer>();
+        Assert.Equal(35, line.positionCount);
+        Near(Vector3.zero, line.GetPosition(0));
+        Assert.True(line.GetPosition(34).y < -5);
+        Assert.Equal(71, rope.GetComponent<EdgeCollider2D>().points.Length);
+        Host.Pointer(740, 960, false);
+        Host.Wait(0.1f);
+        Assert.Equal(2, line.GetPosition(0).x, 2);
+    }
+
+    [Fact]
+    public void SetupHelpersPlaceSortHideAndForwardAsTheirSceneNeeds()
+    {
+        Game.Boot();
+        UIManager.GetInstance().OpenWindow<UIContactUs>(UiWindowId.ContactUs);
+        var window = Game.Window<UIContactUs>();
+        FileUtils.HasNotch = true;
+        GridRotateAround grid = null; IgnoreXAdaptive head = null; GameObject chinaOnly = null, worldOnly = null;
+        SpineUIAutoOrder spine = null; AnimationEventInvoke forward = null; SpriteRAutoCollider fit = null;
+        Engine.Build(() =>
+        {
+            grid = Add<GridRotateAround>("Grid"); grid.Center = Add<Transform>("Center", null, 0, 2).transform;
+            for (int i = 0; i < 3; i++) Add<Transform>("Item" + i, grid.transform);
+            grid.SpaceAngle = 90; grid.ResetRotate = true;
+            head = Add<IgnoreXAdaptive>("Head");
+            chinaOnly = Add<PlatformHide>("ChinaOnly").gameObject; chinaOnly.GetComponent<PlatformHide>().IgnorePlatform = ReleaseChannel.ChineseAndroid;
+            worldOnly = Add<PlatformHide>("WorldOnly").gameObject; worldOnly.GetComponent<PlatformHide>().IgnorePlatform = ReleaseChannel.International;
+            forward = Add<Animation>("Opening").gameObject.AddComponent<AnimationEventInvoke>();
+            forward.Target = window;
+            forward.GetComponent<Animation>().clips = new[] { new ClipData { name = "Open", length = 0.5f,
+                events = new[] { new AnimationEvent { time = 0.2f, functionName = "InvokeTargetMethod", stringParameter = "ButtonEvent_Close" } } } };
+            fit = Add<SpriteRenderer>("Fit").gameObject.AddComponent<SpriteRAutoCollider>();
+            fit.GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), new Vector2(0.5f, 0.5f));
+            fit.gameObject.AddComponent<BoxCollider2D>();
+        });
+        spine = Add<MeshRenderer>("Spine", window.transform).gameObject.AddComponent<SpineUIAutoOrder>();
+        Engine.Step();
+        grid.ArrangeItems();
+        Near(new Vector3(2, 2), grid.transform.GetChild(1).position);
+        Near(new Vector3(0, 4), grid.transform.GetChild(2).position);
+        Assert.Equal(Quaternion.identity, grid.transform.GetChild(1).rotation);
+        Assert.Equal(new Vector2(0, 107), ((RectTransform)head.transform).offsetMax);
+        Assert.True(chinaOnly.activeSelf);
+        Assert.False(worldOnly.activeSelf);
+        Assert.Equal(window.GetSortingOrder() + 1, spine.GetComponent<MeshRenderer>().sortingOrder);
+        Engine.CallMessage(fit, "OnDrawGizmos", null, false); // an editor-time helper: the editor draws gizmos
+        Assert.Equal(new Vector2(2, 1), fit.GetComponent<BoxCollider2D>().size);
+        Assert.Equal("ContactUs", Game.Top);
+        Host.Wait(0.3f);
+        Assert.Null(Game.Window<UIContactUs>());
+    }
+
+    [Fact]
+    public void AParticleMaskClipsItsParticlesToTheScrolledViewport()
+    {
+        Game.Boot();
+        ScrollRect scroll = null; ParticleMask mask = null;
+        Engine.Build(() =>
+        {
+            scroll = Add<ScrollRect>("Scroll");
+            var view = Add<RectMask2D>("Viewport", scroll.transform);
+            ((RectTransform)view.transform).sizeDelta = new Vector2(400, 200);
+            mask = Add<ParticleSystem>("Sparks", view.transform).gameObject.AddComponent<ParticleMask>();
+        });
+        var clip = mask.GetComponent<Renderer>().material;
+        Assert.Equal(new Vector4(-200, -100, 200, 100), clip.GetVector("_ClipRect"));
+        Assert.Equal(1, clip.GetFloat("_UseClipRect"));
+        scroll.transform.position = new Vector3(50, 0, 0);
+        scroll.normalizedPosition = new Vector2(0, 0.5f);
+        Assert.Equal(new Vector4(-150, -100, 250, 100), clip.GetVector("_ClipRect"));
+    }
+}
+
+public class EffectTests
+{
+    [Fact]
+    public void ImageEffectsGrayTheScreenAndOutlineTheirTargets()
+    {
+        Game.Boot();
+        GrayScreen gray = null; SpriteOutline outline = null;
+        Engine.Build(() =>
+        {
+            var extra = new GameObject("OutlineCamera").AddComponent<Camera>();
+            extra.enabled = false;
+            var target = new GameObject("Outlined").AddComponent<SpriteRenderer>();
+            target.sprite = Resources.Load<Sprite>("Texture/Level/Target");
+            var cam = new GameObject("EffectCamera");
+            gray = cam.AddComponent<GrayScreen>();
+            gray.curShader = Shader.Find("Hidden/Gray"); gray.duration = 2;
+            outline = cam.AddComponent<SpriteOutline>();
+            outline.targetShader = Shader.Find("Hidden/Outline"); outline.drawOccupied = Shader.Find("Hidden/Occupied");
+            outline.additionalCamera = extra; outline.targets = new[] { target.gameObject };
+            outline.outlineColor = Color.red; outline.outlineWidth = 3;
+        });
+        Host.Wait(1);
+        Assert.Equal(0.5f, gray.EffectMaterial.GetFloat("_LuminosityAmount"), 1);
+        var m = outline.EffectMaterial;
+        Assert.Same(m, outline.EffectMaterial);
+        Assert.Equal(Color.red, m.GetColor("_Color"));
+        Assert.Equal(3, m.GetInt("_Width"));
+        Assert.NotNull(m.GetTexture("_SceneTex"));
+        Assert.Equal(1 << LayerMask.NameToLayer("TransparentFX"), outline.additionalCamera.cullingMask);
+        Assert.Equal(Color.black, outline.additionalCamera.backgroundColor);
+    }
+
+    [Fact]
+    public void WaterDropsSpawnInTheirBoxAndDryUpAfterTheirLifetime()
+    {
+        Game.Boot();
+        WaterCreator water = null;
+        Engine.Build(() =>
+        {
+            var drop = new GameObject("Drop");
+            drop.SetActive(false);
+            var go = new GameObject("Water");
+            go.transform.position = new Vector3(5, 5, 0);
+            go.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sound/water");
+            water = go.AddComponent<WaterCreator>();
+            water.Obj_Water = drop; water.creatInterval = 0.1f; water.lifeTime = 0.5f; water.creatRange = new Vector2(2, 1);
+        });
+        Host.Wait(1);
+        Assert.Contains("water", AudioSource.PlayLog);
+        var drops = Enumerable.Range(0, water.transform.childCount).Select(i => water.transform.GetChild(i).position).ToList();
+        Assert.InRange(drops.Count, 4, 6);
+        Assert.All(drops, p => Assert.True(Mathf.Abs(p.x - 5) <= 1 && Mathf.Abs(p.y - 5) <= 0.5f));
+    }
+
+    [Fact]
+    public void TheFpsCounterShowsTheFrameRateAndTheLogViewerOpensFromItsGui()
+    {
+        Game.Boot();
+        var fps = UIManager.GetInstance().Root_FPS;
+        fps.SetActive(true);
+        Host.Wait(1.1f);
+        Assert.Matches("^(58|60|62) FPS$", fps.GetComponentInChildren<Text>().text);
+
+        Reporter reporter = null;
+        Engine.Build(() => { reporter = new GameObject("Reporter").AddComponent<Reporter>(); reporter.gameObject.AddComponent<ReporterGUI>(); });
+        Engine.Step();
+        Assert.True(reporter.show);
+    }
+}

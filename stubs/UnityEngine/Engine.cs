@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's player loop. Nothing here is Unity's API: the host (example/)
 // and the tests drive it. It keeps the live objects, calls the message methods (Awake, OnEnable,
-// Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy) by name, runs coroutines and
-// Invoke, loads scenes through the builders the host registers, and destroys at the end of a frame.
+// Start, Update, FixedUpdate, LateUpdate, OnRenderImage, OnGUI, OnDisable, OnDestroy) by name, runs
+// coroutines and Invoke, loads scenes through the builders the host registers, and destroys at the end
+// of a frame.
 // Time is simulated: one Step is one frame of a fixed length.
 using System;
 using System.Collections;
@@ -93,6 +94,11 @@ namespace UnityEngine
             RunCoroutines(Ready);
             AfterUpdate?.Invoke();
             foreach (var b in behaviours.ToArray()) if (Runs(b) && b.m_Started) CallMessage(b, "LateUpdate", null, false);
+            // Rendering: each camera's image effects (a blank source, into its target), then the GUI.
+            foreach (var cam in behaviours.OfType<Camera>().Where(Runs).ToArray())
+                foreach (var b in cam.GetComponents<MonoBehaviour>().Where(b => Runs(b) && b.m_Started && FindMethods(b.GetType(), "OnRenderImage").Length > 0))
+                    CallMessage(b, "OnRenderImage", new object[] { RenderTexture.GetTemporary(cam.pixelWidth, cam.pixelHeight), cam.targetTexture }, true);
+            foreach (var b in behaviours.ToArray()) if (Runs(b) && b.m_Started) CallMessage(b, "OnGUI", null, true);
             RunCoroutines(c => c.Wait is WaitForEndOfFrame);
             foreach (var d in destroyQueue.ToArray())
                 if (d.due <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.o); }

@@ -311,6 +311,7 @@ namespace UnityEngine
     }
 
     /// <summary>Holds its settings; playing lasts main.duration unless it loops.</summary>
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public sealed class ParticleSystem : Component
     {
         public struct MainModule
