@@ -635,3 +635,109 @@ public class EffectTests
         Assert.True(reporter.show);
     }
 }
+
+public class GeometryAndUtilityTests
+{
+    static FixedPoint F(float x, float y) => new Vector2(x, y).ToFixed();
+
+    [Fact]
+    public void PolygonsAreTriangulatedAndSimplifiedAlongTheirBounds()
+    {
+        // A clockwise L: six points, four triangles, each one clockwise.
+        var l = new[] { new Vector3(0, 0), new Vector3(0, 2), new Vector3(1, 2), new Vector3(1, 1), new Vector3(2, 1), new Vector3(2, 0) };
+        var tris = Triangulator.Triangulate(l);
+        Assert.Equal(12, tris.Count);
+        for (int i = 0; i < tris.Count; i += 3) Assert.True(Triangulator.IsClockwiseOrCollinear(l[tris[i]], l[tris[i + 1]], l[tris[i + 2]]));
+
+        Assert.Equal(new FixedPoint { x = 50000, y = 0 }, new Vector2(0.5f, -0.0000019f).ToFixed());
+        var up = new PointConversions.Line(Vector2.zero, Vector2.up);
+        Assert.Equal(90, up.angle, 3);
+        Assert.Equal(3, up.DistanceTo(new Vector2(-3, 5)), 3);
+
+        PathSimplifier.BoundsMin = F(0, 0); PathSimplifier.BoundsMax = F(4, 4);
+        PathSimplifier.Tolerance = 1000;
+        try
+        {
+            var shapes = new List<List<Vector2>>();
+            var kept = PathSimplifier.BuildPolygons(new List<FixedPoint> { F(0, 0), F(2, 0), F(2, 1), F(2.001f, 2), F(2, 3), F(0, 3) }, shapes);
+            // (2,1) lies on the chord from (2,0) to (2.001,2) and goes; the outline is cut where it runs along the bounds.
+            Assert.Equal(new[] { F(0, 0), F(2, 0), F(2.001f, 2), F(2, 3), F(0, 3) }, kept);
+            Assert.Equal(new[] { new Vector2(2, 0), new Vector2(2.001f, 2), new Vector2(2, 3), new Vector2(0, 3) }, shapes.Single());
+        }
+        finally { PathSimplifier.Tolerance = 0; }
+    }
+
+    [Fact]
+    public void TheTrunkFaceMakesItsTextureOnceAndBrushesSetWhereTheyDraw()
+    {
+        Game.Boot();
+        var face = new GameObject("Face").AddComponent<DestructibleTrunkFaceRenderer>();
+        face.brushMaterial = new Material(Shader.Find("Hidden/Brush"));
+        var rt = face.EnsureRenderTexture();
+        Assert.Equal(1024, rt.width);
+        Assert.Same(rt, face.EnsureRenderTexture());
+        face.DrawBrushStroke(new Mesh(), new Vector2(0.25f, 0.5f), new Vector2(0.1f, 0.1f), ArithmeticOp.Sub);
+        Assert.Equal(new Vector4(0.25f, 0.5f, 0.1f, 0.1f), face.brushMaterial.GetVector("_ScaleOffset"));
+        Assert.Null(RenderTexture.active);
+    }
+
+    [Fact]
+    public void HashesTablesAndTimesAreComputedAsDocumented()
+    {
+        Game.Boot();
+        var hash = typeof(UIManager).Assembly.GetType("FnvHasher").GetMethod("ComputeHash", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        Assert.Equal(new uint[] { 0, 2166136261, 0xE40C292C }, new[] { null, "", "a" }.Select(s => (uint)hash.Invoke(null, new object[] { s })));
+
+        var table = new MultiKeyDictionary<int, string, int>();
+        Assert.False(table.ContainsKey(1, "x"));
+        Assert.False(table.ContainsKey(1));
+        table[1]["x"] = 5;
+        Assert.True(table.ContainsKey(1, "x"));
+
+        Assert.Equal("02:05", Haptics.FormatMinutesSeconds(125));
+        Assert.Equal("01:02:05", Haptics.FormatHoursMinutesSeconds(3725));
+        Assert.Equal("1d 01:01:01", Haptics.FormatDurationWithDays(90061));
+        Assert.Equal("2d", Haptics.FormatShortDuration(2 * 86400 + 5));
+        Assert.Equal("00:00:00", Haptics.FormatShortDuration(-4));
+    }
+
+    [Fact]
+    public void WeightedPicksFollowTheWeights()
+    {
+        Game.Boot();
+        var awards = new[] { 2, 0, 1 }.Select(w => { var a = ScriptableObject.CreateInstance<AwardConfig>(); a.Weight = w; return a; }).ToArray();
+        var picks = Enumerable.Range(0, 300).Select(_ => Haptics.PickRandomAward(awards)).ToList();
+        Assert.DoesNotContain(awards[1], picks);
+        Assert.InRange(picks.Count(a => a == awards[0]), 170, 230);
+        Assert.All(Enumerable.Range(0, 20), _ => Assert.Same(awards[2], Haptics.PickRandomAward(awards, new List<AwardConfig> { awards[0] })));
+        Assert.Equal(2, Haptics.PickWeightedAwards(awards, 2).Distinct().Count());
+        Assert.Equal(awards.OrderBy(a => a.GetInstanceID()), Haptics.ShuffleWeightedAwards(awards).OrderBy(a => a.GetInstanceID()));
+        Assert.InRange(Haptics.PickWeightedIndex(awards), 0, 2);
+    }
+
+    [Fact]
+    public void SavedPrefsAndLevelStatisticsOutliveARelaunch()
+    {
+        var save = Game.Boot();
+        Host.Wait(5);
+        PlayerPrefsHelper.SaveInt("Answer", 42);
+        var stats = LevelDataManager.GetInstance();
+        stats.RecordLevelStart(0);
+        stats.RecordLevelStart(0);
+        stats.RecordFirstClearHint(0);
+        Assert.Equal(0, stats.GetFirstClearTimes(0));
+        Host.Tap("Target");  // the first level is won: the game marks it cleared
+        stats.RecordLevelStart(0);
+        stats.RecordFirstClearHint(0);
+        Assert.Equal(3, stats.GetTotalTimes(0));
+        Assert.Equal(2, stats.GetFirstClearTimes(0));
+
+        Host.Quit();
+        Game.Boot(save);
+        stats = LevelDataManager.GetInstance();
+        Assert.Equal(3, stats.GetTotalTimes(0));
+        Assert.Equal(1, stats.GetFirstClearHintTimes(0));
+        Assert.Equal(42, PlayerPrefsHelper.LoadInt("Answer"));
+        Assert.Equal("0", PlayerPrefsHelper.LoadString("Missing"));
+    }
+}

@@ -93,6 +93,7 @@ namespace GestureRecognizer
             var a = Fit(drawn.lines.Where(l => l.points.Count > 1).Select(l => l.points).ToList());
             var b = Fit(pattern.gesture.lines.Select(l => l.closedLine && l.points.Count > 0 ? l.points.Append(l.points[0]).ToList() : l.points).ToList());
             if (a.Count == 0 || a.Count != b.Count) return GestureScore.CreateWorst;
+            var closed = pattern.gesture.lines.Select(l => l.closedLine).ToArray();
             var orders = pattern.useLinesOrder ? new[] { Enumerable.Range(0, b.Count).ToArray() } : Permutations(b.Count);
             var best = GestureScore.CreateWorst;
             foreach (var order in orders)
@@ -100,10 +101,10 @@ namespace GestureRecognizer
                 var s = new GestureScore();
                 for (int i = 0; i < a.Count; i++)
                 {
-                    var e = LineErrors(a[i], b[order[i]]);
+                    var e = LineErrors(a[i], b[order[i]], closed[order[i]]);
                     if (!pattern.useLinesDirections)
                     {
-                        var r = LineErrors(a[i], Enumerable.Reverse(b[order[i]]).ToList());
+                        var r = LineErrors(a[i], Enumerable.Reverse(b[order[i]]).ToList(), closed[order[i]]);
                         if (r.Item1 < e.Item1) e = r;
                     }
                     s.ErrorOne += e.Item1 / a.Count; s.ErrorTwo += e.Item2 / a.Count; s.ErrorThree += e.Item3 / a.Count;
@@ -113,13 +114,20 @@ namespace GestureRecognizer
             return best;
         }
 
-        static (float, float, float) LineErrors(List<Vector2> a, List<Vector2> b)
+        /// <summary>A closed pattern line may be drawn from any point along it: the best start is taken.</summary>
+        static (float, float, float) LineErrors(List<Vector2> a, List<Vector2> b, bool closed)
         {
             var ra = Resample(a); var rb = Resample(b);
-            float mean = ra.Zip(rb, Vector2.Distance).Average() * 100;
-            float ends = (Vector2.Distance(ra[0], rb[0]) + Vector2.Distance(ra[Samples - 1], rb[Samples - 1])) * 50;
             float la = Length(a), lb = Length(b);
-            return (mean, ends, Mathf.Abs(la - lb) / Mathf.Max(la, lb, 1e-5f) * 100);
+            (float, float, float) best = (float.MaxValue, 0, 0);
+            for (int shift = 0; shift < (closed ? Samples - 1 : 1); shift++)
+            {
+                var rs = closed ? rb.Skip(shift).Take(Samples - 1 - shift).Concat(rb.Take(shift + 1)).ToList() : rb;
+                float mean = ra.Zip(rs, Vector2.Distance).Average() * 100;
+                float ends = (Vector2.Distance(ra[0], rs[0]) + Vector2.Distance(ra[Samples - 1], rs[Samples - 1])) * 50;
+                if (mean < best.Item1) best = (mean, ends, Mathf.Abs(la - lb) / Mathf.Max(la, lb, 1e-5f) * 100);
+            }
+            return best;
         }
 
         static List<List<Vector2>> Fit(List<List<Vector2>> lines)
