@@ -734,6 +734,7 @@ public class GeometryAndUtilityTests
 
         Host.Quit();
         Game.Boot(save);
+        Host.Wait(5);
         stats = LevelDataManager.GetInstance();
         Assert.Equal(3, stats.GetTotalTimes(0));
         Assert.Equal(1, stats.GetFirstClearHintTimes(0));
