@@ -48,10 +48,13 @@ public static class Host
 
     public static void Wait(float seconds) => Engine.Run(seconds);
 
+    /// <summary>Taps the active object named name; "name#N" taps the N-th of that name (from 1) in the windows, top first.</summary>
     public static bool Tap(string name)
     {
-        var target = UIManagerWindows().Reverse().SelectMany(w => w.GetComponentsInChildren<Transform>()).FirstOrDefault(t => t.name == name)?.gameObject
-                     ?? GameObject.Find(name);
+        int hash = name.LastIndexOf('#'), n = 1;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash); else n = 1;
+        var target = UIManagerWindows().Reverse().SelectMany(w => w.GetComponentsInChildren<Transform>()).Where(t => t.name == name).Skip(n - 1).FirstOrDefault()?.gameObject
+                     ?? (n == 1 ? GameObject.Find(name) : null);
         bool done = PointerRouter.Tap(target);
         Engine.Step();
         return done;

@@ -25,7 +25,7 @@ public static class Program
                 case "focus": Host.Focus(parts.Length > 1 && parts[1] == "1"); break;
                 case "screen": Console.Write(Host.Screen()); break;
                 case "quit": Host.Quit(); return;
-                default: Console.WriteLine("commands: wait S | tap NAME | down X Y | move X Y | up X Y | focus 0|1 | screen | quit"); continue;
+                default: Console.WriteLine("commands: wait S | tap NAME[#N] | down X Y | move X Y | up X Y | focus 0|1 | screen | quit"); continue;
             }
             Console.WriteLine(Host.TopWindow());
         }
