@@ -145,7 +145,11 @@ public class LevelTests
         Host.Wait(2);
         Assert.Equal("SkinUnlock", Game.Top);
         Assert.Equal(0, SkinManager.GetInstance().GetProgressValue());
-        Host.Tap("Btn_Close");
+        // The preview wears the offered skin (the first unowned one), not the one in use.
+        var body = Window<UISkinUnlock>().m_Spine.GetComponent<Spine.Unity.SkeletonRenderer>().Skeleton.FindSlot("body").Attachment;
+        Assert.Equal("cloth02_body", ((Spine.RegionAttachment)body).Region.name);
+        Assert.Equal("cloth01", SkinManager.GetInstance().GetUseSkin());
+        Host.Tap("Btn_NoThanks");
         Host.Wait(0.5f);
         Assert.Equal("RoomUpgrade", Game.Top);
     }
