@@ -197,6 +197,7 @@ public partial class IapManager : MonoBehaviour
         {
             resultCode = int.Parse(recArr[1]);
             curSkuId = recArr[2];
+            NotifyPurchaseSuccess((PurchaseResult)resultCode);
 
             return;
         }
@@ -362,11 +363,13 @@ public partial class IapManager : MonoBehaviour
     public static void ClearRestoreMode(string testId)
     {
         restoreAction = false;
+        FileUtils.Purchase(testId); // the store answers through HandleNativeCallback
     }
 
     public static void SetRestoreMode()
     {
         restoreAction = true;
+        FileUtils.RestorePurchases(); // each owned product comes back as a RestoreFinished answer
     }
 
     // ReSharper disable once InconsistentNaming

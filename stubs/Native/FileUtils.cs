@@ -2,9 +2,9 @@
 // notifications and consent, under the names the game calls. Paths, LoadText (files under
 // StreamingAssets/), ids and the network state are computed; ads show and close on the frame loop,
 // and a rewarded ad is always watched to the end; the store answers unpaid unless a test sets
-// PurchasesPaid. Toasts, notifications, URLs, native actions and vibrations are recorded in public
-// lists, cleared when the engine resets. Callbacks reach the game by name, the Unity way:
-// GameObject.Find(name).SendMessage(method, arg).
+// PurchasesPaid, and restores the SKUs in OwnedSkus. Toasts, notifications, URLs, native actions,
+// vibrations and the SKUs asked for are recorded in public lists, cleared when the engine resets.
+// Callbacks reach the game by name, the Unity way: GameObject.Find(name).SendMessage(method, arg).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,7 +59,7 @@ public static class FileUtils
         Toasts.Clear(); Notifications.Clear(); Urls.Clear(); Actions.Clear(); Vibrations.Clear(); AdsShown.Clear();
         NotificationsRegistered = false; Clipboard = null; BannerShown = false; ConsentChecked = false; AdsConsent = true;
         PurchaseFailed = null; authenticationSuccess = null; authenticationDate = null;
-        rewarded.Clear(); later.Clear();
+        rewarded.Clear(); later.Clear(); OwnedSkus.Clear(); PurchasesAsked.Clear();
     }
 
     /// <summary>Runs on the next frame, as the native side answers.</summary>
@@ -159,11 +159,27 @@ public static class FileUtils
     public static bool bvs(string placement) => rewarded.Contains(placement);
 
     // ---------- store ----------
+    /// <summary>SKUs the player's store account owns: a paid purchase adds its SKU; a test may add one.</summary>
+    public static readonly HashSet<string> OwnedSkus = new HashSet<string>();
+    /// <summary>SKUs asked for, in order.</summary>
+    public static readonly List<string> PurchasesAsked = new List<string>();
+
     /// <summary>
     /// Asks the store for a SKU. It answers on the next frame through the IAP object's
     /// HandleNativeCallback("12110##@##code##@##sku"): code 0 (paid) when a test set PurchasesPaid,
     /// otherwise 100 (cancelled, unpaid).
     /// </summary>
-    public static void Purchase(string sku) => Later(() =>
-        GameObject.Find("__IAP_MANAGER__")?.SendMessage("HandleNativeCallback", "12110##@##" + (PurchasesPaid ? 0 : 100) + "##@##" + sku));
+    public static void Purchase(string sku)
+    {
+        PurchasesAsked.Add(sku);
+        if (PurchasesPaid) OwnedSkus.Add(sku);
+        Later(() => StoreAnswer("12110##@##" + (PurchasesPaid ? 0 : 100) + "##@##" + sku));
+    }
+    /// <summary>Restores the owned SKUs: next frame, one "12900##@##0##@##sku" answer for each.</summary>
+    public static void RestorePurchases()
+    {
+        var owned = new List<string>(OwnedSkus);
+        Later(() => owned.ForEach(sku => StoreAnswer("12900##@##0##@##" + sku)));
+    }
+    static void StoreAnswer(string message) => GameObject.Find("__IAP_MANAGER__")?.SendMessage("HandleNativeCallback", message);
 }
