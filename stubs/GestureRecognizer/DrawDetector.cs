@@ -2,7 +2,8 @@
 // it scores with the game's GestureScore and RecognitionResult). Strokes dragged over its rect
 // become UILineRenderer children (points as fractions of the rect); a moment after the last stroke
 // the drawing is fitted into a unit square and scored against each pattern, and OnRecognize is
-// raised with the best result, or RecognitionResult.SharedInstance when none scores enough.
+// raised with the best result, or RecognitionResult.SharedInstance when none scores enough. The
+// drawing stays until the next stroke begins a new one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,6 +25,7 @@ namespace GestureRecognizer
 
         readonly List<UILineRenderer> lines = new List<UILineRenderer>();
         GestureData data = new GestureData();
+        bool recognized;
         const int Samples = 32;
 
         /// <summary>The last drawing.</summary>
@@ -37,6 +39,7 @@ namespace GestureRecognizer
             foreach (var l in lines) Destroy(l.gameObject);
             lines.Clear();
             data = new GestureData();
+            recognized = false;
         }
 
         Vector2 ToRect(Vector2 screen, Camera cam)
@@ -48,6 +51,7 @@ namespace GestureRecognizer
 
         public void OnBeginDrag(PointerEventData e)
         {
+            if (recognized) dio();
             CancelInvoke(nameof(Recognize));
             var go = new GameObject("Line" + lines.Count, typeof(RectTransform));
             go.transform.SetParent(transform, false);
@@ -56,8 +60,7 @@ namespace GestureRecognizer
             var line = go.AddComponent<UILineRenderer>();
             line.relativeSize = true; line.LineThickness = lineThickness; line.raycastTarget = false;
             lines.Add(line);
-            data.lines.Add(new GestureLine());
-            OnDrag(e);
+            data.lines.Add(new GestureLine { points = { ToRect(e.pressPosition, e.pressEventCamera) } });
         }
 
         public void OnDrag(PointerEventData e)
@@ -72,6 +75,7 @@ namespace GestureRecognizer
 
         void Recognize()
         {
+            recognized = true;
             RecognitionResult best = null;
             foreach (var pattern in patterns.Where(p => p != null && p.gesture != null))
             {
@@ -89,6 +93,7 @@ namespace GestureRecognizer
             var a = Fit(drawn.lines.Where(l => l.points.Count > 1).Select(l => l.points).ToList());
             var b = Fit(pattern.gesture.lines.Select(l => l.closedLine && l.points.Count > 0 ? l.points.Append(l.points[0]).ToList() : l.points).ToList());
             if (a.Count == 0 || a.Count != b.Count) return GestureScore.CreateWorst;
+            var closed = pattern.gesture.lines.Select(l => l.closedLine).ToArray();
             var orders = pattern.useLinesOrder ? new[] { Enumerable.Range(0, b.Count).ToArray() } : Permutations(b.Count);
             var best = GestureScore.CreateWorst;
             foreach (var order in orders)
@@ -96,10 +101,10 @@ namespace GestureRecognizer
                 var s = new GestureScore();
                 for (int i = 0; i < a.Count; i++)
                 {
-                    var e = LineErrors(a[i], b[order[i]]);
+                    var e = LineErrors(a[i], b[order[i]], closed[order[i]]);
                     if (!pattern.useLinesDirections)
                     {
-                        var r = LineErrors(a[i], Enumerable.Reverse(b[order[i]]).ToList());
+                        var r = LineErrors(a[i], Enumerable.Reverse(b[order[i]]).ToList(), closed[order[i]]);
                         if (r.Item1 < e.Item1) e = r;
                     }
                     s.ErrorOne += e.Item1 / a.Count; s.ErrorTwo += e.Item2 / a.Count; s.ErrorThree += e.Item3 / a.Count;
@@ -109,13 +114,20 @@ namespace GestureRecognizer
             return best;
         }
 
-        static (float, float, float) LineErrors(List<Vector2> a, List<Vector2> b)
+        /// <summary>A closed pattern line may be drawn from any point along it: the best start is taken.</summary>
+        static (float, float, float) LineErrors(List<Vector2> a, List<Vector2> b, bool closed)
         {
             var ra = Resample(a); var rb = Resample(b);
-            float mean = ra.Zip(rb, Vector2.Distance).Average() * 100;
-            float ends = (Vector2.Distance(ra[0], rb[0]) + Vector2.Distance(ra[Samples - 1], rb[Samples - 1])) * 50;
             float la = Length(a), lb = Length(b);
-            return (mean, ends, Mathf.Abs(la - lb) / Mathf.Max(la, lb, 1e-5f) * 100);
+            (float, float, float) best = (float.MaxValue, 0, 0);
+            for (int shift = 0; shift < (closed ? Samples - 1 : 1); shift++)
+            {
+                var rs = closed ? rb.Skip(shift).Take(Samples - 1 - shift).Concat(rb.Take(shift + 1)).ToList() : rb;
+                float mean = ra.Zip(rs, Vector2.Distance).Average() * 100;
+                float ends = (Vector2.Distance(ra[0], rs[0]) + Vector2.Distance(ra[Samples - 1], rs[Samples - 1])) * 50;
+                if (mean < best.Item1) best = (mean, ends, Mathf.Abs(la - lb) / Mathf.Max(la, lb, 1e-5f) * 100);
+            }
+            return best;
         }
 
         static List<List<Vector2>> Fit(List<List<Vector2>> lines)
