@@ -10,6 +10,7 @@ public class RoomDragController : MonoBehaviour, IBeginDragHandler, IEventSystem
     
     public void OnBeginDrag(PointerEventData eventData)
     {
+        RoomSceneManager.GetInstance().IsDrag = true;
         if (RoomSceneManager.GetInstance().IsTransitioning())
         {
             return;
@@ -37,6 +38,7 @@ public class RoomDragController : MonoBehaviour, IBeginDragHandler, IEventSystem
 
     public void OnEndDrag(PointerEventData eventData)
     {
+        RoomSceneManager.GetInstance().IsDrag = false;
         if (RoomSceneManager.GetInstance().IsTransitioning())
         {
             return;

@@ -423,7 +423,8 @@ namespace UnityEngine
                 invokes.Remove(inv);
                 if (inv.b.m_Destroyed) continue;
                 if (inv.rate > 0) invokes.Add((inv.b, inv.m, inv.due + inv.rate, inv.rate));
-                InvokeMethod(inv.b, inv.m, null);
+                // A coroutine method invoked by name runs as a coroutine, as with a message.
+                if (InvokeMethod(inv.b, inv.m, null) is IEnumerator e) StartCoroutine(inv.b, e, inv.m);
             }
         }
 
