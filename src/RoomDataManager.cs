@@ -95,9 +95,8 @@ public class RoomDataManager : MonoBehaviour
                 }
             }
         }
-        // result is never null, so when no room has space, the visitor is still added with an
-        // empty room key.
-        if (result != null)
+        // The visitor is added only when a room has space.
+        if (!string.IsNullOrEmpty(result))
         {
             this.roomData.Dic_Visitor.Add(visitorKey, new VisitorData(visitorKey, result));
             this.SaveData();
