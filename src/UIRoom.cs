@@ -86,6 +86,17 @@ public class UIRoom : UIWindowBase
 
         RefreshItems();
 
+        // Level-award items are bought where they stand: a coin button over each one unlocked.
+        foreach (var unit in RoomSceneManager.GetInstance().GetItemUnits())
+        {
+            if (unit.m_Config.Type == RoomItemConfig.ItemType.LevelAward && !unit.m_Config.IsItemLocked() && !RoomDataManager.GetInstance().OwnsItem(unit.m_Config.Key))
+            {
+                var button = Instantiate(Obj_ButtonUnlock, RootButtonUnlock);
+                button.Bind(unit);
+                List_ButtonUnlcok.Add(button);
+            }
+        }
+
         if (VideoItemIndex != null)
         {
             // Relies on RefreshItems having just created three items, so the index 0 to 2 is in
