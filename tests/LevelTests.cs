@@ -160,6 +160,10 @@ public class LevelTests
         Host.Wait(2);
         Assert.Equal("HouseScene", Game.Scene);
         Assert.Equal(RoomSceneManager.CameraState.Normal, RoomSceneManager.GetState());
+        // The room's one-time showcase plays first, then its panel offers the next level.
+        Host.Wait(6);
+        Assert.Equal("Room", Game.Top);
+        Assert.True(Window<UIRoom>().Btn_NextLevel.gameObject.activeSelf);
     }
 
     [Fact]
