@@ -178,10 +178,11 @@ public class RoomTests
         Host.Tap("Btn_VideoGet");
         Host.Wait(0.5f);
         Assert.Null(Game.Window<UIRoomUpgrade>());
+        Assert.True(Game.Window<UINewAward>().MaskNormal.activeSelf);
         Assert.Equal(price, setting.NormalConfigs.Single(c => RoomDataManager.GetInstance().OwnsItem(c.Key)).Price.ToString());
 
         Win(4);
-        Host.Tap("Btn_Close");
+        Host.Tap("Btn_NoThanks");
         Host.Wait(4);
         var random = Game.Window<UIRoomRandom>();
         Assert.All(random.SelectBall, b => Assert.NotNull(b.transform.Find("GuideHand(Clone)")));
@@ -191,6 +192,7 @@ public class RoomTests
         Host.Tap("Btn_Video");
         Host.Wait(0.5f);
         Assert.Null(Game.Window<UIRoomRandom>());
+        Assert.True(Game.Window<UINewAward>().MaskPet.activeSelf);
         // Pets given for a video leave out the one that is shot (bought only).
         Assert.Equal("Pet_2_Dog", setting.RandomConfigs.Single(c => RoomDataManager.GetInstance().OwnsItem(c.Key)).Key);
     }
