@@ -2,6 +2,7 @@
 // from standard input (see README.md).
 using System;
 using System.Globalization;
+using UnityEngine;
 
 public static class Program
 {
@@ -28,6 +29,7 @@ public static class Program
                 default: Console.WriteLine("commands: wait S | tap NAME[#N] | down X Y | move X Y | up X Y | focus 0|1 | screen | quit"); continue;
             }
             Console.WriteLine(Host.TopWindow());
+            if (Application.QuitRequested) { Console.WriteLine("the game quit"); break; }
         }
         Host.Quit();
     }

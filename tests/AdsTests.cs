@@ -5,24 +5,13 @@ using Xunit;
 /// <summary>Ads through the native bridge's stand-in: interstitials, rewarded videos, banner, cross-promotion.</summary>
 public class AdsTests
 {
-    /// <summary>A later launch at the main menu with the saved level index.</summary>
-    static void House(int level)
-    {
-        Game.Boot();
-        PlayerPrefs.SetInt("_FirstPlay_", 1);
-        PlayerPrefs.SetInt("LevelIndex", level);
-        Host.Wait(5);
-    }
-
     static RenveVanHelper.Event[] Reports(string type) => RenveVanHelper.Events.Where(e => e.Name == "ad" && (string)e.Args[0] == type).ToArray();
     static RenveVanHelper.AdStatusReason LastReason(string type) => (RenveVanHelper.AdStatusReason)Reports(type).Last().Args[3];
 
     [Fact]
     public void AnInterstitialAfterAWinPausesTheGameUntilItCloses()
     {
-        House(2);
-        Host.Tap("Btn_StartGame");
-        Host.Wait(1.5f);
+        Game.PlayLevel(2);
         Host.Tap("Target");
         Assert.Contains("interstitial", FileUtils.AdsShown);
         Assert.Equal(0, Time.timeScale);
@@ -35,7 +24,7 @@ public class AdsTests
     [Fact]
     public void InterstitialsWaitForTheLevelGateTheCooldownAndTheNetworkAndNeverShowWithNoAds()
     {
-        House(0);
+        Game.Later(("LevelIndex", 0));
         int shown = 0, closed = 0;
         void Show() => AdsManager.ShowInterstitial(AdsManager.AdsShowMode.GameWin, () => shown++, () => closed++);
         Show();
@@ -75,11 +64,7 @@ public class AdsTests
     [Fact]
     public void ARewardedVideoOfflineOrNotReadyShowsItsTipAndGrantsNothing()
     {
-        House(2);
-        Host.Tap("Btn_StartGame");
-        Host.Wait(1.5f);
-        Host.Tap("Target");
-        Host.Wait(2);
+        Game.WinLevel(2);
         var coins = SaveData.GetCoin();
         Application.internetReachability = NetworkReachability.NotReachable;
         Host.Tap("Btn_MoreCoin");
@@ -96,7 +81,7 @@ public class AdsTests
     [Fact]
     public void TheMainMenuShowsTheBannerAndTheCrossPromotionUntilItCloses()
     {
-        House(2);
+        Game.Later(("LevelIndex", 2));
         Assert.True(FileUtils.BannerShown);
         Assert.True(AdsManager.b_CrossIsOpening);
         Host.Tap("Btn_StartGame");
@@ -107,7 +92,7 @@ public class AdsTests
     [Fact]
     public void AFailureReportCarriesThePlacementAskedFor()
     {
-        House(2);
+        Game.Later(("LevelIndex", 2));
         AdsManager.ShowCrossPromo(AdsManager.AdCloseReason.Main);
         Object.Destroy(CrossPromoView._instance.gameObject);
         Engine.Step();
@@ -121,7 +106,7 @@ public class AdsTests
     [Fact]
     public void TheConsentWindowHidesTheBannerAndTheCrossPromotionUntilItIsAnswered()
     {
-        House(2);
+        Game.Later(("LevelIndex", 2));
         UIManager.GetInstance().ShowGdprPage(0);
         Assert.False(FileUtils.BannerShown);
         Assert.False(AdsManager.b_CrossIsOpening);

@@ -6,18 +6,6 @@ using Xunit;
 /// <summary>Playing a level from the host's start: stage flow, HUD, result screen and progress.</summary>
 public class LevelTests
 {
-    /// <summary>A later launch whose saved level is index, started from the main menu.</summary>
-    static void PlayLevel(int index, int coins = 0)
-    {
-        Game.Boot();
-        PlayerPrefs.SetInt("_FirstPlay_", 1);
-        PlayerPrefs.SetInt("LevelIndex", index);
-        PlayerPrefs.SetInt("Coin", coins);
-        Host.Wait(5);
-        Host.Tap("Btn_StartGame");
-        Host.Wait(1.5f);
-    }
-
     /// <summary>Drags the level's Piece onto the named target, as a finger would.</summary>
     static void DragPieceTo(string target)
     {
@@ -62,7 +50,7 @@ public class LevelTests
     [Fact]
     public void ALostLevelOffersItsRetryChoicesAndReplaysAfterTenSeconds()
     {
-        PlayLevel(1);
+        Game.PlayLevel(1);
         DragPieceTo("Wrong");
         var over = Window<UIGameOver>();
         Assert.NotNull(over);
@@ -80,7 +68,7 @@ public class LevelTests
     [Fact]
     public void GivingUpReplaysAndTheResultHintReplaysWithTheHintShown()
     {
-        PlayLevel(1);
+        Game.PlayLevel(1);
         DragPieceTo("Wrong");
         Host.Tap("Btn_GiveUp");
         Host.Wait(1.5f);
@@ -96,7 +84,7 @@ public class LevelTests
     [Fact]
     public void TheHudHintShowsTheHintAfterTheVideoAndSkipSettlesTheLevel()
     {
-        PlayLevel(2);
+        Game.PlayLevel(2);
         Host.Tap("Btn_Hint");
         Host.Wait(0.5f);
         Assert.True(GameManager.GetInstance().HintRoot.activeSelf);
@@ -111,7 +99,7 @@ public class LevelTests
     [Fact]
     public void ReplayReloadsTheLevelAndAsksForAnInterstitial()
     {
-        PlayLevel(2);
+        Game.PlayLevel(2);
         var shown = FileUtils.AdsShown.Count;
         Host.Tap("Btn_Replay");
         Host.Wait(1.5f);
@@ -123,7 +111,7 @@ public class LevelTests
     [Fact]
     public void ClearingTheLastLevelEndsTheListAndContinueReplaysFromTheStart()
     {
-        PlayLevel(9);
+        Game.PlayLevel(9);
         DragPieceTo("Right");
         Assert.Equal(10, SaveData.GetLevelIndex());
         Assert.Equal(0, SaveData.GetLevelLastPlay());
@@ -139,7 +127,7 @@ public class LevelTests
     [Fact]
     public void FullSkinProgressOpensTheSkinUnlockBeforeTheResultFollowUp()
     {
-        PlayLevel(3);
+        Game.PlayLevel(3);
         SkinManager.GetInstance().AddProgress(80);
         Host.Tap("Target");
         Host.Wait(2);
@@ -157,7 +145,7 @@ public class LevelTests
     [Fact]
     public void TheLevelAtTheModeLimitContinuesIntoTheRoom()
     {
-        PlayLevel(5);
+        Game.PlayLevel(5);
         Host.Tap("Target");
         Host.Wait(2);
         Host.Tap("Btn_Continue");
@@ -173,7 +161,7 @@ public class LevelTests
     [Fact]
     public void ALevelWithTwoTreesPlaysThemInTurnWithItsStageMarkers()
     {
-        PlayLevel(2);
+        Game.PlayLevel(2);
         Engine.SceneBuilders["Level03"] = () =>
         {
             Scenes.BuildLevel(LevelSetting.GetLevelSettingInstance().GetLevelAt(2));
@@ -203,7 +191,7 @@ public class LevelTests
     [Fact]
     public void TheResultScreenGoesBackToTheHouse()
     {
-        PlayLevel(1, coins: 70);
+        Game.PlayLevel(1, ("Coin", 70));
         DragPieceTo("Right");
         Host.Tap("Btn_Main");
         Host.Wait(2);

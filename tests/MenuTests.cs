@@ -11,12 +11,7 @@ static class Menu
     public static UIMainMenu Boot(params (string key, int value)[] prefs) => Boot(false, prefs);
     public static UIMainMenu Boot(bool gmTools, params (string key, int value)[] prefs)
     {
-        var save = Game.NewSave();
-        Engine.Reset(save);
-        PlayerPrefs.SetInt("_FirstPlay_", 1);
-        foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-        PlayerPrefs.Save();
-        Game.Boot(save);
+        Game.Saved(prefs.Select(p => (p.key, (object)p.value)).Prepend(("_FirstPlay_", 1)).ToArray());
         typeof(GameSetting).GetField("m_Test_ShowGMTools", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameSetting.GetGameInstance(), gmTools);
         Host.Wait(5);
         Assert.Equal("MainMenu", Game.Top);

@@ -13,22 +13,7 @@ public class RoomTests
         Menu.Boot(new[] { ("LevelIndex", 7), ("_FirstShowMuseum_", 1) }.Concat(prefs).ToArray());
 
     /// <summary>A later launch whose saved level is index (the showcase seen) and room data as saved: that level is played and won.</summary>
-    static void Win(int index, string roomData = "")
-    {
-        var save = Game.NewSave();
-        Engine.Reset(save);
-        PlayerPrefs.SetInt("_FirstPlay_", 1);
-        PlayerPrefs.SetInt("LevelIndex", index);
-        PlayerPrefs.SetInt("_FirstShowMuseum_", 1);
-        PlayerPrefs.SetString("PlayerRoomData", roomData);
-        PlayerPrefs.Save();
-        Game.Boot(save);
-        Host.Wait(5);
-        Host.Tap("Btn_StartGame");
-        Host.Wait(1.5f);
-        Host.Tap("Target");
-        Host.Wait(2);
-    }
+    static void Win(int index, string roomData = "") => Game.WinLevel(index, ("_FirstShowMuseum_", 1), ("PlayerRoomData", roomData));
 
     static void Tap(Component c) { PointerRouter.Tap(c.gameObject); Engine.Step(); }
     static Transform Cam => Camera.main.transform;

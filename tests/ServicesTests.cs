@@ -14,26 +14,9 @@ using Xunit;
 /// <summary>Reminders, rating and sharing, crash reports, analytics, remote config and the A/B groups.</summary>
 public class ServicesTests
 {
-    /// <summary>A launch on a save holding these values, run until its managers are up.</summary>
-    static void BootWith(params (string key, string value)[] prefs)
-    {
-        var save = Game.NewSave();
-        Engine.Reset(save);
-        foreach (var (key, value) in prefs) PlayerPrefs.SetString(key, value);
-        PlayerPrefs.Save();
-        Game.Boot(save);
-    }
-
     static void WinLevel(int index)
     {
-        Game.Boot();
-        PlayerPrefs.SetInt("_FirstPlay_", 1);
-        PlayerPrefs.SetInt("LevelIndex", index);
-        Host.Wait(5);
-        Host.Tap("Btn_StartGame");
-        Host.Wait(1.5f);
-        Host.Tap("Target");
-        Host.Wait(2);
+        Game.WinLevel(index);
         Assert.NotNull(Game.Window<UIGameOver>());
     }
 
@@ -147,7 +130,7 @@ public class ServicesTests
     [Fact]
     public void TheThirdDayAfterTheFirstLoginIsReportedOnce()
     {
-        BootWith(("FirstLoginDate", DateTime.Now.AddDays(-3).ToString("yyyy-M-d")));
+        Game.Saved(("FirstLoginDate", DateTime.Now.AddDays(-3).ToString("yyyy-M-d")));
         Host.Wait(4);
         Assert.Single(FbEvents(), "d3_retained");
         Assert.Equal(1, PlayerPrefs.GetInt("d3_retained"));
@@ -156,7 +139,7 @@ public class ServicesTests
     [Fact]
     public void RemoteValuesComeFromTheSavedValueThenThePlistAndPickTheAbModeAtLaunch()
     {
-        BootWith(("rmtcfg_confversion", "1092"));
+        Game.Saved(("rmtcfg_confversion", "1092"));
         Assert.Equal(1092, RemoteConfig.GetInt("confversion"));
         Assert.Equal(30f, RemoteConfig.GetFloat("interstitial_timer"));
         Assert.Null(RemoteConfig.GetValue("no_such_key"));
@@ -166,11 +149,11 @@ public class ServicesTests
         Assert.Equal("2000", SaveData.GetAbVersion());
 
         // With the test open before the remote values are read (3 s after launch), they pick the mode.
-        BootWith(("rmtcfg_confversion", "1092"));
+        Game.Saved(("rmtcfg_confversion", "1092"));
         SaveData.SetAbTestOpen(true);
         Host.Wait(4);
         Assert.Equal(("2002", SaveData.AbTestMode.Mode_C), (SaveData.GetAbVersion(), SaveData.GetCurrentAbMode()));
-        BootWith(("rmtcfg_confversion", "7"), ("rmtcfg_lastconfversion", "1091"));
+        Game.Saved(("rmtcfg_confversion", "7"), ("rmtcfg_lastconfversion", "1091"));
         SaveData.SetAbTestOpen(true);
         Host.Wait(4);
         Assert.Equal(SaveData.AbTestMode.Mode_B, SaveData.GetCurrentAbMode());

@@ -13,14 +13,7 @@ public class ShopTests
     /// <summary>A later launch that plays Level09 (its win offers the sale bundle) and wins it.</summary>
     static void WinSaleLevel()
     {
-        Game.Boot();
-        PlayerPrefs.SetInt("_FirstPlay_", 1);
-        PlayerPrefs.SetInt("LevelIndex", 8);
-        Host.Wait(5);
-        Host.Tap("Btn_StartGame");
-        Host.Wait(1.5f);
-        Host.Tap("Target");
-        Host.Wait(2);
+        Game.WinLevel(8);
     }
 
     static object[][] Iap(int step) => RenveVanHelper.Events.Where(e => e.Name == "iap" && (int)e.Args[0] == step).Select(e => e.Args).ToArray();

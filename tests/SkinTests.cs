@@ -94,14 +94,7 @@ public class SkinTests
     [Fact]
     public void ALevelSkinPopupGrantsAndUsesItsSkinAfterTheVideoThenClosesIntoTheResult()
     {
-        Game.Boot();
-        PlayerPrefs.SetInt("_FirstPlay_", 1);
-        PlayerPrefs.SetInt("LevelIndex", 4);
-        Host.Wait(5);
-        Host.Tap("Btn_StartGame");
-        Host.Wait(1.5f);
-        Host.Tap("Target");
-        Host.Wait(2);
+        Game.WinLevel(4);
         Assert.Equal("SkinUnlock", Game.Top);
         var popup = Game.Window<UISkinUnlock>();
         Assert.Equal("A new outfit just for you!", popup.Label_Dialog.text);
