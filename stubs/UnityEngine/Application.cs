@@ -20,8 +20,6 @@ namespace UnityEngine
         Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
         Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
     }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
     public interface ILogger
     {
@@ -50,7 +48,6 @@ namespace UnityEngine
         public static ILogger unityLogger { get; } = new Logger();
         /// <summary>Where enabled logs are printed (the console by default; null prints nothing).</summary>
         public static TextWriter Output = Console.Out;
-        public static bool isDebugBuild => false;
 
         internal static void Emit(LogType type, object message, string stack = "")
         {
@@ -63,10 +60,8 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) => Emit(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Emit(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Emit(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Emit(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Emit(LogType.Error, message);
         public static void LogError(object message, Object context) => Emit(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Emit(LogType.Error, string.Format(format, args));
         public static void LogException(Exception e) => Emit(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
         public static void LogException(Exception e, Object context) => LogException(e);
         public static void Assert(bool condition) { if (!condition) Emit(LogType.Assert, "Assertion failed"); }
@@ -76,7 +71,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
         public static void DrawRay(Vector3 a, Vector3 d) { }
         public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-        public static void Break() { }
     }
 
     public static class Application
@@ -88,21 +82,13 @@ namespace UnityEngine
 
         public static string persistentDataPath { get; private set; } = Path.GetFullPath("save");
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string dataPath => AppContext.BaseDirectory;
         public static string temporaryCachePath => Path.Combine(persistentDataPath, "cache");
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
         public static bool isPlaying => true;
         public static bool isFocused { get; internal set; } = true;
         public static string version => "1.0.0";
         public static string identifier => "com.example.game";
         public static string productName => "Game";
-        public static string companyName => "Example";
-        public static string unityVersion => "2019.4.0f1";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static ThreadPriority backgroundLoadingPriority { get; set; }
         /// <summary>Set by the host or a test; the game only reads it.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
@@ -132,9 +118,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ThreadPriority { Low, BelowNormal, Normal, High = 4 }
 
-    public struct Resolution { public int width, height, refreshRate; }
 
     public static class Screen
     {
@@ -142,32 +126,15 @@ namespace UnityEngine
         public static int height { get; set; } = 1920;
         public static float dpi { get; set; } = 440;
         public static Rect safeArea => new Rect(0, 0, width, height);
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static bool autorotateToPortrait { get; set; } = true;
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
-        public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; } = true;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
     public static class SystemInfo
     {
         public static string deviceModel => "StandIn Phone";
-        public static string deviceName => "StandIn";
         public static string deviceUniqueIdentifier => "0123456789abcdef";
         public static string operatingSystem => "Android OS 13 / API-33";
-        public static DeviceType deviceType => DeviceType.Handheld;
-        public static int systemMemorySize => 4096;
-        public static int graphicsMemorySize => 1024;
-        public static string graphicsDeviceName => "StandIn GPU";
-        public static int processorCount => 8;
         public static bool supportsImageEffects => true;
-        public static bool supportsRenderTextures => true;
     }
 
     public static class PlayerPrefs
@@ -194,7 +161,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) => data.ContainsKey(key);
-        public static void DeleteKey(string key) => data.Remove(key);
         public static void DeleteAll() => data.Clear();
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;

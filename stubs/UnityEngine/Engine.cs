@@ -555,18 +555,13 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static double realtimeSinceStartupAsDouble => realtimeSinceStartup;
         public static float timeSinceLevelLoad => time - levelLoadTime;
         public static float deltaTime { get => Engine.InFixedStep ? fixedDeltaTime : m_DeltaTime; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedUnscaledDeltaTime => timeScale == 0 ? fixedDeltaTime : fixedDeltaTime / timeScale;
         public static float fixedTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float maximumDeltaTime { get; set; } = 0.333f;
-        public static int frameCount => Engine.Frame;
-        public static int captureFramerate { get; set; }
         static float m_DeltaTime, levelLoadTime;
 
         internal static void Advance(float dt)

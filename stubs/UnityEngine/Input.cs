@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum TouchType { Direct, Indirect, Stylus }
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0 = 323 }
 
     public struct Touch
@@ -19,7 +18,6 @@ namespace UnityEngine
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public TouchType type { get; set; }
         public float pressure { get; set; }
     }
 
@@ -36,21 +34,11 @@ namespace UnityEngine
         }
 
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported => true;
-        public static bool mousePresent => false;
-        public static bool anyKey => keysDown.Count > 0 || GetMouseButton(0);
-        public static bool anyKeyDown => keysDown.Count > 0 || GetMouseButtonDown(0);
         public static Vector3 mousePosition => Get(0)?.pos ?? Vector2.zero;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static Vector3 acceleration => new Vector3(0, -1, 0);
         public static bool GetMouseButton(int b) => b == 0 && (Get(0)?.pressed ?? false);
         public static bool GetMouseButtonDown(int b) => b == 0 && (Get(0)?.phase == TouchPhase.Began);
         public static bool GetMouseButtonUp(int b) => b == 0 && (Get(0)?.phase == TouchPhase.Ended);
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
-        public static bool GetKey(KeyCode k) => keysDown.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => false;
-        public static bool GetButtonDown(string name) => false;
-        public static float GetAxis(string name) => 0;
 
         static IEnumerable<KeyValuePair<int, Finger>> Active => fingers.Where(f => (f.Value.pressed || f.Value.phase == TouchPhase.Ended) && (multiTouchEnabled || f.Key == 0));
         public static int touchCount => Active.Count();
@@ -68,7 +56,6 @@ namespace UnityEngine
             f.staged = screen; f.stagedPressed = pressed;
         }
         /// <summary>Host/test: a key pressed during the next frame.</summary>
-        public static void PressKey(KeyCode k) => stagedKeys.Add(k);
 
         static void BeginFrame()
         {

@@ -12,7 +12,6 @@ namespace UnityEngine
 {
     public enum WrapMode { Once = 1, Loop = 2, Default = 0, PingPong = 4, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers }
 
     [Serializable]
     public class AnimationEvent
@@ -20,8 +19,6 @@ namespace UnityEngine
         public float time;
         public string functionName = "";
         public string stringParameter = "";
-        public float floatParameter;
-        public int intParameter;
     }
 
     [Serializable]
@@ -36,13 +33,9 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
-        public bool isLooping => wrapMode == WrapMode.Loop;
         internal AnimationEvent[] events = new AnimationEvent[0];
-        public AnimationEvent[] animationEvents => events;
-        public void AddEvent(AnimationEvent e) => events = events.Append(e).OrderBy(x => x.time).ToArray();
         internal readonly List<(string path, string property, AnimationCurve curve)> curves = new List<(string, string, AnimationCurve)>();
         /// <summary>A curve on a Transform property (localPosition.x, localEulerAngles.z, localScale.y...).</summary>
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
@@ -88,8 +81,6 @@ namespace UnityEngine
         [SerializeField] string defaultClip = "";
         public bool playAutomatically = true;
         public WrapMode wrapMode;
-        public bool animatePhysics;
-        public AnimationCullingType cullingType;
         readonly List<AnimationState> states = new List<AnimationState>();
         /// <summary>The clip names played, in order.</summary>
         public readonly List<string> Played = new List<string>();
@@ -110,15 +101,12 @@ namespace UnityEngine
         public AnimationState this[string name] => States().FirstOrDefault(s => s.name == name);
         public IEnumerator GetEnumerator() => States().ToList().GetEnumerator();
         public AnimationClip GetClip(string name) => this[name]?.clip;
-        public int GetClipCount() => States().Count;
         public void AddClip(AnimationClip c, string name)
         {
             States().RemoveAll(s => s.name == name);
             states.Add(new AnimationState(this, c) { wrapMode = c.wrapMode });
         }
-        public void RemoveClip(string name) => States().RemoveAll(s => s.name == name);
         public bool isPlaying => States().Any(s => s.playing);
-        public bool IsPlaying(string name) => this[name]?.playing ?? false;
 
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(PlayMode mode) => Play();
@@ -136,13 +124,11 @@ namespace UnityEngine
         }
         public void CrossFade(string name) => Play(name);
         public void CrossFade(string name, float fade) => Play(name);
-        public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
         public void Stop() { foreach (var s in States()) s.playing = false; }
         public void Stop(string name) { var s = this[name]; if (s != null) s.playing = false; }
         public void Rewind() { foreach (var s in States()) s.time = 0; }
         public void Rewind(string name) { var s = this[name]; if (s != null) s.time = 0; }
         public void Sample() { }
-        public void Blend(string name) { }
 
         void Update()
         {
@@ -177,7 +163,6 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 
     public struct AnimatorStateInfo
@@ -188,30 +173,19 @@ namespace UnityEngine
         public float speed => 1;
         public bool loop => false;
         public int shortNameHash => Animator.StringToHash(name ?? "");
-        public int fullPathHash => shortNameHash;
-        public bool IsName(string n) => n == name;
-        public bool IsTag(string t) => false;
     }
 
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     /// <summary>Records parameters and the states played; a state entered runs its
     /// StateMachineBehaviours' OnStateEnter.</summary>
     public sealed class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1;
-        public bool applyRootMotion;
-        public AnimatorCullingMode cullingMode;
-        public AnimatorUpdateMode updateMode;
         public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         /// <summary>States played and triggers set, in order.</summary>
@@ -222,11 +196,6 @@ namespace UnityEngine
         public static int StringToHash(string name) => name.Aggregate(17, (h, c) => h * 31 + c);
         public void SetTrigger(string name) { parameters[name] = true; Played.Add(name); }
         public void SetTrigger(int id) => SetTrigger(id.ToString());
-        public void ResetTrigger(string name) => parameters.Remove(name);
-        public void SetBool(string name, bool v) => parameters[name] = v;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetInteger(string name, int v) => parameters[name] = v;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetFloat(string name, float v) => parameters[name] = v;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
         public void Play(string stateName) => Play(stateName, 0, 0);
@@ -240,7 +209,6 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { name = state, normalizedTime = stateTime, length = 1 };
         public T GetBehaviour<T>() where T : StateMachineBehaviour => behaviours.OfType<T>().FirstOrDefault();
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour => behaviours.OfType<T>().ToArray();
-        public void Rebind() => parameters.Clear();
         public void Update(float dt) => stateTime += dt;
         void Update() => stateTime += Time.deltaTime * speed;
     }
@@ -249,8 +217,6 @@ namespace UnityEngine
     {
         public float length { get; set; } = 1f;
         public int frequency => 44100;
-        public int samples => (int)(length * frequency);
-        public int channels => 2;
     }
 
     public sealed class AudioListener : Behaviour
@@ -268,7 +234,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1, pitch = 1;
         public bool loop, mute, playOnAwake = true, ignoreListenerPause, ignoreListenerVolume;
-        public float spatialBlend, panStereo;
         public int priority = 128;
         bool playing, paused;
         float playTime;
@@ -277,12 +242,10 @@ namespace UnityEngine
 
         public void Play() { playing = true; paused = false; playTime = 0; if (!mute && clip != null) PlayLog.Add(clip.name); }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale) { if (!mute && c != null) PlayLog.Add(c.name); }
         public void Stop() { playing = false; paused = false; playTime = 0; }
         public void Pause() => paused = true;
-        public void UnPause() => paused = false;
         void Awake() { }
         void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
         void Update()
@@ -293,8 +256,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
-    public enum ParticleSystemSimulationSpace { Local, World, Custom }
 
     public struct MinMaxCurve
     {
@@ -326,15 +287,12 @@ namespace UnityEngine
             public MinMaxGradient startColor { get => ps.startColor; set => ps.startColor = value.color; }
             public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
             public bool playOnAwake { get => ps.playOnAwake; set => ps.playOnAwake = value; }
-            public ParticleSystemSimulationSpace simulationSpace { get; set; }
-            public int maxParticles { get; set; }
         }
         public struct EmissionModule
         {
             readonly ParticleSystem ps;
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
             public bool enabled { get => ps.emitting; set => ps.emitting = value; }
-            public MinMaxCurve rateOverTime { get; set; }
         }
 
         public float duration = 1, startLifetime = 1, startSize = 1, startSpeed = 1, simulationSpeed = 1;
@@ -345,19 +303,13 @@ namespace UnityEngine
         float playTime;
 
         public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
         public bool isPlaying => playing && !paused && (looping || playTime < duration);
-        public bool isStopped => !isPlaying;
-        public bool isPaused => paused;
-        public bool isEmitting => isPlaying;
         public float time { get => playTime; set => playTime = value; }
-        public int particleCount => isPlaying ? 1 : 0;
 
         public void Play() => Play(true);
         public void Play(bool withChildren) { playing = true; paused = false; playTime = 0; ForChildren(withChildren, p => p.Play(false)); }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) { playing = false; ForChildren(withChildren, p => p.Stop(false)); }
-        public void Stop(bool withChildren, ParticleSystemStopBehavior b) => Stop(withChildren);
         public void Pause() => paused = true;
         public void Clear() { }
         public void Clear(bool withChildren) { }
@@ -377,6 +329,5 @@ namespace UnityEngine
 
     public sealed class ParticleSystemRenderer : Renderer
     {
-        public Material trailMaterial { get; set; }
     }
 }

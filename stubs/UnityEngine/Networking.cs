@@ -54,10 +54,7 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public long responseCode { get; private set; }
         public Result result { get; private set; }
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
         public void SetRequestHeader(string name, string value) => headers[name] = value;
-        public string GetRequestHeader(string name) => headers.TryGetValue(name, out var v) ? v : null;
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null);
         public static UnityWebRequest Post(string url, string postData) =>
@@ -90,7 +87,6 @@ namespace UnityEngine.Networking
             });
             return op;
         }
-        public void Abort() { }
         public void Dispose() { }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     public enum ForceMode2D { Force, Impulse }
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
-    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
     public enum CollisionDetectionMode2D { Discrete, Continuous }
     public enum CapsuleDirection2D { Vertical, Horizontal }
 
@@ -20,7 +19,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public bool usedByEffector;
         public PhysicsMaterial2D sharedMaterial;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public Bounds bounds
@@ -41,24 +39,14 @@ namespace UnityEngine
 
         public bool OverlapPoint(Vector2 p) => Geometry2D.Contains(Shape(), p);
         public bool IsTouching(Collider2D other) => other != null && Geometry2D.Overlap(Shape(), other.Shape());
-        public bool IsTouchingLayers(int mask = -1) => Physics2D.Colliders().Any(c => c != this && (mask & 1 << c.gameObject.layer) != 0 && IsTouching(c));
-        public Vector2 ClosestPoint(Vector2 p) => Geometry2D.Closest(Shape(), p);
-        public int OverlapCollider(ContactFilter2D filter, Collider2D[] results)
-        {
-            int n = 0;
-            foreach (var c in Physics2D.Colliders()) if (c != this && n < results.Length && IsTouching(c)) results[n++] = c;
-            return n;
-        }
     }
 
     public sealed class PhysicsMaterial2D : Object { public float friction = 0.4f, bounciness; }
-    public struct ContactFilter2D { public bool useTriggers; public LayerMask layerMask; public bool useLayerMask; }
 
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
         public float edgeRadius;
-        public bool autoTiling;
         internal override (Vector2[], bool, float) Shape()
         {
             var h = size / 2;
@@ -88,11 +76,8 @@ namespace UnityEngine
     public sealed class PolygonCollider2D : Collider2D
     {
         public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(-0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, -0.5f) };
-        public int pathCount { get => 1; set { } }
-        public Vector2[] GetPath(int i) => points;
         public void SetPath(int i, Vector2[] path) => points = path;
         public void SetPath(int i, List<Vector2> path) => points = path.ToArray();
-        public int GetTotalPointCount() => points.Length;
         internal override (Vector2[], bool, float) Shape() => (points.Select(W).ToArray(), true, 0);
     }
 
@@ -100,9 +85,6 @@ namespace UnityEngine
     {
         public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
         public float edgeRadius;
-        public int pointCount => points.Length;
-        public int edgeCount => Math.Max(0, points.Length - 1);
-        public bool SetPoints(List<Vector2> p) { points = p.ToArray(); return true; }
         internal override (Vector2[], bool, float) Shape() => (points.Select(W).ToArray(), false, edgeRadius * Scale);
     }
 
@@ -114,7 +96,6 @@ namespace UnityEngine
         public bool useAutoMass, simulated = true, freezeRotation, useFullKinematicContacts;
         public RigidbodyType2D bodyType;
         public RigidbodyConstraints2D constraints;
-        public RigidbodyInterpolation2D interpolation;
         public CollisionDetectionMode2D collisionDetectionMode;
         Vector2? movePosition; float? moveRotation;
         bool sleeping;
@@ -126,16 +107,10 @@ namespace UnityEngine
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
-        public Vector2 worldCenterOfMass => transform.position;
-        public void MovePosition(Vector2 p) => movePosition = p;
-        public void MoveRotation(float r) => moveRotation = r;
         public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
         public void AddForce(Vector2 f, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic) velocity += mode == ForceMode2D.Impulse ? f / mass : f / mass * Time.fixedDeltaTime; sleeping = false; }
         public void AddTorque(float t) => angularVelocity += t / Mathf.Max(inertia, 1e-4f) * Mathf.Rad2Deg * Time.fixedDeltaTime;
         public void Sleep() { sleeping = true; velocity = Vector2.zero; angularVelocity = 0; }
-        public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
-        public bool IsAwake() => !sleeping;
 
         internal void Step(float dt)
         {
@@ -165,7 +140,6 @@ namespace UnityEngine
         public Vector2 normal { get; set; }
         public float distance { get; set; }
         public float fraction { get; set; }
-        public Vector2 centroid => point;
         public Transform transform => collider?.transform;
         public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
@@ -184,13 +158,10 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider?.attachedRigidbody;
         public GameObject gameObject => collider?.gameObject;
         public Transform transform => collider?.transform;
         public Vector2 relativeVelocity { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
-        public int contactCount => contacts.Length;
-        public ContactPoint2D GetContact(int i) => contacts[i];
         public bool enabled => true;
     }
 
@@ -222,7 +193,6 @@ namespace UnityEngine
             var box = (new[] { new Vector2(-h.x, -h.y), new Vector2(-h.x, h.y), new Vector2(h.x, h.y), new Vector2(h.x, -h.y) }.Select(v => point + (Vector2)(q * v)).ToArray(), true, 0f);
             return Colliders(layerMask).Where(c => Geometry2D.Overlap(c.Shape(), box)).ToArray();
         }
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
             Colliders(layerMask).Where(c => Geometry2D.Overlap(c.Shape(), (new[] { point }, false, radius))).ToArray();
 
@@ -247,8 +217,6 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit2D Linecast(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers) => Raycast(a, b - a, (b - a).magnitude, layerMask);
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true) { if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); } }
 
         /// <summary>One physics step: move the bodies, then send the contact messages.</summary>
         public static void Simulate(float dt)
@@ -421,7 +389,6 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public float mass = 1;
-        public bool isKinematic, useGravity = true;
     }
     public class Collision
     {

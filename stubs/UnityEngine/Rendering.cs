@@ -10,14 +10,8 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
     public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Default = 7 }
-    public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
-    public enum SpriteDrawMode { Simple, Sliced, Tiled }
-    public enum LineAlignment { View, TransformZ, Local = 1 }
-    public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment }
 
     public struct Ray
     {
@@ -42,7 +36,6 @@ namespace UnityEngine
         public static Camera main => allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
         public static Camera current => main;
         public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().OrderBy(c => c.depth).ToArray();
-        public static int allCamerasCount => allCameras.Length;
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
         public float aspect { get => (float)pixelWidth / pixelHeight; set { } }
@@ -70,7 +63,6 @@ namespace UnityEngine
             if (orthographic) return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), transform.forward);
             return new Ray(transform.position, ScreenToWorldPoint(new Vector3(s.x, s.y, 1)) - transform.position);
         }
-        public Ray ViewportPointToRay(Vector3 v) => ScreenPointToRay(ViewportToScreenPoint(v));
         public void Render() { }
         public void CopyFrom(Camera o)
         {
@@ -85,7 +77,6 @@ namespace UnityEngine
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         public bool isSupported => true;
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) { if (!ids.TryGetValue(name, out var id)) ids[name] = id = ids.Count + 1; return id; }
         internal static string NameOf(int id) => ids.FirstOrDefault(kv => kv.Value == id).Key ?? id.ToString();
     }
 
@@ -93,13 +84,11 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
         public Material() { shader = new Shader { name = "Standard" }; }
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
         public Material(Material source) { shader = source.shader; name = source.name; foreach (var kv in source.props) props[kv.Key] = kv.Value; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetV("_MainTex_ST", Vector4.zero); set => props["_MainTex_ST"] = new Vector4(value.x, value.y, 0, 0); }
         T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
         Vector2 GetV(string n, Vector4 d) => Get(n, d);
         public bool HasProperty(string n) => props.ContainsKey(n) || n == "_Color" || n == "_MainTex";
@@ -120,18 +109,12 @@ namespace UnityEngine
         public void SetTexture(int id, Texture t) => props[Shader.NameOf(id)] = t;
         public Texture GetTexture(string n) => Get<Texture>(n, null);
         public void SetPass(int pass) { }
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
-        public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.props) props[kv.Key] = kv.Value; }
     }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Clamp;
-        public int anisoLevel { get; set; }
     }
 
     /// <summary>Keeps real pixels (a blank placeholder is 64x64 opaque white).</summary>
@@ -139,7 +122,6 @@ namespace UnityEngine
     {
         Color[] pixels;
         public TextureFormat format { get; }
-        public bool isReadable => true;
         public Texture2D() : this(64, 64) { for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
@@ -148,7 +130,6 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
         public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public Color[] GetPixels(int x, int y, int w, int h)
@@ -157,16 +138,12 @@ namespace UnityEngine
             for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
             return r;
         }
-        public Color32[] GetPixels32() => pixels.Select(c => (Color32)c).ToArray();
         public void SetPixels(Color[] c) => Array.Copy(c, pixels, Math.Min(c.Length, pixels.Length));
         public void SetPixels(int x, int y, int w, int h, Color[] c) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, c[j * w + i]); }
-        public void SetPixels32(Color32[] c) { for (int i = 0; i < Math.Min(c.Length, pixels.Length); i++) pixels[i] = c[i]; }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public bool LoadImage(byte[] data) => false;
 
         /// <summary>A real PNG (RGBA, 8 bits) of the pixels.</summary>
         public byte[] EncodeToPNG()
@@ -209,7 +186,6 @@ namespace UnityEngine
         public bool Create() => true;
         public void Release() { }
         public bool IsCreated() => true;
-        public void DiscardContents() { }
         public static RenderTexture GetTemporary(int w, int h) => new RenderTexture(w, h, 0);
         public static RenderTexture GetTemporary(int w, int h, int d) => new RenderTexture(w, h, d);
         public static RenderTexture GetTemporary(int w, int h, int d, RenderTextureFormat f) => new RenderTexture(w, h, d, f);
@@ -220,7 +196,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100;
         public Vector4 border => Vector4.zero;
@@ -242,7 +217,6 @@ namespace UnityEngine
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Color[] colors { get; set; } = new Color[0];
-        public int vertexCount => vertices.Length;
         public int subMeshCount { get; set; } = 1;
         public Bounds bounds { get; set; }
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
@@ -253,13 +227,8 @@ namespace UnityEngine
             foreach (var v in vertices) b.Encapsulate(v);
             bounds = b;
         }
-        public void RecalculateNormals() => normals = vertices.Select(_ => Vector3.back).ToArray();
-        public void MarkDynamic() { }
-        public void SetVertices(List<Vector3> v) => vertices = v.ToArray();
         public void SetTriangles(int[] t, int submesh) => triangles = t;
         public void SetTriangles(List<int> t, int submesh) => triangles = t.ToArray();
-        public void SetUVs(int channel, List<Vector2> u) => uv = u.ToArray();
-        public void SetColors(List<Color> c) => colors = c.ToArray();
     }
 
     public class Renderer : Component
@@ -267,7 +236,6 @@ namespace UnityEngine
         Material m_Material;
         Material[] m_Materials = new Material[0];
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
@@ -283,7 +251,6 @@ namespace UnityEngine
         MaterialPropertyBlock block;
         public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.Clear(); if (block != null) dest.CopyFrom(block); }
         public void SetPropertyBlock(MaterialPropertyBlock properties) { block = new MaterialPropertyBlock(); if (properties != null) block.CopyFrom(properties); }
-        public bool HasPropertyBlock() => block != null;
     }
 
     public sealed class MeshFilter : Component
@@ -300,8 +267,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
         public bool flipY { get; set; }
-        public SpriteDrawMode drawMode { get; set; }
-        public SpriteMaskInteraction maskInteraction { get; set; }
         public Vector2 size { get => sprite != null ? (Vector2)sprite.bounds.size : Vector2.zero; set { } }
         public override Bounds bounds => new Bounds(transform.position, sprite == null ? Vector3.zero : Vector3.Scale(sprite.bounds.size, transform.lossyScale));
     }
@@ -309,8 +274,6 @@ namespace UnityEngine
     public sealed class SpriteMask : Renderer
     {
         public Sprite sprite { get; set; }
-        public bool isCustomRangeActive { get; set; }
-        public float alphaCutoff { get; set; } = 0.2f;
     }
 
     public sealed class LineRenderer : Renderer
@@ -321,7 +284,6 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 p) => points[index] = p;
         public Vector3 GetPosition(int index) => points[index];
         public void SetPositions(Vector3[] ps) { positionCount = ps.Length; Array.Copy(ps, points, ps.Length); }
-        public int GetPositions(Vector3[] ps) { Array.Copy(points, ps, Math.Min(ps.Length, points.Length)); return points.Length; }
         public float startWidth { get; set; } = 1;
         public float endWidth { get; set; } = 1;
         public float widthMultiplier { get; set; } = 1;
@@ -332,8 +294,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public int numCapVertices { get; set; }
         public int numCornerVertices { get; set; }
-        public LineAlignment alignment { get; set; }
-        public LineTextureMode textureMode { get; set; }
     }
 
     public sealed class TrailRenderer : Renderer
@@ -357,18 +317,12 @@ namespace UnityEngine
     public static class GL
     {
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
-        public static void LoadOrtho() { }
     }
 
     public static class Gizmos
     {
         public static Color color { get; set; }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawLine(Vector3 a, Vector3 b) { }
     }
 
@@ -382,8 +336,6 @@ namespace UnityEngine.U2D
 {
     public class SpriteAtlas : Object
     {
-        public int spriteCount => 0;
         public Sprite GetSprite(string name) => new Sprite { name = name };
-        public int GetSprites(Sprite[] sprites) => 0;
     }
 }

@@ -156,7 +156,6 @@ namespace UnityEngine
 
         static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
         /// <summary>A concrete component to stand in an abstract field type (Graphic: Image, and so on).</summary>
-        public static void SetDefaultComponent(Type field, Type component) => concrete[field] = component;
 
         /// <summary>Stands in for the references a designer wires in the editor: each empty
         /// GameObject or component field of the game's scripts gets the child named after the field

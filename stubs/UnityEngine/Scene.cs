@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data?.isLoaded ?? false;
         public bool IsValid() => data != null;
-        public int rootCount => data?.roots.Count ?? 0;
         public GameObject[] GetRootGameObjects() => data?.roots.Where(g => g).ToArray() ?? new GameObject[0];
         public void GetRootGameObjects(List<GameObject> list) { list.Clear(); list.AddRange(GetRootGameObjects()); }
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
@@ -31,11 +30,7 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => Engine.SceneBuilders.Count;
         public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
-        public static Scene GetSceneAt(int i) => GetActiveScene();
-        public static Scene GetSceneByName(string name) => Engine.ActiveScene.name == name ? GetActiveScene() : default;
         public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName, false);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.RequestLoad(sceneName, false);
         public static void LoadScene(int index) => Engine.RequestLoad(Engine.SceneBuilders.Keys.ElementAt(index), false);

@@ -35,8 +35,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) => (listeners ??= new List<Delegate>()).Add(d);
         protected void Remove(Delegate d) => listeners?.Remove(d);
         protected Delegate[] Current => listeners?.ToArray() ?? new Delegate[0];
-        public void RemoveAllListeners() => listeners?.Clear();
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
         protected void CallPersistent(object[] args)
         {
@@ -92,10 +90,6 @@ namespace UnityEngine.Events
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
 
     public sealed class Canvas : Behaviour
     {
@@ -106,13 +100,9 @@ namespace UnityEngine
         public bool overrideSorting;
         public string sortingLayerName = "Default";
         public int sortingLayerID;
-        public bool pixelPerfect;
         public float scaleFactor { get; set; } = 1;
-        public float referencePixelsPerUnit { get; set; } = 100;
         public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
         public Canvas rootCanvas { get { Canvas r = this; for (var t = transform.parent; t != null; t = t.parent) { var c = t.GetComponent<Canvas>(); if (c != null) r = c; } return r; } }
-        public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
-        public static void ForceUpdateCanvases() { }
 
         static Canvas() { Engine.EarlyUpdate += () => { foreach (var c in FindObjectsOfType<Canvas>()) c.Place(); }; }
         void OnEnable() => Place();
@@ -163,8 +153,6 @@ namespace UnityEngine
     {
         float alpha = 1;
         public void SetAlpha(float a) => alpha = a;
-        public float GetAlpha() => alpha;
-        public bool cull { get; set; }
     }
 
     public sealed class MaterialPropertyBlock
@@ -209,10 +197,8 @@ namespace UnityEngine.UI
     public struct UIVertex
     {
         public Vector3 position, normal;
-        public Vector4 tangent;
         public Color32 color;
         public Vector2 uv0, uv1;
-        public static UIVertex simpleVert => new UIVertex { color = new Color32(255, 255, 255, 255), normal = Vector3.back };
     }
 
     public class VertexHelper : IDisposable
@@ -220,15 +206,10 @@ namespace UnityEngine.UI
         readonly List<UIVertex> verts = new List<UIVertex>();
         readonly List<int> indices = new List<int>();
         public int currentVertCount => verts.Count;
-        public int currentIndexCount => indices.Count;
         public void Clear() { verts.Clear(); indices.Clear(); }
         public void AddVert(UIVertex v) => verts.Add(v);
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0) => verts.Add(new UIVertex { position = position, color = color, uv0 = uv0, normal = Vector3.back });
         public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
-        public void AddUIVertexQuad(UIVertex[] q) { int s = verts.Count; verts.AddRange(q.Take(4)); AddTriangle(s, s + 1, s + 2); AddTriangle(s + 2, s + 3, s); }
-        public void PopulateUIVertex(ref UIVertex v, int i) => v = verts[i];
-        public void SetUIVertex(UIVertex v, int i) => verts[i] = v;
-        public void FillMesh(Mesh mesh) { mesh.vertices = verts.Select(v => v.position).ToArray(); mesh.triangles = indices.ToArray(); }
         public void Dispose() { }
     }
 
@@ -249,7 +230,6 @@ namespace UnityEngine.UI
         public bool raycastTarget = true;
         public virtual Color color { get => m_Color; set { m_Color = value; SetVerticesDirty(); } }
         public virtual Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
-        public virtual Material materialForRendering => material;
         public static Material defaultGraphicMaterial { get; } = new Material { name = "Default UI Material" };
         public virtual Material defaultMaterial => defaultGraphicMaterial;
         public virtual Texture mainTexture => null;
@@ -263,7 +243,6 @@ namespace UnityEngine.UI
         public virtual void SetAllDirty() { SetVerticesDirty(); SetMaterialDirty(); }
         public virtual void SetVerticesDirty() { if (gameObject != null && !gameObject.m_IsAsset) dirty.Add(this); }
         public virtual void SetMaterialDirty() { }
-        public virtual void SetLayoutDirty() { }
         public virtual void SetNativeSize() { }
         public virtual void Rebuild() { using var vh = new VertexHelper(); OnPopulateMesh(vh); VertexCount = vh.currentVertCount; }
         protected virtual void OnPopulateMesh(VertexHelper vh)
@@ -278,8 +257,6 @@ namespace UnityEngine.UI
         }
         protected virtual void OnEnable() => SetAllDirty();
         protected virtual void OnDisable() { }
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
-        public virtual void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) => color = target;
 
         public virtual bool Raycast(Vector2 screen)
         {
@@ -326,22 +303,15 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
-        public bool isMaskingGraphic { get; set; }
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public enum OriginHorizontal { Left, Right }
         [SerializeField] Sprite m_Sprite;
         public Type type = Type.Simple;
-        public FillMethod fillMethod = FillMethod.Radial360;
-        public int fillOrigin;
-        public bool fillClockwise = true, preserveAspect, fillCenter = true;
         [SerializeField] float m_FillAmount = 1;
-        public float alphaHitTestMinimumThreshold;
         public Sprite sprite { get => m_Sprite; set { m_Sprite = value; SetAllDirty(); } }
         public Sprite overrideSprite { get => m_Sprite; set => sprite = value; }
         public float fillAmount { get => m_FillAmount; set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
@@ -363,30 +333,18 @@ namespace UnityEngine.UI
         [SerializeField] string m_Text = "";
         public Font font;
         public int fontSize = 14;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
         public float lineSpacing = 1;
-        public bool supportRichText = true, resizeTextForBestFit, alignByGeometry;
-        public int resizeTextMinSize = 10, resizeTextMaxSize = 40;
-        public HorizontalWrapMode horizontalOverflow;
-        public VerticalWrapMode verticalOverflow;
         public virtual string text { get => m_Text; set { if (m_Text == value) return; m_Text = value ?? ""; SetVerticesDirty(); } }
-        public float preferredWidth => m_Text.Length * fontSize * 0.6f;
-        public float preferredHeight => (m_Text.Count(c => c == '\n') + 1) * fontSize * lineSpacing;
     }
 
     public class Outline : Shadow { }
     public class Shadow : UIBehaviour
     {
-        public Color effectColor = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance = new Vector2(1, -1);
-        public bool useGraphicAlpha = true;
     }
 
     public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
     public class RectMask2D : UIBehaviour
     {
-        public Rect canvasRect { get { var rt = (RectTransform)transform; var c = new Vector3[4]; rt.GetWorldCorners(c); return new Rect(c[0].x, c[0].y, c[2].x - c[0].x, c[2].y - c[0].y); } }
     }
     public class GraphicRaycaster : BaseRaycaster { public bool ignoreReversedGraphics = true; }
 
@@ -449,10 +407,7 @@ namespace UnityEngine.UI
         {
             foreach (var t in Toggles) if (t != toggle) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
         }
-        public void RegisterToggle(Toggle t) { }
-        public void UnregisterToggle(Toggle t) { }
         public IEnumerable<Toggle> ActiveToggles() => Toggles.Where(t => t.isOn);
-        public bool AnyTogglesOn() => ActiveToggles().Any();
         public void SetAllTogglesOff(bool sendCallback = true)
         {
             bool old = allowSwitchOff; allowSwitchOff = true;
@@ -467,15 +422,12 @@ namespace UnityEngine.UI
         public float minValue, maxValue = 1;
         public bool wholeNumbers;
         [SerializeField] float m_Value;
-        public RectTransform fillRect, handleRect;
         public SliderEvent onValueChanged = new SliderEvent();
         public float value
         {
             get => m_Value;
             set { var v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); }
         }
-        public float normalizedValue { get => Mathf.InverseLerp(minValue, maxValue, m_Value); set => this.value = Mathf.Lerp(minValue, maxValue, value); }
-        public void SetValueWithoutNotify(float v) => m_Value = Mathf.Clamp(v, minValue, maxValue);
     }
 
     public class InputField : Selectable
@@ -486,7 +438,6 @@ namespace UnityEngine.UI
         [SerializeField] string m_Text = "";
         public int characterLimit;
         public ContentType contentType;
-        public bool readOnly;
         public Graphic placeholder;
         public Text textComponent;
         public SubmitEvent onEndEdit = new SubmitEvent();
@@ -505,8 +456,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public void SetTextWithoutNotify(string v) => m_Text = v ?? "";
-        public void ActivateInputField() => Select();
         public void DeactivateInputField() => onEndEdit.Invoke(m_Text);
     }
 
@@ -515,13 +464,9 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content, viewport;
         public bool horizontal = true, vertical = true, inertia = true;
-        public float elasticity = 0.1f, decelerationRate = 0.135f, scrollSensitivity = 1;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         Vector2 m_Position = new Vector2(0, 1);
         public Vector2 velocity { get; set; }
         public Vector2 normalizedPosition { get => m_Position; set { if (m_Position == value) return; m_Position = value; onValueChanged.Invoke(value); } }
-        public float horizontalNormalizedPosition { get => m_Position.x; set => normalizedPosition = new Vector2(value, m_Position.y); }
-        public float verticalNormalizedPosition { get => m_Position.y; set => normalizedPosition = new Vector2(m_Position.x, value); }
-        public void StopMovement() => velocity = Vector2.zero;
     }
 }
