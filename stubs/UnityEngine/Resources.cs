@@ -154,9 +154,6 @@ namespace UnityEngine
             return target.GetComponent(t) ?? throw new InvalidDataException($"Prefab {root.name}: {path} has no {t.Name}");
         }
 
-        static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
-        /// <summary>A concrete component to stand in an abstract field type (Graphic: Image, and so on).</summary>
-
         /// <summary>Stands in for the references a designer wires in the editor: each empty
         /// GameObject or component field of the game's scripts gets the child named after the field
         /// (made if the prefab doesn't list it), carrying that component.</summary>
@@ -168,7 +165,7 @@ namespace UnityEngine
                 var t = f.FieldType;
                 if (!typeof(GameObject).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)) continue;
                 if (f.GetValue(c) is Object o && o != null) continue;
-                if (t.IsAbstract && !concrete.TryGetValue(t, out t)) continue;
+                if (t.IsAbstract) continue;
                 var child = c.transform.Find(f.Name)?.gameObject;
                 if (child == null)
                 {
