@@ -79,7 +79,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void TheMainMenuShowsTheBannerAndTheCrossPromotionUntilItCloses()
+    public void TheMainMenuShowsTheBannerAndTheCrossPromotionUntilItClosesButNoBannerForANoAdsOwner()
     {
         Game.Later(("LevelIndex", 2));
         Assert.True(FileUtils.BannerShown);
@@ -87,6 +87,21 @@ public class AdsTests
         Host.Tap("Btn_StartGame");
         Host.Wait(1.5f);
         Assert.False(AdsManager.b_CrossIsOpening);
+
+        Host.Tap("Target");
+        Host.Wait(2);
+        FileUtils.PurchasesPaid = true;
+        IapManager.StartPurchase("NoAds", "st20210125ggnoads", IapManager.PurchaseCategory.NoAds, default);
+        Host.Wait(1);
+        Assert.True(SaveData.HasNoAds());
+        Host.Tap("Btn_Main");
+        Host.Wait(2);
+        Assert.Equal("MainMenu", Game.Top);
+        Assert.False(FileUtils.BannerShown);
+
+        Game.Later(("LevelIndex", 2), ("NoAds", 1));
+        Assert.Equal("MainMenu", Game.Top);
+        Assert.False(FileUtils.BannerShown);
     }
 
     [Fact]

@@ -1,8 +1,9 @@
 // Stand-in for the game's native SDK bridge (FileUtils): the phone, the ad network, the store,
 // notifications and consent, under the names the game calls. Paths, LoadText (files under
 // StreamingAssets/), ids and the network state are computed; ads show and close on the frame loop,
-// and a rewarded ad is always watched to the end; the store answers unpaid unless a test sets
-// PurchasesPaid, and restores the SKUs in OwnedSkus. Toasts, notifications, URLs, native actions,
+// and a rewarded ad is always watched to the end; the banner shows once the ad network is started
+// (bsj, not called for a no-ads owner) and until every ad is hidden (bsq); the store answers unpaid
+// unless a test sets PurchasesPaid, and restores the SKUs in OwnedSkus. Toasts, notifications, URLs, native actions,
 // vibrations and the SKUs asked for are recorded in public lists, cleared when the engine resets.
 // Callbacks reach the game by name, the Unity way: GameObject.Find(name).SendMessage(method, arg).
 using System;
@@ -44,6 +45,7 @@ public static class FileUtils
     static Action<string, int> rewardedStarted, rewardedClosed;
     static Action<int> adClicked;
     static event Action authenticationSuccess, authenticationDate;
+    static bool adsStarted, adsHidden;
     static readonly HashSet<string> rewarded = new HashSet<string>();
     static readonly List<Action> later = new List<Action>();
 
@@ -58,6 +60,7 @@ public static class FileUtils
         Consent = ConsentStatus.USER_CONSENT; AdsReady = true; PurchasesPaid = false; HasNotch = false;
         Toasts.Clear(); Notifications.Clear(); Urls.Clear(); Actions.Clear(); Vibrations.Clear(); AdsShown.Clear();
         NotificationsRegistered = false; Clipboard = null; BannerShown = false; ConsentChecked = false; AdsConsent = true;
+        adsStarted = false; adsHidden = false;
         PurchaseFailed = null; authenticationSuccess = null; authenticationDate = null;
         rewarded.Clear(); later.Clear(); OwnedSkus.Clear(); PurchasesAsked.Clear();
     }
@@ -130,13 +133,13 @@ public static class FileUtils
     public static void btc(Action onShown) => crossShown = onShown;
     public static void bte(Action onDismissed) => crossDismissed = onDismissed;
     public static void btg(Action<int> onClicked) => adClicked = onClicked;
-    /// <summary>Starts the ad network.</summary>
-    public static void bsj() { }
-    public static void ShowBanner(int position) => BannerShown = true;
+    /// <summary>Starts the ad network: the banner shows only once it runs and until every ad is hidden.</summary>
+    public static void bsj() => adsStarted = true;
+    public static void ShowBanner(int position) => BannerShown = adsStarted && !adsHidden;
     public static void bsl() => BannerShown = false;
     public static void bsm() => BannerShown = false;
     /// <summary>Hides every ad when hide is true.</summary>
-    public static void bsq(bool hide) { if (hide) BannerShown = false; }
+    public static void bsq(bool hide) { adsHidden = hide; if (hide) BannerShown = false; }
     public static bool bti() => AdsReady;
     /// <summary>Shows an interstitial: shown on the next frame, dismissed on the one after.</summary>
     public static void ShowInterstitial()
