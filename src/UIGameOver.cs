@@ -426,6 +426,7 @@ public class UIGameOver : UIWindowBase
             if (success)
             {
                 Close();
+                LevelDataManager.GetInstance().RecordFirstClearHint(GameManager.CurrentLevel.Index);
                 UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.GameOverHintReplay;
                 UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading,
                     delegate(UIPreloading preloading) { preloading.Open(GameManager.CurrentLevel); });

@@ -80,6 +80,7 @@ public class UIGamePlay : UIWindowBase
         Btn_Hint.gameObject.SetActive(false);
 
         RenveVanHelper.GameLevelStart(GameLevelStartType);
+        LevelDataManager.GetInstance().RecordLevelStart(GameManager.CurrentLevel.Index);
         
         // Both replay-after-fail start types are reported as a restart; every other type counts as
         // a fresh start. Event ids are 1001 plus the level index, so level index 0 is 1001.
@@ -260,6 +261,7 @@ public class UIGamePlay : UIWindowBase
              if (success)
              {
                  b_IsShowHint = true;
+                 LevelDataManager.GetInstance().RecordFirstClearHint(GameManager.CurrentLevel.Index);
                  Btn_Hint.gameObject.SetActive(false);
                  GameManager.GetInstance().ShowHint();
              }

@@ -66,7 +66,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void GivingUpReplaysAndTheResultHintReplaysWithTheHintShown()
+    public void GivingUpReplaysAndTheResultHintReplaysWithTheHintShownAndCounted()
     {
         Game.PlayLevel(1);
         DragPieceTo("Wrong");
@@ -79,6 +79,11 @@ public class LevelTests
         Host.Wait(2.5f);
         Assert.Equal("GamePlay", Game.Top);
         Assert.True(GameManager.GetInstance().HintRoot.activeSelf);
+
+        // The first clear took three starts and one hint.
+        DragPieceTo("Right");
+        Assert.Equal(3, LevelDataManager.GetInstance().GetFirstClearTimes(1));
+        Assert.Equal(1, LevelDataManager.GetInstance().GetFirstClearHintTimes(1));
     }
 
     [Fact]

@@ -722,8 +722,7 @@ public class GeometryAndUtilityTests
         Host.Wait(5);
         PlayerPrefsHelper.SaveInt("Answer", 42);
         var stats = LevelDataManager.GetInstance();
-        stats.RecordLevelStart(0);
-        stats.RecordLevelStart(0);
+        stats.RecordLevelStart(0);  // the game recorded the first start
         stats.RecordFirstClearHint(0);
         Assert.Equal(0, stats.GetFirstClearTimes(0));
         Host.Tap("Target");  // the first level is won: the game marks it cleared
