@@ -99,6 +99,7 @@ public class LevelTests
         Host.Wait(1.5f);
         Assert.Equal(3, SaveData.GetLevelIndex());
         Assert.Equal("Level04", Game.Scene);
+        Assert.Equal(1, LevelDataManager.GetInstance().GetFirstClearHintTimes(2));
     }
 
     [Fact]
@@ -114,17 +115,19 @@ public class LevelTests
     }
 
     [Fact]
-    public void ClearingTheLastLevelEndsTheListAndContinueReplaysFromTheStart()
+    public void SkippingTheLostLastLevelEndsTheListAndReplaysFromTheStart()
     {
         Game.PlayLevel(9);
-        DragPieceTo("Right");
+        DragPieceTo("Wrong");
+        Assert.False(Window<UIGameOver>().Btn_Hint.gameObject.activeSelf);
+        Host.Tap("Btn_Skip");
+        Host.Wait(0.5f);
         Assert.Equal(10, SaveData.GetLevelIndex());
         Assert.Equal(0, SaveData.GetLevelLastPlay());
         // Once from the saved progress and once from the first clear of the last level.
         Assert.Equal(2, FB.Logged.Count(e => e.name == "completed_all_levels"));
         Assert.Equal(1, PlayerPrefs.GetInt("level_achieved_10"));
         Assert.Equal(1, SaveData.GetClearCount());
-        Host.Tap("Btn_Continue");
         Host.Wait(1.5f);
         Assert.Equal("Level01", Game.Scene);
     }
