@@ -23,7 +23,17 @@ public class GModeDragAway : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
     /// <summary>
     /// Never complete while dragging or before Awake has recorded the start position.
     /// </summary>
-    public override bool IsComplete => !b_IsDrag && defaultPos.HasValue && Vector2.Distance(base.transform.position, defaultPos.Value) >= m_DistanceAway;
+    public override bool IsComplete
+    {
+        get
+        {
+            if (b_IsDrag)
+                return false;
+            if (!defaultPos.HasValue)
+                return false;
+            return (Vector2.Distance(base.transform.position, defaultPos.Value) >= m_DistanceAway);
+        }
+    }
 
     protected override void Awake()
     {

@@ -36,7 +36,17 @@ public class GModeDragMove : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
     /// <summary>
     /// Complete only when not dragging and within 0.1 units, in 2D, of the chosen target.
     /// </summary>
-    public override bool IsComplete => !b_IsDrag && selectTaget != null && Vector2.Distance(base.transform.position, selectTaget.target.position) < 0.1f;
+    public override bool IsComplete
+    {
+        get
+        {
+            if (b_IsDrag)
+                return false;
+            if (selectTaget == null)
+                return false;
+            return (Vector2.Distance(base.transform.position, selectTaget.target.position) < 0.1f);
+        }
+    }
 
     protected override void Awake()
     {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
@@ -10,17 +9,40 @@ using Newtonsoft.Json.Linq;
 /// </summary>
 public static class JsonUtils
 {
-    public static object ReadFromString(byte[] data) => ToPlain(JToken.Parse(Encoding.UTF8.GetString(data)));
+    public static object ReadFromString(byte[] data)
+    {
+        return ToPlain(JToken.Parse(Encoding.UTF8.GetString(data)));
+    }
 
-    public static object ReadFromFile(string path) => ToPlain(JToken.Parse(File.ReadAllText(path)));
+    public static object ReadFromFile(string path)
+    {
+        return ToPlain(JToken.Parse(File.ReadAllText(path)));
+    }
 
     private static object ToPlain(JToken token)
     {
-        switch (token)
+        JObject obj = token as JObject;
+        if (obj != null)
         {
-            case JObject o: return o.Properties().ToDictionary(p => p.Name, p => ToPlain(p.Value));
-            case JArray a: return a.Select(ToPlain).ToList();
-            default: return ((JValue)token).Value;
+            Dictionary<string, object> dict = new Dictionary<string, object>();
+            foreach (JProperty property in obj.Properties())
+            {
+                dict.Add(property.Name, ToPlain(property.Value));
+            }
+            return dict;
         }
+
+        JArray array = token as JArray;
+        if (array != null)
+        {
+            List<object> list = new List<object>();
+            foreach (JToken item in array)
+            {
+                list.Add(ToPlain(item));
+            }
+            return list;
+        }
+
+        return ((JValue)token).Value;
     }
 }

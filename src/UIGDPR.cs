@@ -82,8 +82,7 @@ public class UIGDPR : UIWindowBase
 
         // Consent is read before saving so the event goes out exactly once: before the save if
         // analytics was already allowed, or after it if analytics is being newly allowed. If
-        // analytics is being withdrawn, the check runs under the old consent, but a choice without
-        // analytics sends nothing.
+        // analytics is being withdrawn, the choice is still tracked under the old consent.
         bool flag = SaveData.IsGdprAnalyticsAllowed();
         if (flag)
         {
