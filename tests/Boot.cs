@@ -55,6 +55,8 @@ public static class Game
 
     public static string Top => Host.UIManagerWindows().LastOrDefault()?.name;
     public static T Window<T>() where T : UIWindowBase => Host.UIManagerWindows().OfType<T>().LastOrDefault();
+    /// <summary>The text of the floating tip last shown, or null if none was.</summary>
+    public static string Tip => Window<UIFloatingTips>()?.Label_Info.text;
     public static string Scene => SceneManager.GetActiveScene().name;
 }
 

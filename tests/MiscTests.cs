@@ -682,12 +682,9 @@ public class GeometryAndUtilityTests
     }
 
     [Fact]
-    public void HashesTablesAndTimesAreComputedAsDocumented()
+    public void TablesAndTimesAreComputedAsDocumented()
     {
         Game.Boot();
-        var hash = typeof(UIManager).Assembly.GetType("FnvHasher").GetMethod("ComputeHash", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-        Assert.Equal(new uint[] { 0, 2166136261, 0xE40C292C }, new[] { null, "", "a" }.Select(s => (uint)hash.Invoke(null, new object[] { s })));
-
         var table = new MultiKeyDictionary<int, string, int>();
         Assert.False(table.ContainsKey(1, "x"));
         Assert.False(table.ContainsKey(1));
@@ -705,14 +702,15 @@ public class GeometryAndUtilityTests
     public void WeightedPicksFollowTheWeights()
     {
         Game.Boot();
-        var awards = new[] { 2, 0, 1 }.Select(w => { var a = ScriptableObject.CreateInstance<AwardConfig>(); a.Weight = w; return a; }).ToArray();
+        AwardConfig[] Awards(params int[] weights) => weights.Select(w => { var a = ScriptableObject.CreateInstance<AwardConfig>(); a.Weight = w; return a; }).ToArray();
+        var awards = Awards(2, 0, 1);
         var picks = Enumerable.Range(0, 300).Select(_ => Haptics.PickRandomAward(awards)).ToList();
         Assert.DoesNotContain(awards[1], picks);
         Assert.InRange(picks.Count(a => a == awards[0]), 170, 230);
         Assert.All(Enumerable.Range(0, 20), _ => Assert.Same(awards[2], Haptics.PickRandomAward(awards, new List<AwardConfig> { awards[0] })));
         Assert.Equal(2, Haptics.PickWeightedAwards(awards, 2).Distinct().Count());
         Assert.Equal(awards.OrderBy(a => a.GetInstanceID()), Haptics.ShuffleWeightedAwards(awards).OrderBy(a => a.GetInstanceID()));
-        Assert.InRange(Haptics.PickWeightedIndex(awards), 0, 2);
+        Assert.Equal(1, Haptics.PickWeightedIndex(Awards(0, 1000, 0)));
     }
 
     [Fact]

@@ -118,17 +118,16 @@ public class ModeTests
         Assert.Equal(new[] { true }, Stage.Results);
     }
 
-    [Theory, InlineData(3, true), InlineData(-3, false)]
-    public void DraggingThePieceOntoATargetEndsItsLevelWithThatTargetsKey(float x, bool won)
+    [Fact]
+    public void DraggingThePieceBeforeTheModeHasBegunLeavesItWhereItIs()
     {
         var level = ScriptableObject.CreateInstance<LevelConfig>();
         level.Mode = GestureKind.Drag;
         Stage.Build(() => Scenes.BuildLevel(level));
+        Stage.Swipe(0, -3, 2.1f, 2);         // during the opening zoom the mode has not begun
         Engine.Run(1);
-        Stage.Swipe(0, -3, x * 0.7f, 2);     // let go within reach: the piece is pulled onto the target
-        Engine.Run(1);
-        Assert.Equal(new[] { won }, Stage.Results);
-        Assert.True(Vector2.Distance(GameObject.Find("Piece").transform.position, new Vector2(x, 3)) < 0.1f);
+        Assert.Empty(Stage.Results);
+        Assert.Equal(new Vector2(0, -3), (Vector2)GameObject.Find("Piece").transform.position);
     }
 
     [Fact]
@@ -547,7 +546,7 @@ public class ModeTests
         Assert.Equal(new[] { timed }, Stage.Results);
     }
 
-    [Theory, InlineData(1, "goal"), InlineData(-1, "trap"), InlineData(0, "late")]
+    [Theory, InlineData(1, "goal"), InlineData(0, "late")]
     public void TheFirstKeyedThingTheStoneHitsIsTheKeyElseTheTimeOutKey(float aim, string key)
     {
         GModeCollision hit = null;

@@ -17,7 +17,6 @@ public class RoomTests
 
     static void Tap(Component c) { PointerRouter.Tap(c.gameObject); Engine.Step(); }
     static Transform Cam => Camera.main.transform;
-    static string Tip => Game.Window<UIFloatingTips>().Label_Info.text;
     static RoomAreaUnit Area(string key) => GameObject.Find(key).GetComponent<RoomAreaUnit>();
     static string[] Cards() => Game.Window<UIRoom>().RootItem.GetComponentsInChildren<PartRoomItem>().Select(c => c.m_Unit.m_Config.Key).ToArray();
 
@@ -54,7 +53,7 @@ public class RoomTests
         Assert.NotNull(cards[0].transform.Find("GuideHand(Clone)"));
 
         Tap(cards[1]);
-        Assert.Equal("Unlocks at level 8", Tip);
+        Assert.Equal("Unlocks at level 8", Game.Tip);
         Tap(cards[0]);
         Host.Wait(4);
         Assert.Equal(700, SaveData.GetCoin());
@@ -84,7 +83,7 @@ public class RoomTests
         Assert.Equal(("12_Living_plant", "200"), (button.m_Unit.m_Config.Key, button.Label_Money.text));
         Assert.Same(button.Sp_Button[1], button.Im_Button.sprite);
         Tap(button);
-        Assert.Equal("Not enough coins", Tip);
+        Assert.Equal("Not enough coins", Game.Tip);
         Assert.Null(GameObject.Find("12_Living_plant"));
 
         SaveData.AddCoin(200, null, true);

@@ -13,8 +13,6 @@ public class SettingsTests
         Assert.Equal("Setting", Game.Top);
     }
 
-    static string Tip => Game.Window<UIFloatingTips>()?.Label_Info.text;
-
     [Fact]
     public void SoundMusicAndVibrationTogglesPersistAndTakeEffect()
     {
@@ -76,12 +74,12 @@ public class SettingsTests
         Assert.Equal("实名认证", window.Label_Title.text);
         window.Input_Name.text = "张三";
         Host.Tap("Btn_SureIdentity");
-        Assert.Equal("请输入真实姓名和身份证号", Tip);
+        Assert.Equal("请输入真实姓名和身份证号", Game.Tip);
         Assert.DoesNotContain(AndroidJavaObject.Calls, c => c.method == "doIdAuth");
 
         window.Input_Identity.text = "12345";
         Host.Tap("Btn_SureIdentity");
-        Assert.Equal("实名认证失败", Tip);
+        Assert.Equal("实名认证失败", Game.Tip);
         Assert.Equal("MainMenu", Host.UIManagerWindows().Reverse().Skip(1).First().name);
         Assert.Equal((ClassName, "{\"name\":\"张三\",\"idNum\":\"12345\"}"), AndroidJavaObject.Calls.Where(c => c.method == "doIdAuth").Select(c => (c.cls, (string)c.args[0])).Single());
         Assert.False(AntiAddictSystem.IsAuthentication());
@@ -92,13 +90,13 @@ public class SettingsTests
         Game.Window<UICertification>().Input_Name.text = "张三";
         Game.Window<UICertification>().Input_Identity.text = "11010519491231002X";
         Host.Tap("Btn_SureIdentity");
-        Assert.Equal("实名认证成功", Tip);
+        Assert.Equal("实名认证成功", Game.Tip);
         Assert.Equal(1, PlayerPrefs.GetInt("IsAuthenticationName"));
         Host.Wait(2);
         OpenSettings();
         Assert.Equal("已实名认证", Game.Window<UISetting>().Label_ButtonCertification.text);
         Host.Tap("Btn_Certification");
-        Assert.Equal("已实名认证", Tip);
+        Assert.Equal("已实名认证", Game.Tip);
 
         // An empty field fails at once, without the service.
         int failed = 0;

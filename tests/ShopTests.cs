@@ -17,7 +17,6 @@ public class ShopTests
     }
 
     static object[][] Iap(int step) => RenveVanHelper.Events.Where(e => e.Name == "iap" && (int)e.Args[0] == step).Select(e => e.Args).ToArray();
-    static string Tip => Game.Window<UIFloatingTips>()?.Label_Info.text;
     static void Tap(params string[] names) { foreach (var n in names) { Assert.True(Host.Tap(n), n); Host.Wait(1.5f); } }
 
     [Fact]
@@ -67,7 +66,7 @@ public class ShopTests
         Assert.False(menu.Btn_NoAds.gameObject.activeSelf);
         Assert.False(FileUtils.BannerShown);
         Assert.Equal(1, PlayerPrefs.GetInt("iap_" + NoAds));
-        Assert.Equal(LocalizationSetting.GetInstance().GetText("1058"), Tip);
+        Assert.Equal(LocalizationSetting.GetInstance().GetText("1058"), Game.Tip);
         Assert.Equal(0, SaveData.GetCoin());
         Assert.False(SaveData.HasBoughtBundle());
 
@@ -125,7 +124,7 @@ public class ShopTests
         Assert.Equal(15000, SaveData.GetCoin());
         Assert.Equal(1, PlayerPrefs.GetInt("iap_" + Bundle299));
         Assert.Equal(1, PlayerPrefs.GetInt("_RestoreSuccess_"));
-        Assert.Equal(LocalizationSetting.GetInstance().GetText("1053"), Tip);
+        Assert.Equal(LocalizationSetting.GetInstance().GetText("1053"), Game.Tip);
         Assert.Empty(FileUtils.PurchasesAsked);
     }
 }

@@ -24,26 +24,25 @@ public class SkinTests
     /// <summary>The atlas regions the spine's body and skirt slots draw.</summary>
     static string Dress(Component spine) => string.Join(",", new[] { "body", "skirt" }.Select(s =>
         ((RegionAttachment)spine.GetComponent<SkeletonRenderer>().Skeleton.FindSlot(s).Attachment).Region?.name));
-    static string Tip => Game.Window<UIFloatingTips>()?.Label_Info.text;
     static SkinOwn Saved => JsonUtility.FromJson<SkinOwn>(PlayerPrefs.GetString("PlayerSkinData"));
 
     [Fact]
     public void ASkinBoughtWithCoinsIsSavedInUseAndDressesThePreviewAndAnOwnedOneIsUsedAgain()
     {
-        var skin = OpenSkins(500, () => SkinSetting.GetSkinSettingInstance().Skins[0].IndexUI = 9);
-        Assert.Equal(new[] { "cloth02", "cloth03", "cloth04", "cloth10", "cloth16", "cloth01" }, Keys(skin));
+        var skin = OpenSkins(500);
+        Assert.Equal(new[] { "cloth01", "cloth02", "cloth03", "cloth04", "cloth10", "cloth16" }, Keys(skin));
         Assert.Equal(new[] { 3, 3 }, skin.Tab_Root[0].GetComponentsInChildren<RectTransform>().Where(t => t.parent == skin.Tab_Root[0].transform).Select(f => f.childCount));
         Assert.Equal("cloth01", Selected(skin));
         Assert.Equal("cloth01_body,cloth01_skirt", Dress(skin.m_Spine));
 
-        Host.Tap("Obj_Item(Clone)#1");
+        Host.Tap("Obj_Item(Clone)#2");
         Host.Wait(0.5f);
         Assert.Equal(0, SaveData.GetCoin());
         Assert.Equal("cloth02", Selected(skin));
         Assert.Equal(("cloth02", "cloth02"), (Saved.UseSkin, string.Join(",", Saved.Own)));
         Assert.Equal("cloth02_body,cloth02_skirt", Dress(skin.m_Spine));
 
-        Host.Tap("Obj_Item(Clone)#6");
+        Host.Tap("Obj_Item(Clone)#1");
         Host.Wait(0.5f);
         Assert.Equal("cloth01", Saved.UseSkin);
         Assert.Equal("cloth01", Selected(skin));
@@ -55,7 +54,7 @@ public class SkinTests
     {
         var skin = OpenSkins(999);
         Host.Tap("Obj_Item(Clone)#4");
-        Assert.Equal("Not enough coins", Tip);
+        Assert.Equal("Not enough coins", Game.Tip);
         Assert.False(SkinManager.GetInstance().OwnsSkin("cloth04"));
 
         Host.Tap("Obj_Item(Clone)#3");
@@ -76,9 +75,9 @@ public class SkinTests
         Assert.Equal(new[] { "Pet_1_Cat", "Pet_2_Dog", "Pet_3_Bird" }, skin.Tab_Root[1].GetComponentsInChildren<PartPetItem>().Select(p => p.m_Config.Key));
 
         Host.Tap("Obj_Pet(Clone)#3");
-        Assert.Equal("Unlocks at level 5", Tip);
+        Assert.Equal("Unlocks at level 5", Game.Tip);
         Host.Tap("Obj_Pet(Clone)#2");
-        Assert.Equal("Not enough coins", Tip);
+        Assert.Equal("Not enough coins", Game.Tip);
 
         Host.Tap("Obj_Pet(Clone)#1");
         Host.Wait(0.5f);
