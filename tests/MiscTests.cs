@@ -24,7 +24,7 @@ public class DrawingTests
         return go;
     }
 
-    /// <summary>Boots to the first level and lays a screen-wide drawing area over it that knows a "V".</summary>
+    /// <summary>Boots to the first level and lays a screen-wide (1080x1920) drawing area over it that knows a "V" and a closed circle.</summary>
     static DrawDetector Detector()
     {
         Game.Boot();
@@ -38,6 +38,8 @@ public class DrawingTests
             rt.anchorMin = Vector2.zero; rt.anchorMax = Vector2.one; rt.sizeDelta = Vector2.zero;
             d = rt.gameObject.AddComponent<DrawDetector>();
             d.patterns.Add(Pattern("V", new Vector2(0, 1), new Vector2(0.5f, 0), new Vector2(1, 1)));
+            d.patterns.Add(Pattern("Circle", Round(16, new Vector2(0.5f, 0.5f), 0.5f)));
+            d.patterns[1].gesture.lines[0].closedLine = true;
         });
         return d;
     }
@@ -51,6 +53,9 @@ public class DrawingTests
         Host.Wait(1);
     }
 
+    static Vector2[] Round(int n, Vector2 centre, float radius) =>
+        Enumerable.Range(0, n).Select(i => centre + radius * new Vector2(Mathf.Cos(i * 2 * Mathf.PI / n), Mathf.Sin(i * 2 * Mathf.PI / n))).ToArray();
+
     static void DrawV() => Stroke(new Vector2(200, 1500), new Vector2(540, 500), new Vector2(880, 1500));
     static void DrawLine() => Stroke(new Vector2(200, 900), new Vector2(880, 900));
 
@@ -63,11 +68,20 @@ public class DrawingTests
     }
 
     [Fact]
-    public void ADrawnVIsRecognizedAndFinishesTheDrawingMode()
+    public void ARoundCircleIsRecognizedAndFinishesTheDrawingModeAndAZigzagIsNot()
     {
         var keys = new List<string>();
-        var mode = Mode(Detector(), keys);
-        DrawV();
+        var seen = new List<RecognitionResult>();
+        var d = Detector();
+        d.OnRecognize.AddListener(seen.Add);
+        var mode = Mode(d, keys);
+        Stroke(new Vector2(200, 700), new Vector2(340, 1200), new Vector2(480, 700), new Vector2(620, 1200), new Vector2(760, 700), new Vector2(880, 1200));
+        Assert.Same(RecognitionResult.SharedInstance, seen.Single());
+        Assert.False(mode.IsComplete);
+        var circle = Round(24, new Vector2(540, 960), 300);
+        Stroke(circle.Append(circle[0]).ToArray());
+        Assert.Equal("Circle", seen.Last().Pattern.id);
+        Assert.InRange(seen.Last().Score.Score, 0.9f, 1f); // scored round, not stretched to the 1080x1920 rect's fractions
         Assert.Equal(new[] { "" }, keys);
         Assert.True(mode.IsComplete);
         Assert.Contains(2, FileUtils.Vibrations);

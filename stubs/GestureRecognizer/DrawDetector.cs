@@ -1,9 +1,10 @@
 // Stand-in for the gesture recognizer package's DrawDetector (built into the game's assembly, since
 // it scores with the game's GestureScore and RecognitionResult). Strokes dragged over its rect
 // become UILineRenderer children (points as fractions of the rect); a moment after the last stroke
-// the drawing is fitted into a unit square and scored against each pattern, and OnRecognize is
-// raised with the best result, or RecognitionResult.SharedInstance when none scores enough. The
-// drawing stays until the next stroke begins a new one.
+// the drawing is taken in the rect's pixels (aspect-true), fitted into a unit square keeping its
+// aspect and scored against each pattern, and OnRecognize is raised with the best result, or
+// RecognitionResult.SharedInstance when none scores enough. The drawing stays until the next
+// stroke begins a new one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,9 +78,10 @@ namespace GestureRecognizer
         {
             recognized = true;
             RecognitionResult best = null;
+            var size = ((RectTransform)transform).rect.size;
             foreach (var pattern in patterns.Where(p => p != null && p.gesture != null))
             {
-                var score = Score(data, pattern);
+                var score = Score(data, size, pattern);
                 if (score.Score >= scoreToAccept && (best == null || score > best.Score))
                     best = new RecognitionResult { Pattern = pattern, Score = score, Timestamp = Time.realtimeSinceStartup };
             }
@@ -87,10 +89,11 @@ namespace GestureRecognizer
         }
 
         /// <summary>Errors in percent of the unit square: mean point distance, start/end distance, and length difference,
-        /// each for the best matching of lines (in order and direction unless the pattern leaves them free).</summary>
-        public static GestureScore Score(GestureData drawn, GesturePattern pattern)
+        /// each for the best matching of lines (in order and direction unless the pattern leaves them free). The drawn
+        /// fractions are scaled by the rect's size first, so the drawing keeps its aspect.</summary>
+        public static GestureScore Score(GestureData drawn, Vector2 size, GesturePattern pattern)
         {
-            var a = Fit(drawn.lines.Where(l => l.points.Count > 1).Select(l => l.points).ToList());
+            var a = Fit(drawn.lines.Where(l => l.points.Count > 1).Select(l => l.points.Select(p => Vector2.Scale(p, size)).ToList()).ToList());
             var b = Fit(pattern.gesture.lines.Select(l => l.closedLine && l.points.Count > 0 ? l.points.Append(l.points[0]).ToList() : l.points).ToList());
             if (a.Count == 0 || a.Count != b.Count) return GestureScore.CreateWorst;
             var closed = pattern.gesture.lines.Select(l => l.closedLine).ToArray();
