@@ -219,33 +219,54 @@ public class ModeTests
     }
 
     [Fact]
-    public void TurningTheWheelRollsTheBallOverTheHiddenPictureAndRevealsItToTheFinish()
+    public void TurningTheBoardRollsTheBallAlongItsWallsAndRevealsThePictureStepByStepToTheFinish()
     {
-        GModeEraseRoll roll = null;
-        GameObject wheel = null;
+        GameObject board = null;
+        Transform ball = null;
         Stage.Build(() =>
         {
-            wheel = Stage.Obj("Wheel", 0, 0, box: 3);
-            wheel.AddComponent<SpriteRenderer>().sprite = Stage.Picture(200, 200);
-            roll = wheel.AddComponent<GModeEraseRoll>();
-            roll.m_BrushSize = 220;          // the ball's brush covers the picture
+            board = Stage.Obj("Board", 0, 0, box: 3);
+            board.GetComponent<BoxCollider2D>().isTrigger = true;   // it takes the drag; the ball rolls on the walls
+            board.AddComponent<SpriteRenderer>().sprite = Stage.Picture(300, 300);
+            var roll = board.AddComponent<GModeEraseRoll>();
+            roll.m_FinishRate = 75;          // rolling along the walls, the default brush never reaches the middle
             roll.enabled = false;
-            Stage.Obj("Ball", 0.9f, 0, wheel.transform).AddComponent<GModeEraseBall>();
-            // The scene's EventTrigger hands the wheel's drag to the roll's methods.
-            var trigger = wheel.AddComponent<EventTrigger>();
+            foreach (var (x, y) in new[] { (0f, 1.6f), (0f, -1.6f), (1.6f, 0f), (-1.6f, 0f) })
+                Stage.Obj("Wall", x, y, board.transform).AddComponent<BoxCollider2D>().size = x == 0 ? new Vector2(3.4f, 0.2f) : new Vector2(0.2f, 3.4f);
+            ball = Stage.Ball(0, 0).transform;
+            ball.SetParent(board.transform);
+            ball.gameObject.AddComponent<GModeEraseBall>();
+            // The scene's EventTrigger hands the board's drag to the roll's methods.
+            var trigger = board.AddComponent<EventTrigger>();
             foreach (var (id, method) in new[] { (EventTriggerType.BeginDrag, "BeginRotate"), (EventTriggerType.Drag, "OnDrag"), (EventTriggerType.EndDrag, "OnDragEnded") })
             {
                 var entry = new EventTrigger.Entry { eventID = id };
                 entry.callback.m_PersistentCalls.Add(new PersistentCall { target = roll, method = method });
                 trigger.triggers.Add(entry);
             }
+            Stage.Level(roll, "");
         });
-        Stage.Begin(roll);
+        int Shown() => Enumerable.Range(0, 100).Count(i => Stage.Shown(board, 15 + 30 * (i % 10), 15 + 30 * (i / 10)) > 0);
+        void Turn(int from, int to)
+        {
+            for (int a = from; a < to; a += 30)
+            {
+                Stage.Move(Stage.Arc(1.2f, a, a + 30));
+                Engine.Run(0.3f);            // the ball rolls down to the lowest wall
+                Assert.True(Mathf.Abs(ball.localPosition.x) < 1.5f && Mathf.Abs(ball.localPosition.y) < 1.5f);
+            }
+        }
         Engine.Step();
-        Assert.Equal(0, Stage.Shown(wheel, 100, 100));
-        Stage.Swipe(Stage.Arc(1.4f, 0, 90));
-        Assert.Equal(new[] { "" }, Stage.Keys);
-        Assert.Equal(1, Stage.Shown(wheel, 100, 100));
+        Assert.Equal(0, Shown());
+        Turn(0, 90);
+        int quarter = Shown();
+        Assert.InRange(quarter, 1, 30);
+        Turn(90, 270);
+        Assert.InRange(Shown(), quarter + 1, 70);
+        Assert.Empty(Stage.Results);
+        Turn(270, 450);
+        Stage.Up();
+        Assert.Equal(new[] { true }, Stage.Results);
     }
 
     static GModeLinkLineUnit Pin(string tag, float x, float y)

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's 2D physics (and the little of 3D physics the scripts use).
 // Colliders are shapes in world space: a skeleton (points or segments, closed for polygons) grown by
 // a radius (circle, capsule, edge radius). Overlap, point and ray queries are computed for real;
-// each fixed step moves rigidbodies by velocity and gravity (no contact solving) and sends
-// trigger and collision enter/stay/exit messages between overlapping colliders.
+// each fixed step moves rigidbodies by velocity and gravity, pushes a dynamic body's solid collider
+// out of the other solid colliders it meets and takes away its velocity into them (no friction or
+// bounce), and sends trigger and collision enter/stay/exit messages between overlapping colliders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -218,11 +219,27 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        /// <summary>One physics step: move the bodies, then send the contact messages.</summary>
+        /// <summary>One physics step: move the bodies, push them out of what they meet, then send the contact messages.</summary>
         public static void Simulate(float dt)
         {
             foreach (var rb in Object.FindObjectsOfType<Rigidbody2D>()) rb.Step(dt);
             var cols = Object.FindObjectsOfType<Collider2D>();
+            // A dynamic body's solid collider is pushed out of the other solid colliders it meets and
+            // loses its velocity into them, so it rests on and slides along them. It is left a hair
+            // inside, so a resting contact stays touching (collision Stay, not Exit and Enter again).
+            foreach (var a in cols)
+            {
+                var body = a.attachedRigidbody;
+                if (a.isTrigger || body == null || body.bodyType != RigidbodyType2D.Dynamic || !body.simulated) continue;
+                foreach (var b in cols)
+                {
+                    if (b.isTrigger || b.attachedRigidbody == body || ignored.Contains((a, b))) continue;
+                    float depth = Geometry2D.Depth(a.Shape(), b.Shape(), out var n);
+                    if (depth <= 0.001f) continue;
+                    body.position += n * (depth - 0.001f);
+                    body.velocity -= n * Mathf.Min(0, Vector2.Dot(body.velocity, n));
+                }
+            }
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Length; i++)
                 for (int j = i + 1; j < cols.Length; j++)
@@ -295,6 +312,26 @@ namespace UnityEngine
             var best = Segments(s).Select(e => ClosestOnSegment(e.Item1, e.Item2, q)).OrderBy(c => (c - q).sqrMagnitude).First();
             var d = (q - best).magnitude;
             return d <= s.r ? q : best + (q - best) / d * s.r;
+        }
+
+        /// <summary>How far shape a must move along the normal to leave shape b, from the deepest skeleton point of either inside the other (0 when apart).</summary>
+        internal static float Depth((Vector2[] pts, bool closed, float r) a, (Vector2[] pts, bool closed, float r) b, out Vector2 normal)
+        {
+            float best = 0; normal = Vector2.zero;
+            foreach (var p in a.pts) Deepest(b, p, a.r + b.r, 1, ref best, ref normal);
+            foreach (var p in b.pts) Deepest(a, p, a.r + b.r, -1, ref best, ref normal);
+            return best;
+        }
+
+        static void Deepest((Vector2[] pts, bool closed, float r) s, Vector2 p, float reach, float sign, ref float best, ref Vector2 normal)
+        {
+            var away = p - Segments(s).Select(e => ClosestOnSegment(e.Item1, e.Item2, p)).OrderBy(c => (c - p).sqrMagnitude).First();
+            float d = away.magnitude;
+            if (d < 1e-6f) return;
+            bool inside = s.closed && InPolygon(s.pts, p);
+            float depth = inside ? reach + d : reach - d;
+            if (depth <= best) return;
+            best = depth; normal = (inside ? -away : away) / d * sign;
         }
 
         internal static bool Contains((Vector2[] pts, bool closed, float r) s, Vector2 q) =>
