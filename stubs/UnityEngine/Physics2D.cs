@@ -77,8 +77,6 @@ namespace UnityEngine
     public sealed class PolygonCollider2D : Collider2D
     {
         public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(-0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, -0.5f) };
-        public void SetPath(int i, Vector2[] path) => points = path;
-        public void SetPath(int i, List<Vector2> path) => points = path.ToArray();
         internal override (Vector2[], bool, float) Shape() => (points.Select(W).ToArray(), true, 0);
     }
 
@@ -194,8 +192,6 @@ namespace UnityEngine
             var box = (new[] { new Vector2(-h.x, -h.y), new Vector2(-h.x, h.y), new Vector2(h.x, h.y), new Vector2(h.x, -h.y) }.Select(v => point + (Vector2)(q * v)).ToArray(), true, 0f);
             return Colliders(layerMask).Where(c => Geometry2D.Overlap(c.Shape(), box)).ToArray();
         }
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Colliders(layerMask).Where(c => Geometry2D.Overlap(c.Shape(), (new[] { point }, false, radius))).ToArray();
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
