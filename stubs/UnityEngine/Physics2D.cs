@@ -172,12 +172,11 @@ namespace UnityEngine
         public static bool queriesStartInColliders { get; set; } = true;
         public static bool autoSimulation { get; set; } = true;
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-        static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
 
         static Physics2D()
         {
             Engine.FixedStep += () => { if (autoSimulation) Simulate(Time.fixedDeltaTime); };
-            Engine.Resetting += () => { touching.Clear(); ignored.Clear(); gravity = new Vector2(0, -9.81f); };
+            Engine.Resetting += () => { touching.Clear(); gravity = new Vector2(0, -9.81f); };
         }
 
         internal static IEnumerable<Collider2D> Colliders(int mask = AllLayers) =>
@@ -229,7 +228,7 @@ namespace UnityEngine
                 if (a.isTrigger || body == null || body.bodyType != RigidbodyType2D.Dynamic || !body.simulated) continue;
                 foreach (var b in cols)
                 {
-                    if (b.isTrigger || b.attachedRigidbody == body || ignored.Contains((a, b))) continue;
+                    if (b.isTrigger || b.attachedRigidbody == body) continue;
                     float depth = Geometry2D.Depth(a.Shape(), b.Shape(), out var n);
                     if (depth <= 0.001f) continue;
                     body.position += n * (depth - 0.001f);
@@ -242,7 +241,7 @@ namespace UnityEngine
                 {
                     var a = cols[i]; var b = cols[j];
                     var ra = a.attachedRigidbody; var rb = b.attachedRigidbody;
-                    if (ra == null && rb == null || ra == rb || ignored.Contains((a, b))) continue;
+                    if (ra == null && rb == null || ra == rb) continue;
                     if (!a.isTrigger && !b.isTrigger && !(ra != null && ra.bodyType == RigidbodyType2D.Dynamic || rb != null && rb.bodyType == RigidbodyType2D.Dynamic)) continue;
                     if (a.IsTouching(b)) now.Add((a, b));
                 }
