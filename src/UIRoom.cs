@@ -119,6 +119,15 @@ public class UIRoom : UIWindowBase
 
         if (!string.IsNullOrEmpty(RoomSceneManager.GetAreaKey()))
         {
+            // The Money path plays the stored area's unlock on its way here (MoveToCurrentArea);
+            // the Normal path plays it as the panel opens.
+            foreach (RoomAreaUnit area in RoomSceneManager.GetInstance().GetComponentsInChildren<RoomAreaUnit>())
+            {
+                if (RoomSceneManager.GetState() == RoomSceneManager.CameraState.Normal && area.Config.Key == RoomSceneManager.GetAreaKey())
+                {
+                    area.ShowLock(null);
+                }
+            }
             StartCoroutine(UnlockTime(0.5f, null));
         }
         

@@ -153,9 +153,14 @@ public class LevelTests
         Assert.Equal("HouseScene", Game.Scene);
         Assert.Equal(RoomSceneManager.CameraState.Normal, RoomSceneManager.GetState());
         // The room's one-time showcase plays first, then its panel offers the next level.
-        Host.Wait(6);
+        Host.Wait(5);
         Assert.Equal("Room", Game.Top);
         Assert.True(Window<UIRoom>().Btn_NextLevel.gameObject.activeSelf);
+        // The level unlocked the sleeping area: its lock plays its unlock and hides.
+        var area = GameObject.Find("Area_Sleeping").GetComponent<RoomAreaUnit>();
+        Assert.True(area.GetComponentInChildren<Animator>().enabled);
+        Host.Wait(1.2f);
+        Assert.False(area.LockRoot.activeSelf);
     }
 
     [Fact]
