@@ -188,6 +188,12 @@ public class UIRoom : UIWindowBase
     // 设置移除
     public void RemoveItem(PartRoomItem item)
     {
+        // A card removed before the video card moves that card one slot left; the index follows
+        // it.
+        if (VideoItemIndex > List_Item.IndexOf(item))
+        {
+            VideoItemIndex--;
+        }
         List_Item.Remove(item);
     }
 

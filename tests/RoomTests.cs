@@ -72,6 +72,17 @@ public class RoomTests
         Assert.Equal(700, SaveData.GetCoin());
         Assert.NotNull(GameObject.Find(video));
         Assert.DoesNotContain(video, Cards());
+
+        // The lamp, left of the video card, is bought with coins: on reopening the same item is the video offer.
+        video = room.VideoItem.m_Unit.m_Config.Key;
+        Tap(room.RootItem.GetComponentsInChildren<PartRoomItem>()[1]);
+        Host.Wait(4);
+        Host.Tap("Btn_Main");
+        Host.Wait(2);
+        Host.Tap("Btn_Room");
+        Host.Wait(3);
+        var offer = Game.Window<UIRoom>().VideoItem;
+        Assert.Equal((video, true), (offer.m_Unit.m_Config.Key, offer.Im_Video.gameObject.activeSelf));
     }
 
     [Fact]
