@@ -50,6 +50,7 @@ public class WindowStackTests
         UIManager.GetInstance().ShowFloatingTips("Not enough coins");
         Assert.Equal("FloatingTips", Game.Top);
         Assert.Equal("Not enough coins", Game.Window<UIFloatingTips>().Label_Info.text);
+        Assert.True(Game.Window<UIFloatingTips>().GetSortingOrder() > Game.Window<UILaunchLoading>().GetSortingOrder());
         Host.Wait(1.4f);
         Assert.Equal("FloatingTips", Game.Top);
         Host.Wait(0.2f);
