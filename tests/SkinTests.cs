@@ -69,7 +69,7 @@ public class SkinTests
     [Fact]
     public void PetsTabShowsTheUnlockLevelOfALockedPetAndSellsForCoinsOrAVideo()
     {
-        var skin = OpenSkins(1000, () => RoomSetting.GetRoomSettingInstance().RandomConfigs[0].Price = 0);
+        var skin = OpenSkins(1000);
         Host.Tap("Btn_Tab1");
         Assert.True(skin.Tab_Root[1].activeSelf);
         Assert.False(skin.Tab_Root[0].activeSelf);
