@@ -5,6 +5,14 @@ public class WaterSpawn : MonoBehaviour
 	[ContextMenu("Spawn")]
 	private void Spawn()
 	{
+		// Num drops land uniformly inside the range box centred on this object, the same box
+		// OnDrawGizmos draws.
+		for (int i = 0; i < this.Num; i++)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.waterPrefab);
+			gameObject.transform.position = new Vector2(UnityEngine.Random.Range(base.transform.position.x - this.range.x / 2f, base.transform.position.x + this.range.x / 2f), UnityEngine.Random.Range(base.transform.position.y - this.range.y / 2f, base.transform.position.y + this.range.y / 2f));
+			gameObject.transform.parent = base.transform;
+		}
 	}
 
 	private void OnDrawGizmos()

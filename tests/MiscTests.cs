@@ -602,7 +602,7 @@ public class EffectTests
     public void WaterDropsSpawnInTheirBoxAndDryUpAfterTheirLifetime()
     {
         Game.Boot();
-        WaterCreator water = null;
+        WaterCreator water = null; WaterSpawn spawn = null;
         Engine.Build(() =>
         {
             var drop = new GameObject("Drop");
@@ -612,12 +612,21 @@ public class EffectTests
             go.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sound/water");
             water = go.AddComponent<WaterCreator>();
             water.Obj_Water = drop; water.creatInterval = 0.1f; water.lifeTime = 0.5f; water.creatRange = new Vector2(2, 1);
+            spawn = new GameObject("Spawner").AddComponent<WaterSpawn>();
+            spawn.transform.position = new Vector3(-5, 5, 0);
+            spawn.waterPrefab = drop;
         });
         Host.Wait(1);
         Assert.Contains("water", AudioSource.PlayLog);
         var drops = Enumerable.Range(0, water.transform.childCount).Select(i => water.transform.GetChild(i).position).ToList();
         Assert.InRange(drops.Count, 4, 6);
         Assert.All(drops, p => Assert.True(Mathf.Abs(p.x - 5) <= 1 && Mathf.Abs(p.y - 5) <= 0.5f));
+
+        // The spawner's Spawn (its context menu) places its 100 drops at once in its 4x3 box.
+        spawn.SendMessage("Spawn");
+        drops = Enumerable.Range(0, spawn.transform.childCount).Select(i => spawn.transform.GetChild(i).position).ToList();
+        Assert.Equal(100, drops.Count);
+        Assert.All(drops, p => Assert.True(Mathf.Abs(p.x + 5) <= 2 && Mathf.Abs(p.y - 5) <= 1.5f));
     }
 
     [Fact]
