@@ -21,23 +21,14 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 
     public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { currentInputModule = null; }
-        public BaseInputModule currentInputModule { get; }
-        public bool used { get; private set; }
-        public void Use() => used = true;
-        public void Reset() => used = false;
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class AxisEventData : BaseEventData
@@ -48,25 +39,15 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public float distance;
-        public Vector3 worldPosition, worldNormal;
-        public Vector2 screenPosition;
-        public int sortingOrder, depth, index;
         public bool isValid => gameObject != null;
-        public void Clear() => this = default;
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
         public bool eligibleForClick { get; set; }
         public bool useDragThreshold { get; set; } = true;
         public bool dragging { get; set; }
@@ -74,7 +55,6 @@ namespace UnityEngine.EventSystems
         public RaycastResult pointerPressRaycast { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public Camera pressEventCamera => EventCamera(pointerPressRaycast.gameObject);
         /// <summary>As the raycaster that hit: none for an overlay canvas (or a camera canvas without camera), else its camera or the main one.</summary>
@@ -92,12 +72,8 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 
-    public abstract class BaseInputModule : UIBehaviour { }
-    public class StandaloneInputModule : BaseInputModule { }
-    public class TouchInputModule : BaseInputModule { }
+    public class StandaloneInputModule : UIBehaviour { }
     public abstract class BaseRaycaster : UIBehaviour { }
-    public class PhysicsRaycaster : BaseRaycaster { }
-    public class Physics2DRaycaster : PhysicsRaycaster { }
 
     public class EventSystem : UIBehaviour
     {
@@ -105,7 +81,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get => systems.FirstOrDefault(s => s != null && s.isActiveAndEnabled); set { } }
         public int pixelDragThreshold = 10;
         public GameObject currentSelectedGameObject { get; private set; }
-        public bool isFocused => true;
 
         protected virtual void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
         protected virtual void OnDisable() => systems.Remove(this);
@@ -120,12 +95,6 @@ namespace UnityEngine.EventSystems
         }
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
         public bool IsPointerOverGameObject(int pointerId) => PointerRouter.OverUI(pointerId < 0 ? 0 : pointerId);
-        public void RaycastAll(PointerEventData data, List<RaycastResult> results)
-        {
-            results.Clear();
-            var hit = PointerRouter.Raycast(data.position);
-            if (hit.isValid) results.Add(hit);
-        }
     }
 
     public static class ExecuteEvents
@@ -149,7 +118,6 @@ namespace UnityEngine.EventSystems
                 if (t.gameObject.GetComponents<T>().Any(h => !(h is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
             return null;
         }
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => go != null && go.GetComponents<T>().Length > 0;
         public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData data, EventFunction<T> f) where T : IEventSystemHandler
         {
             var h = GetEventHandler<T>(root);
@@ -159,8 +127,7 @@ namespace UnityEngine.EventSystems
     }
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IDragHandler, IDropHandler, IPointerDownHandler,
-        IPointerUpHandler, IPointerClickHandler, ISelectHandler, IDeselectHandler, IScrollHandler, IMoveHandler, IUpdateSelectedHandler,
-        IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, ISubmitHandler, ICancelHandler
+        IPointerUpHandler, IPointerClickHandler, ISelectHandler, IDeselectHandler, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler
     {
         [Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
         [Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
@@ -200,17 +167,16 @@ namespace UnityEngine.EventSystems
         public static RaycastResult Raycast(Vector2 screen)
         {
             var ui = Graphic.RaycastAt(screen);
-            if (ui != null) return new RaycastResult { gameObject = ui.gameObject, screenPosition = screen, worldPosition = ui.transform.position, sortingOrder = ui.canvas?.sortingOrder ?? 0 };
-            var col = ColliderAt(screen, out var world);
-            return col == null ? new RaycastResult { screenPosition = screen } : new RaycastResult { gameObject = col.gameObject, screenPosition = screen, worldPosition = world };
+            if (ui != null) return new RaycastResult { gameObject = ui.gameObject };
+            var col = ColliderAt(screen);
+            return new RaycastResult { gameObject = col?.gameObject };
         }
 
-        static Collider2D ColliderAt(Vector2 screen, out Vector3 world)
+        static Collider2D ColliderAt(Vector2 screen)
         {
-            world = default;
             var cam = Camera.main;
             if (cam == null) return null;
-            world = cam.ScreenToWorldPoint(new Vector3(screen.x, screen.y, -cam.transform.position.z));
+            var world = cam.ScreenToWorldPoint(new Vector3(screen.x, screen.y, -cam.transform.position.z));
             var camZ = cam.transform.position.z;
             return Physics2D.OverlapPointAll(world, cam.cullingMask)
                 .OrderByDescending(c => c.GetComponent<Renderer>()?.sortingOrder ?? 0)
@@ -227,13 +193,13 @@ namespace UnityEngine.EventSystems
                 s.overUI = hit.isValid && hit.gameObject.GetComponent<Graphic>() != null;
                 if (phase == TouchPhase.Began)
                 {
-                    s.data = new PointerEventData(es) { pointerId = id, position = pos, pressPosition = pos, pointerCurrentRaycast = hit, pointerPressRaycast = hit, eligibleForClick = true, clickCount = 1, clickTime = Time.unscaledTime };
-                    if (!s.overUI) { var col = ColliderAt(pos, out _); s.mouseDown = col?.gameObject; if (id == 0 && col != null) Send(col.gameObject, "OnMouseDown"); }
+                    s.data = new PointerEventData(es) { position = pos, pressPosition = pos, pointerCurrentRaycast = hit, pointerPressRaycast = hit, eligibleForClick = true };
+                    if (!s.overUI) { var col = ColliderAt(pos); s.mouseDown = col?.gameObject; if (id == 0 && col != null) Send(col.gameObject, "OnMouseDown"); }
                     if (es == null) continue;
                     var d = s.data;
                     var press = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(hit.gameObject, d, (h, e) => h.OnPointerDown((PointerEventData)e))
                                 ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit.gameObject);
-                    d.pointerPress = press; d.rawPointerPress = hit.gameObject;
+                    d.pointerPress = press;
                     Hover(d, hit.gameObject);
                     es.SetSelectedGameObject(ExecuteEvents.GetEventHandler<ISelectHandler>(hit.gameObject));
                     d.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(hit.gameObject);
@@ -255,7 +221,7 @@ namespace UnityEngine.EventSystems
                         if (data.pointerPress != data.pointerDrag)
                         {
                             ExecuteEvents.Execute<IPointerUpHandler>(data.pointerPress, data, (h, e) => h.OnPointerUp((PointerEventData)e));
-                            data.eligibleForClick = false; data.pointerPress = null; data.rawPointerPress = null;
+                            data.eligibleForClick = false; data.pointerPress = null;
                         }
                     }
                     if (data.dragging && phase == TouchPhase.Moved) ExecuteEvents.Execute<IDragHandler>(data.pointerDrag, data, (h, e) => h.OnDrag((PointerEventData)e));
@@ -265,7 +231,7 @@ namespace UnityEngine.EventSystems
                     if (id == 0 && s.mouseDown != null)
                     {
                         Send(s.mouseDown, "OnMouseUp");
-                        if (ColliderAt(pos, out _)?.gameObject == s.mouseDown) Send(s.mouseDown, "OnMouseUpAsButton");
+                        if (ColliderAt(pos)?.gameObject == s.mouseDown) Send(s.mouseDown, "OnMouseUpAsButton");
                     }
                     s.mouseDown = null;
                     if (EventSystem.current != null)
@@ -315,8 +281,8 @@ namespace UnityEngine.EventSystems
             var sel = target.GetComponent<Selectable>();
             if (sel != null && !sel.IsInteractable()) return false;
             var screen = (Vector2)target.transform.position;
-            var data = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen, eligibleForClick = true, clickCount = 1,
-                pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = screen } };
+            var data = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen, eligibleForClick = true,
+                pointerCurrentRaycast = new RaycastResult { gameObject = target } };
             data.pointerPressRaycast = data.pointerCurrentRaycast;
             var down = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(target, data, (h, e) => h.OnPointerDown((PointerEventData)e));
             var click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);

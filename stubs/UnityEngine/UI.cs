@@ -14,8 +14,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     /// <summary>A listener wired in the editor: a method by name on the target object, with an optional fixed argument.</summary>
     [Serializable]
@@ -33,7 +31,6 @@ namespace UnityEngine.Events
         public List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] internal List<Delegate> listeners = new List<Delegate>();
         protected void Add(Delegate d) => (listeners ??= new List<Delegate>()).Add(d);
-        protected void Remove(Delegate d) => listeners?.Remove(d);
         protected Delegate[] Current => listeners?.ToArray() ?? new Delegate[0];
 
         protected void CallPersistent(object[] args)
@@ -66,7 +63,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction a) => Add(a);
-        public void RemoveListener(UnityAction a) => Remove(a);
         public void Invoke() { CallPersistent(new object[0]); foreach (UnityAction a in Current) a(); }
     }
 
@@ -74,16 +70,7 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> a) => Add(a);
-        public void RemoveListener(UnityAction<T0> a) => Remove(a);
         public void Invoke(T0 v) { CallPersistent(new object[] { v }); foreach (UnityAction<T0> a in Current) a(v); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> a) => Add(a);
-        public void RemoveListener(UnityAction<T0, T1> a) => Remove(a);
-        public void Invoke(T0 v, T1 w) { CallPersistent(new object[] { v, w }); foreach (UnityAction<T0, T1> a in Current) a(v, w); }
     }
 }
 
@@ -98,8 +85,6 @@ namespace UnityEngine
         public float planeDistance = 100;
         public int sortingOrder;
         public bool overrideSorting;
-        public string sortingLayerName = "Default";
-        public int sortingLayerID;
         public float scaleFactor { get; set; } = 1;
         public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
         public Canvas rootCanvas { get { Canvas r = this; for (var t = transform.parent; t != null; t = t.parent) { var c = t.GetComponent<Canvas>(); if (c != null) r = c; } return r; } }
@@ -158,9 +143,6 @@ namespace UnityEngine
     public sealed class MaterialPropertyBlock
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public void SetFloat(string n, float v) => values[n] = v;
-        public float GetFloat(string n) => values.TryGetValue(n, out var v) ? (float)v : 0;
-        public void SetColor(string n, Color c) => values[n] = c;
         public void SetTexture(string n, Texture t) => values[n] = t;
         public void Clear() => values.Clear();
         public Texture GetTexture(string n) => values.TryGetValue(n, out var v) ? v as Texture : null;
@@ -187,8 +169,6 @@ namespace UnityEngine
             local = rect.InverseTransformPoint(world);
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screen, Camera cam) =>
-            ScreenPointToLocalPointInRectangle(rect, screen, cam, out var l) && rect.rect.Contains(l);
     }
 }
 
@@ -198,7 +178,7 @@ namespace UnityEngine.UI
     {
         public Vector3 position, normal;
         public Color32 color;
-        public Vector2 uv0, uv1;
+        public Vector2 uv0;
     }
 
     public class VertexHelper : IDisposable
@@ -207,7 +187,6 @@ namespace UnityEngine.UI
         readonly List<int> indices = new List<int>();
         public int currentVertCount => verts.Count;
         public void Clear() { verts.Clear(); indices.Clear(); }
-        public void AddVert(UIVertex v) => verts.Add(v);
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0) => verts.Add(new UIVertex { position = position, color = color, uv0 = uv0, normal = Vector3.back });
         public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
         public void Dispose() { }
@@ -226,24 +205,17 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] protected Color m_Color = Color.white;
-        [SerializeField] protected Material m_Material;
         public bool raycastTarget = true;
         public virtual Color color { get => m_Color; set { m_Color = value; SetVerticesDirty(); } }
-        public virtual Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
-        public static Material defaultGraphicMaterial { get; } = new Material { name = "Default UI Material" };
-        public virtual Material defaultMaterial => defaultGraphicMaterial;
-        public virtual Texture mainTexture => null;
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => GetComponentInParent<Canvas>();
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
-        public int depth => Depth(transform);
         /// <summary>How many vertices the last mesh rebuild made.</summary>
         public int VertexCount { get; private set; }
 
         public virtual void SetAllDirty() { SetVerticesDirty(); SetMaterialDirty(); }
         public virtual void SetVerticesDirty() { if (gameObject != null && !gameObject.m_IsAsset) dirty.Add(this); }
         public virtual void SetMaterialDirty() { }
-        public virtual void SetNativeSize() { }
         public virtual void Rebuild() { using var vh = new VertexHelper(); OnPopulateMesh(vh); VertexCount = vh.currentVertCount; }
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
@@ -281,7 +253,6 @@ namespace UnityEngine.UI
             }
             return 0;
         }
-        static int Depth(Transform t) { int d = 0; for (; t != null; t = t.parent) d += t.GetSiblingIndex() + 1; return d; }
         static IEnumerable<int> Path(Transform t) { var l = new List<int>(); for (; t != null; t = t.parent) l.Insert(0, t.GetSiblingIndex()); return l; }
         static int ComparePath(Graphic a, Graphic b)
         {
@@ -307,57 +278,34 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         [SerializeField] Sprite m_Sprite;
-        public Type type = Type.Simple;
         [SerializeField] float m_FillAmount = 1;
         public Sprite sprite { get => m_Sprite; set { m_Sprite = value; SetAllDirty(); } }
-        public Sprite overrideSprite { get => m_Sprite; set => sprite = value; }
         public float fillAmount { get => m_FillAmount; set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
-        public override Texture mainTexture => m_Sprite?.texture;
-        public override void SetNativeSize() { if (m_Sprite != null && rectTransform != null) rectTransform.sizeDelta = m_Sprite.rect.size; }
+        public void SetNativeSize() { if (m_Sprite != null && rectTransform != null) rectTransform.sizeDelta = m_Sprite.rect.size; }
     }
 
     public class RawImage : MaskableGraphic
     {
-        [SerializeField] Texture m_Texture;
-        public Texture texture { get => m_Texture; set { m_Texture = value; SetAllDirty(); } }
         public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
-        public override Texture mainTexture => m_Texture;
-        public override void SetNativeSize() { if (m_Texture != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(m_Texture.width, m_Texture.height); }
     }
 
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
-        public Font font;
-        public int fontSize = 14;
-        public float lineSpacing = 1;
         public virtual string text { get => m_Text; set { if (m_Text == value) return; m_Text = value ?? ""; SetVerticesDirty(); } }
     }
 
-    public class Outline : Shadow { }
-    public class Shadow : UIBehaviour
-    {
-    }
-
-    public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
     public class RectMask2D : UIBehaviour
     {
     }
-    public class GraphicRaycaster : BaseRaycaster { public bool ignoreReversedGraphics = true; }
+    public class GraphicRaycaster : BaseRaycaster { }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
         [SerializeField] bool m_Interactable = true;
-        public Graphic targetGraphic;
-        public Transition transition = Transition.ColorTint;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
         public virtual bool IsInteractable() => m_Interactable && CanvasGroup.Allows(transform, g => g.interactable);
-        public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
         public virtual void OnPointerEnter(PointerEventData eventData) { }
@@ -366,16 +314,15 @@ namespace UnityEngine.UI
         public virtual void OnDeselect(BaseEventData eventData) { }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
         public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) m_OnClick.Invoke(); }
-        public virtual void OnSubmit(BaseEventData eventData) => OnPointerClick(null);
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
@@ -395,7 +342,6 @@ namespace UnityEngine.UI
             if (notify) onValueChanged.Invoke(value);
         }
         public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
-        public virtual void OnSubmit(BaseEventData eventData) => OnPointerClick(null);
     }
 
     public class ToggleGroup : UIBehaviour
@@ -432,17 +378,15 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum ContentType { IntegerNumber = 2 }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         public int characterLimit;
         public ContentType contentType;
-        public Graphic placeholder;
         public Text textComponent;
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public bool isFocused => EventSystem.current?.currentSelectedGameObject == gameObject;
         public string text
         {
             get => m_Text;
@@ -463,10 +407,8 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content, viewport;
-        public bool horizontal = true, vertical = true, inertia = true;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         Vector2 m_Position = new Vector2(0, 1);
-        public Vector2 velocity { get; set; }
         public Vector2 normalizedPosition { get => m_Position; set { if (m_Position == value) return; m_Position = value; onValueChanged.Invoke(value); } }
     }
 }
