@@ -13,62 +13,37 @@ namespace UnityEngine.Networking
     public class UploadHandler : IDisposable
     {
         internal byte[] payload;
-        public byte[] data => payload;
-        public string contentType { get; set; }
         public void Dispose() { }
     }
     public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { payload = data; } }
 
-    public class DownloadHandler : IDisposable
-    {
-        internal byte[] bytes = new byte[0];
-        public byte[] data => bytes;
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
-        public void Dispose() { }
-    }
-    public sealed class DownloadHandlerBuffer : DownloadHandler { }
-
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
         static readonly HttpClient client = new HttpClient();
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
+        readonly string url, method;
         UnityWebRequestAsyncOperation op;
 
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url) : this(url, "GET") { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler d, UploadHandler u) : this(url, method) { downloadHandler = d; uploadHandler = u; }
 
-        public string url { get; set; }
-        public string method { get; set; }
-        public int timeout { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public DownloadHandler downloadHandler { get; set; }
         public bool isDone => op != null && op.isDone;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
-        public Result result { get; private set; }
         public void SetRequestHeader(string name, string value) => headers[name] = value;
-
-        public static UnityWebRequest Get(string url) => new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Post(string url, string postData) =>
-            new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(postData ?? "")) { contentType = "application/x-www-form-urlencoded" });
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            op = new UnityWebRequestAsyncOperation { webRequest = this };
+            op = new UnityWebRequestAsyncOperation();
             var msg = new HttpRequestMessage(new HttpMethod(method ?? "GET"), url);
             if (uploadHandler != null)
             {
                 msg.Content = new ByteArrayContent(uploadHandler.payload ?? new byte[0]);
-                if (headers.TryGetValue("Content-Type", out var ct) || uploadHandler.contentType != null)
-                    msg.Content.Headers.TryAddWithoutValidation("Content-Type", ct ?? uploadHandler.contentType);
+                if (headers.TryGetValue("Content-Type", out var ct))
+                    msg.Content.Headers.TryAddWithoutValidation("Content-Type", ct);
             }
             foreach (var h in headers.Where(h => h.Key != "Content-Type")) msg.Headers.TryAddWithoutValidation(h.Key, h.Value);
             Task.Run(async () =>
@@ -76,13 +51,9 @@ namespace UnityEngine.Networking
                 try
                 {
                     var resp = await client.SendAsync(msg);
-                    responseCode = (long)resp.StatusCode;
-                    var body = await resp.Content.ReadAsByteArrayAsync();
-                    if (downloadHandler != null) downloadHandler.bytes = body;
-                    if (resp.IsSuccessStatusCode) result = Result.Success;
-                    else { result = Result.ProtocolError; error = "HTTP/1.1 " + responseCode; }
+                    if (!resp.IsSuccessStatusCode) error = "HTTP/1.1 " + (long)resp.StatusCode;
                 }
-                catch (Exception e) { result = Result.ConnectionError; error = e.Message; }
+                catch (Exception e) { error = e.Message; }
                 op.m_Done = true;
             });
             return op;
@@ -111,12 +82,8 @@ namespace UnityEngine
             return standIns.TryGetValue(className, out var f) ? f(method, args ?? new object[0]) : null;
         }
         static T As<T>(object o) => o is T t ? t : default;
-        public void Call(string method, params object[] args) => Send(method, args);
-        public T Call<T>(string method, params object[] args) => As<T>(Send(method, args));
         public void CallStatic(string method, params object[] args) => Send(method, args);
         public T CallStatic<T>(string method, params object[] args) => As<T>(Send(method, args));
-        public T GetStatic<T>(string field) => As<T>(Send("get:" + field, null));
-        public T Get<T>(string field) => As<T>(Send("get:" + field, null));
         public void Dispose() { }
     }
 
