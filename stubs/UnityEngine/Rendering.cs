@@ -9,9 +9,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Default = 7 }
+    public enum CameraClearFlags { SolidColor = 2 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
     public struct Ray
     {
@@ -31,10 +30,8 @@ namespace UnityEngine
         public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
         public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
-        public Rect rect = new Rect(0, 0, 1, 1);
 
         public static Camera main => allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
-        public static Camera current => main;
         public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().OrderBy(c => c.depth).ToArray();
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
@@ -74,10 +71,8 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         public bool isSupported => true;
         public static Shader Find(string name) => new Shader { name = name };
-        internal static string NameOf(int id) => ids.FirstOrDefault(kv => kv.Value == id).Key ?? id.ToString();
     }
 
     public class Material : Object
@@ -87,26 +82,16 @@ namespace UnityEngine
         public Material() { shader = new Shader { name = "Standard" }; }
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
         public Material(Material source) { shader = source.shader; name = source.name; foreach (var kv in source.props) props[kv.Key] = kv.Value; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
-        Vector2 GetV(string n, Vector4 d) => Get(n, d);
-        public bool HasProperty(string n) => props.ContainsKey(n) || n == "_Color" || n == "_MainTex";
-        public bool HasProperty(int id) => HasProperty(Shader.NameOf(id));
         public void SetFloat(string n, float v) => props[n] = v;
-        public void SetFloat(int id, float v) => props[Shader.NameOf(id)] = v;
         public float GetFloat(string n) => Get(n, 0f);
-        public float GetFloat(int id) => GetFloat(Shader.NameOf(id));
         public void SetInt(string n, int v) => props[n] = (float)v;
         public int GetInt(string n) => (int)GetFloat(n);
         public void SetColor(string n, Color v) => props[n] = v;
-        public void SetColor(int id, Color v) => props[Shader.NameOf(id)] = v;
         public Color GetColor(string n) => Get(n, Color.white);
         public void SetVector(string n, Vector4 v) => props[n] = v;
-        public void SetVector(int id, Vector4 v) => props[Shader.NameOf(id)] = v;
         public Vector4 GetVector(string n) => Get(n, Vector4.zero);
         public void SetTexture(string n, Texture t) => props[n] = t;
-        public void SetTexture(int id, Texture t) => props[Shader.NameOf(id)] = t;
         public Texture GetTexture(string n) => Get<Texture>(n, null);
         public void SetPass(int pass) { }
     }
@@ -121,29 +106,18 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color[] pixels;
-        public TextureFormat format { get; }
         public Texture2D() : this(64, 64) { for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
-            base.width = width; base.height = height; this.format = format;
+            base.width = width; base.height = height;
             pixels = new Color[width * height];
         }
         public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
-        public Color[] GetPixels(int x, int y, int w, int h)
-        {
-            var r = new Color[w * h];
-            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
-            return r;
-        }
         public void SetPixels(Color[] c) => Array.Copy(c, pixels, Math.Min(c.Length, pixels.Length));
-        public void SetPixels(int x, int y, int w, int h, Color[] c) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, c[j * w + i]); }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
 
         /// <summary>A real PNG (RGBA, 8 bits) of the pixels.</summary>
         public byte[] EncodeToPNG()
@@ -178,17 +152,11 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
-        public RenderTexture() : this(256, 256, 0) { }
-        public RenderTexture(int width, int height, int depth) { base.width = width; base.height = height; this.depth = depth; }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-        public bool Create() => true;
+        public RenderTexture(int width, int height, int depth) { base.width = width; base.height = height; }
         public void Release() { }
         public bool IsCreated() => true;
         public static RenderTexture GetTemporary(int w, int h) => new RenderTexture(w, h, 0);
         public static RenderTexture GetTemporary(int w, int h, int d) => new RenderTexture(w, h, d);
-        public static RenderTexture GetTemporary(int w, int h, int d, RenderTextureFormat f) => new RenderTexture(w, h, d, f);
         public static void ReleaseTemporary(RenderTexture t) { }
     }
 
@@ -198,7 +166,6 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100;
-        public Vector4 border => Vector4.zero;
         /// <summary>The sprite's quad in local units around its pivot.</summary>
         public Vector2[] vertices { get { var mn = -pivot / pixelsPerUnit; var mx = (rect.size - pivot) / pixelsPerUnit; return new[] { mn, new Vector2(mn.x, mx.y), mx, new Vector2(mx.x, mn.y) }; } }
         public ushort[] triangles => new ushort[] { 0, 1, 2, 2, 3, 0 };
@@ -215,39 +182,19 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-        public Color[] colors { get; set; } = new Color[0];
         public int subMeshCount { get; set; } = 1;
-        public Bounds bounds { get; set; }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = default; return; }
-            var b = new Bounds(vertices[0], Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void SetTriangles(int[] t, int submesh) => triangles = t;
-        public void SetTriangles(List<int> t, int submesh) => triangles = t.ToArray();
     }
 
     public class Renderer : Component
     {
         Material m_Material;
-        Material[] m_Materials = new Material[0];
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public Material sharedMaterial { get => m_Material; set => m_Material = value; }
         public Material material
         {
             get { if (m_Material != null && !m_Material.name.EndsWith(" (Instance)")) m_Material = new Material(m_Material) { name = m_Material.name + " (Instance)" }; return m_Material ??= new Material { name = "Default (Instance)" }; }
             set => m_Material = value;
         }
-        public Material[] sharedMaterials { get => m_Material != null ? new[] { m_Material }.Concat(m_Materials.Skip(1)).ToArray() : m_Materials; set { m_Materials = value; m_Material = value.FirstOrDefault(); } }
-        public Material[] materials { get => new[] { material }; set => sharedMaterials = value; }
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         MaterialPropertyBlock block;
         public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.Clear(); if (block != null) dest.CopyFrom(block); }
         public void SetPropertyBlock(MaterialPropertyBlock properties) { block = new MaterialPropertyBlock(); if (properties != null) block.CopyFrom(properties); }
@@ -265,10 +212,7 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Vector2 size { get => sprite != null ? (Vector2)sprite.bounds.size : Vector2.zero; set { } }
-        public override Bounds bounds => new Bounds(transform.position, sprite == null ? Vector3.zero : Vector3.Scale(sprite.bounds.size, transform.lossyScale));
     }
 
     public sealed class SpriteMask : Renderer
@@ -280,7 +224,6 @@ namespace UnityEngine
     {
         Vector3[] points = new Vector3[0];
         public int positionCount { get => points.Length; set => Array.Resize(ref points, Math.Max(0, value)); }
-        [Obsolete] public void SetVertexCount(int n) => positionCount = n;
         public void SetPosition(int index, Vector3 p) => points[index] = p;
         public Vector3 GetPosition(int index) => points[index];
         public void SetPositions(Vector3[] ps) { positionCount = ps.Length; Array.Copy(ps, points, ps.Length); }
@@ -291,26 +234,15 @@ namespace UnityEngine
         public Color endColor { get; set; } = Color.white;
         public bool useWorldSpace { get; set; } = true;
         public Gradient colorGradient { get; set; } = new Gradient();
-        public bool loop { get; set; }
         public int numCapVertices { get; set; }
         public int numCornerVertices { get; set; }
-    }
-
-    public sealed class TrailRenderer : Renderer
-    {
-        public float time { get; set; } = 5;
-        public void Clear() { }
     }
 
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
-        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
         public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera, int submeshIndex) { }
-        public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation) { }
         public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
     }
 
@@ -323,12 +255,10 @@ namespace UnityEngine
     {
         public static Color color { get; set; }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
     }
 
     public class Font : Object
     {
-        public int fontSize { get; set; } = 16;
     }
 }
 
