@@ -10,37 +10,19 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum LogType { Error, Warning = 2, Log, Exception }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-        Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
-    }
+    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
 
     public interface ILogger
     {
         bool logEnabled { get; set; }
-        LogType filterLogType { get; set; }
-        void Log(object message);
-        void Log(string tag, object message);
-        void LogError(string tag, object message);
-        void LogWarning(string tag, object message);
-        void LogException(Exception e);
     }
 
     sealed class Logger : ILogger
     {
         public bool logEnabled { get; set; } = true;
-        public LogType filterLogType { get; set; } = LogType.Log;
-        public void Log(object message) => Debug.Emit(LogType.Log, message);
-        public void Log(string tag, object message) => Debug.Emit(LogType.Log, tag + ": " + message);
-        public void LogError(string tag, object message) => Debug.Emit(LogType.Error, tag + ": " + message);
-        public void LogWarning(string tag, object message) => Debug.Emit(LogType.Warning, tag + ": " + message);
-        public void LogException(Exception e) => Debug.LogException(e);
     }
 
     public static class Debug
@@ -56,21 +38,10 @@ namespace UnityEngine
             Application.RaiseLog(text, stack, type);
         }
         public static void Log(object message) => Emit(LogType.Log, message);
-        public static void Log(object message, Object context) => Emit(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Emit(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Emit(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Emit(LogType.Warning, message);
         public static void LogError(object message) => Emit(LogType.Error, message);
-        public static void LogError(object message, Object context) => Emit(LogType.Error, message);
         public static void LogException(Exception e) => Emit(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
-        public static void LogException(Exception e, Object context) => LogException(e);
-        public static void Assert(bool condition) { if (!condition) Emit(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Emit(LogType.Assert, message); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
     }
 
     public static class Application
@@ -85,10 +56,7 @@ namespace UnityEngine
         public static string temporaryCachePath => Path.Combine(persistentDataPath, "cache");
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isPlaying => true;
-        public static bool isFocused { get; internal set; } = true;
         public static string version => "1.0.0";
-        public static string identifier => "com.example.game";
-        public static string productName => "Game";
         /// <summary>Set by the host or a test; the game only reads it.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
@@ -98,7 +66,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => OpenedUrls.Add(url);
         public static void Quit() { QuitRequested = true; quitting?.Invoke(); }
-        public static void Quit(int exitCode) => Quit();
 
         internal static void RaiseLog(string text, string stack, LogType type)
         {
@@ -111,7 +78,7 @@ namespace UnityEngine
             if (path != null) persistentDataPath = Path.GetFullPath(path);
             Directory.CreateDirectory(persistentDataPath);
             logMessageReceived = null; logMessageReceivedThreaded = null; quitting = null;
-            OpenedUrls.Clear(); QuitRequested = false; isFocused = true;
+            OpenedUrls.Clear(); QuitRequested = false;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             systemLanguage = SystemLanguage.English;
             Debug.unityLogger.logEnabled = true;
@@ -125,7 +92,6 @@ namespace UnityEngine
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
         public static float dpi { get; set; } = 440;
-        public static Rect safeArea => new Rect(0, 0, width, height);
     }
 
 
@@ -164,7 +130,6 @@ namespace UnityEngine
         public static void DeleteAll() => data.Clear();
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) => data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;

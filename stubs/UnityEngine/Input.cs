@@ -1,36 +1,28 @@
 // Stand-in for UnityEngine.Input. The host or a test sets the pointer (screen pixels, pressed or
-// not), extra touches and key presses between frames; each frame takes them in, so
-// GetMouseButtonDown/Up hold for one frame. Touch 0 follows the mouse.
+// not) and extra touches between frames; each frame takes them in, so GetMouseButtonDown/Up hold
+// for one frame. Touch 0 follows the mouse. There is no keyboard: no key is ever down.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0 = 323 }
+    public enum KeyCode { P = 112 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
     }
 
     public static class Input
     {
         sealed class Finger { public Vector2 pos, staged; public bool pressed, stagedPressed, was; public TouchPhase phase; public Vector2 delta; }
         static readonly SortedDictionary<int, Finger> fingers = new SortedDictionary<int, Finger>();
-        static readonly HashSet<KeyCode> stagedKeys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 
         static Input()
         {
             Engine.EarlyUpdate += BeginFrame;
-            Engine.Resetting += () => { fingers.Clear(); stagedKeys.Clear(); keysDown.Clear(); multiTouchEnabled = true; };
+            Engine.Resetting += () => { fingers.Clear(); multiTouchEnabled = true; };
         }
 
         public static bool multiTouchEnabled { get; set; } = true;
@@ -38,13 +30,13 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) => b == 0 && (Get(0)?.pressed ?? false);
         public static bool GetMouseButtonDown(int b) => b == 0 && (Get(0)?.phase == TouchPhase.Began);
         public static bool GetMouseButtonUp(int b) => b == 0 && (Get(0)?.phase == TouchPhase.Ended);
-        public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
+        public static bool GetKeyDown(KeyCode k) => false;
 
         static IEnumerable<KeyValuePair<int, Finger>> Active => fingers.Where(f => (f.Value.pressed || f.Value.phase == TouchPhase.Ended) && (multiTouchEnabled || f.Key == 0));
         public static int touchCount => Active.Count();
-        public static Touch[] touches => Active.Select(f => MakeTouch(f.Key, f.Value)).ToArray();
+        public static Touch[] touches => Active.Select(f => MakeTouch(f.Key)).ToArray();
         public static Touch GetTouch(int index) => touches[index];
-        static Touch MakeTouch(int id, Finger f) => new Touch { fingerId = id, position = f.pos, rawPosition = f.pos, deltaPosition = f.delta, deltaTime = Time.deltaTime, phase = f.phase, tapCount = 1, pressure = 1 };
+        static Touch MakeTouch(int id) => new Touch { fingerId = id };
         static Finger Get(int id) => fingers.TryGetValue(id, out var f) ? f : null;
 
         /// <summary>Host/test: where the pointer (finger 0, the mouse) is and whether it is pressed, from the next frame.</summary>
@@ -55,11 +47,9 @@ namespace UnityEngine
             if (!fingers.TryGetValue(fingerId, out var f)) fingers[fingerId] = f = new Finger { pos = screen };
             f.staged = screen; f.stagedPressed = pressed;
         }
-        /// <summary>Host/test: a key pressed during the next frame.</summary>
 
         static void BeginFrame()
         {
-            keysDown.Clear(); keysDown.UnionWith(stagedKeys); stagedKeys.Clear();
             foreach (var f in fingers.Values)
             {
                 f.was = f.pressed;
