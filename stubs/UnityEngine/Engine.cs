@@ -16,9 +16,7 @@ namespace UnityEngine
     public sealed class SceneData
     {
         public string name;
-        public int buildIndex = -1;
         public readonly List<GameObject> roots = new List<GameObject>();
-        public bool isLoaded = true;
     }
 
     public static class Engine
@@ -186,7 +184,7 @@ namespace UnityEngine
                 return ReplaceTransform(g, type);
             }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var t in new[] { r.m_Type0, r.m_Type1 })
                     if (t != null && g.GetComponent(t) == null) AddComponent(g, t);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = g;
@@ -261,7 +259,7 @@ namespace UnityEngine
         }
 
         // ---------- Instantiate ----------
-        internal static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is GameObject || original is Component)
@@ -276,8 +274,7 @@ namespace UnityEngine
                     root.name = srcRoot.name + "(Clone)";
                     foreach (var kv in map.ToArray())
                         if (kv.Key is Component sc && !(sc is Transform)) UnitySerializer.CopyFields(sc, kv.Value, map);
-                    if (parent != null) root.transform.SetParent(parent, worldStays);
-                    if (pose != null) { root.transform.position = pose.Value.Item1; root.transform.rotation = pose.Value.Item2; }
+                    if (parent != null) root.transform.SetParent(parent, false);
                 }
                 finally { deferDepth--; }
                 if (root.activeInHierarchy) ActivateTree(root);
@@ -395,7 +392,7 @@ namespace UnityEngine
             try
             {
                 var r = m.Invoke(target, call);
-                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, name);
+                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             catch (ArgumentException e) { Debug.LogException(e); }
@@ -419,7 +416,6 @@ namespace UnityEngine
         // ---------- Invoke ----------
         internal static void AddInvoke(MonoBehaviour b, string m, float t, float rate) => invokes.Add((b, m, Time.time + t, rate));
         internal static void CancelInvoke(MonoBehaviour b, string m) => invokes.RemoveAll(i => i.b == b && (m == null || i.m == m));
-        internal static bool IsInvoking(MonoBehaviour b, string m) => invokes.Any(i => i.b == b && (m == null || i.m == m));
 
         static void RunInvokes()
         {
@@ -430,12 +426,12 @@ namespace UnityEngine
                 if (inv.b.m_Destroyed) continue;
                 if (inv.rate > 0) invokes.Add((inv.b, inv.m, inv.due + inv.rate, inv.rate));
                 // A coroutine method invoked by name runs as a coroutine, as with a message.
-                if (InvokeMethod(inv.b, inv.m, null) is IEnumerator e) StartCoroutine(inv.b, e, inv.m);
+                if (InvokeMethod(inv.b, inv.m, null) is IEnumerator e) StartCoroutine(inv.b, e);
             }
         }
 
         // ---------- coroutines ----------
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (owner.m_Destroyed || !owner.gameObject.activeInHierarchy)
@@ -443,7 +439,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var c = new Coroutine { Owner = owner, Root = routine, MethodName = method };
+            var c = new Coroutine { Owner = owner };
             c.Stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
@@ -520,8 +516,7 @@ namespace UnityEngine
             var old = active;
             SceneManager.RaiseUnloaded(new Scene(old));
             foreach (var g in old.roots.ToArray()) DestroyNow(g);
-            old.isLoaded = false;
-            active = new SceneData { name = name, buildIndex = SceneBuilders.Keys.ToList().IndexOf(name) };
+            active = new SceneData { name = name };
             SceneManager.RaiseActiveChanged(new Scene(old), new Scene(active));
             building = active;
             deferDepth++;
@@ -553,7 +548,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad => time - levelLoadTime;
         public static float deltaTime { get => Engine.InFixedStep ? fixedDeltaTime : m_DeltaTime; }
@@ -569,13 +563,12 @@ namespace UnityEngine
             unscaledDeltaTime = dt;
             m_DeltaTime = dt * timeScale;
             time += m_DeltaTime;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
         }
         internal static void LevelLoaded() => levelLoadTime = time;
         internal static void Reset()
         {
-            time = unscaledTime = realtimeSinceStartup = fixedTime = m_DeltaTime = unscaledDeltaTime = levelLoadTime = 0;
+            time = realtimeSinceStartup = fixedTime = m_DeltaTime = unscaledDeltaTime = levelLoadTime = 0;
             timeScale = 1; fixedDeltaTime = 0.02f;
         }
     }

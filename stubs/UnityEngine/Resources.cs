@@ -11,11 +11,6 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-    }
-
     public static class Resources
     {
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -32,20 +27,6 @@ namespace UnityEngine
             if (asset is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);
             return type.IsInstanceOfType(asset) ? asset : null;
         }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { asset = Load(path, type) };
-            r.Complete();
-            return r;
-        }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var dir = Path.Combine(Root, path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(f => Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/'))
-                .Distinct().Select(p => Load<T>(p)).Where(x => x != null).ToArray();
-        }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
         public static void UnloadAsset(Object asset) { }
 
@@ -56,11 +37,6 @@ namespace UnityEngine
             Object made = null;
             if (File.Exists(file + ".prefab")) made = LoadPrefab(JObject.Parse(File.ReadAllText(file + ".prefab")), Path.GetFileName(path));
             else if (File.Exists(file + ".asset")) made = LoadScriptable(JObject.Parse(File.ReadAllText(file + ".asset")), type, Path.GetFileName(path));
-            else if (File.Exists(file + ".txt") || File.Exists(file + ".json") || File.Exists(file + ".bytes"))
-            {
-                var f = new[] { ".txt", ".json", ".bytes" }.Select(e => file + e).First(File.Exists);
-                made = new TextAsset(File.ReadAllText(f)) { name = Path.GetFileName(path) };
-            }
             else if (IsArt(type))
             {
                 made = (Object)UnitySerializer.New(type);
@@ -72,7 +48,7 @@ namespace UnityEngine
 
         /// <summary>Art and other plain assets, which this project does not ship.</summary>
         static bool IsArt(Type t) => t != typeof(Object) && !t.IsAbstract && !typeof(GameObject).IsAssignableFrom(t)
-            && !typeof(Component).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t) && t != typeof(TextAsset);
+            && !typeof(Component).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t);
 
         public static Type FindType(string name)
         {
@@ -178,13 +154,5 @@ namespace UnityEngine
                 AddMissingChildren(comp, depth + 1);
             }
         }
-    }
-
-    public class TextAsset : Object
-    {
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { this.text = text; }
-        public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 }
