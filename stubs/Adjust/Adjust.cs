@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace com.adjust.sdk
 {
-    public enum ey { Verbose = 1, Debug, Info, Warn, Error, Assert, Suppress }
+    public enum ey { Info = 3, Suppress = 7 }
 
     public class es
     {

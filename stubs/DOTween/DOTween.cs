@@ -1,7 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): tweens advance on the engine's frame loop (Engine.AfterUpdate,
 // by Time.deltaTime), reach their end value and call OnComplete; WaitForCompletion yields until a
 // tween is complete or killed. A tween whose target is destroyed is killed, as in safe mode.
-// Only the members the game calls, plus Kill/DOKill.
+// Only the members the game calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,7 +52,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Stops the tween; with complete, it first jumps to the end value and calls OnComplete.</summary>
-        public void Kill(bool complete = false)
+        internal void Kill(bool complete = false)
         {
             if (!active) return;
             active = false;
@@ -62,13 +62,6 @@ namespace DG.Tweening
             apply(1f);
             try { onComplete?.Invoke(); }
             catch (Exception e) { Debug.LogException(e); }
-        }
-
-        internal static int KillTarget(object target, bool complete)
-        {
-            int n = 0;
-            foreach (var t in running.ToArray()) if (ReferenceEquals(t.target, target)) { t.Kill(complete); n++; }
-            return n;
         }
     }
 
@@ -103,6 +96,5 @@ namespace DG.Tweening
             return new Tweener(target, duration, () => from = target.localScale, k => target.localScale = Vector3.Lerp(from, endValue, k));
         }
         public static Tweener DOScale(this Transform target, float endValue, float duration) => target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        public static int DOKill(this Component target, bool complete = false) => Tween.KillTarget(target, complete);
     }
 }

@@ -9,10 +9,10 @@ using NodeCanvas.Framework;
 namespace ParadoxNotion.Design
 {
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class NameAttribute : Attribute { public readonly string name; public NameAttribute(string name) { this.name = name; } }
+    public sealed class NameAttribute : Attribute { public NameAttribute(string name) { } }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CategoryAttribute : Attribute { public readonly string category; public CategoryAttribute(string category) { this.category = category; } }
+    public sealed class CategoryAttribute : Attribute { public CategoryAttribute(string category) { } }
 }
 
 namespace NodeCanvas.Framework

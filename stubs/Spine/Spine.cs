@@ -1,7 +1,7 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity, Spine.Unity.AttachmentTools); it draws nothing.
 // A SkeletonDataAsset lists slots (with their setup attachment) and animations (name, duration); a
 // skeleton's slots hold attachments that really swap; a SpineAtlasAsset lists its regions by name;
-// AnimationState records what is set on each track and times it out on the frame loop.
+// AnimationState records what is set on each track.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -79,9 +79,6 @@ namespace Spine
         public int TrackIndex { get; internal set; }
         public Animation Animation { get; internal set; }
         public bool Loop { get; set; }
-        public float TrackTime { get; set; }
-        /// <summary>True once the animation has played to its end (for a loop: once through).</summary>
-        public bool IsComplete => TrackTime >= Animation.Duration;
     }
 
     public class AnimationState
@@ -95,11 +92,6 @@ namespace Spine
         }
 
         public TrackEntry GetCurrent(int trackIndex) => tracks.TryGetValue(trackIndex, out var e) ? e : null;
-
-        public void Update(float delta)
-        {
-            foreach (var e in tracks.Values) e.TrackTime += delta;
-        }
     }
 }
 
@@ -167,11 +159,6 @@ namespace Spine.Unity
             if (valid && !overwrite) return;
             state = skeletonDataAsset == null ? null : new AnimationState();
             base.Initialize(overwrite);
-        }
-
-        void Update()
-        {
-            if (valid) state.Update(Time.deltaTime);
         }
     }
 }
