@@ -36,14 +36,12 @@ public static class FileUtils
     public static readonly List<string> AdsShown = new List<string>();
     public static string Clipboard { get; private set; }
     public static bool BannerShown { get; private set; }
-    public static bool ConsentChecked { get; private set; }
     public static bool AdsConsent { get; private set; } = true;
 
     public static event Action<string> PurchaseFailed;
 
-    static Action interstitialShown, interstitialDismissed, crossShown, crossDismissed;
+    static Action interstitialShown, interstitialDismissed;
     static Action<string, int> rewardedStarted, rewardedClosed;
-    static Action<int> adClicked;
     static event Action authenticationSuccess, authenticationDate;
     static bool adsStarted, adsHidden;
     static readonly HashSet<string> rewarded = new HashSet<string>();
@@ -59,7 +57,7 @@ public static class FileUtils
     {
         Consent = ConsentStatus.USER_CONSENT; AdsReady = true; PurchasesPaid = false; HasNotch = false;
         Toasts.Clear(); Notifications.Clear(); Urls.Clear(); Actions.Clear(); Vibrations.Clear(); AdsShown.Clear();
-        NotificationsRegistered = false; Clipboard = null; BannerShown = false; ConsentChecked = false; AdsConsent = true;
+        NotificationsRegistered = false; Clipboard = null; BannerShown = false; AdsConsent = true;
         adsStarted = false; adsHidden = false;
         PurchaseFailed = null; authenticationSuccess = null; authenticationDate = null;
         rewarded.Clear(); later.Clear(); OwnedSkus.Clear(); PurchasesAsked.Clear();
@@ -82,7 +80,7 @@ public static class FileUtils
     public static void Start(string appId, string appKey, bool debug) => TORVILOR.ModuHelper.Register();
     public static void SetSdkMode(int mode) { }
     public static ConsentStatus GetConsentStatus() => Consent;
-    public static void OnConsentChecked() => ConsentChecked = true;
+    public static void OnConsentChecked() { }
     public static void UpdateConsent(bool adsAllowed) => AdsConsent = adsAllowed;
 
     // ---------- ids, files, device ----------
@@ -130,9 +128,9 @@ public static class FileUtils
     public static void bsy(Action onDismissed) => interstitialDismissed = onDismissed;
     public static void bvq(Action<string, int> onStarted) => rewardedStarted = onStarted;
     public static void bvo(Action<string, int> onClosed) => rewardedClosed = onClosed;
-    public static void btc(Action onShown) => crossShown = onShown;
-    public static void bte(Action onDismissed) => crossDismissed = onDismissed;
-    public static void btg(Action<int> onClicked) => adClicked = onClicked;
+    public static void btc(Action onShown) { }
+    public static void bte(Action onDismissed) { }
+    public static void btg(Action<int> onClicked) { }
     /// <summary>Starts the ad network: the banner shows only once it runs and until every ad is hidden.</summary>
     public static void bsj() => adsStarted = true;
     public static void ShowBanner(int position) => BannerShown = adsStarted && !adsHidden;

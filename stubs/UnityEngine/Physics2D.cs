@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's 2D physics (and the little of 3D physics the scripts use).
-// Colliders are shapes in world space: a skeleton (points or segments, closed for polygons) grown by
-// a radius (circle, capsule, edge radius). Overlap, point and ray queries are computed for real;
+// Colliders are shapes in world space: a skeleton (points or segments, closed for boxes) grown by
+// a radius (circle, edge radius). Overlap, point and ray queries are computed for real;
 // each fixed step moves rigidbodies by velocity and gravity, pushes a dynamic body's solid collider
 // out of the other solid colliders it meets and takes away its velocity into them (no friction or
 // bounce), and sends trigger and collision enter/stay/exit messages between overlapping colliders.
@@ -11,16 +11,13 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
     public enum CollisionDetectionMode2D { Discrete, Continuous }
-    public enum CapsuleDirection2D { Vertical, Horizontal }
 
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
-        public PhysicsMaterial2D sharedMaterial;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public Bounds bounds
         {
@@ -42,8 +39,6 @@ namespace UnityEngine
         public bool IsTouching(Collider2D other) => other != null && Geometry2D.Overlap(Shape(), other.Shape());
     }
 
-    public sealed class PhysicsMaterial2D : Object { public float friction = 0.4f, bounciness; }
-
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
@@ -61,25 +56,6 @@ namespace UnityEngine
         internal override (Vector2[], bool, float) Shape() => (new[] { W(Vector2.zero) }, false, radius * Scale);
     }
 
-    public sealed class CapsuleCollider2D : Collider2D
-    {
-        public Vector2 size = new Vector2(0.5f, 1);
-        public CapsuleDirection2D direction;
-        internal override (Vector2[], bool, float) Shape()
-        {
-            bool v = direction == CapsuleDirection2D.Vertical;
-            float r = (v ? size.x : size.y) / 2, half = Mathf.Max(0, (v ? size.y : size.x) / 2 - r);
-            var a = v ? new Vector2(0, -half) : new Vector2(-half, 0);
-            return (new[] { W(a), W(-a) }, false, r * Scale);
-        }
-    }
-
-    public sealed class PolygonCollider2D : Collider2D
-    {
-        public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(-0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, -0.5f) };
-        internal override (Vector2[], bool, float) Shape() => (points.Select(W).ToArray(), true, 0);
-    }
-
     public sealed class EdgeCollider2D : Collider2D
     {
         public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
@@ -92,12 +68,11 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity, gravityScale = 1, drag, angularDrag = 0.05f, inertia = 1;
         [SerializeField] float m_Mass = 1;
-        public bool useAutoMass, simulated = true, freezeRotation, useFullKinematicContacts;
+        public bool useAutoMass, simulated = true, freezeRotation;
         public RigidbodyType2D bodyType;
         public RigidbodyConstraints2D constraints;
         public CollisionDetectionMode2D collisionDetectionMode;
         Vector2? movePosition; float? moveRotation;
-        bool sleeping;
         // A body moves on the fixed steps even when nothing has queried the physics yet.
         static Rigidbody2D() => System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Physics2D).TypeHandle);
 
@@ -106,17 +81,13 @@ namespace UnityEngine
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
-        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
-        public void AddForce(Vector2 f, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic) velocity += mode == ForceMode2D.Impulse ? f / mass : f / mass * Time.fixedDeltaTime; sleeping = false; }
         public void AddTorque(float t) => angularVelocity += t / Mathf.Max(inertia, 1e-4f) * Mathf.Rad2Deg * Time.fixedDeltaTime;
-        public void Sleep() { sleeping = true; velocity = Vector2.zero; angularVelocity = 0; }
 
         internal void Step(float dt)
         {
             if (!simulated || !gameObject.activeInHierarchy || bodyType == RigidbodyType2D.Static) return;
             if (movePosition != null) { position = movePosition.Value; movePosition = null; }
             if (moveRotation != null) { rotation = moveRotation.Value; moveRotation = null; }
-            if (sleeping) return;
             if (bodyType == RigidbodyType2D.Dynamic)
             {
                 velocity += Physics2D.gravity * gravityScale * dt;
@@ -135,38 +106,19 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
-        public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
         public float distance { get; set; }
-        public float fraction { get; set; }
-        public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
-    }
-
-    public struct ContactPoint2D
-    {
-        public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
-        public Vector2 relativeVelocity { get; internal set; }
-        public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
-        public bool enabled => true;
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1, IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
         public static bool queriesStartInColliders { get; set; } = true;
@@ -193,7 +145,6 @@ namespace UnityEngine
         }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -204,12 +155,12 @@ namespace UnityEngine
                 var s = c.Shape();
                 if (Geometry2D.Contains(s, origin))
                 {
-                    if (queriesStartInColliders) hits.Add(new RaycastHit2D { collider = c, point = origin, normal = -dir, distance = 0 });
+                    if (queriesStartInColliders) hits.Add(new RaycastHit2D { collider = c, distance = 0 });
                     continue;
                 }
                 if (dir == Vector2.zero) continue;
-                var t = Geometry2D.Ray(s, origin, dir, out var n);
-                if (t <= distance) hits.Add(new RaycastHit2D { collider = c, point = origin + dir * t, normal = n, distance = t, fraction = float.IsInfinity(distance) ? 0 : t / distance });
+                var t = Geometry2D.Ray(s, origin, dir);
+                if (t <= distance) hits.Add(new RaycastHit2D { collider = c, distance = t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
@@ -261,12 +212,7 @@ namespace UnityEngine
         {
             if (self == null || other == null || !self.gameObject.activeInHierarchy) return;
             object arg = other;
-            if (!trigger)
-            {
-                var rel = (other.attachedRigidbody?.velocity ?? Vector2.zero) - (self.attachedRigidbody?.velocity ?? Vector2.zero);
-                var point = Geometry2D.Closest(self.Shape(), other.bounds.center);
-                arg = new Collision2D { collider = other, otherCollider = self, relativeVelocity = rel, contacts = new[] { new ContactPoint2D { point = point, normal = ((Vector2)self.bounds.center - point).normalized, collider = other, otherCollider = self } } };
-            }
+            if (!trigger) arg = new Collision2D { collider = other };
             var message = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
             var targets = new List<GameObject> { self.gameObject };
             var body = self.attachedRigidbody;
@@ -299,14 +245,6 @@ namespace UnityEngine
         {
             var ab = b - a; float l = ab.sqrMagnitude;
             return l < 1e-12f ? a : a + ab * Mathf.Clamp01(Vector2.Dot(q - a, ab) / l);
-        }
-
-        internal static Vector2 Closest((Vector2[] pts, bool closed, float r) s, Vector2 q)
-        {
-            if (s.closed && InPolygon(s.pts, q)) return q;
-            var best = Segments(s).Select(e => ClosestOnSegment(e.Item1, e.Item2, q)).OrderBy(c => (c - q).sqrMagnitude).First();
-            var d = (q - best).magnitude;
-            return d <= s.r ? q : best + (q - best) / d * s.r;
         }
 
         /// <summary>How far shape a must move along the normal to leave shape b, from the deepest skeleton point of either inside the other (0 when apart).</summary>
@@ -355,9 +293,9 @@ namespace UnityEngine
         }
 
         /// <summary>Distance along a unit ray to the shape's outline (infinity if missed).</summary>
-        internal static float Ray((Vector2[] pts, bool closed, float r) s, Vector2 o, Vector2 dir, out Vector2 normal)
+        internal static float Ray((Vector2[] pts, bool closed, float r) s, Vector2 o, Vector2 dir)
         {
-            float best = float.PositiveInfinity; normal = Vector2.zero;
+            float best = float.PositiveInfinity;
             foreach (var (a, b) in Segments(s))
             {
                 if (s.r > 0)
@@ -367,17 +305,17 @@ namespace UnityEngine
                         var oc = o - c; float bq = Vector2.Dot(oc, dir), cq = oc.sqrMagnitude - s.r * s.r, disc = bq * bq - cq;
                         if (disc < 0) continue;
                         float t = -bq - Mathf.Sqrt(disc);
-                        if (t >= 0 && t < best) { best = t; normal = (o + dir * t - c).normalized; }
+                        if (t >= 0 && t < best) best = t;
                     }
                     var side = (b - a).sqrMagnitude > 0 ? new Vector2(-(b - a).y, (b - a).x).normalized * s.r : Vector2.zero;
-                    foreach (var off in new[] { side, -side }) Edge(a + off, b + off, o, dir, ref best, ref normal);
+                    foreach (var off in new[] { side, -side }) Edge(a + off, b + off, o, dir, ref best);
                 }
-                else Edge(a, b, o, dir, ref best, ref normal);
+                else Edge(a, b, o, dir, ref best);
             }
             return best;
         }
 
-        static void Edge(Vector2 a, Vector2 b, Vector2 o, Vector2 dir, ref float best, ref Vector2 normal)
+        static void Edge(Vector2 a, Vector2 b, Vector2 o, Vector2 dir, ref float best)
         {
             var e = b - a; float den = dir.x * e.y - dir.y * e.x;
             if (Mathf.Abs(den) < 1e-9f) return;
@@ -385,8 +323,6 @@ namespace UnityEngine
             float t = (ao.x * e.y - ao.y * e.x) / den, u = (ao.x * dir.y - ao.y * dir.x) / den;
             if (t < 0 || u < 0 || u > 1 || t >= best) return;
             best = t;
-            var n = new Vector2(-e.y, e.x).normalized;
-            normal = Vector2.Dot(n, dir) > 0 ? -n : n;
         }
     }
 
@@ -394,52 +330,28 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; set; }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public abstract class Collider : Behaviour
     {
-        public bool isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public abstract Bounds bounds { get; }
     }
-    public sealed class BoxCollider : Collider
-    {
-        public Vector3 center, size = Vector3.one;
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
-    }
-    public sealed class SphereCollider : Collider
-    {
-        public Vector3 center; public float radius = 0.5f;
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * (2 * radius * transform.lossyScale.x));
-    }
-    public sealed class Rigidbody : Component
-    {
-        public Vector3 velocity, angularVelocity;
-        public float mass = 1;
-    }
+    public sealed class Rigidbody : Component { }
     public class Collision
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
         public Rigidbody rigidbody => collider?.attachedRigidbody;
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         static IEnumerable<Collider> All(int mask) => Object.FindObjectsOfType<Collider>().Where(c => (mask & 1 << c.gameObject.layer) != 0);
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers) =>
             All(layerMask).Where(c => c.bounds.Intersects(new Bounds(center, halfExtents * 2))).ToArray();
         public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray, out hit, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
         {
             hit = default; float best = maxDistance;
@@ -453,7 +365,7 @@ namespace UnityEngine
                     float t1 = (b.min[i] - ray.origin[i]) / ray.direction[i], t2 = (b.max[i] - ray.origin[i]) / ray.direction[i];
                     tmin = Mathf.Max(tmin, Mathf.Min(t1, t2)); tmax = Mathf.Min(tmax, Mathf.Max(t1, t2)); ok = tmin <= tmax;
                 }
-                if (ok && tmin <= best) { best = tmin; hit = new RaycastHit { collider = c, point = ray.GetPoint(tmin), distance = tmin, normal = -ray.direction }; }
+                if (ok && tmin <= best) { best = tmin; hit = new RaycastHit { collider = c }; }
             }
             return hit.collider != null;
         }
