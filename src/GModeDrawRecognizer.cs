@@ -15,6 +15,7 @@ public class GModeDrawRecognizer : GModeBase
 	{
 		base.Begin(_fCallback);
 		this.times = 0;
+		this.b_IsFinish = false;
 	}
 
 	public override void Finish(string _key = "")

@@ -89,6 +89,12 @@ public class GModeEraseBase : GModeBase
         base.Finish(key);
         Haptics.Vibrate(2);
     }
+
+    // The writable copy is made at runtime, so it goes with this object.
+    private void OnDestroy()
+    {
+        Destroy(showTexture);
+    }
     MaterialPropertyBlock block = null;
     void SetData()
     {

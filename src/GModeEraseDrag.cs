@@ -68,6 +68,9 @@ public class GModeEraseDrag : GModeEraseBase
                 }
                 else
                 {
+                    // A new stroke starts its curve from the press, not from the last stroke.
+                    if (!twoPoints)
+                        penultPos = Input.mousePosition;
                     twoPoints = true;
                     lastPos = Input.mousePosition;
                 }

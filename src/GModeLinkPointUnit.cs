@@ -104,6 +104,7 @@ public class GModeLinkPointUnit : MonoBehaviour, IBeginDragHandler, IDragHandler
 				if (unit != this)
 				{
 					unit.isStart = false;
+					unit.GetComponent<SpriteRenderer>().sprite = unit.spriteDefault;
 					unit.GetComponent<SpriteRenderer>().color = Color.white;
 				}
 			}

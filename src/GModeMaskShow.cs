@@ -70,10 +70,12 @@ public class GModeMaskShow : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
 				if (Dic_Point[key] > m_CheckTime)
 				{
 					b_IsDrag = false;
-					// Lock and finish stop more drags and updates, so only one coroutine starts.
+					// Lock and finish stop more drags and updates, and the break ends this frame's loop, so
+					// only one coroutine starts.
 					b_IsLock = true;
 					b_IsFinish = true;
 					StartCoroutine(MoveToPoint(key));
+					break;
 				}
 			}
 			else

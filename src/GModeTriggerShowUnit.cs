@@ -15,10 +15,10 @@ public class GModeTriggerShowUnit : MonoBehaviour
         showObject.SetActive (true);
       }
 
-      // Deactivates before reporting so the trigger does not fire again; the parent controller
-      // must exist or the lookup returns null.
-      gameObject.SetActive (false);
+      // Reports while still active, since the parent lookup skips an inactive object; then
+      // deactivates so the trigger does not fire again.
       gameObject.GetComponentInParent<GModeTriggerShowController> ().RemoveUnit (this);
+      gameObject.SetActive (false);
     }
   }
 }

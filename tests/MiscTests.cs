@@ -85,6 +85,8 @@ public class DrawingTests
         Assert.Equal(new[] { "" }, keys);
         Assert.True(mode.IsComplete);
         Assert.Contains(2, FileUtils.Vibrations);
+        mode.Begin(keys.Add);                // a new round starts open
+        Assert.False(mode.IsComplete);
     }
 
     [Fact]
@@ -463,6 +465,13 @@ public class CustomTaskTests
         Assert.True(tree.isRunning);
         Host.Wait(0.5f);
         Assert.False(tree.isRunning);
+        tree.actions.RemoveRange(0, 2);
+        tree.StartDialogue();
+        Host.Wait(0.6f);
+        Assert.Equal("talk", spine.AnimationState.GetCurrent(0).Animation.Name);
+        tree.StartDialogue();                // stopped mid-clip and run again: from the first clip
+        Engine.Step();
+        Assert.Equal("walk", spine.AnimationState.GetCurrent(0).Animation.Name);
     }
 }
 

@@ -194,6 +194,24 @@ public class ModeTests
     }
 
     [Fact]
+    public void TwoPointsHeldTogetherScanTheFirstAndFinishOnce()
+    {
+        GModeMaskShow mask = null;
+        Stage.Build(() =>
+        {
+            var go = Stage.Obj("Mask", 0, -4, box: 2);
+            mask = go.AddComponent<GModeMaskShow>();
+            mask.m_TargetPoints = new[] { ("a", 0.5f), ("b", -0.5f) }.Select(p => new GModeMaskShow.PointKey { target = Stage.Obj("Point" + p.Item1, p.Item2, -4).transform, key = p.Item1 }).ToArray();
+            mask.m_MaskCollider = go.GetComponent<BoxCollider2D>();
+            mask.m_CheckObj = Stage.Obj("Scan", 0, 0, go.transform);
+        });
+        Stage.Begin(mask);
+        Engine.Run(3.5f);
+        Assert.Equal(new[] { "a" }, Stage.Keys);
+        Assert.InRange(mask.transform.position.x, 0.4f, 0.6f);
+    }
+
+    [Fact]
     public void RubbingThePictureAwayFinishes()
     {
         GModeEraseDrag erase = null;
@@ -215,6 +233,23 @@ public class ModeTests
         Stage.Swipe(0, 0, 1.2f, 0);
         Assert.Equal(new[] { "" }, Stage.Keys);
         Assert.False(stain.activeSelf);
+    }
+
+    [Fact]
+    public void AFastFirstStrokeErasesAlongItsOwnLine()
+    {
+        GameObject stain = null;
+        Stage.Build(() =>
+        {
+            stain = Stage.Obj("Stain", 0, 0);
+            stain.AddComponent<BoxCollider2D>().size = new Vector2(6, 1);
+            stain.AddComponent<SpriteRenderer>().sprite = Stage.Picture(600, 100);
+            Stage.Begin(stain.AddComponent<GModeEraseDrag>());
+        });
+        foreach (var x in new[] { -2f, -0.5f }) { Input.SetPointer(Camera.main.WorldToScreenPoint(new Vector3(x, 0)), true); Engine.Step(); }
+        Input.SetPointer(Camera.main.WorldToScreenPoint(new Vector3(-0.5f, 0)), false); Engine.Step();
+        Assert.Equal(0, Stage.Shown(stain, 175, 50));   // between the press and the first move
+        Assert.Equal(1, Stage.Shown(stain, 450, 50));
     }
 
     [Fact]

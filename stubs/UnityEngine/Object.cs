@@ -123,7 +123,8 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInParent<T>() => GetComponentsInParent<T>(false).FirstOrDefault();
+        /// <summary>As in the engine, an inactive object finds nothing, even on an active parent.</summary>
+        public T GetComponentInParent<T>() => activeInHierarchy ? GetComponentsInParent<T>(false).FirstOrDefault() : default;
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
             var list = new List<T>();

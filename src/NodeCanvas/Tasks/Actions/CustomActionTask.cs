@@ -113,6 +113,7 @@ namespace NodeCanvas.Tasks.Actions
         protected override void OnExecute()
         {
             index = 0;
+            isPlaying = false;
         }
 
         protected override void OnUpdate()
