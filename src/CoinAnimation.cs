@@ -14,7 +14,7 @@ public class CoinAnimation : MonoBehaviour {
     public void Play(Vector3 start, Vector3 end, System.Action call)
     {
         //局部坐标系下多金币方向不同
-        UnityEngine.Random.InitState((int)(Time.realtimeSinceStartup * 100f));
+        UnityEngine.Random.InitState((int)(Time.realtimeSinceStartup * 100f) + GetInstanceID());
         fcall = call;
         // Scatters the start within CircleRange, e.g. up to 100 local units, so several coins
         // don't overlap.
@@ -32,7 +32,7 @@ public class CoinAnimation : MonoBehaviour {
         yield return new WaitWhile(() =>
         {
             transform.localPosition = Vector3.Lerp(start, end, time / Duration);
-            time += Time.fixedDeltaTime;
+            time += Time.unscaledDeltaTime;
             return time < Duration;
         });
         // The callback runs before Destroy. The sound still plays because Destroy takes effect

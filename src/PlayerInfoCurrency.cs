@@ -59,10 +59,9 @@ public class PlayerInfoCurrency : MonoBehaviour
                 anime.Play(Root_CoinAnime.InverseTransformPoint(hitPos.Value), Root_CoinAnime.InverseTransformPoint(Im_Icon.transform.position), null);
                 coinAnimeAddTime = 0.1f;
             }
-            // The predicate runs once per frame but steps by fixedDeltaTime, so the length follows
-            // the frame count.
-            duration -= Time.fixedDeltaTime;
-            coinAnimeAddTime -= Time.fixedDeltaTime;
+            // Steps by the unscaled frame time, the clock its coins fly by.
+            duration -= Time.unscaledDeltaTime;
+            coinAnimeAddTime -= Time.unscaledDeltaTime;
             return duration > 0;
         });
         Label_Num.text = num + "";

@@ -146,6 +146,7 @@ public class RealNameAuthentication : MonoBehaviour
     {
         RenveVanHelper.LogEvent("certification",new object[] {2 });
         PlayerPrefsHelper.SaveInt(IsGetReward, 1);
+        SaveData.AddCoin(RewardCoins, transform.position, true);
         Destroy(this.gameObject);
     }
     private void OnDestroy()

@@ -36,7 +36,7 @@ public class RoomAreaConfig : ScriptableObject
 
     /// <summary>
     /// True only when an unlock level is set, its Index is at least the saved level index, and no
-    /// bundle was bought.
+    /// bundle was bought: the area is still locked, as its callers read it.
     /// </summary>
     public bool IsAreaUnlocked()
     {

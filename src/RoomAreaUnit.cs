@@ -84,8 +84,8 @@ public class RoomAreaUnit : MonoBehaviour
             base.Invoke("HideLock", 1.2f);
             return;
         }
-        // Without an Animator the lock is hidden at once, and the callback is never called.
-        this.LockRoot.SetActive(false);
+        // Without an Animator the lock is hidden, and the callback runs, at once.
+        this.HideLock();
     }
 
     private void HideLock()

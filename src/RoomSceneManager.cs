@@ -226,6 +226,8 @@ public class RoomSceneManager : PBase {
     public System.Collections.IEnumerator FirstShowSequence() {
         SetTransitioning(true);
         yield return StartCoroutine(MoveCameraRoutine(CameraPoints[CameraPoints.Length - 1].position, 0f));
+        // The move clears the flag when it arrives; the pause and the sweep back still hold it.
+        SetTransitioning(true);
         yield return new UnityEngine.WaitForSeconds(1f);
         UnityEngine.Camera.main.transform.position = CameraPoints[CameraPoints.Length - 1].position;
         // The sweep back takes one second per camera point, for example 4 seconds with 4 points.
@@ -237,6 +239,7 @@ public class RoomSceneManager : PBase {
             time += UnityEngine.Time.deltaTime;
             return time < duration;
         });
+        UnityEngine.Camera.main.transform.position = CameraPoints[0].position;
         SetTransitioning(false);
     }
 

@@ -263,9 +263,9 @@ public class SaveData
             PlayerPrefs.Save();
             FacebookEventHelper.LogEvent("level_achieved_100");
         }
-        // This compares against the total number of configured levels, so reaching the last index
-        // fires completed_all_levels.
-        if (d >= LevelSetting.GetLevelSettingInstance().GetLevelList().Count && PlayerPrefs.GetInt("completed_all_levels", 0) == 0)
+        // This compares against the total number of configured levels, so only passing the last
+        // level (the index set to the level count) fires completed_all_levels.
+        if (d > LevelSetting.GetLevelSettingInstance().GetLevelList().Count && PlayerPrefs.GetInt("completed_all_levels", 0) == 0)
         {
             PlayerPrefs.SetInt("completed_all_levels", 1);
             PlayerPrefs.Save();

@@ -69,6 +69,11 @@ public class UIBranchChoice : MonoBehaviour
             vCall += () => { GetInstance().Root_DialogNormal.gameObject.SetActive(false); };
         }
 
+        // Text still being typed stops, with its callback, so only the new dialog is typed.
+        if (instance.mShowTextCoroutine != null)
+        {
+            instance.StopCoroutine(instance.mShowTextCoroutine);
+        }
         instance.mShowTextCoroutine = instance.StartCoroutine(instance.ShowTextStory(vText, instance.Label_DialogNormal, vDelay, vCall));
     }
 

@@ -38,6 +38,7 @@ public class UIMessageBox : UIWindowBase
         {
             StopCoroutine(Co_FloatClose);
         }
+        m_CanvasGroup.alpha = 1;
         Co_FloatClose = StartCoroutine(FloatClose());
     }
 

@@ -41,9 +41,14 @@ public class UIRoomRandom : UIWindowBase
                 List_Award.Add(RoomSetting.GetRoomSettingInstance().RandomConfigs[i]);
             }
         }
+        // With nothing to draw the window closes at once, as UIRoomUpgrade does.
+        if (List_Award.Count <= 0)
+        {
+            Close();
+            return;
+        }
         // The reward is chosen before any ball is tapped, so every ball leads to the same item.
-        // Random.Range with int bounds excludes the max, so the index stays in range; an empty
-        // list makes this throw, since unlike UIRoomUpgrade there is no early close.
+        // Random.Range with int bounds excludes the max, so the index stays in range.
         awardConfig = List_Award[UnityEngine.Random.Range(0, List_Award.Count)];
         AwardImage.sprite = Resources.Load<Sprite>(awardConfig.Icon);
         // The guide hands appear only on the first ever open; the flag is saved at once so a crash
@@ -97,10 +102,9 @@ public class UIRoomRandom : UIWindowBase
 
         yield return new WaitWhile(() =>
         {
-            // Advances by fixedDeltaTime per frame rather than real frame time, so the flight
-            // lasts 0.5 s only when the frame rate matches the fixed step. The last step can push
-            // the lerp factor past 1; Lerp clamps it.
-            elapsed += Time.fixedDeltaTime;
+            // Advances by the unscaled frame time, so the flight lasts 0.5 s at any frame rate. The
+            // last step can push the lerp factor past 1; Lerp clamps it.
+            elapsed += Time.unscaledDeltaTime;
             ball.transform.position = Vector3.Lerp(startPosition, AwardBall.transform.position, elapsed / 0.5f);
             ball.transform.localScale = Vector3.Lerp(startScale, Vector3.one, elapsed / 0.5f);
             light.color = Color.Lerp(Color.white, lightStartColor, elapsed / 0.5f);

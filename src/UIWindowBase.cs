@@ -123,11 +123,10 @@ public class UIWindowBase : MonoBehaviour
         yield return new WaitWhile(() =>
         {
             // Over 0.5 s the window moves toward targetPos and shrinks from scale 1 to 0. The step
-            // uses the unscaled fixed delta each frame, so pausing the time scale does not stop
-            // it.
+            // uses the unscaled frame delta, so pausing the time scale does not stop it.
             transform.position = Vector3.Lerp(startPos, targetPos, 1 - remainTime / 0.5f);
             transform.localScale = Vector3.one * (remainTime / 0.5f);
-            remainTime -= Time.fixedUnscaledDeltaTime;
+            remainTime -= Time.unscaledDeltaTime;
             return remainTime > 0;
         });
         

@@ -33,7 +33,8 @@ public class VisitorConfig : ScriptableObject
     }
 
     /// <summary>
-    /// True only when UnlockLevel is set and its Index is at least the saved level index.
+    /// True only when UnlockLevel is set and its Index is at least the saved level index: the
+    /// visitor is still locked, as its callers read it.
     /// </summary>
     public bool IsUnlockLevelReached()
     {

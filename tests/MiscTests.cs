@@ -230,7 +230,9 @@ public class SmallWindowTests
     public void BranchDialogsTypeTheirTextAndReportThePickedChoice()
     {
         Game.Boot();
-        bool done = false;
+        bool done = false, stale = false;
+        UIBranchChoice.ShowDialogNormal("Bye", false, 0.1f, () => stale = true);
+        Host.Wait(0.05f);                    // a new dialog before this one is typed out replaces it
         UIBranchChoice.ShowDialogNormal("Hello", true, 0.5f, () => done = true);
         var ui = UIBranchChoice.GetInstance();
         Assert.True(ui.DialogNormalArrow[0].activeSelf);
@@ -242,6 +244,7 @@ public class SmallWindowTests
         Assert.False(done);
         Host.Wait(0.6f);
         Assert.True(done);
+        Assert.False(stale);
         Assert.False(ui.Root_DialogNormal.activeSelf);
 
         int picked = -1;
@@ -357,6 +360,9 @@ public class WidgetTests
         Assert.Equal("100", bar.Label_Num.text);
         Assert.Single(Object.FindObjectsOfType<CoinAnimation>());
         Assert.Contains("goldfly", AudioSource.PlayLog);
+        var coins = new[] { 0, 1 }.Select(_ => Object.Instantiate(bar.Obj_Anime, bar.Root_CoinAnime)).ToArray();
+        foreach (var coin in coins) coin.Play(Vector3.zero, Vector3.up * 500, null);
+        Assert.NotEqual(coins[0].transform.localPosition, coins[1].transform.localPosition);   // started together, scattered apart
     }
 
     [Fact]

@@ -190,6 +190,11 @@ public class RoomTests
         Assert.True(Game.Window<UINewAward>().MaskPet.activeSelf);
         // Pets given for a video leave out the one that is shot (bought only).
         Assert.Equal("Pet_2_Dog", setting.RandomConfigs.Single(c => RoomDataManager.GetInstance().OwnsItem(c.Key)).Key);
+
+        Win(4, "{\"OwnItem\":[\"Pet_1_Cat\",\"Pet_2_Dog\"],\"List_Visitor\":[]}");
+        Host.Tap("Btn_NoThanks");
+        Host.Wait(4);
+        Assert.Equal("GameOver", Game.Top);  // only the shot bird is left: the popup has nothing to draw
     }
 
     [Fact]
