@@ -162,6 +162,7 @@ public partial class AdsManager : MonoBehaviour
 
         if ( CrossPromoView._instance != null )
         {
+            b_CrossIsOpening = false;
             CrossPromoView._instance.HidePromoView( false );
         }
     }
@@ -545,7 +546,7 @@ public partial class AdsManager : MonoBehaviour
     //交叉推广打开回调
     private static void OnCrossShown()
     {
-        if ( !isNativeShowing )
+        if ( isNativeShowing )
         {
             HideNativeAd();
         }

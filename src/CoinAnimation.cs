@@ -14,11 +14,14 @@ public class CoinAnimation : MonoBehaviour {
     public void Play(Vector3 start, Vector3 end, System.Action call)
     {
         //局部坐标系下多金币方向不同
+        UnityEngine.Random.State randomState = UnityEngine.Random.state;
         UnityEngine.Random.InitState((int)(Time.realtimeSinceStartup * 100f) + GetInstanceID());
         fcall = call;
         // Scatters the start within CircleRange, e.g. up to 100 local units, so several coins
         // don't overlap.
         start += (Vector3)UnityEngine.Random.insideUnitCircle * CircleRange;
+        // The coin's own seed serves its scatter alone; the shared sequence goes on where it was.
+        UnityEngine.Random.state = randomState;
         // Both ends are flattened to z 0 so the lerp stays in the UI plane.
         start.z = 0;
         end.z = 0;

@@ -39,6 +39,11 @@ public class ExceptionHandler : MonoBehaviour
         Application.logMessageReceived -= OnConsoleLog;
     }
 
+    private void OnDestroy()
+    {
+        RemoveLogHandler();
+    }
+
     private void OnConsoleLog( string log, string stackTrace, LogType type )
     {
         // Offline logs are dropped, not queued.

@@ -18,6 +18,7 @@ public class GridRotateAround : MonoBehaviour
         {
             Transform item = transform.GetChild(i);
             item.transform.localPosition = Vector3.zero;
+            item.transform.localRotation = Quaternion.identity;
             // Each child is reset to the parent origin and swung about Center on Z by i *
             // SpaceAngle, e.g. 0, 30, 60 degrees for a spacing of 30.
             item.RotateAround(Center.transform.position, Vector3.forward, i * SpaceAngle);

@@ -59,13 +59,13 @@ public class MTBrokenNetworkLog : MonoBehaviour {
     }
 
     public static void ReportError(string _error, string _text) {
-        // A "400 Bad Request" error is not passed to the send method.
+        // A "400 Bad Request" error is dropped; any other failed message is queued for a resend.
         if (_error == "400 Bad Request") {
             return;
         }
 
         if (sendMethod != null) {
-            sendMethod (_text);
+            Record (_text);
         }
     }
 

@@ -103,6 +103,6 @@ public class RemoteConfig
         {
             return 0f;
         }
-        return float.Parse(valStr);
+        return float.Parse(valStr, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

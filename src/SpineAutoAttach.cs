@@ -163,7 +163,8 @@ public class SpineAutoAttach : MonoBehaviour
             if (changeSlotNew.Count > 0)
             {
                 // Slots the new atlas does not cover get the fallback region.
-                changeSlotNew.ForEach(a => a.Attachment = a.Attachment.GetRemappedClone(defaultRegion, true, true, scale));
+                // As above, no region empties the slot; an empty slot stays empty.
+                changeSlotNew.ForEach(a => a.Attachment = defaultRegion == null ? null : a.Attachment?.GetRemappedClone(defaultRegion, true, true, scale));
                 changeSlotOld.AddRange(changeSlotNew);
                 changeSlotNew.Clear();
             }

@@ -87,7 +87,10 @@ public class SpriteOutline : PostEffectsBase
                     {
                         continue;
                     }
-                    Graphics.DrawMesh(createSpriteMesh(m_SR1[i].sprite), m_SR1[i].transform.localToWorldMatrix, GetOccupiedMaterial(), LayerMask.NameToLayer("TransparentFX"), additionalCamera, 0);
+                    Mesh spriteMesh = createSpriteMesh(m_SR1[i].sprite);
+                    Graphics.DrawMesh(spriteMesh, m_SR1[i].transform.localToWorldMatrix, GetOccupiedMaterial(), LayerMask.NameToLayer("TransparentFX"), additionalCamera, 0);
+                    // The Render below draws it before the deferred destroy frees this frame's mesh.
+                    Destroy(spriteMesh);
                 }
             }
 

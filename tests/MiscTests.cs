@@ -361,8 +361,12 @@ public class WidgetTests
         Assert.Single(Object.FindObjectsOfType<CoinAnimation>());
         Assert.Contains("goldfly", AudioSource.PlayLog);
         var coins = new[] { 0, 1 }.Select(_ => Object.Instantiate(bar.Obj_Anime, bar.Root_CoinAnime)).ToArray();
+        Random.InitState(7);
+        var next = Random.value;
+        Random.InitState(7);
         foreach (var coin in coins) coin.Play(Vector3.zero, Vector3.up * 500, null);
         Assert.NotEqual(coins[0].transform.localPosition, coins[1].transform.localPosition);   // started together, scattered apart
+        Assert.Equal(next, Random.value);    // and the game's own draws go on undisturbed
     }
 
     [Fact]
@@ -563,6 +567,10 @@ public class SceneHelperTests
         Near(new Vector3(2, 2), grid.transform.GetChild(1).position);
         Near(new Vector3(0, 4), grid.transform.GetChild(2).position);
         Assert.Equal(Quaternion.identity, grid.transform.GetChild(1).rotation);
+        grid.ResetRotate = false;
+        grid.ArrangeItems();
+        grid.ArrangeItems();                 // arranged again: the same turn, not twice it
+        Assert.Equal(90, grid.transform.GetChild(1).eulerAngles.z, 1);
         Assert.Equal(new Vector2(0, 107), ((RectTransform)head.transform).offsetMax);
         Assert.True(chinaOnly.activeSelf);
         Assert.False(worldOnly.activeSelf);

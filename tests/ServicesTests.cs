@@ -139,9 +139,13 @@ public class ServicesTests
     [Fact]
     public void RemoteValuesComeFromTheSavedValueThenThePlistAndPickTheAbModeAtLaunch()
     {
-        Game.Saved(("rmtcfg_confversion", "1092"));
+        Game.Saved(("rmtcfg_confversion", "1092"), ("rmtcfg_interstitial_timer", "7.5"));
         Assert.Equal(1092, RemoteConfig.GetInt("confversion"));
-        Assert.Equal(30f, RemoteConfig.GetFloat("interstitial_timer"));
+        Assert.Equal(1090, RemoteConfig.GetInt("lastconfversion"));
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");   // a comma-decimal phone
+        try { Assert.Equal(7.5f, RemoteConfig.GetFloat("interstitial_timer")); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         Assert.Null(RemoteConfig.GetValue("no_such_key"));
         Assert.Equal(0, RemoteConfig.GetInt("no_such_key"));
         // The A/B test is closed on this channel: every launch plays the default mode.
@@ -157,6 +161,24 @@ public class ServicesTests
         SaveData.SetAbTestOpen(true);
         Host.Wait(4);
         Assert.Equal(SaveData.AbTestMode.Mode_B, SaveData.GetCurrentAbMode());
+    }
+
+    [Fact]
+    public void AFailedSendIsQueuedAndSentAgainOnceOnlineUnlessTheServerRefusedIt()
+    {
+        Game.Boot();
+        var sent = new System.Collections.Generic.List<string>();
+        MTBrokenNetworkLog.Attach(null, sent.Add);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        MTBrokenNetworkLog.ReportError("500 Internal Server Error", "{\"a\":1}");
+        MTBrokenNetworkLog.ReportError("400 Bad Request", "{\"b\":2}");
+        Engine.Step();
+        Assert.Empty(sent);
+        Assert.Equal("{\"a\":1}+++", PlayerPrefs.GetString("MTJsonName"));
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Engine.Step();
+        Assert.Equal(new[] { "{\"a\":1}" }, sent);
+        Assert.Equal("", PlayerPrefs.GetString("MTJsonName"));
     }
 
     [Fact]

@@ -327,11 +327,20 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random(0);
-        public static void InitState(int seed) { rng = new System.Random(seed); }
-        internal static void Reset() { rng = new System.Random(0); }
-        public static float value => (float)rng.NextDouble();
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+        static int seed, draws;
+        /// <summary>The seed and the draws made since, so a saved state goes on from its place in the sequence.</summary>
+        public struct State { internal int seed, draws; }
+        public static State state
+        {
+            get => new State { seed = seed, draws = draws };
+            set { InitState(value.seed); for (int i = 0; i < value.draws; i++) Sample(); }
+        }
+        public static void InitState(int s) { seed = s; draws = 0; rng = new System.Random(s); }
+        internal static void Reset() => InitState(0);
+        static double Sample() { draws++; return rng.NextDouble(); }
+        public static float value => (float)Sample();
+        public static float Range(float min, float max) => min + (float)Sample() * (max - min);
+        public static int Range(int min, int max) => max <= min ? min : min + (int)(Sample() * ((long)max - min));
         public static Vector2 insideUnitCircle { get { var a = value * Mathf.PI * 2; var r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
     }
 
