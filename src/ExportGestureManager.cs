@@ -65,15 +65,15 @@ public class ExportGestureManager : MonoBehaviour {
 
         m_ToggleGroup.SetAllTogglesOff();
         //Get Last Gesture data
-        var m_GestureData = m_DrawDetector.diq();
+        var gestureData = m_DrawDetector.GetData();
 
-        if (m_GestureData == null || m_GestureData.lines.Count == 0) {
+        if (gestureData == null || gestureData.lines.Count == 0) {
             return;
         }
 
         // One toggle per line. Extra toggles are cloned from CloseLine under the same parent and
         // kept for later gestures. Toggles beyond the line count stay hidden.
-        for (int i = 0; i < m_GestureData.lines.Count; i++) {
+        for (int i = 0; i < gestureData.lines.Count; i++) {
             if (i >= m_ToggleList.Count) {
                 m_ToggleList.Add(
                     Instantiate(CloseLine, CloseLine.transform.parent)
@@ -86,7 +86,7 @@ public class ExportGestureManager : MonoBehaviour {
     }
 
     public void ButtonEvent_Clear() {
-        m_DrawDetector.dio();
+        m_DrawDetector.ClearLines();
     }
 
     public void ButtonEvent_ExportData() {
@@ -107,31 +107,31 @@ public class ExportGestureManager : MonoBehaviour {
     /// nothing without lines or an active toggle.
     /// </summary>
     public void ButtonEvent_CreatAssetData() {
-        var m_GestureData = m_DrawDetector.diq();
-        var ActiveToggle = m_ToggleGroup.ActiveToggles().FirstOrDefault();
+        var gestureData = m_DrawDetector.GetData();
+        var activeToggle = m_ToggleGroup.ActiveToggles().FirstOrDefault();
 
-        if (m_GestureData == null || m_GestureData.lines.Count == 0 || ActiveToggle == null) {
+        if (gestureData == null || gestureData.lines.Count == 0 || activeToggle == null) {
             return;
         }
 
         GestureRecognizer.GestureData newGestureData = new GestureRecognizer.GestureData();
 
-        var m_LineList = m_DrawDetector.dir();
+        var lines = m_DrawDetector.GetLines();
 
         // Toggle i pairs with line i; a hidden toggle means the line is not closed. Empty lines
         // are skipped.
-        for (int i = 0; i < m_LineList.Count; i++) {
-            if (m_LineList[i].Points.Length != 0) {
-                GestureRecognizer.GestureLine m_GestureLine = new GestureRecognizer.GestureLine() {
-                    points = new List<Vector2>(m_LineList[i].Points),
+        for (int i = 0; i < lines.Count; i++) {
+            if (lines[i].Points.Length != 0) {
+                GestureRecognizer.GestureLine gestureLine = new GestureRecognizer.GestureLine() {
+                    points = new List<Vector2>(lines[i].Points),
                     closedLine = m_ToggleList[i].gameObject.activeSelf && m_ToggleList[i].isOn
                 };
-                newGestureData.lines.Add(m_GestureLine);
+                newGestureData.lines.Add(gestureLine);
             }
         }
         var jsonStr = JsonUtility.ToJson(
             new GestureRecognizer.GesturePattern() {
-                id = ActiveToggle.transform.parent.name,
+                id = activeToggle.transform.parent.name,
                 gesture = newGestureData
             }
         );

@@ -97,7 +97,7 @@ public class DrawingTests
         Mode(d, keys);
         for (int i = 0; i < 3; i++) DrawLine();
         Assert.Empty(keys);
-        Assert.Single(d.diq().lines);
+        Assert.Single(d.GetData().lines);
         DrawLine();
         Assert.Equal(new[] { "" }, keys);
         Assert.Contains(RenveVanHelper.Events, e => e.Name == "cheat");
@@ -162,7 +162,7 @@ public class DrawingTests
         JsonUtility.FromJsonOverwrite(saved.Datas.Single(), pattern);
         Assert.Equal("Star", pattern.id);
         Assert.True(pattern.gesture.lines.Single().closedLine);
-        Assert.Equal(d.dir()[0].Points, pattern.gesture.lines[0].points);
+        Assert.Equal(d.GetLines()[0].Points, pattern.gesture.lines[0].points);
     }
 }
 

@@ -30,11 +30,11 @@ namespace GestureRecognizer
         const int Samples = 32;
 
         /// <summary>The last drawing.</summary>
-        public GestureData diq() => data;
+        public GestureData GetData() => data;
         /// <summary>The drawn lines.</summary>
-        public List<UILineRenderer> dir() => lines;
+        public List<UILineRenderer> GetLines() => lines;
         /// <summary>Clears the drawing.</summary>
-        public void dio()
+        public void ClearLines()
         {
             CancelInvoke(nameof(Recognize));
             foreach (var l in lines) Destroy(l.gameObject);
@@ -52,7 +52,7 @@ namespace GestureRecognizer
 
         public void OnBeginDrag(PointerEventData e)
         {
-            if (recognized) dio();
+            if (recognized) ClearLines();
             CancelInvoke(nameof(Recognize));
             var go = new GameObject("Line" + lines.Count, typeof(RectTransform));
             go.transform.SetParent(transform, false);
