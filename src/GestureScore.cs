@@ -10,12 +10,12 @@ public struct GestureScore
 		get
 		{
 			// An error of 0 scores 1, and 50 or more scores 0. For example, 10 gives 0.8.
-			float f = Mathf.Clamp01(1 - ErrorOne / 50);
-			float h = Mathf.Clamp01(1 - ErrorTwo / 50);
-			float v = Mathf.Clamp01(1 - ErrorThree / 50);
+			float scoreOne = Mathf.Clamp01(1 - ErrorOne / 50);
+			float scoreTwo = Mathf.Clamp01(1 - ErrorTwo / 50);
+			float scoreThree = Mathf.Clamp01(1 - ErrorThree / 50);
 
-			// Weighted 4:1:1, so f=0.8 with h=v=1 gives about 0.87.
-			return Mathf.Clamp01((4 * f + 1 * h + 1 * v) / 6);
+			// Weighted 4:1:1, so scoreOne=0.8 with scoreTwo=scoreThree=1 gives about 0.87.
+			return Mathf.Clamp01((4 * scoreOne + 1 * scoreTwo + 1 * scoreThree) / 6);
 		}
 	}
 
@@ -29,9 +29,9 @@ public struct GestureScore
 	{
 		get
 		{
-			var ret = new GestureScore();
-			ret.Reset();
-			return ret;
+			var worst = new GestureScore();
+			worst.Reset();
+			return worst;
 		}
 	}
 
