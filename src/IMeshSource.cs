@@ -2,9 +2,9 @@ using UnityEngine;
 
 public interface IMeshSource
 {
-	g GetShape();
+	MeshShape GetShape();
 
-	fz[] GetSegments();
+	MeshSegment[] GetSegments();
 
 	Mesh GetMesh();
 
@@ -14,6 +14,6 @@ public interface IMeshSource
 	bool Contains(Vector2 point, float radius);
 }
 
-public class g { }
+public class MeshShape { }
 
-public class fz { }
+public class MeshSegment { }
