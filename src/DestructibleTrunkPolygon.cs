@@ -64,11 +64,11 @@ public static class PointConversions {
     }
 
     public static Vector2 ToVector2(this FixedPoint p) {
-        return new Vector2() { x = (float)(p.x / FixedScale), y = (float)(p.y / FixedScale) };
+        return new Vector2() { x = p.x / FixedScale, y = p.y / FixedScale };
     }
 
     public static Vector3 ToVector3(this FixedPoint p) {
-        return new Vector3() { x = (float)(p.x / FixedScale), y = (float)(p.y / FixedScale), z = 0 };
+        return new Vector3() { x = p.x / FixedScale, y = p.y / FixedScale, z = 0 };
     }
 
     /// <summary>
@@ -96,16 +96,16 @@ public static class PathSimplifier {
     /// corner sets two bits, so min x with max y gives 9.
     /// </summary>
     public static int GetEdgeFlags(FixedPoint v) {
-        int bf = 0;
+        int flags = 0;
         if (v.x == BoundsMin.x)
-            bf |= 1;
+            flags |= 1;
         if (v.x == BoundsMax.x)
-            bf |= 2;
+            flags |= 2;
         if (v.y == BoundsMin.y)
-            bf |= 4;
+            flags |= 4;
         if (v.y == BoundsMax.y)
-            bf |= 8;
-        return bf;
+            flags |= 8;
+        return flags;
     }
 
     /// <summary>
@@ -162,34 +162,34 @@ public static class PathSimplifier {
 
         // DouglasPeucker
         if (count >= 2) {
-            int[] m_border = new int[count];
+            int[] dropped = new int[count];
             int markCount = 0;
 
             if (Tolerance > 0)
-                SimplifyRecursive(polygon, m_border, 0, count - 1, ref markCount);
+                SimplifyRecursive(polygon, dropped, 0, count - 1, ref markCount);
 
             // The first and last points are never marked, so at least two points remain.
-            FixedPoint[] p_arr = new FixedPoint[count - markCount];
+            FixedPoint[] keptPoints = new FixedPoint[count - markCount];
             List<Vector2> shape = new List<Vector2>();
-            int[] arr = new int[p_arr.Length]; // flags
+            int[] edgeFlags = new int[keptPoints.Length]; // flags
             int kept = 0;
 
             for (int i = 0; i < count; i++) {
-                if (m_border[i] == 1)
+                if (dropped[i] == 1)
                     continue;
-                p_arr[kept] = polygon[i];
-                arr[kept] = GetEdgeFlags(polygon[i]);
+                keptPoints[kept] = polygon[i];
+                edgeFlags[kept] = GetEdgeFlags(polygon[i]);
                 kept++;
             }
 
             // Goes one step past the end so the pair (last, first) is checked and the first point
             // closes the final run.
-            for (int i = 0; i <= arr.Length; ++i) {
-                int index = i % arr.Length;
-                int flag2 = arr[(i - 1 + arr.Length) % arr.Length], flag1 = arr[index], flag = flag1 & flag2;
+            for (int i = 0; i <= edgeFlags.Length; ++i) {
+                int index = i % edgeFlags.Length;
+                int prevFlags = edgeFlags[(i - 1 + edgeFlags.Length) % edgeFlags.Length], curFlags = edgeFlags[index], sharedFlags = curFlags & prevFlags;
                 // Two neighbours sharing a bound edge form a border segment. The current run ends
                 // there, and a run of a single point is discarded.
-                if (flag1 != 0 && flag != 0) {
+                if (curFlags != 0 && sharedFlags != 0) {
                     if (shape.Count > 1) {
                         shapeList.Add(shape);
                         shape = new List<Vector2>();
@@ -197,14 +197,14 @@ public static class PathSimplifier {
                         shape.Clear();
                     }
                 }
-                shape.Add(p_arr[index].ToVector2());
+                shape.Add(keptPoints[index].ToVector2());
             }
 
             if (shape.Count > 1) {
                 shapeList.Add(shape);
             }
 
-            return p_arr;
+            return keptPoints;
         } else {
             return null;
         }
