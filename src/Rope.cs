@@ -9,13 +9,13 @@ public class Rope : MonoBehaviour {
     /// 35 segments at 0.25 spacing give 34 gaps, so the rope is 8.5 units long.
     /// </summary>
     private float _ropeSegLen = 0.25f;
-    private int _segmentLength = 35;
+    private int _segmentCount = 35;
     private float lineWidth = 0.1f;
 
     private void Start () {
         _lineRend = this.GetComponent<LineRenderer> ();
         Vector3 ropeStartPoint = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-        for (int i = 0; i < _segmentLength; ++i) {
+        for (int i = 0; i < _segmentCount; ++i) {
             // Segments start hanging straight down from the pointer.
             _ropeSegments.Add (new RopeSegment (ropeStartPoint));
             ropeStartPoint.y -= _ropeSegLen;
@@ -36,16 +36,16 @@ public class Rope : MonoBehaviour {
 
         // Starts at 1 because segment 0 is pinned to the pointer. Velocity is implied by position
         // minus previousPosition.
-        for (int i = 1; i < _segmentLength; ++i) {
-            RopeSegment firstSegment = _ropeSegments [i];
-            Vector2 velocity = firstSegment.position - firstSegment.previousPosition;
-            firstSegment.previousPosition = firstSegment.position;
-            firstSegment.position += velocity;
+        for (int i = 1; i < _segmentCount; ++i) {
+            RopeSegment segment = _ropeSegments [i];
+            Vector2 velocity = segment.position - segment.previousPosition;
+            segment.previousPosition = segment.position;
+            segment.position += velocity;
             // Gravity is added as a displacement per step. At a fixedDeltaTime of 0.02 that is
             // 0.03 units downward per step.
-            firstSegment.position += forceGravity * Time.fixedDeltaTime;
+            segment.position += forceGravity * Time.fixedDeltaTime;
             // RopeSegment is a struct, so the modified copy must be written back into the list.
-            _ropeSegments [i] = firstSegment;
+            _ropeSegments [i] = segment;
 
         }
 
@@ -63,7 +63,7 @@ public class Rope : MonoBehaviour {
         _ropeSegments [0] = firstSegment;
 
 
-        for (int i = 0; i < _segmentLength - 1; ++i) {
+        for (int i = 0; i < _segmentCount - 1; ++i) {
             RopeSegment firstSeg = _ropeSegments [i];
             RopeSegment secondSeg = _ropeSegments [i + 1];
 
@@ -100,8 +100,8 @@ public class Rope : MonoBehaviour {
         _lineRend.startWidth = width;
         _lineRend.endWidth = width;
 
-        Vector3[] ropePositions = new Vector3[_segmentLength];
-        for (int i = 0; i < _segmentLength; ++i) {
+        Vector3[] ropePositions = new Vector3[_segmentCount];
+        for (int i = 0; i < _segmentCount; ++i) {
             ropePositions [i] = _ropeSegments [i].position;
         }
         _lineRend.positionCount = ropePositions.Length;

@@ -3,8 +3,8 @@ using UnityEngine;
 public class RopeColliders : MonoBehaviour {
 
     LineRenderer lr;
-    Vector3 temp;
-    Vector3 offward;
+    Vector3 edgePoint;
+    Vector3 localPoint;
     Vector3 normal;
     EdgeCollider2D collider;
     // Use this for initialization
@@ -37,12 +37,12 @@ public class RopeColliders : MonoBehaviour {
             }
           
             // EdgeCollider2D points are local to this transform.
-            offward = transform.InverseTransformPoint (lr.GetPosition (i));
+            localPoint = transform.InverseTransformPoint (lr.GetPosition (i));
             // Offset of 0.2 on each side gives a band 0.4 thick.
-            temp = offward + normal * 0.2f;
-            colliderPoints[i] = new Vector2 (temp.x, temp.y);
-            temp = offward - normal * 0.2f;
-           colliderPoints[lr.positionCount*2-i-1] = new Vector2 (temp.x, temp.y);
+            edgePoint = localPoint + normal * 0.2f;
+            colliderPoints[i] = new Vector2 (edgePoint.x, edgePoint.y);
+            edgePoint = localPoint - normal * 0.2f;
+           colliderPoints[lr.positionCount*2-i-1] = new Vector2 (edgePoint.x, edgePoint.y);
         }
         // Repeating the first point closes the outline.
         colliderPoints[colliderPoints.Length-1] = colliderPoints[0];

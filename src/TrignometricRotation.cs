@@ -19,7 +19,7 @@ public class TrignometricRotation : MonoBehaviour
 			this.nowAngles.x = this.startAngles.x + Mathf.Sin(Time.timeSinceLevelLoad * this.RotationFrequency.x) * this.AngleLimit.x;
 			this.nowAngles.y = this.startAngles.y + Mathf.Sin(Time.timeSinceLevelLoad * this.RotationFrequency.y) * this.AngleLimit.y;
 			this.nowAngles.z = this.startAngles.z + Mathf.Sin(Time.timeSinceLevelLoad * this.RotationFrequency.z) * this.AngleLimit.z;
-			base.transform.localEulerAngles = new Vector3(this.nowAngles.x, this.nowAngles.y, this.nowAngles.z);
+			base.transform.localEulerAngles = this.nowAngles;
 		}
 	}
 
