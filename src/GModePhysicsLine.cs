@@ -68,9 +68,9 @@ public class GModePhysicsLine : GModeBase
 		{
 			// The pencil is placed at the previous frame's pointer and only sways while the
 			// pointer moves; a still pointer stops the rotation without hiding the pencil.
-			if (this.lastMosPos != Camera.main.ScreenToWorldPoint(Input.mousePosition))
+			if (this.lastMousePos != Camera.main.ScreenToWorldPoint(Input.mousePosition))
 			{
-				this.m_Pencil.position = new Vector3(this.lastMosPos.x, this.lastMosPos.y, 0f);
+				this.m_Pencil.position = new Vector3(this.lastMousePos.x, this.lastMousePos.y, 0f);
 				this.m_Pencil.gameObject.SetActive(true);
 				this.m_Pencil.GetComponent<TrignometricRotation>().enabled = true;
 				Haptics.Vibrate(1);
@@ -79,52 +79,52 @@ public class GModePhysicsLine : GModeBase
 			{
 				this.m_Pencil.GetComponent<TrignometricRotation>().enabled = false;
 			}
-			Vector2 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 pointerPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			// Duplicate points are skipped so a held, motionless finger adds no zero-length
 			// segments.
-			if (!this.listPoint.Contains(vector))
+			if (!this.listPoint.Contains(pointerPos))
 			{
 				if (this.currentLineRenderer == null)
 				{
 					return;
 				}
-				this.listPoint.Add(vector);
+				this.listPoint.Add(pointerPos);
 				this.currentLineRenderer.positionCount = this.listPoint.Count;
 				this.currentLineRenderer.SetPosition(this.listPoint.Count - 1, this.listPoint[this.listPoint.Count - 1]);
 				if (this.listPoint.Count >= 2)
 				{
-					Vector2 vector2 = this.listPoint[this.listPoint.Count - 2];
-					Vector2 vector3 = this.listPoint[this.listPoint.Count - 1];
+					Vector2 segmentStart = this.listPoint[this.listPoint.Count - 2];
+					Vector2 segmentEnd = this.listPoint[this.listPoint.Count - 1];
 					this.currentColliderObject = new GameObject("Collider");
 					// Each collider sits at the segment midpoint with its local x axis along the
 					// segment, so its width equals the segment length.
-					this.currentColliderObject.transform.position = (vector2 + vector3) / 2f;
-					this.currentColliderObject.transform.right = (vector3 - vector2).normalized;
+					this.currentColliderObject.transform.position = (segmentStart + segmentEnd) / 2f;
+					this.currentColliderObject.transform.right = (segmentEnd - segmentStart).normalized;
 					this.currentColliderObject.transform.SetParent(this.currentLine.transform);
 					this.currentBoxCollider2D = this.currentColliderObject.AddComponent<BoxCollider2D>();
-					this.currentBoxCollider2D.size = new Vector3((vector3 - vector2).magnitude, 0.1f, 0.1f);
+					this.currentBoxCollider2D.size = new Vector3((segmentEnd - segmentStart).magnitude, 0.1f, 0.1f);
 					// Segment colliders stay disabled while drawing so the stroke does not collide
 					// with itself or the scene until it is released or cut off.
 					this.currentBoxCollider2D.enabled = false;
 					this.currentBoxCollider2D.gameObject.layer = LayerMask.NameToLayer((!this.m_IgnoreCharacterLayer) ? "Default" : "IgnoreCharacter");
-					Vector2 vector4 = this.currentColliderObject.transform.TransformDirection(Vector2.right);
-					Vector2 vector5 = this.currentColliderObject.transform.TransformDirection(Vector2.up);
+					Vector2 segmentRight = this.currentColliderObject.transform.TransformDirection(Vector2.right);
+					Vector2 segmentUp = this.currentColliderObject.transform.TransformDirection(Vector2.up);
 					// Three parallel rays start behind the new segment, at its centre line and
 					// both edges, and look ahead toward the pointer to detect the stroke running
 					// into another object.
-					Vector2 vector6 = (Vector2)this.currentColliderObject.transform.position - vector4 * this.currentBoxCollider2D.size.x;
-					Vector2 vector7 = (Vector2)this.currentColliderObject.transform.position + vector5 * (this.currentBoxCollider2D.size.y / 2f) - vector4 * this.currentBoxCollider2D.size.x;
-					Vector2 vector8 = (Vector2)this.currentColliderObject.transform.position - vector5 * (this.currentBoxCollider2D.size.y / 2f) - vector4 * this.currentBoxCollider2D.size.x;
-					float magnitude = ((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) - vector6).magnitude;
-					RaycastHit2D raycastHit2D = Physics2D.Raycast(vector6, vector4, magnitude, Camera.main.cullingMask);
-					RaycastHit2D raycastHit2D2 = Physics2D.Raycast(vector7, vector4, magnitude, Camera.main.cullingMask);
-					RaycastHit2D raycastHit2D3 = Physics2D.Raycast(vector8, vector4, magnitude, Camera.main.cullingMask);
-					if (raycastHit2D.collider != null || raycastHit2D2.collider != null || raycastHit2D3.collider != null)
+					Vector2 rayOriginCentre = (Vector2)this.currentColliderObject.transform.position - segmentRight * this.currentBoxCollider2D.size.x;
+					Vector2 rayOriginTop = (Vector2)this.currentColliderObject.transform.position + segmentUp * (this.currentBoxCollider2D.size.y / 2f) - segmentRight * this.currentBoxCollider2D.size.x;
+					Vector2 rayOriginBottom = (Vector2)this.currentColliderObject.transform.position - segmentUp * (this.currentBoxCollider2D.size.y / 2f) - segmentRight * this.currentBoxCollider2D.size.x;
+					float rayLength = ((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) - rayOriginCentre).magnitude;
+					RaycastHit2D centreHit = Physics2D.Raycast(rayOriginCentre, segmentRight, rayLength, Camera.main.cullingMask);
+					RaycastHit2D topHit = Physics2D.Raycast(rayOriginTop, segmentRight, rayLength, Camera.main.cullingMask);
+					RaycastHit2D bottomHit = Physics2D.Raycast(rayOriginBottom, segmentRight, rayLength, Camera.main.cullingMask);
+					if (centreHit.collider != null || topHit.collider != null || bottomHit.collider != null)
 					{
-						GameObject gameObject = (raycastHit2D.collider != null) ? raycastHit2D.collider.gameObject : ((raycastHit2D2.collider != null) ? raycastHit2D2.collider.gameObject : raycastHit2D3.collider.gameObject);
+						GameObject hitObject = (centreHit.collider != null) ? centreHit.collider.gameObject : ((topHit.collider != null) ? topHit.collider.gameObject : bottomHit.collider.gameObject);
 						// Hits on siblings of the same line are ignored; only an object under a
 						// different parent ends the stroke early.
-						if (this.currentColliderObject.transform.parent != gameObject.transform.parent)
+						if (this.currentColliderObject.transform.parent != hitObject.transform.parent)
 						{
 							UnityEngine.Object.Destroy(this.currentBoxCollider2D.gameObject);
 							// The point that reached the obstacle is dropped so the line stops
@@ -133,9 +133,9 @@ public class GModePhysicsLine : GModeBase
 							this.listPoint.Remove(this.listPoint[this.listPoint.Count - 1]);
 							this.listLine.Add(this.currentLine);
 							this.PhysicsLine();
-							if (this.clickCont == 0)
+							if (this.clickCount == 0)
 							{
-								this.clickCont++;
+								this.clickCount++;
 							}
 							this.m_Pencil.gameObject.SetActive(false);
 							for (int i = 0; i < this.currentLine.transform.childCount; i++)
@@ -169,9 +169,9 @@ public class GModePhysicsLine : GModeBase
 			{
 				UnityEngine.Object.Destroy(this.currentLine);
 			}
-			if (this.clickCont == 0)
+			if (this.clickCount == 0)
 			{
-				this.clickCont++;
+				this.clickCount++;
 			}
 			this.m_Pencil.gameObject.SetActive(false);
 			for (int k = 0; k < this.currentLine.transform.childCount; k++)
@@ -180,7 +180,7 @@ public class GModePhysicsLine : GModeBase
 				this.currentLine.GetComponent<Rigidbody2D>().collisionDetectionMode = CollisionDetectionMode2D.Continuous;
 			}
 		}
-		this.lastMosPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		this.lastMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 	}
 
 	private void CreateLine(Vector2 pos)
@@ -215,16 +215,16 @@ public class GModePhysicsLine : GModeBase
 		rigidbody2D.useAutoMass = false;
 		rigidbody2D.mass = mass;
 		rigidbody2D.isKinematic = !this.m_IsLinePhysics;
-		float num = 0f;
+		float lineLength = 0f;
 		for (int i = 1; i < this.currentLineRenderer.positionCount; i++)
 		{
-			num += Vector2.Distance(this.currentLineRenderer.GetPosition(i), this.currentLineRenderer.GetPosition(i - 1));
+			lineLength += Vector2.Distance(this.currentLineRenderer.GetPosition(i), this.currentLineRenderer.GetPosition(i - 1));
 		}
 		// Strokes of one world unit or less add nothing toward completion, so short scribbles
 		// cannot finish the step.
-		if (num > 1f)
+		if (lineLength > 1f)
 		{
-			this.drawLengthNow += num;
+			this.drawLengthNow += lineLength;
 		}
 		// Only one line is dropped per call, oldest first, so at most m_MaxLineCount + 1 lines
 		// remain after this check.
@@ -268,7 +268,7 @@ public class GModePhysicsLine : GModeBase
 
 	private GameObject currentColliderObject;
 
-	private Vector3 lastMosPos;
+	private Vector3 lastMousePos;
 
 	private BoxCollider2D currentBoxCollider2D;
 
@@ -284,7 +284,7 @@ public class GModePhysicsLine : GModeBase
 
 	public float m_DrawLengthThreshold = 10f;
 
-	private int clickCont;
+	private int clickCount;
 
 	public int m_MaxLineCount = 10;
 
