@@ -55,10 +55,10 @@ public class GModeSlingShot : GModeBase, IBeginDragHandler, IEventSystemHandler,
 		{
 			this.m_ShotPos = this.m_InputPos;
 		}
-		float num = Vector3.Distance(this.m_ShotPos, this.m_DefaultPos);
+		float dragLength = Vector3.Distance(this.m_ShotPos, this.m_DefaultPos);
 		// The preview is drawn from the projectile, offset by the drag, with its strength scaled
 		// by the drag ratio from 0 to 1.
-		this.DrawTrack(num / this.dragMaxLength, this.shotObj.transform.position, this.m_ShotPos - this.m_DefaultPos + this.shotObj.transform.position);
+		this.DrawTrack(dragLength / this.dragMaxLength, this.shotObj.transform.position, this.m_ShotPos - this.m_DefaultPos + this.shotObj.transform.position);
 		if (this.m_InputPos != this.lastInputPos)
 		{
 			Haptics.Vibrate(1);
@@ -69,40 +69,40 @@ public class GModeSlingShot : GModeBase, IBeginDragHandler, IEventSystemHandler,
 	public void OnEndDrag(PointerEventData eventData)
 	{
 		this.m_PathLine.gameObject.SetActive(false);
-		float num = Vector3.Distance(this.m_ShotPos, this.m_DefaultPos);
+		float dragLength = Vector3.Distance(this.m_ShotPos, this.m_DefaultPos);
 		// Drags of one unit or less are cancelled: the item stays kinematic and the player can
 		// drag again.
-		if (num > 1f)
+		if (dragLength > 1f)
 		{
-			Vector3 normalized = (this.m_DefaultPos - this.m_ShotPos).normalized;
-			Rigidbody2D component = this.shotObj.GetComponent<Rigidbody2D>();
-			component.isKinematic = false;
+			Vector3 direction = (this.m_DefaultPos - this.m_ShotPos).normalized;
+			Rigidbody2D body = this.shotObj.GetComponent<Rigidbody2D>();
+			body.isKinematic = false;
 			// The launch is opposite to the drag and scales linearly; half the max drag gives half
 			// of shotSpeed.
-			component.velocity = new Vector2(normalized.x, normalized.y) * this.shotSpeed * num / this.dragMaxLength;
-			component.AddTorque(this.torqueForce);
+			body.velocity = new Vector2(direction.x, direction.y) * this.shotSpeed * dragLength / this.dragMaxLength;
+			body.AddTorque(this.torqueForce);
 			// Clearing shotObj means a later drag has no item to launch.
 			this.shotObj = null;
 			this.Finish("");
 		}
 	}
 
-	private void DrawTrack(float _percent, Vector3 _shotPos, Vector3 _startPos)
+	private void DrawTrack(float _percent, Vector3 _shotPos, Vector3 _pulledPos)
 	{
 		this.m_PathLine.gameObject.SetActive(true);
-		Vector3 normalized = (_shotPos - _startPos).normalized;
-		Vector3[] array = new Vector3[this.pathSegmentsCount];
-		array[0] = _shotPos;
-		Vector2 vector = new Vector2(normalized.x, normalized.y) * this.shotSpeed * _percent;
+		Vector3 direction = (_shotPos - _pulledPos).normalized;
+		Vector3[] points = new Vector3[this.pathSegmentsCount];
+		points[0] = _shotPos;
+		Vector2 velocity = new Vector2(direction.x, direction.y) * this.shotSpeed * _percent;
 		for (int i = 1; i < this.pathSegmentsCount; i++)
 		{
 			// Each preview point steps five physics ticks ahead and uses p = p0 + v t + ½ g t²,
 			// ignoring drag and collisions.
-			float num2 = (float)i * Time.fixedDeltaTime * 5f;
-			array[i] = (Vector2)array[0] + vector * num2 + 0.5f * Physics2D.gravity * Mathf.Pow(num2, 2f);
+			float time = i * Time.fixedDeltaTime * 5f;
+			points[i] = (Vector2)points[0] + velocity * time + 0.5f * Physics2D.gravity * Mathf.Pow(time, 2f);
 		}
 		this.m_PathLine.positionCount = this.pathSegmentsCount;
-		this.m_PathLine.SetPositions(array);
+		this.m_PathLine.SetPositions(points);
 	}
 
 	public LineRenderer CreatePathLine(string name)

@@ -51,11 +51,11 @@ public class GModeSlingShotDrag : GModeBase
 				this.m_NowPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				if (Vector2.Distance(this.m_NowPos, this.m_StartPos) > this.dragThreshold)
 				{
-					Vector3 normalized = (this.m_NowPos - this.m_StartPos).normalized;
-					Rigidbody2D component = this.shotObj.GetComponent<Rigidbody2D>();
-					component.isKinematic = false;
-					component.velocity = new Vector2(normalized.x, normalized.y) * this.shotSpeed;
-					component.AddTorque(this.torqueForce);
+					Vector3 direction = (this.m_NowPos - this.m_StartPos).normalized;
+					Rigidbody2D body = this.shotObj.GetComponent<Rigidbody2D>();
+					body.isKinematic = false;
+					body.velocity = new Vector2(direction.x, direction.y) * this.shotSpeed;
+					body.AddTorque(this.torqueForce);
 					// After launch shotObj is null, and Update returns early from then on.
 					this.shotObj = null;
 					this.m_ShotState = GModeSlingShotDrag.ShotState.Idle;

@@ -33,16 +33,16 @@ public class GModeTimeShot : GModeBase, IPointerUpHandler, IPointerDownHandler
     animationCurve.AddKey (new Keyframe (duration / 2, -maxAngle, 0, 0));
     animationCurve.AddKey (new Keyframe (duration, maxAngle, 0, 0));
 
-    var anim = new AnimationClip {
+    var clip = new AnimationClip {
                                    name = shotArrow.name, legacy = true, wrapMode = WrapMode.Loop
                                  };
 
     // Empty path drives the arrow's own transform; a legacy clip is needed for the Animation
     // component.
-    anim.SetCurve ("", typeof (Transform), "localEulerAngles.z", animationCurve);
+    clip.SetCurve ("", typeof (Transform), "localEulerAngles.z", animationCurve);
 
-    arrowAnimation.AddClip (anim, anim.name);
-    arrowAnimation.Play (anim.name);
+    arrowAnimation.AddClip (clip, clip.name);
+    arrowAnimation.Play (clip.name);
 
     if (shotObj != null)
     {
