@@ -90,18 +90,18 @@ public class GModeLinkLineController : GModeBase
     /// <returns>Line Renderer</returns>
     public LineRenderer CreateLine(string _name)
     {
-        LineRenderer _lr = new GameObject("Line - " + _name).AddComponent<LineRenderer>();
-        _lr.sharedMaterial = LineMaterial;
-        _lr.positionCount = 2;
-        _lr.startWidth = LineWidth;
-        _lr.endWidth = LineWidth;
-        _lr.startColor = LineColor;
-        _lr.endColor = LineColor;
+        LineRenderer lineRenderer = new GameObject("Line - " + _name).AddComponent<LineRenderer>();
+        lineRenderer.sharedMaterial = LineMaterial;
+        lineRenderer.positionCount = 2;
+        lineRenderer.startWidth = LineWidth;
+        lineRenderer.endWidth = LineWidth;
+        lineRenderer.startColor = LineColor;
+        lineRenderer.endColor = LineColor;
         // Local space is relative to the new object's transform; positions come in as world
         // points, so they match only while that object stays at the origin.
-        _lr.useWorldSpace = false;
+        lineRenderer.useWorldSpace = false;
 
-        return _lr;
+        return lineRenderer;
     }
 
     [ContextMenu("Test Start")]

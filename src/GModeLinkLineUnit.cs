@@ -94,12 +94,12 @@ public class GModeLinkLineUnit : MonoBehaviour, IBeginDragHandler, IDragHandler,
                 // Units can pair only across groups, which are told apart by their tags.
                 if (!eventData.pointerCurrentRaycast.gameObject.CompareTag(gameObject.tag))
                 {
-                    GModeLinkLineUnit currentObj = eventData.pointerCurrentRaycast.gameObject.GetComponent<GModeLinkLineUnit>();
-                    Link(currentObj);
+                    GModeLinkLineUnit otherUnit = eventData.pointerCurrentRaycast.gameObject.GetComponent<GModeLinkLineUnit>();
+                    Link(otherUnit);
                     // The link is made on both sides so either unit can find its partner, and only
                     // then is the state checked.
-                    currentObj.Link(this);
-                    lineRenderer.SetPosition(1, currentObj.transform.position);
+                    otherUnit.Link(this);
+                    lineRenderer.SetPosition(1, otherUnit.transform.position);
                     lineRenderer.gameObject.SetActive(true);
                     OnChangeState?.Invoke();
                     Haptics.Vibrate(1);

@@ -39,9 +39,9 @@ public class GModeLinkPointController : GModeBase
 		return instance;
 	}
 
-	private static void SetInstance(GModeLinkPointController a)
+	private static void SetInstance(GModeLinkPointController controller)
 	{
-		instance = a;
+		instance = controller;
 	}
 
 	/// <summary>
@@ -62,18 +62,18 @@ public class GModeLinkPointController : GModeBase
 		return b_IsBeginLink;
 	}
 
-	public void SetLinking(bool a)
+	public void SetLinking(bool linking)
 	{
-		b_IsBeginLink = a;
+		b_IsBeginLink = linking;
 
 		if (m_LineLink != null)
 		{
-			m_LineLink.gameObject.SetActive(a);
+			m_LineLink.gameObject.SetActive(linking);
 		}
 
 		if (m_LineMouse != null)
 		{
-			m_LineMouse.gameObject.SetActive(a);
+			m_LineMouse.gameObject.SetActive(linking);
 		}
 	}
 
@@ -89,16 +89,16 @@ public class GModeLinkPointController : GModeBase
 		SetCollidersEnabled(false);
 	}
 
-	public override void Begin(System.Action<string> a)
+	public override void Begin(System.Action<string> action)
 	{
-		base.Begin(a);
+		base.Begin(action);
 
 		SetCollidersEnabled(true);
 	}
 
-	public override void Finish(string a = "")
+	public override void Finish(string key = "")
 	{
-		base.Finish(a);
+		base.Finish(key);
 
 		if (m_LineLink != null)
 		{
@@ -111,26 +111,26 @@ public class GModeLinkPointController : GModeBase
 		}
 	}
 
-	private void SetCollidersEnabled(bool a)
+	private void SetCollidersEnabled(bool enable)
 	{
 		// Every child is expected to carry a Collider2D; a child without one throws here.
 		for (int i = 0; i < transform.childCount; i++)
 		{
-			transform.GetChild(i).GetComponent<Collider2D>().enabled = a;
+			transform.GetChild(i).GetComponent<Collider2D>().enabled = enable;
 		}
 	}
 
-	public bool TryAddLink(GModeLinkPointUnit a)
+	public bool TryAddLink(GModeLinkPointUnit unit)
 	{
 		// Each cell may be linked once, so a path never revisits a cell.
-		if (stackLink.Contains(a))
+		if (stackLink.Contains(unit))
 		{
 			return false;
 		}
 
-		stackLink.Push(a);
-		listPos.Add((Vector2)a.transform.position);
-		a.SetLinked(true);
+		stackLink.Push(unit);
+		listPos.Add((Vector2)unit.transform.position);
+		unit.SetLinked(true);
 
         // CheckAllLinked also finishes the mode, so this call must run before IsComplete is read
         // below.
@@ -170,10 +170,10 @@ public class GModeLinkPointController : GModeBase
 		}
 	}
 
-	public bool IsAdjacent(GModeLinkPointUnit a)
+	public bool IsAdjacent(GModeLinkPointUnit unit)
 	{
-		int x = Mathf.Abs(a.coord.x - GetTopUnit().coord.x);
-		int y = Mathf.Abs(a.coord.y - GetTopUnit().coord.y);
+		int x = Mathf.Abs(unit.coord.x - GetTopUnit().coord.x);
+		int y = Mathf.Abs(unit.coord.y - GetTopUnit().coord.y);
 
 		return x <= 1 && y <= 1;
 	}
@@ -193,7 +193,7 @@ public class GModeLinkPointController : GModeBase
 		return false;
 	}
 
-	public void UpdateLines(Vector2? a)
+	public void UpdateLines(Vector2? screenPos)
 	{
 		if (m_LineLink == null)
 		{
@@ -208,12 +208,12 @@ public class GModeLinkPointController : GModeBase
 		m_LineLink.positionCount = listPos.Count;
 		m_LineLink.SetPositions(listPos.ToArray());
 
-		if (a != null)
+		if (screenPos != null)
 		{
-			Vector2 v2 = Camera.main.ScreenToWorldPoint((Vector2)a);
+			Vector2 pointerPos = Camera.main.ScreenToWorldPoint((Vector2)screenPos);
 			m_LineMouse.positionCount = 2;
 			m_LineMouse.SetPosition(0, listPos[listPos.Count - 1]);
-			m_LineMouse.SetPosition(1, v2);
+			m_LineMouse.SetPosition(1, pointerPos);
 		}
 		else
 		{
@@ -221,9 +221,9 @@ public class GModeLinkPointController : GModeBase
 		}
 	}
 
-	public LineRenderer CreateLineRenderer(string a)
+	public LineRenderer CreateLineRenderer(string name)
 	{
-		LineRenderer lineRenderer = new GameObject("Line - " + a).AddComponent<LineRenderer>();
+		LineRenderer lineRenderer = new GameObject("Line - " + name).AddComponent<LineRenderer>();
 		lineRenderer.sharedMaterial = lineMaterial;
 		// The multiplier scales lineWidth, so 0.2 draws 0.02 world units wide.
 		lineRenderer.widthMultiplier = 0.1f;

@@ -13,11 +13,11 @@ public class GModeLinkPointUnit : MonoBehaviour, IBeginDragHandler, IDragHandler
     public Sprite spriteDefault;
     public Sprite spriteLink;
 	
-	private SpriteRenderer sprite;
+	private SpriteRenderer spriteRenderer;
 
 	private void Start()
 	{
-		sprite = GetComponent<SpriteRenderer>();
+		spriteRenderer = GetComponent<SpriteRenderer>();
 
 		// The start cell links itself at load, so the stack holds it before any drag.
 		if (isStart)
@@ -27,9 +27,9 @@ public class GModeLinkPointUnit : MonoBehaviour, IBeginDragHandler, IDragHandler
 		}
 	}
 
-	public void SetLinked(bool a)
+	public void SetLinked(bool linked)
 	{
-		sprite.sprite = a ? spriteLink : spriteDefault;
+		spriteRenderer.sprite = linked ? spriteLink : spriteDefault;
 	}
 
 	public void OnBeginDrag(PointerEventData eventData)
