@@ -23,8 +23,8 @@ public class GModeEraseBase : GModeBase
     protected float nowCount;
     protected bool isStartEraser;
     protected bool isEndEraser;
-    protected Color[] alphaArry;
-    protected Color[] sourceArry;
+    protected Color[] pixels;
+    protected Color[] sourcePixels;
     protected float nowRate;
 
     protected override void Start()
@@ -35,15 +35,15 @@ public class GModeEraseBase : GModeBase
         if (targetImage == null)
             targetMask = gameObject.GetComponent<SpriteMask>();
 
-        Texture2D tex2d = (targetImage != null) ? targetImage.sprite.texture : targetMask.sprite.texture;
-        showTexture = new Texture2D(tex2d.width, tex2d.height, TextureFormat.ARGB32, false);
+        Texture2D sourceTexture = (targetImage != null) ? targetImage.sprite.texture : targetMask.sprite.texture;
+        showTexture = new Texture2D(sourceTexture.width, sourceTexture.height, TextureFormat.ARGB32, false);
 
 
         texWidth = showTexture.width;
         texHeight = showTexture.height;
 
-        showTexture.SetPixels(tex2d.GetPixels());
-        sourceArry = tex2d.GetPixels();
+        showTexture.SetPixels(sourceTexture.GetPixels());
+        sourcePixels = sourceTexture.GetPixels();
         showTexture.Apply();
         // maxCount ends up as the count of pixels whose alpha is not zero, which is the
         // denominator of the finish rate.
@@ -116,14 +116,14 @@ public class GModeEraseBase : GModeBase
     }
     void SetTextureAlpha(Texture2D texture, float? alpha = null)
     {
-        alphaArry = texture.GetPixels();
+        pixels = texture.GetPixels();
         if (alpha != null)
         {
-            for (int i = 0; i < alphaArry.Length; i++)
+            for (int i = 0; i < pixels.Length; i++)
             {
-                alphaArry[i].a = alpha.Value;
+                pixels[i].a = alpha.Value;
             }
-            texture.SetPixels(alphaArry);
+            texture.SetPixels(pixels);
             texture.Apply();
         }
     }
@@ -140,7 +140,7 @@ public class GModeEraseBase : GModeBase
             return;
         }
 
-        bool drawed = false;
+        bool erased = false;
         // The factor of 100 maps local units to texture pixels, which holds only for a sprite at
         // 100 pixels per unit with a centered pivot.
         Vector3 localPos = transform.InverseTransformPoint(worldPos) * 100;
@@ -168,19 +168,19 @@ public class GModeEraseBase : GModeBase
                                     // Only pixels not yet erased (revealed, when the picture starts
                                     // hidden) are counted, so rubbing the same spot twice does not
                                     // raise the rate.
-                                    float alpha = DefaultShow ? 0 : sourceArry[imgY * texWidth + imgX].a;
-                                    if (alphaArry[imgY * texWidth + imgX].a != alpha)
+                                    float alpha = DefaultShow ? 0 : sourcePixels[imgY * texWidth + imgX].a;
+                                    if (pixels[imgY * texWidth + imgX].a != alpha)
                                     {
-                                        alphaArry[imgY * texWidth + imgX].a = alpha;
+                                        pixels[imgY * texWidth + imgX].a = alpha;
                                         nowCount++;
-                                        showTexture.SetPixel(imgX, imgY, alphaArry[imgY * texWidth + imgX]);
-                                        drawed = true;
+                                        showTexture.SetPixel(imgX, imgY, pixels[imgY * texWidth + imgX]);
+                                        erased = true;
                                     }
                                 }
                 }
             }
 
-            if (drawed)
+            if (erased)
             {
                 // Checked before Apply, so the frame that reaches the rate still uploads its last
                 // erased pixels.

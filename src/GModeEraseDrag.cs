@@ -49,11 +49,11 @@ public class GModeEraseDrag : GModeEraseBase
                     Vector2 nowDragPos = Input.mousePosition;
                     // Roughly one sample per radius of pointer travel, clamped to 1 through 10, to
                     // keep each frame's work bounded.
-                    int setp = (int)(Vector2.Distance(lastPos, nowDragPos) / radius);
-                    setp = (setp < 1) ? 1 : setp;
-                    if (setp >= 10)
-                        setp = 10;
-                    points = GetBezierPoints(penultPos, lastPos, nowDragPos, setp);
+                    int steps = (int)(Vector2.Distance(lastPos, nowDragPos) / radius);
+                    steps = (steps < 1) ? 1 : steps;
+                    if (steps >= 10)
+                        steps = 10;
+                    points = GetBezierPoints(penultPos, lastPos, nowDragPos, steps);
                     for (int i = 0; i < points.Length; i++)
                     {
                         EraseAtScreenPoint(points[i]);
@@ -107,7 +107,7 @@ public class GModeEraseDrag : GModeEraseBase
     {
         float t = 1f / step;
         // Holds step + 1 points; the first is the control point and the last is the end point.
-        Vector2[] list = new Vector2[step - 1 + 2];
+        Vector2[] list = new Vector2[step + 1];
 
         list[0] = control;
         for (int i = 1; i < list.Length; i++)
