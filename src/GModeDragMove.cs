@@ -31,7 +31,7 @@ public class GModeDragMove : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
     private bool b_IsDrag = false;
     private bool b_IsLerpTo = false;
 
-    private DragPosition selectTaget;
+    private DragPosition selectedTarget;
 
     /// <summary>
     /// Complete only when not dragging and within 0.1 units, in 2D, of the chosen target.
@@ -42,9 +42,9 @@ public class GModeDragMove : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
         {
             if (b_IsDrag)
                 return false;
-            if (selectTaget == null)
+            if (selectedTarget == null)
                 return false;
-            return (Vector2.Distance(base.transform.position, selectTaget.target.position) < 0.1f);
+            return (Vector2.Distance(base.transform.position, selectedTarget.target.position) < 0.1f);
         }
     }
 
@@ -65,28 +65,28 @@ public class GModeDragMove : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
         // is held. OnDrag then stops moving it.
         if (b_IsDrag || b_IsLerpTo)
         {
-            selectTaget = null;
+            selectedTarget = null;
             // The first target in array order within range wins, so order matters when ranges
             // overlap.
             foreach (var target in m_TargetPosition)
             {
                 if (Vector2.Distance(base.transform.position, target.target.position) <= m_DistanceClose)
                 {
-                    selectTaget = target;
+                    selectedTarget = target;
                     break;
                 }  
             }
-            if (selectTaget != null)
+            if (selectedTarget != null)
             {
                 b_IsDrag = false;
                 b_IsLerpTo = true;
-                ReturnToDefaultPosition(Vector3.Lerp(base.transform.position, selectTaget.target.position, Time.deltaTime * LerpSpeed));
+                ReturnToDefaultPosition(Vector3.Lerp(base.transform.position, selectedTarget.target.position, Time.deltaTime * LerpSpeed));
             }
-            // IsComplete requires selectTaget, so it is non-null when Finish reads its key.
+            // IsComplete requires selectedTarget, so it is non-null when Finish reads its key.
             if (IsComplete)
             {
                 Haptics.Vibrate(2);
-                Finish(selectTaget.key);
+                Finish(selectedTarget.key);
             }
         }
 
@@ -94,11 +94,11 @@ public class GModeDragMove : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
         // eases back toward its start point.
         if (!b_IsDrag)
         {
-            if (selectTaget == null)
+            if (selectedTarget == null)
             {
                 ReturnToDefaultPosition(Vector3.Lerp(base.transform.position, defaultPos, Time.deltaTime * LerpSpeed));
             }
-            else if(Vector2.Distance(base.transform.position, selectTaget.target.position) > m_DistanceClose)
+            else if(Vector2.Distance(base.transform.position, selectedTarget.target.position) > m_DistanceClose)
             {
                 ReturnToDefaultPosition(Vector3.Lerp(base.transform.position, defaultPos, Time.deltaTime * LerpSpeed));
             }

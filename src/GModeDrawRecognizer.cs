@@ -14,7 +14,7 @@ public class GModeDrawRecognizer : GModeBase
 	public override void Begin(Action<string> _fCallback)
 	{
 		base.Begin(_fCallback);
-		this.times = 0;
+		this.failedAttempts = 0;
 		this.b_IsFinish = false;
 	}
 
@@ -30,7 +30,7 @@ public class GModeDrawRecognizer : GModeBase
 	/// </summary>
 	public void OnRecognize(RecognitionResult _result)
 	{
-		if (this.times >= 3)
+		if (this.failedAttempts >= 3)
 		{
 			this.b_IsFinish = true;
 			this.Finish("");
@@ -45,12 +45,12 @@ public class GModeDrawRecognizer : GModeBase
 		}
 		else
 		{
-			this.times++;
+			this.failedAttempts++;
 			Debug.Log("?");
 		}
 	}
 
 	private bool b_IsFinish;
 
-	private int times;
+	private int failedAttempts;
 }

@@ -39,9 +39,9 @@ public class GModeMaskShow : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
 		base.Awake();
 
 		// Duplicate entries in m_TargetPoints would throw on Add.
-		foreach(PointKey key in m_TargetPoints)
+		foreach(PointKey point in m_TargetPoints)
 		{
-			Dic_Point.Add(key, 0);
+			Dic_Point.Add(point, 0);
 		}
 	}
 
@@ -54,33 +54,33 @@ public class GModeMaskShow : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
 		
 		b_IsVibrate = false;
 		
-		foreach(PointKey key in m_TargetPoints)
+		foreach(PointKey point in m_TargetPoints)
 		{
-			if (m_MaskCollider.OverlapPoint(key.target.position))
+			if (m_MaskCollider.OverlapPoint(point.target.position))
 			{
-				if (!Dic_Point.ContainsKey(key))
+				if (!Dic_Point.ContainsKey(point))
 				{
-					Dic_Point.Add(key, 0);
+					Dic_Point.Add(point, 0);
 				}
 				// Time builds only while the point stays covered; leaving drops it, so the time
 				// must be unbroken.
-				Dic_Point[key] += Time.deltaTime;
+				Dic_Point[point] += Time.deltaTime;
 				Haptics.Vibrate(1);
 
-				if (Dic_Point[key] > m_CheckTime)
+				if (Dic_Point[point] > m_CheckTime)
 				{
 					b_IsDrag = false;
 					// Lock and finish stop more drags and updates, and the break ends this frame's loop, so
 					// only one coroutine starts.
 					b_IsLock = true;
 					b_IsFinish = true;
-					StartCoroutine(MoveToPoint(key));
+					StartCoroutine(MoveToPoint(point));
 					break;
 				}
 			}
 			else
 			{
-				Dic_Point.Remove(key);
+				Dic_Point.Remove(point);
 			}
 		}
 	}

@@ -21,9 +21,9 @@ public class GModeMultiTouchController : GModeBase
 		}
 	}
 
-	public override void Begin(System.Action<string> a)
+	public override void Begin(System.Action<string> action)
 	{
-		base.Begin(a);
+		base.Begin(action);
 
 		foreach (GModeMultiTouchUnit unit in units)
 		{
@@ -35,9 +35,9 @@ public class GModeMultiTouchController : GModeBase
 		Input.multiTouchEnabled = true;
 	}
 
-	public override void Finish(string a = "")
+	public override void Finish(string key = "")
 	{
-		base.Finish(a);
+		base.Finish(key);
 
 		Input.multiTouchEnabled = false;
 	}

@@ -34,18 +34,18 @@ public class GModeSlotCodeController : GModeBase
 
 	private void OnDisable()
 	{
-		foreach (GModeSlotCodeUnit gmodeSlotCodeUnit in this.m_Units)
+		foreach (GModeSlotCodeUnit unit in this.m_Units)
 		{
-			gmodeSlotCodeUnit.enabled = false;
+			unit.enabled = false;
 		}
 	}
 
 	public override void Begin(Action<string> _fCallback)
 	{
 		base.Begin(_fCallback);
-		foreach (GModeSlotCodeUnit gmodeSlotCodeUnit in this.m_Units)
+		foreach (GModeSlotCodeUnit unit in this.m_Units)
 		{
-			gmodeSlotCodeUnit.enabled = true;
+			unit.enabled = true;
 		}
 		// Checked at once on Begin, so wheels that already start on their solution finish the step
 		// immediately.
@@ -55,16 +55,16 @@ public class GModeSlotCodeController : GModeBase
 	public void CheckAllUnitsSolved()
 	{
 		// An empty unit array counts as all solved.
-		bool flag = true;
-		foreach (GModeSlotCodeUnit gmodeSlotCodeUnit in this.m_Units)
+		bool allSolved = true;
+		foreach (GModeSlotCodeUnit unit in this.m_Units)
 		{
-			if (!gmodeSlotCodeUnit.IsAtFinish)
+			if (!unit.IsAtFinish)
 			{
-				flag = false;
+				allSolved = false;
 				break;
 			}
 		}
-		if (flag)
+		if (allSolved)
 		{
 			Haptics.Vibrate(2);
 			this.Finish("");

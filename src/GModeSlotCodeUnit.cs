@@ -38,12 +38,12 @@ public class GModeSlotCodeUnit : MonoBehaviour, IBeginDragHandler, IDragHandler,
   {
     m_List = new List<SpriteRenderer> (m_Slots);
 
-    int size = m_List.Count - 1;
+    int lastIndex = m_List.Count - 1;
     // Sprite pixel height over 100, e.g. a 150 px sprite gives 1.5 units.
     m_ItemRadius = m_List [0].sprite.rect.height / 100f;
     // Wrap limit uses the slot count minus two; with 5 slots, radius 1.5 and spacing 2 it is 3 *
     // 3.5 = 10.5.
-    m_BottomY = (size - 1) * m_ItemRadius + (size - 1) * m_Spacing;
+    m_BottomY = (lastIndex - 1) * m_ItemRadius + (lastIndex - 1) * m_Spacing;
 
     UpdateItems ();
 
