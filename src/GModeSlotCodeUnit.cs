@@ -94,7 +94,7 @@ public class GModeSlotCodeUnit : MonoBehaviour, IBeginDragHandler, IDragHandler,
     // too far in one event.
     var moveSpeed = Mathf.Clamp (Vector2.Dot (Vector2.up, ev.delta), -10f, 10f);
 
-    m_List.ForEach (a => a.transform.localPosition += Vector3.up * moveSpeed * Time.fixedDeltaTime);
+    m_List.ForEach (slot => slot.transform.localPosition += Vector3.up * moveSpeed * Time.fixedDeltaTime);
 
     UpdateItems ();
 
@@ -149,13 +149,13 @@ public class GModeSlotCodeUnit : MonoBehaviour, IBeginDragHandler, IDragHandler,
 
     yield return new WaitUntil (() =>
     {
-      m_List.ForEach (a => a.transform.localPosition += lerpVector * m_LerpSpeed * Time.fixedDeltaTime);
+      m_List.ForEach (slot => slot.transform.localPosition += lerpVector * m_LerpSpeed * Time.fixedDeltaTime);
       return Mathf.Abs (m_List [index].transform.localPosition.y) < 0.05f;
     });
 
     // Removes the leftover offset (under 0.05) so the chosen slot lands exactly on 0.
     var fixPos = m_List [index].transform.localPosition.y * Vector3.down;
-    m_List.ForEach (a => a.transform.localPosition += fixPos);
+    m_List.ForEach (slot => slot.transform.localPosition += fixPos);
 
     UpdateItems ();
   }
