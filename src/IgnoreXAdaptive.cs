@@ -23,6 +23,6 @@ public class IgnoreXAdaptive : MonoBehaviour {
 
         // Sets the right edge to 0 and the top edge 107 units above the anchors. This is skipped
         // when FileUtils is invalid or there is no UIManager.
-        comp.offsetMax = new Vector2(0, 107f);
+        comp.offsetMax = new Vector2(0, -UIManager.IPHONEX_OFFSET);
     }
 }

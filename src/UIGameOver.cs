@@ -464,8 +464,8 @@ public class UIGameOver : UIWindowBase
     public void ButtonEvent_Shop()
     {
         // After the purchase succeeds, all windows close and the player goes to the room with the
-        // next level; the 3 is passed through as given.
-        ShopManager.BeginPurchase("Bundle499", 3, delegate
+        // next level.
+        ShopManager.BeginPurchase("Bundle499", (int)UiPanelId.GameOver, delegate
         {
             UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058"));
             UIManager.GetInstance().CloseAllWindows();
@@ -478,7 +478,7 @@ public class UIGameOver : UIWindowBase
 
     public void ButtonEvent_NoAds()
     {
-        ShopManager.BeginPurchase("NoAds", 3, delegate { UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058")); }, null);
+        ShopManager.BeginPurchase("NoAds", (int)UiPanelId.GameOver, delegate { UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058")); }, null);
         EventTracker.ha("Common:button");
         Haptics.Vibrate(1);
     }

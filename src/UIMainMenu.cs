@@ -178,7 +178,7 @@ public class UIMainMenu : UIWindowBase
 
     public void ButtonEvent_NoAds()
     {
-        ShopManager.BeginPurchase("NoAds", 1, () => 
+        ShopManager.BeginPurchase("NoAds", (int)UiPanelId.MainUI, () => 
         {
             UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058"));
         });

@@ -164,7 +164,7 @@ public class UIRoom : UIWindowBase
             var obj = Instantiate(Obj_Item, RootItem);
             // Always creates three slots; a slot binds null when the queue runs dry.
             obj.Bind(Queue_Show.Count > 0 ? Queue_Show.Dequeue() : null);
-            obj.transform.localPosition = new Vector3(-345f + CELL_POS * i, 0, 0);
+            obj.transform.localPosition = new Vector3(-CELL_POS + CELL_POS * i, 0, 0);
             List_Item.Add(obj);
         }
     }
@@ -268,7 +268,7 @@ public class UIRoom : UIWindowBase
         // already have removed the collected item from List_Item.
         for (int i = 0; i < 2; i++)
         {
-            List_Item[i].MoveTo(new Vector3(-345f + CELL_POS * i, 0, 0), MoveSpeed);
+            List_Item[i].MoveTo(new Vector3(-CELL_POS + CELL_POS * i, 0, 0), MoveSpeed);
             yield return new WaitForSeconds(MoveInterval);
         }
 
@@ -346,7 +346,7 @@ public class UIRoom : UIWindowBase
 
     public void ButtonEvent_Shop()
     {
-        ShopManager.BeginPurchase("Bundle499", 5, () =>
+        ShopManager.BeginPurchase("Bundle499", (int)UiPanelId.Room, () =>
         {
             UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058"));
         }, null);
@@ -357,7 +357,7 @@ public class UIRoom : UIWindowBase
 
     public void ButtonEvent_NoAds()
     {
-        ShopManager.BeginPurchase("NoAds", 5, () =>
+        ShopManager.BeginPurchase("NoAds", (int)UiPanelId.Room, () =>
         {
             UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058"));
         }, null);

@@ -32,8 +32,7 @@ public class UIShop : UIWindowBase
 
     public void ButtonEvent_Package()
     {
-        // 2 is passed as the IAP source for purchases made from this shop.
-        ShopManager.BeginPurchase("Bundle499", 2, () =>
+        ShopManager.BeginPurchase("Bundle499", (int)UiPanelId.Shop, () =>
          {
              UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058"));
          }, null);
@@ -43,7 +42,7 @@ public class UIShop : UIWindowBase
 
     public void ButtonEvent_NoAds()
     {
-        ShopManager.BeginPurchase("NoAds", 2, () =>
+        ShopManager.BeginPurchase("NoAds", (int)UiPanelId.Shop, () =>
         {
             // Only NoAds hides its section right away; the bundle section stays visible until the
             // shop is reopened.

@@ -202,7 +202,7 @@ public class UISkin : UIWindowBase
 
     public void ButtonEvent_Shop()
     {
-        ShopManager.BeginPurchase("Bundle499", 6, delegate ()
+        ShopManager.BeginPurchase("Bundle499", (int)UiPanelId.Skin, delegate ()
         {
             UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058"));
         }, null);
@@ -212,7 +212,7 @@ public class UISkin : UIWindowBase
 
     public void ButtonEvent_NoAds()
     {
-        ShopManager.BeginPurchase("NoAds", 6, delegate ()
+        ShopManager.BeginPurchase("NoAds", (int)UiPanelId.Skin, delegate ()
         {
             UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058"));
         }, null);
