@@ -162,7 +162,7 @@ public class PartRoomItem : MonoBehaviour
         // Counts every unlock here, video or coins, and the guide log reads this total.
         VideoGetItemTimes++;
         
-        if(UIRoom.RoomGuideMT)
+        if(UIRoom.InRoomGuide)
         {
             RenveVanHelper.Log("roomGuide", 3, VideoGetItemTimes, isVideo ? 1 : 2);
         }

@@ -219,7 +219,7 @@ public class RoomSceneManager : PBase {
 
     public void CompleteRoomGuide() {
         RenveVanHelper.kq("roomGuide", new object[] { 2 });
-        UIRoom.RoomGuideMT = true;
+        UIRoom.InRoomGuide = true;
         UIManager.ShowRoomWindow();
     }
 

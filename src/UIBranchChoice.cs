@@ -47,7 +47,7 @@ public class UIBranchChoice : MonoBehaviour
     /// <summary>
     /// 正常对话界面
     /// </summary>
-	public static void ShowDialogNormal(string vText, bool vIsFilp, float vDelay ,Action vCall)
+	public static void ShowDialogNormal(string vText, bool vIsFlip, float vDelay ,Action vCall)
     {
         if (instance == null)
         {
@@ -58,8 +58,8 @@ public class UIBranchChoice : MonoBehaviour
 
         // Index 0 is the flipped arrow and index 1 the normal one, so each arrow array needs at
         // least two entries.
-        instance.DialogNormalArrow[0].SetActive(vIsFilp);
-        instance.DialogNormalArrow[1].SetActive(!vIsFilp);
+        instance.DialogNormalArrow[0].SetActive(vIsFlip);
+        instance.DialogNormalArrow[1].SetActive(!vIsFlip);
 
         if(vDelay > 0)
         {
@@ -113,7 +113,7 @@ public class UIBranchChoice : MonoBehaviour
     /// <summary>
     /// 选择对话界面
     /// </summary>
-	public static void ShowDialogChoice(string vText, bool vIsFilp, Sprite[] vIcons,Action<int> vEvent)
+	public static void ShowDialogChoice(string vText, bool vIsFlip, Sprite[] vIcons,Action<int> vEvent)
 	{
         if (instance == null)
         {
@@ -125,19 +125,19 @@ public class UIBranchChoice : MonoBehaviour
         {
             // One button per icon; the picked icon's array index is what the choice action
             // receives.
-            instance.CradtChoiceButton(i, vIcons[i]);
+            instance.CreateChoiceButton(i, vIcons[i]);
         }
         instance.Root_DialogChoice.gameObject.SetActive(true);
         instance.Label_DialogChoice.text = "";
 
-        instance.DialogChoiceArrow[0].SetActive(vIsFilp);
-        instance.DialogChoiceArrow[1].SetActive(!vIsFilp);
+        instance.DialogChoiceArrow[0].SetActive(vIsFlip);
+        instance.DialogChoiceArrow[1].SetActive(!vIsFlip);
 
         // The choice text gets no callback, so the dialog stays until a button is clicked.
         instance.StartCoroutine(instance.ShowTextStory(vText, instance.Label_DialogChoice,0, null));
     }
 
-    void CradtChoiceButton(int index,Sprite vIcon)
+    void CreateChoiceButton(int index,Sprite vIcon)
     {
         Button tButton = Instantiate<Button>(Obj_BtnChoice, Root_Choice);
         mButtonList.Add(tButton);

@@ -33,13 +33,13 @@ public class UIGDPR : UIWindowBase
         _bAllowAnalytics = SaveData.IsGdprAnalyticsAllowed();
         _bAllowAds = SaveData.IsGdprAdsAllowed();
         AdsManager.HideBanner();
-        foreach (var VARIABLE in URL_ios)
+        foreach (var url in URL_ios)
         {
-            VARIABLE.SetActive(false);
+            url.SetActive(false);
         }
-        foreach (var VARIABLE in URL_google)
+        foreach (var url in URL_google)
         {
-            VARIABLE.SetActive(true);
+            url.SetActive(true);
         }
 
         Background.SetActive(true);
@@ -83,15 +83,15 @@ public class UIGDPR : UIWindowBase
         // Consent is read before saving so the event goes out exactly once: before the save if
         // analytics was already allowed, or after it if analytics is being newly allowed. If
         // analytics is being withdrawn, the choice is still tracked under the old consent.
-        bool flag = SaveData.IsGdprAnalyticsAllowed();
-        if (flag)
+        bool analyticsWasAllowed = SaveData.IsGdprAnalyticsAllowed();
+        if (analyticsWasAllowed)
         {
             TrackConsentChoice();
         }
 
         SaveData.SetGdprAds(_bAllowAds);
         SaveData.SetGdprAnalytics(_bAllowAnalytics);
-        if (!flag && _bAllowAnalytics)
+        if (!analyticsWasAllowed && _bAllowAnalytics)
         {
             TrackConsentChoice();
         }

@@ -111,11 +111,11 @@ public class UIGameOver : UIWindowBase
                     // show the bar without adding to it.
                     if (Is_UpdateLevelIndex && GameManager.CurrentLevel.AddSkinProgress > 0)
                     {
-                        int num = SkinManager.GetInstance().AddProgress(GameManager.CurrentLevel.AddSkinProgress);
-                        StartCoroutine(SkinProgressRoutine(num));
+                        int newProgress = SkinManager.GetInstance().AddProgress(GameManager.CurrentLevel.AddSkinProgress);
+                        StartCoroutine(SkinProgressRoutine(newProgress));
                         // Reaching 100 unlocks the skin; the show index moves past it so the next
                         // win targets the following skin.
-                        if (num >= 100)
+                        if (newProgress >= 100)
                         {
                             b_IsUnlockSkin = true;
                             SkinManager.GetInstance().SetShowIndex(SkinSetting.GetSkinSettingInstance().GetSkinIndex(m_CurrentSkin.Key) + 1);

@@ -115,7 +115,7 @@ public class UIGamePlay : UIWindowBase
         if (Label_Tips.transform.parent.gameObject.activeSelf && b_IsShowTips && Input.touchCount > 0)
         {
             b_IsShowTips = false;
-            StartCoroutine(MovelTips());
+            StartCoroutine(HideTipsAfterDelay());
         }
     }
 
@@ -136,7 +136,7 @@ public class UIGamePlay : UIWindowBase
         }
     }
 
-    private IEnumerator MovelTips()
+    private IEnumerator HideTipsAfterDelay()
     {
         yield return new WaitForSeconds(1f);
         Label_Tips.transform.parent.gameObject.SetActive(false);
@@ -159,12 +159,12 @@ public class UIGamePlay : UIWindowBase
 
     void GameOver(bool _bWin)
     {
-        bool IsNewUnlock = false;
+        bool isNewUnlock = false;
         // Progress is settled only when the last tree is won; the unlock flag is read before
         // settling, because settling raises the saved level index.
         if(_bWin && GameManager.GetInstance().IsLastTree())
         {
-            IsNewUnlock = GameManager.CurrentLevel.Index >= SaveData.GetLevelIndex();
+            isNewUnlock = GameManager.CurrentLevel.Index >= SaveData.GetLevelIndex();
             SettleLevelProgress();
         }
 
@@ -186,14 +186,14 @@ public class UIGamePlay : UIWindowBase
                 {
                     ui.OnCloseOpen = () =>
                     {
-                        UIManager.GetInstance().OpenWindow(UiWindowId.GameOver, (UIGameOver gameOver) => { gameOver.ShowResult(_bWin, IsNewUnlock); });
+                        UIManager.GetInstance().OpenWindow(UiWindowId.GameOver, (UIGameOver gameOver) => { gameOver.ShowResult(_bWin, isNewUnlock); });
                     };
                     ui.Show(GameManager.CurrentLevel.LevelSkin, true);
                 });
                 return;
             }
 
-            UIManager.GetInstance().OpenWindow(UiWindowId.GameOver, (UIGameOver ui) => { ui.ShowResult(_bWin, IsNewUnlock); });
+            UIManager.GetInstance().OpenWindow(UiWindowId.GameOver, (UIGameOver ui) => { ui.ShowResult(_bWin, isNewUnlock); });
         }
     }
 

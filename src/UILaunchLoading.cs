@@ -23,15 +23,15 @@ public class UILaunchLoading : UIWindowBase
     IEnumerator Start()
     {
         m_Slider.value = 0f;
-        float ft = 0f;
+        float elapsed = 0f;
 
         // Loading goes on only when both the minimum time has passed and GameOverShowed is true,
         // so a slow check keeps the bar full and waiting.
         yield return new WaitUntil(()=>
         {
-            ft += Time.deltaTime;
-            m_Slider.value = Mathf.Lerp(0f, 1f, ft / TOTAL_TIME);
-            return ft >= TOTAL_TIME && RenveVanHelper.GameOverShowed();
+            elapsed += Time.deltaTime;
+            m_Slider.value = Mathf.Lerp(0f, 1f, elapsed / TOTAL_TIME);
+            return elapsed >= TOTAL_TIME && RenveVanHelper.GameOverShowed();
         });
 
         yield return UIManager.GetInstance().WaitThenProceed(() =>

@@ -72,27 +72,27 @@ public class UIMainMenu : UIWindowBase
         Btn_OppoMore.gameObject.SetActive(false);
 
         //判断红点
-        foreach (SkinConfig _sc in SkinSetting.GetSkinSettingInstance().Skins)
+        foreach (SkinConfig skin in SkinSetting.GetSkinSettingInstance().Skins)
         {
-            if (!SkinManager.GetInstance().OwnsSkin(_sc.Key) && SaveData.GetCoin() >= _sc.Price)
+            if (!SkinManager.GetInstance().OwnsSkin(skin.Key) && SaveData.GetCoin() >= skin.Price)
             {
                 RedPoint_Skin.SetActive(true);
                 break;
             }
         }
-        foreach (RoomItemConfig _sc in RoomSetting.GetRoomSettingInstance().RandomConfigs)
+        foreach (RoomItemConfig item in RoomSetting.GetRoomSettingInstance().RandomConfigs)
         {
             // Affordable unowned random room items light the skin red point, not the room one.
-            if (!_sc.IsItemLocked() && _sc.Price > 0 && !RoomDataManager.GetInstance().OwnsItem(_sc.Key) && SaveData.GetCoin() >= _sc.Price)
+            if (!item.IsItemLocked() && item.Price > 0 && !RoomDataManager.GetInstance().OwnsItem(item.Key) && SaveData.GetCoin() >= item.Price)
             {
                 RedPoint_Skin.SetActive(true);
                 break;
             }
         }
 
-        foreach (RoomItemConfig _sc in RoomSetting.GetRoomSettingInstance().NormalConfigs)
+        foreach (RoomItemConfig item in RoomSetting.GetRoomSettingInstance().NormalConfigs)
         {
-            if (!_sc.IsItemLocked() && _sc.Price > 0 && !RoomDataManager.GetInstance().OwnsItem(_sc.Key) && SaveData.GetCoin() >= _sc.Price)
+            if (!item.IsItemLocked() && item.Price > 0 && !RoomDataManager.GetInstance().OwnsItem(item.Key) && SaveData.GetCoin() >= item.Price)
             {
                 RedPoint_Room.SetActive(true);
                 break;
@@ -103,9 +103,9 @@ public class UIMainMenu : UIWindowBase
         // missing.
         if (!RoomDataManager.GetInstance().IsVisitorSlotsFull())
         {
-            foreach (VisitorConfig _sc in RoomSetting.GetRoomSettingInstance().VisitorConfigs)
+            foreach (VisitorConfig visitor in RoomSetting.GetRoomSettingInstance().VisitorConfigs)
             {
-                if (!RoomDataManager.GetInstance().HasVisitor(_sc.Key) && !_sc.IsUnlockLevelReached())
+                if (!RoomDataManager.GetInstance().HasVisitor(visitor.Key) && !visitor.IsUnlockLevelReached())
                 {
                     RedPoint_Visitor.SetActive(true);
                     break;

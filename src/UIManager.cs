@@ -13,7 +13,7 @@ using UnityEngine.UI;
 /// </summary>
 public class UIManager : MonoBehaviour
 {
-    private static UIManager ts;
+    private static UIManager instance;
     public Canvas m_Canvas;
     public Camera m_Camera;
     public RectTransform m_CanvasRect;
@@ -32,7 +32,7 @@ public class UIManager : MonoBehaviour
     
     public static UIManager GetInstance()
     {
-        return ts;
+        return instance;
     }
 
     private bool isTablet = false;
@@ -56,7 +56,7 @@ public class UIManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         SceneManager.sceneLoaded += OnSceneWasLoaded;
 
-        ts = this;
+        instance = this;
 
         var height = Screen.height;
         var width = Screen.width;
@@ -71,8 +71,7 @@ public class UIManager : MonoBehaviour
         
         // When FileUtils.bui() is true both roots are trimmed 107 units from the top edge;
         // otherwise they fill the canvas.
-        var s = FileUtils.bui() ? new Vector2(0, IPHONEX_OFFSET) : Vector2.zero;
-        m_RootWindow.offsetMax = s;
+        m_RootWindow.offsetMax = FileUtils.bui() ? new Vector2(0, IPHONEX_OFFSET) : Vector2.zero;
         m_RootOther.offsetMax = m_RootWindow.offsetMax;
 
         Root_FPS.SetActive(GameSetting.qc());

@@ -71,12 +71,12 @@ public class UIMessageBox : UIWindowBase
     {
         yield return new WaitForSeconds(1f);
 
-        float ft = 0.5f;
+        float timeLeft = 0.5f;
         yield return new WaitWhile(() => 
         {
-            m_CanvasGroup.alpha = ft / 0.5f;
-            ft -= Time.deltaTime;
-            return ft > 0f;
+            m_CanvasGroup.alpha = timeLeft / 0.5f;
+            timeLeft -= Time.deltaTime;
+            return timeLeft > 0f;
         });
 
         Close();

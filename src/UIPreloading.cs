@@ -15,7 +15,7 @@ public class UIPreloading : UIWindowBase
     public Text Label_Txt;
     private LevelConfig loadConfig;
     private Action<LevelConfig> OnOpenEvent;
-    private AsyncOperation m_Opatation;
+    private AsyncOperation m_Operation;
 
     IEnumerator Start()
     {
@@ -38,11 +38,11 @@ public class UIPreloading : UIWindowBase
     {
         loadConfig = config;
 
-        OnOpenEvent = (obj) =>
+        OnOpenEvent = (level) =>
         {
             // A null config means "continue from save". Both saved indices are clamped to the
             // vault size first so GetLevelAt gets an index in range.
-            if(obj == null)
+            if(level == null)
             {
                 if(SaveData.GetLevelIndex() > LevelSetting.GetLevelSettingInstance().GetLevelList().Count)
                     SaveData.SetLevelIndex(LevelSetting.GetLevelSettingInstance().GetLevelList().Count);
@@ -53,15 +53,15 @@ public class UIPreloading : UIWindowBase
                 // come from the last-played slot, which was reset to 0 when it ran past the end.
                 if(SaveData.GetLevelIndex() < LevelSetting.GetLevelSettingInstance().GetLevelList().Count)
                 {
-                    obj = LevelSetting.GetLevelSettingInstance().GetLevelAt(SaveData.GetLevelIndex());
-                    SaveData.SetLevelLastPlay(obj.Index);
+                    level = LevelSetting.GetLevelSettingInstance().GetLevelAt(SaveData.GetLevelIndex());
+                    SaveData.SetLevelLastPlay(level.Index);
                 }
                 else
                 {
-                    obj = LevelSetting.GetLevelSettingInstance().GetLevelAt(SaveData.GetLevelLastPlay());
+                    level = LevelSetting.GetLevelSettingInstance().GetLevelAt(SaveData.GetLevelLastPlay());
                 }
             }
-            GameManager.LoadLevel(obj, false);
+            GameManager.LoadLevel(level, false);
         };
     }
 

@@ -43,7 +43,7 @@ public class UIRoom : UIWindowBase
     public PartRoomItem VideoItem;
     private List<PartRoomItem> List_Item = new List<PartRoomItem>();
     private Queue<RoomItemUnit> Queue_Show = new Queue<RoomItemUnit>();
-    private List<PartRoomButtonUnlock> List_ButtonUnlcok = new List<PartRoomButtonUnlock>();
+    private List<PartRoomButtonUnlock> List_ButtonUnlock = new List<PartRoomButtonUnlock>();
     public float MoveInterval = 0.15f;
     public float MoveSpeed = 1;
     private bool b_IsMove;
@@ -52,7 +52,7 @@ public class UIRoom : UIWindowBase
     // Item的间距
     private const float CELL_POS = 345f;
 
-    public static bool RoomGuideMT = false;
+    public static bool InRoomGuide = false;
 
     public static int VideoGetItemTimes = 0;
 
@@ -93,7 +93,7 @@ public class UIRoom : UIWindowBase
             {
                 var button = Instantiate(Obj_ButtonUnlock, RootButtonUnlock);
                 button.Bind(unit);
-                List_ButtonUnlcok.Add(button);
+                List_ButtonUnlock.Add(button);
             }
         }
 
@@ -178,7 +178,7 @@ public class UIRoom : UIWindowBase
     public void UpdateItemsAndButtons()
     {
         List_Item.ForEach(x => x.RefreshState());
-        List_ButtonUnlcok.ForEach(x => x.RefreshSprite());
+        List_ButtonUnlock.ForEach(x => x.RefreshSprite());
     }
 
     public void ClearVideoItemIndex()
@@ -206,7 +206,7 @@ public class UIRoom : UIWindowBase
     public void OnButtonUnlocked(float interval, PartRoomButtonUnlock unlock)
     {
         isIdle = false;
-        List_ButtonUnlcok.Remove(unlock);
+        List_ButtonUnlock.Remove(unlock);
         // The unlock view is destroyed right away; UnlockTime keeps only the unit.
         StartCoroutine(UnlockTime(interval, unlock.m_Unit));
         Destroy(unlock.gameObject);
@@ -318,7 +318,7 @@ public class UIRoom : UIWindowBase
     {
         base.Close();
 
-        RoomGuideMT = false;
+        InRoomGuide = false;
     }
 
 
@@ -335,7 +335,7 @@ public class UIRoom : UIWindowBase
         EventTracker.PlayStaticEffect("Common:button");
         Haptics.Vibrate(1);
 
-        if(RoomGuideMT){
+        if(InRoomGuide){
             RenveVanHelper.LogAppsFlyer("roomGuide", 4);
         }
 

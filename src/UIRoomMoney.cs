@@ -23,23 +23,23 @@ public class UIRoomMoney : UIWindowBase
         // main camera and then the UI camera.
         var pos = RectTransformUtility.WorldToScreenPoint(Camera.main, RoomSceneManager.GetInstance().RootMoney.transform.Find("Dialog").position);
 
-        Vector2 LocalPos = Vector2.zero;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(this.GetComponent<RectTransform>(), pos, UIManager.GetInstance().m_Camera, out LocalPos);
+        Vector2 localPos = Vector2.zero;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(this.GetComponent<RectTransform>(), pos, UIManager.GetInstance().m_Camera, out localPos);
 
-        Dialog.localPosition = LocalPos;
+        Dialog.localPosition = localPos;
 
-        var imageName = RoomDataManager.GetInstance().GetRandomVisitorKey();
+        var visitorKey = RoomDataManager.GetInstance().GetRandomVisitorKey();
 
         // Without a visitor key, no visitor is spawned and the dialog stays hidden.
-        if(!string.IsNullOrEmpty(imageName)){
-            var imageTF = RoomSceneManager.GetInstance().RootMoney.transform.Find("Visitor");
-            var image = GameObject.Instantiate(Resources.Load<SkeletonRenderer>("Room/Visitor/" + imageName), imageTF);
-            image.transform.localPosition = Vector3.zero;
+        if(!string.IsNullOrEmpty(visitorKey)){
+            var visitorRoot = RoomSceneManager.GetInstance().RootMoney.transform.Find("Visitor");
+            var visitor = GameObject.Instantiate(Resources.Load<SkeletonRenderer>("Room/Visitor/" + visitorKey), visitorRoot);
+            visitor.transform.localPosition = Vector3.zero;
         }
         
         // The dialog appears after two seconds, which gives the visitor time to show up first.
         yield return new WaitForSeconds(2f);
-        Dialog.gameObject.SetActive(!string.IsNullOrEmpty(imageName));
+        Dialog.gameObject.SetActive(!string.IsNullOrEmpty(visitorKey));
     }
 
     public override void Close()

@@ -57,13 +57,13 @@ public class UIRoomRandom : UIWindowBase
         {
             PlayerPrefs.SetInt("_Guide_UIRoomRandom", 1);
             PlayerPrefs.Save();
-            RectTransform tempHand2 = Resources.Load<RectTransform>("UI/Unit/GuideHand");
+            RectTransform guideHandPrefab = Resources.Load<RectTransform>("UI/Unit/GuideHand");
             List_Guide = new List<GameObject>();
             for (int i = 0; i < SelectBall.Length; i++)
             {
-                RectTransform temp_Guide = Instantiate(tempHand2, SelectBall[i].transform);
-                temp_Guide.anchoredPosition = Vector2.zero;
-                List_Guide.Add(temp_Guide.gameObject);
+                RectTransform guideHand = Instantiate(guideHandPrefab, SelectBall[i].transform);
+                guideHand.anchoredPosition = Vector2.zero;
+                List_Guide.Add(guideHand.gameObject);
             }
         }
         // The first argument tracks the popup funnel: 0 shown, 1 ad requested, 2 reward granted.
@@ -128,7 +128,7 @@ public class UIRoomRandom : UIWindowBase
 
         if (List_Guide != null)
         {
-            List_Guide.ForEach((temp) => { temp.SetActive(false); });
+            List_Guide.ForEach((guide) => { guide.SetActive(false); });
         }
         EventTracker.Post("Common:button");
         Haptics.Vibrate(1);
@@ -140,9 +140,9 @@ public class UIRoomRandom : UIWindowBase
         Haptics.Vibrate(1);
 
         RenveVanHelper.LogEvent("itemPopup", new object[] { 1, awardConfig.Key, 3 });
-        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.RoomRandom, null, (isShow) =>
+        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.RoomRandom, null, (success) =>
         {
-            if (isShow)
+            if (success)
             {
                 if (RoomDataManager.GetInstance() != null)
                 {
@@ -157,11 +157,11 @@ public class UIRoomRandom : UIWindowBase
                 OnCloseOpen = null;
                 Close();
     
-                UIManager.GetInstance().OpenWindow<UINewAward>(UiWindowId.NewAward, (temp) => {
-                    temp.OnCloseOpen = savedCloseOpen;
+                UIManager.GetInstance().OpenWindow<UINewAward>(UiWindowId.NewAward, (award) => {
+                    award.OnCloseOpen = savedCloseOpen;
                     // The sprite is read after Close; this relies on the component still being
                     // reachable in the ad callback.
-                    temp.ShowAward(AwardImage.sprite, true);
+                    award.ShowAward(AwardImage.sprite, true);
                 });
             }
         });

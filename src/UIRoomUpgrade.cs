@@ -55,9 +55,9 @@ public class UIRoomUpgrade : UIWindowBase
         Haptics.Vibrate(1);
 
         RenveVanHelper.LogEvent("itemPopup", new object[] { 1, m_Config.Key, 4 });
-        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.RoomUpgrade, null, (isShow) =>
+        AdsManager.ShowRewardedVideo(AdsManager.AdPlacement.RoomUpgrade, null, (success) =>
         {
-            if (isShow)
+            if (success)
             {
                 RenveVanHelper.LogEvent("itemPopup", new object[] { 2, m_Config.Key, 4 });
                 RenveVanHelper.LogEvent("getItem", new object[] { m_Config.Key, 6 });
@@ -70,9 +70,9 @@ public class UIRoomUpgrade : UIWindowBase
                 Close();
                 
                 LevelSetting.GetLevelSettingInstance().GetLevelAt(GameManager.CurrentLevel.Index + 1);
-                UIManager.GetInstance().OpenWindow<UINewAward>(UiWindowId.NewAward, (temp) => {
-                    temp.OnCloseOpen = savedCloseOpen;
-                    temp.ShowAward(Im_Icon.sprite, false);
+                UIManager.GetInstance().OpenWindow<UINewAward>(UiWindowId.NewAward, (award) => {
+                    award.OnCloseOpen = savedCloseOpen;
+                    award.ShowAward(Im_Icon.sprite, false);
                 });
             }
         });

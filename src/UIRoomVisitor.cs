@@ -28,14 +28,14 @@ public class UIRoomVisitor : UIWindowBase
     bool b_IsGetVisitor = false;
 
 
-    bool b_IsFromNormalTouch = false;
+    bool b_IsFromOtherScene = false;
     public bool GetFromOtherScene()
     {
-        return b_IsFromNormalTouch;
+        return b_IsFromOtherScene;
     }
     void SetFromOtherScene(bool value)
     {
-        b_IsFromNormalTouch = value;
+        b_IsFromOtherScene = value;
     }
 
     bool b_IsFirstOpen = false;

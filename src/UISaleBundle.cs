@@ -11,14 +11,14 @@ public class UISaleBundle : UIWindowBase
     public Text Label_PriceDefault;
     public Text Label_PriceSale;
 
-    bool closwShowCross = false;
+    bool showCrossOnClose = false;
     void Start()
     {
         // Remembers whether a cross-promo was open at start so the closing ad is shown only in
         // that case.
         if (AdsManager.b_CrossIsOpening)
         {
-            closwShowCross = true;
+            showCrossOnClose = true;
             UIManager.InitAds();
         }
 
@@ -35,7 +35,7 @@ public class UISaleBundle : UIWindowBase
     public override void Close()
     {
         base.Close();
-        if (closwShowCross)
+        if (showCrossOnClose)
         {
             UIManager.ShowAdsUnlessGdpr(AdsManager.AdCloseReason.Main);
         }

@@ -69,29 +69,29 @@ public class UISetting : UIWindowBase
         Haptics.Vibrate(1);
     }
 
-    public void ButtonEvent_Vibrate(bool b)
+    public void ButtonEvent_Vibrate(bool isOn)
     {
-        SaveData.SetVibrate(b);
-        Btn_Vibrate[0].gameObject.SetActive(!b);
-        Btn_Vibrate[1].gameObject.SetActive(b);
+        SaveData.SetVibrate(isOn);
+        Btn_Vibrate[0].gameObject.SetActive(!isOn);
+        Btn_Vibrate[1].gameObject.SetActive(isOn);
         EventTracker.Post("Common:button");
         Haptics.Vibrate(1);
     }
 
-    public void ButtonEvent_Audio(bool b)
+    public void ButtonEvent_Audio(bool isOn)
     {
-        WJSound2D.SetMuteSoundEffect(!b);
-        Btn_Audio[0].gameObject.SetActive(!b);
-        Btn_Audio[1].gameObject.SetActive(b);
+        WJSound2D.SetMuteSoundEffect(!isOn);
+        Btn_Audio[0].gameObject.SetActive(!isOn);
+        Btn_Audio[1].gameObject.SetActive(isOn);
         EventTracker.Post("Common:button");
         Haptics.Vibrate(1);
     }
 
-    public void ButtonEvent_BGM(bool b)
+    public void ButtonEvent_BGM(bool isOn)
     {
-        WJSound2D.SetMuteBackground(!b);
-        Btn_BGM[0].gameObject.SetActive(!b);
-        Btn_BGM[1].gameObject.SetActive(b);
+        WJSound2D.SetMuteBackground(!isOn);
+        Btn_BGM[0].gameObject.SetActive(!isOn);
+        Btn_BGM[1].gameObject.SetActive(isOn);
         EventTracker.Post("Common:button");
         Haptics.Vibrate(1);
     }
@@ -218,12 +218,12 @@ public class UISetting : UIWindowBase
         {
             return;
         }
-        bool b_ison = PlayerPrefs.GetInt("_isOpenSettingPush_", 0) == 1;
+        bool wasOn = PlayerPrefs.GetInt("_isOpenSettingPush_", 0) == 1;
         // Plays the clip for the state being left: "UISetting_Push 1" when turning off and
         // "UISetting_Push" when turning on, which also matches the clip Start replays when the
         // flag is on.
-        Anime_Push.Play(b_ison ? "UISetting_Push 1" : "UISetting_Push");
-        PlayerPrefs.SetInt("_isOpenSettingPush_", b_ison ? 0 : 1);
+        Anime_Push.Play(wasOn ? "UISetting_Push 1" : "UISetting_Push");
+        PlayerPrefs.SetInt("_isOpenSettingPush_", wasOn ? 0 : 1);
         PlayerPrefs.Save();
         EventTracker.Post("Common:button");
         Haptics.Vibrate(1);

@@ -88,15 +88,15 @@ public class UISkin : UIWindowBase
         // Sorts a copy by IndexUI so the shared Skins array keeps its own order.
         List<SkinConfig> list_skin = new List<SkinConfig>(SkinSetting.GetSkinSettingInstance().Skins);
         list_skin.Sort((a, b) => { return a.IndexUI.CompareTo(b.IndexUI); });
-        GameObject temp = null;
+        GameObject floor = null;
         for (int i = 0; i < list_skin.Count; i++)
         {
             // Every third item starts a new floor row, so row n holds items 3n to 3n+2.
             if (i % 3 == 0)
             {
-                temp = GameObject.Instantiate(Obj_Floor, Tab_Root[0].transform);
+                floor = GameObject.Instantiate(Obj_Floor, Tab_Root[0].transform);
             }
-            PartSkinItem item = GameObject.Instantiate(Obj_Item, temp.transform);
+            PartSkinItem item = GameObject.Instantiate(Obj_Item, floor.transform);
             item.SetConfig(list_skin[i]);
             // Every skin whose IsSelectShown is true is selected in turn, so the last such skin in
             // IndexUI order ends up selected, with no animation.
@@ -106,15 +106,15 @@ public class UISkin : UIWindowBase
             }
         }
 
-        // Pets reuse temp, but i starts at 0 so the first pet always opens a fresh row under
+        // Pets reuse floor, but i starts at 0 so the first pet always opens a fresh row under
         // Tab_Root[1].
         for (int i = 0; i < RoomSetting.GetRoomSettingInstance().RandomConfigs.Length; i++)
         {
             if (i % 3 == 0)
             {
-                temp = GameObject.Instantiate(Obj_Floor, Tab_Root[1].transform);
+                floor = GameObject.Instantiate(Obj_Floor, Tab_Root[1].transform);
             }
-            PartPetItem item = GameObject.Instantiate(Obj_Pet, temp.transform);
+            PartPetItem item = GameObject.Instantiate(Obj_Pet, floor.transform);
             item.Bind(RoomSetting.GetRoomSettingInstance().RandomConfigs[i]);
         }
 
