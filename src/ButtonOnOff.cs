@@ -29,9 +29,9 @@ public class ButtonOnOff : MonoBehaviour
     /// Jumps to the end pose without playing. Playing the opposite clip and sampling it at time 0
     /// gives the pose this state ends in.
     /// </summary>
-    public void SetStateImmediate(bool _stated)
+    public void SetStateImmediate(bool _state)
     {
-        SetState(_stated);
+        SetState(_state);
         m_Animation.Play(IsOn() ? Off : On);
         m_Animation.Sample();
         m_Animation.Stop();

@@ -9,14 +9,14 @@ public class CoinAnimation : MonoBehaviour {
     public float Duration = 0.5f;
     public float CircleRange = 100f;
 
-    System.Action fcall;
+    System.Action onFinish;
 
     public void Play(Vector3 start, Vector3 end, System.Action call)
     {
         //局部坐标系下多金币方向不同
         UnityEngine.Random.State randomState = UnityEngine.Random.state;
         UnityEngine.Random.InitState((int)(Time.realtimeSinceStartup * 100f) + GetInstanceID());
-        fcall = call;
+        onFinish = call;
         // Scatters the start within CircleRange, e.g. up to 100 local units, so several coins
         // don't overlap.
         start += (Vector3)UnityEngine.Random.insideUnitCircle * CircleRange;
@@ -26,10 +26,10 @@ public class CoinAnimation : MonoBehaviour {
         start.z = 0;
         end.z = 0;
         this.transform.localPosition = start;
-        StartCoroutine(_Begin(start, end));
+        StartCoroutine(MoveRoutine(start, end));
     }
 
-    IEnumerator _Begin(Vector3 start, Vector3 end)
+    IEnumerator MoveRoutine(Vector3 start, Vector3 end)
     {
         float time = 0;
         yield return new WaitWhile(() =>
@@ -40,9 +40,9 @@ public class CoinAnimation : MonoBehaviour {
         });
         // The callback runs before Destroy. The sound still plays because Destroy takes effect
         // after this frame.
-        if (fcall != null)
+        if (onFinish != null)
         {
-            fcall();
+            onFinish();
         }
         GameObject.Destroy(gameObject);
 

@@ -12,19 +12,19 @@ public class ExpAnimation : MonoBehaviour
     public Text Label_txt;
     public float Duration = 0.5f;
 
-    System.Action fcall;
+    System.Action onFinish;
 
-    public void Play(string s, Vector3 start, Vector3 end, System.Action call)
+    public void Play(string text, Vector3 start, Vector3 end, System.Action call)
     {
-        Label_txt.text = s;
-        fcall = call;
+        Label_txt.text = text;
+        onFinish = call;
         start.z = 0;
         end.z = 0;
         this.transform.localPosition = start;
-        StartCoroutine(_Begin(start, end));
+        StartCoroutine(MoveRoutine(start, end));
     }
 
-    IEnumerator _Begin(Vector3 start, Vector3 end)
+    IEnumerator MoveRoutine(Vector3 start, Vector3 end)
     {
         float time = 0;
         yield return new WaitWhile(() =>
@@ -34,9 +34,9 @@ public class ExpAnimation : MonoBehaviour
             return time < Duration;
         });
         // The callback fires before the object is destroyed.
-        if (fcall != null)
+        if (onFinish != null)
         {
-            fcall();
+            onFinish();
         }
         GameObject.Destroy(gameObject);
     }

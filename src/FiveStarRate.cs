@@ -7,7 +7,7 @@ using TORVILOR.MODULE.FiveStarsRate;
 
 public class FiveStarRate : MonoBehaviour
 {
-    const int gotMoney = 300;
+    const int RewardCoins = 300;
 
     public Image GoldImg;
     public Button close;
@@ -16,8 +16,8 @@ public class FiveStarRate : MonoBehaviour
 
     RewardModel data;
 
-    const string Is_Reviewd_Store = "Is_Reviewed_Store";
-    const string LastChickIntervalKey = "FiveStartRewardTime";
+    const string ReviewedStoreKey = "Is_Reviewed_Store";
+    const string LastCheckIntervalKey = "FiveStartRewardTime";
     const int CheckForAfter = 5;
     static bool isGotRate;
     bool willRateWhenReturn;
@@ -35,7 +35,7 @@ public class FiveStarRate : MonoBehaviour
         }
         else
         {
-            jiangliNum.text = gotMoney.ToString();
+            jiangliNum.text = RewardCoins.ToString();
             yield return transform.DOScale(startSize, 0.3f).WaitForCompletion();
         }
 
@@ -61,11 +61,11 @@ public class FiveStarRate : MonoBehaviour
     }
 
 
-    void SubmitReward()
+    void SaveLeaveTime()
     {
         // Stores the moment the app loses focus. SubmitCheckInterval measures the time away from
         // it.
-        PlayerPrefs.SetString(LastChickIntervalKey, DateTime.Now.ToString());
+        PlayerPrefs.SetString(LastCheckIntervalKey, DateTime.Now.ToString());
     }
 
     void SubmitCheckInterval()
@@ -75,7 +75,7 @@ public class FiveStarRate : MonoBehaviour
         if (!Available() || !willRateWhenReturn) return;
         willRateWhenReturn = false;
         DateTime lastTime;
-        var succeed = DateTime.TryParse(PlayerPrefs.GetString(LastChickIntervalKey, ""), out lastTime);
+        var succeed = DateTime.TryParse(PlayerPrefs.GetString(LastCheckIntervalKey, ""), out lastTime);
         // A missing or unparsable timestamp means no reward and no message.
         if (succeed)
         {
@@ -83,7 +83,7 @@ public class FiveStarRate : MonoBehaviour
             // Being away at least CheckForAfter seconds, 5, is taken as having rated.
             if (totalseconds >= CheckForAfter)
             {
-                PlayerPrefs.SetInt(Is_Reviewd_Store, 1);
+                PlayerPrefs.SetInt(ReviewedStoreKey, 1);
                 RewardUser();
                 Destroy(gameObject);
 
@@ -100,7 +100,7 @@ public class FiveStarRate : MonoBehaviour
     {
         if (pause)
         {
-            SubmitReward();
+            SaveLeaveTime();
         }
         else
         {
@@ -110,7 +110,7 @@ public class FiveStarRate : MonoBehaviour
 
     void RewardUser()
     {
-        SaveData.AddCoin(gotMoney, transform.position, true);
+        SaveData.AddCoin(RewardCoins, transform.position, true);
     }
 
     void OpenPromo()

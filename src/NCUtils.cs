@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class NCUtils : MonoBehaviour
 {
-    public static void ShareAppLink(string str = null, string strId = null, string title = null)
+    public static void ShareAppLink(string message = null, string link = null, string title = null)
     {
-		FileUtils.copyToClipBoard ( title, str + "\nmarket://details?id=com.eldara.girlgenius2.int" , "");
+		FileUtils.copyToClipBoard ( title, message + "\nmarket://details?id=com.eldara.girlgenius2.int" , "");
     }
 }

@@ -13,8 +13,8 @@ public class PartRoomButtonUnlock : MonoBehaviour
 
     public RoomItemUnit m_Unit;
 
-    Vector2 tempPosition;
-    Vector2 tempDistance;
+    Vector2 screenPoint;
+    Vector2 localPoint;
 
     public void Bind(RoomItemUnit unit)
     {
@@ -39,13 +39,13 @@ public class PartRoomButtonUnlock : MonoBehaviour
             return;
         }
         //获得屏幕坐标
-        tempPosition = RectTransformUtility.WorldToScreenPoint(Camera.main,
+        screenPoint = RectTransformUtility.WorldToScreenPoint(Camera.main,
             m_Unit.ShowButtonRoot.position);
         // 计算位移向量并赋值给UI
-        tempDistance = Vector2.zero;
+        localPoint = Vector2.zero;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(UIRoom.GetInstance().RootButtonUnlock,
-            tempPosition, UIManager.GetInstance().m_Camera, out tempDistance);
-        transform.localPosition = tempDistance;
+            screenPoint, UIManager.GetInstance().m_Camera, out localPoint);
+        transform.localPosition = localPoint;
     }
 
     /// <summary>

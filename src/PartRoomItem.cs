@@ -23,7 +23,7 @@ public class PartRoomItem : MonoBehaviour
     /// Persistent count of room items unlocked here, by video or coins; saved right away on each
     /// change.
     /// </summary>
-    static int VideoGetItemTimes
+    static int ItemGetTimes
     {
         set
         {
@@ -160,11 +160,11 @@ public class PartRoomItem : MonoBehaviour
         Destroy(gameObject, wait);
         RoomSceneManager.GetInstance().FocusItem(m_Unit);
         // Counts every unlock here, video or coins, and the guide log reads this total.
-        VideoGetItemTimes++;
+        ItemGetTimes++;
         
         if(UIRoom.InRoomGuide)
         {
-            RenveVanHelper.Log("roomGuide", 3, VideoGetItemTimes, isVideo ? 1 : 2);
+            RenveVanHelper.Log("roomGuide", 3, ItemGetTimes, isVideo ? 1 : 2);
         }
     }
 

@@ -19,12 +19,12 @@ public class PartRoomVisitorItem : MonoBehaviour
 		// card is displayed, before any claim.
 		if (!this.visitorConfig.IsVideo && UIRoomVisitor.GetInstance().GetFirstTime())
 		{
-			string text = RoomDataManager.GetInstance().TryAssignVisitor(this.visitorConfig.Key);
+			string roomKey = RoomDataManager.GetInstance().TryAssignVisitor(this.visitorConfig.Key);
 			// An empty result means no room was assigned. The room scene manager may be absent, in
 			// which case focusing is skipped.
-			if (!string.IsNullOrEmpty(text) && RoomSceneManager.GetInstance() != null)
+			if (!string.IsNullOrEmpty(roomKey) && RoomSceneManager.GetInstance() != null)
 			{
-				RoomSceneManager.GetInstance().UpdateAreaAndFocus(this.visitorConfig.Key, text, true);
+				RoomSceneManager.GetInstance().UpdateAreaAndFocus(this.visitorConfig.Key, roomKey, true);
 			}
 			if (!UIRoomVisitor.GetInstance().GetFromOtherScene())
 			{
@@ -39,15 +39,15 @@ public class PartRoomVisitorItem : MonoBehaviour
 
 	public void CollectReward()
 	{
-		SaveData.AddCoin(this.visitorConfig.Price, new Vector3?(this.Label_Price.transform.position), true);
+		SaveData.AddCoin(this.visitorConfig.Price, this.Label_Price.transform.position, true);
 		base.GetComponent<Button>().interactable = false;
 		// The button is disabled first, so repeated clicks during the one-second delay cannot
 		// credit the coins again.
 		base.Invoke("CloseVisitor", 1f);
-		string text = RoomDataManager.GetInstance().TryAssignVisitor(this.visitorConfig.Key);
-		if (!string.IsNullOrEmpty(text) && RoomSceneManager.GetInstance() != null)
+		string roomKey = RoomDataManager.GetInstance().TryAssignVisitor(this.visitorConfig.Key);
+		if (!string.IsNullOrEmpty(roomKey) && RoomSceneManager.GetInstance() != null)
 		{
-			RoomSceneManager.GetInstance().UpdateAreaAndFocus(this.visitorConfig.Key, text, true);
+			RoomSceneManager.GetInstance().UpdateAreaAndFocus(this.visitorConfig.Key, roomKey, true);
 		}
 	}
 
@@ -74,7 +74,7 @@ public class PartRoomVisitorItem : MonoBehaviour
 			// The ad placement depends on whether the popup was opened from another scene. Coins
 			// are credited only in OnRewardedAdFinished when it reports success, so a failed or
 			// skipped ad leaves the card open with its button still active.
-			AdsManager.ShowRewardedVideo(UIRoomVisitor.GetInstance().GetFromOtherScene() ? AdsManager.AdPlacement.RoomVisitorMain : AdsManager.AdPlacement.RoomVisitorGameOver, null, new Action<bool>(this.OnRewardedAdFinished));
+			AdsManager.ShowRewardedVideo(UIRoomVisitor.GetInstance().GetFromOtherScene() ? AdsManager.AdPlacement.RoomVisitorMain : AdsManager.AdPlacement.RoomVisitorGameOver, null, this.OnRewardedAdFinished);
 		}
 		else
 		{

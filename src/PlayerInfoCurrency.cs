@@ -17,17 +17,17 @@ public class PlayerInfoCurrency : MonoBehaviour
     Coroutine changeCor;
     [Space]
     public float m_AnimeDuration = 1;
-    public void SetCountText( int num)
+    public void SetCountText( int count)
     {
-        Label_Num.text = num + "";
+        Label_Num.text = count + "";
     }
 
-    public void AnimateCountTo( int num, Vector3? hitPos)
+    public void AnimateCountTo( int count, Vector3? hitPos)
     {
         // An inactive object cannot start coroutines, so the final value is shown directly.
         if (!gameObject.activeSelf)
         {
-            Label_Num.text = num + "";
+            Label_Num.text = count + "";
             return;
         }
         // Only one count runs at a time. The new one starts from whatever the label currently
@@ -36,11 +36,11 @@ public class PlayerInfoCurrency : MonoBehaviour
         {
             StopCoroutine(changeCor);
         }
-        changeCor= StartCoroutine(ChangeOverTime(num, hitPos));
+        changeCor= StartCoroutine(ChangeOverTime(count, hitPos));
     }
 
     public System.Action OnAddAnimeOver;
-    IEnumerator ChangeOverTime( int num,  Vector3? hitPos)
+    IEnumerator ChangeOverTime( int count,  Vector3? hitPos)
     {
         // The label must hold a plain integer for this parse.
         float changeFrom = int.Parse(Label_Num.text);
@@ -50,10 +50,10 @@ public class PlayerInfoCurrency : MonoBehaviour
         yield return new WaitWhile(() =>
         {
             // For example, counting from 100 to 200 shows 150 at the halfway point.
-            Label_Num.text = (int)Mathf.Lerp(changeFrom, num, 1 - duration / m_AnimeDuration) + "";
+            Label_Num.text = (int)Mathf.Lerp(changeFrom, count, 1 - duration / m_AnimeDuration) + "";
             // A coin is spawned every 0.1 s, only on increases with a hit position. Spawning stops
             // once less than a coin's flight time remains, so coins land before the count ends.
-            if (hitPos.HasValue && num > changeFrom && coinAnimeAddTime <= 0 && duration > Obj_Anime.Duration)
+            if (hitPos.HasValue && count > changeFrom && coinAnimeAddTime <= 0 && duration > Obj_Anime.Duration)
             {
                 var anime = Instantiate(Obj_Anime, Root_CoinAnime);
                 anime.Play(Root_CoinAnime.InverseTransformPoint(hitPos.Value), Root_CoinAnime.InverseTransformPoint(Im_Icon.transform.position), null);
@@ -64,7 +64,7 @@ public class PlayerInfoCurrency : MonoBehaviour
             coinAnimeAddTime -= Time.unscaledDeltaTime;
             return duration > 0;
         });
-        Label_Num.text = num + "";
+        Label_Num.text = count + "";
         if (OnAddAnimeOver != null)
         {
             OnAddAnimeOver();
