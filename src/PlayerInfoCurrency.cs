@@ -44,25 +44,25 @@ public class PlayerInfoCurrency : MonoBehaviour
     {
         // The label must hold a plain integer for this parse.
         float changeFrom = int.Parse(Label_Num.text);
-        float duration = m_AnimeDuration;
+        float timeLeft = m_AnimeDuration;
 
         float coinAnimeAddTime = 0;
         yield return new WaitWhile(() =>
         {
             // For example, counting from 100 to 200 shows 150 at the halfway point.
-            Label_Num.text = (int)Mathf.Lerp(changeFrom, count, 1 - duration / m_AnimeDuration) + "";
+            Label_Num.text = (int)Mathf.Lerp(changeFrom, count, 1 - timeLeft / m_AnimeDuration) + "";
             // A coin is spawned every 0.1 s, only on increases with a hit position. Spawning stops
             // once less than a coin's flight time remains, so coins land before the count ends.
-            if (hitPos.HasValue && count > changeFrom && coinAnimeAddTime <= 0 && duration > Obj_Anime.Duration)
+            if (hitPos.HasValue && count > changeFrom && coinAnimeAddTime <= 0 && timeLeft > Obj_Anime.Duration)
             {
                 var anime = Instantiate(Obj_Anime, Root_CoinAnime);
                 anime.Play(Root_CoinAnime.InverseTransformPoint(hitPos.Value), Root_CoinAnime.InverseTransformPoint(Im_Icon.transform.position), null);
                 coinAnimeAddTime = 0.1f;
             }
             // Steps by the unscaled frame time, the clock its coins fly by.
-            duration -= Time.unscaledDeltaTime;
+            timeLeft -= Time.unscaledDeltaTime;
             coinAnimeAddTime -= Time.unscaledDeltaTime;
-            return duration > 0;
+            return timeLeft > 0;
         });
         Label_Num.text = count + "";
         if (OnAddAnimeOver != null)
