@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Specialized;
 using System.Runtime.CompilerServices;
+using LitJson;
 
 /// <summary>
 /// Ordered, keyed record store; combines list and dictionary access, so entries reach by both index
@@ -41,7 +42,7 @@ public interface IStoredRecord : IList, ICollection, IEnumerable, IOrderedDictio
 
 	int Priority();
 
-	by FetchOwner();
+	JsonType FetchOwner();
 
 	long Timestamp();
 
@@ -56,7 +57,7 @@ public interface IStoredRecord : IList, ICollection, IEnumerable, IOrderedDictio
 
 	void ApplyPriority(int value);
 
-	void ApplyOwner(by value);
+	void ApplyOwner(JsonType value);
 
 	void ApplyTimestamp(long value);
 
@@ -67,9 +68,5 @@ public interface IStoredRecord : IList, ICollection, IEnumerable, IOrderedDictio
 	/// <summary>
 	/// Hooks the record to a writer.
 	/// </summary>
-	void Attach(cp writer);
+	void Attach(JsonWriter writer);
 }
-
-public enum by { }
-
-public class cp { }

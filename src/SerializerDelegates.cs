@@ -1,7 +1,9 @@
+using LitJson;
+
 /// <summary>
 /// Writes a value of obj through the given writer.
 /// </summary>
-internal delegate void ObjectSetter(object obj, cp writer);
+internal delegate void ObjectSetter(object obj, JsonWriter writer);
 
 internal delegate object LzmaSevenZipThread(object input);
 

@@ -4,7 +4,7 @@ namespace LitJson
     /// <summary>
     /// Writes one value of type T to the given writer; registered per type.
     /// </summary>
-    public delegate void ExporterFunc<T>(T obj, cp writer);
+    public delegate void ExporterFunc<T>(T obj, JsonWriter writer);
 
 
 }
