@@ -3,7 +3,7 @@ public interface IRecordFilter
 	/// <summary>
 	/// ids and properties are parallel arrays, matched by index.
 	/// </summary>
-	void Apply(dg[] ids, object[] properties);
+	void Apply(CoderPropID[] ids, object[] properties);
 }
 
-public enum dg { }
+public enum CoderPropID { }
