@@ -137,7 +137,7 @@ public class GameSetting : ScriptableObject
         return GetGameInstance().m_Test_GDPR;
     }
 
-    public static bool qc()
+    public static bool TestFps()
     {
         return GetGameInstance().m_Test_FPS;
     }

@@ -75,7 +75,7 @@ public class UIManager : MonoBehaviour
         m_RootWindow.offsetMax = s;
         m_RootOther.offsetMax = m_RootWindow.offsetMax;
 
-        Root_FPS.SetActive(GameSetting.qc());
+        Root_FPS.SetActive(GameSetting.TestFps());
     }
 
     /// <summary>
