@@ -38,7 +38,7 @@ public class RoomAreaConfig : ScriptableObject
     /// True only when an unlock level is set, its Index is at least the saved level index, and no
     /// bundle was bought: the area is still locked, as its callers read it.
     /// </summary>
-    public bool IsAreaUnlocked()
+    public bool IsAreaLocked()
     {
         return GetAreaUnlockLevel() != null && GetAreaUnlockLevel().Index >= SaveData.GetLevelIndex() && !SaveData.HasBoughtBundle();
     }

@@ -33,8 +33,8 @@ public class RoomAreaUnit : MonoBehaviour
         {
             // The lock also shows for the area whose key RoomSceneManager currently holds, even if
             // it is unlocked, so ShowLock can play its unlock animation on it.
-            LockRoot.SetActive(Config.IsAreaUnlocked() || RoomSceneManager.GetAreaKey() == Config.Key);
-            if (Config.IsAreaUnlocked())
+            LockRoot.SetActive(Config.IsAreaLocked() || RoomSceneManager.GetAreaKey() == Config.Key);
+            if (Config.IsAreaLocked())
             {
                 Transform template = RoomSceneManager.GetInstance().SceneCanvas.transform.Find("Text_AreaUnlock");
                 // Copies the template text into the scene canvas, one for each locked area.

@@ -76,7 +76,7 @@ public class RoomDataManager : MonoBehaviour
         string result = string.Empty;
         foreach (RoomAreaConfig roomAreaConfig in RoomSetting.GetRoomSettingInstance().RoomAreas)
         {
-            if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsAreaUnlocked())
+            if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsAreaLocked())
             {
                 int num = 0;
                 foreach (KeyValuePair<string, VisitorData> keyValuePair in this.roomData.Dic_Visitor)
@@ -114,7 +114,7 @@ public class RoomDataManager : MonoBehaviour
         int num = 0;
         foreach (RoomAreaConfig roomAreaConfig in RoomSetting.GetRoomSettingInstance().RoomAreas)
         {
-            if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsAreaUnlocked())
+            if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsAreaLocked())
             {
                 // Capacity is 4 for each unlocked visitor room. For example, 3 such rooms give 12
                 // places in total.
@@ -129,7 +129,7 @@ public class RoomDataManager : MonoBehaviour
         foreach (VisitorConfig visitorConfig in RoomSetting.GetRoomSettingInstance().VisitorConfigs)
         {
             // Only unlocked visitors without a room count as waiting.
-            if (!this.HasVisitor(visitorConfig.Key) && !visitorConfig.IsUnlockLevelReached())
+            if (!this.HasVisitor(visitorConfig.Key) && !visitorConfig.IsVisitorLocked())
             {
                 return true;
             }

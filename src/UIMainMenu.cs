@@ -105,7 +105,7 @@ public class UIMainMenu : UIWindowBase
         {
             foreach (VisitorConfig _sc in RoomSetting.GetRoomSettingInstance().VisitorConfigs)
             {
-                if (!RoomDataManager.GetInstance().HasVisitor(_sc.Key) && !_sc.IsUnlockLevelReached())
+                if (!RoomDataManager.GetInstance().HasVisitor(_sc.Key) && !_sc.IsVisitorLocked())
                 {
                     RedPoint_Visitor.SetActive(true);
                     break;

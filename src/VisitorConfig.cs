@@ -36,7 +36,7 @@ public class VisitorConfig : ScriptableObject
     /// True only when UnlockLevel is set and its Index is at least the saved level index: the
     /// visitor is still locked, as its callers read it.
     /// </summary>
-    public bool IsUnlockLevelReached()
+    public bool IsVisitorLocked()
     {
         return this.UnlockLevel != null && this.UnlockLevel.Index >= SaveData.GetLevelIndex();
     }

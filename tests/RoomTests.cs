@@ -247,12 +247,12 @@ public class RoomTests
         var table = setting.NormalConfigs[1];
         var guests2 = setting.RoomAreas[3];
         PlayerPrefs.SetInt("LevelIndex", 6);
-        Assert.Equal((true, true, 5), (table.IsItemLocked(), guests2.IsAreaUnlocked(), RoomSceneManager.GetModeLimit()));
+        Assert.Equal((true, true, 5), (table.IsItemLocked(), guests2.IsAreaLocked(), RoomSceneManager.GetModeLimit()));
         SaveData.InitAbTest(SaveData.AbTestMode.Mode_D);
-        Assert.Equal((false, false, 3), (table.IsItemLocked(), guests2.IsAreaUnlocked(), RoomSceneManager.GetModeLimit()));
+        Assert.Equal((false, false, 3), (table.IsItemLocked(), guests2.IsAreaLocked(), RoomSceneManager.GetModeLimit()));
         SaveData.InitAbTest(SaveData.AbTestMode.Mode_Default);
         PlayerPrefs.SetInt("BuyBundle", 1);
-        Assert.False(guests2.IsAreaUnlocked());
+        Assert.False(guests2.IsAreaLocked());
 
         PlayerPrefs.SetInt("BuyBundle", 0);
         PlayerPrefs.SetInt("LevelIndex", 9);
