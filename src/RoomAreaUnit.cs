@@ -75,10 +75,10 @@ public class RoomAreaUnit : MonoBehaviour
         {
             this.unlockText.gameObject.SetActive(false);
         }
-        Animator componentInChildren = base.GetComponentInChildren<Animator>();
-        if (componentInChildren != null)
+        Animator animator = base.GetComponentInChildren<Animator>();
+        if (animator != null)
         {
-            componentInChildren.enabled = true;
+            animator.enabled = true;
             // The 1.2 s delay lets the unlock animation play before the lock is hidden and the
             // callback runs.
             base.Invoke("HideLock", 1.2f);
@@ -106,14 +106,14 @@ public class RoomAreaUnit : MonoBehaviour
         {
             return;
         }
-        GameObject gameObject = Instantiate(Resources.Load<GameObject>("Room/Visitor/" + visitorKey), this.VisitorRoot[this.visitors.Count]);
-        gameObject.transform.localPosition = Vector3.zero;
-        this.visitors.Add(gameObject);
-        int num = this.visitors.Count - 1;
+        GameObject visitor = Instantiate(Resources.Load<GameObject>("Room/Visitor/" + visitorKey), this.VisitorRoot[this.visitors.Count]);
+        visitor.transform.localPosition = Vector3.zero;
+        this.visitors.Add(visitor);
+        int index = this.visitors.Count - 1;
         // Visitor n shows item n without its effect, only when such an item exists.
-        if (num >= 0 && num < this.ItemUnit.Length)
+        if (index >= 0 && index < this.ItemUnit.Length)
         {
-            this.ItemUnit[num].ShowItem(false);
+            this.ItemUnit[index].ShowItem(false);
         }
     }
 }

@@ -31,13 +31,13 @@ public class RoomDataManager : MonoBehaviour
     
     public void LoadData()
     {
-        string @string = PlayerPrefs.GetString(SaveKey, "");
-        if (string.IsNullOrEmpty(@string))
+        string json = PlayerPrefs.GetString(SaveKey, "");
+        if (string.IsNullOrEmpty(json))
         {
             this.roomData = new RoomData();
             return;
         }
-        this.roomData = JsonUtility.FromJson<RoomData>(@string);
+        this.roomData = JsonUtility.FromJson<RoomData>(json);
     }
     
     public void SaveData()
@@ -78,17 +78,17 @@ public class RoomDataManager : MonoBehaviour
         {
             if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsAreaLocked())
             {
-                int num = 0;
+                int visitorCount = 0;
                 foreach (KeyValuePair<string, VisitorData> keyValuePair in this.roomData.Dic_Visitor)
                 {
                     if (keyValuePair.Value.RoomKey == roomAreaConfig.Key)
                     {
-                        num++;
+                        visitorCount++;
                     }
                 }
                 // Visitors go to the first unlocked visitor room, in RoomAreas order, that has
                 // fewer than 4.
-                if (num < 4)
+                if (visitorCount < 4)
                 {
                     result = roomAreaConfig.Key;
                     break;
@@ -111,17 +111,17 @@ public class RoomDataManager : MonoBehaviour
 
     public bool IsVisitorSlotsFull()
     {
-        int num = 0;
+        int capacity = 0;
         foreach (RoomAreaConfig roomAreaConfig in RoomSetting.GetRoomSettingInstance().RoomAreas)
         {
             if (roomAreaConfig.IsVisitorRoom && !roomAreaConfig.IsAreaLocked())
             {
                 // Capacity is 4 for each unlocked visitor room. For example, 3 such rooms give 12
                 // places in total.
-                num += 4;
+                capacity += 4;
             }
         }
-        return this.roomData.Dic_Visitor.Count >= num;
+        return this.roomData.Dic_Visitor.Count >= capacity;
     }
 
     public bool HasUnassignedVisitor()

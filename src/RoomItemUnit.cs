@@ -46,9 +46,8 @@ public class RoomItemUnit : MonoBehaviour
     public void ShowItem(bool playEffect = true)
     {
         base.gameObject.SetActive(true);
-        RoomItemUnit[] array = GroupUnits;
         
-        foreach (RoomItemUnit roomItemUnit in array)
+        foreach (RoomItemUnit roomItemUnit in GroupUnits)
         {
             // Hides the other variants in the group so that only this one stays visible.
             if (roomItemUnit != this)
@@ -56,30 +55,28 @@ public class RoomItemUnit : MonoBehaviour
                 roomItemUnit.gameObject.SetActive(false);
             }
         }
-        Animation[] componentsInChildren = base.gameObject.GetComponentsInChildren<Animation>();
-        foreach (Animation animation in componentsInChildren)
+        foreach (Animation animation in base.gameObject.GetComponentsInChildren<Animation>())
         {
             animation.Play();
         }
         if (playEffect)
         {
-            ParticleSystem original = Resources.Load<ParticleSystem>("Particles/RoomShow");
+            ParticleSystem effectPrefab = Resources.Load<ParticleSystem>("Particles/RoomShow");
             if (this.EffectPoint.Length != 0)
             {
-                Transform[] effectPoint = EffectPoint;
-                foreach (Transform parent in effectPoint)
+                foreach (Transform point in EffectPoint)
                 {
-                    ParticleSystem particleSystem2 = Instantiate(original, parent);
-                    particleSystem2.transform.localPosition = Vector3.zero;
+                    ParticleSystem effect = Instantiate(effectPrefab, point);
+                    effect.transform.localPosition = Vector3.zero;
                     // Each effect copy is destroyed after 2 s, so repeated shows do not pile up.
-                    Destroy(particleSystem2.gameObject, 2f);
+                    Destroy(effect.gameObject, 2f);
                 }
             }
             else
             {
-                ParticleSystem particleSystem3 = Instantiate(original, base.transform);
-                particleSystem3.transform.localPosition = Vector3.zero;
-                Destroy(particleSystem3.gameObject, 2f);
+                ParticleSystem effect = Instantiate(effectPrefab, base.transform);
+                effect.transform.localPosition = Vector3.zero;
+                Destroy(effect.gameObject, 2f);
             }
             // Only shown with the effect, so shows without the effect, such as visitor spawns, are
             // not tracked.

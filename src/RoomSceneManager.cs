@@ -24,7 +24,7 @@ public class RoomSceneManager : PBase {
     public UnityEngine.Canvas SceneCanvas;
     private int mMainMotionDir = 1;
     private bool mIsLerp;
-    private UnityEngine.Coroutine _coroutineName;
+    private UnityEngine.Coroutine _coroutineFocus;
     private UnityEngine.Coroutine _coroutineMainMotion;
 
     public enum CameraState {
@@ -95,7 +95,7 @@ public class RoomSceneManager : PBase {
         // Early levels, up to the mode limit, start from the pre point at size 5. This overrides
         // the move above, and the idle sweep and showcase are also off for them.
         if (SaveData.GetLevelIndex() <= GetModeLimit()) {
-            UnityEngine.Camera.main.orthographicSize = 5f;
+            UnityEngine.Camera.main.orthographicSize = SIZE_ROOM_DEFAULT;
             UnityEngine.Camera.main.transform.position = new UnityEngine.Vector3(CameraPrePoint.position.x, CameraPrePoint.position.y, POS_CAM_ROOM_DEFAULT);
         }
     }
@@ -277,10 +277,10 @@ public class RoomSceneManager : PBase {
 
     public void FocusItem(RoomItemUnit item) {
         UnityEngine.Vector3 targetPos = ClampCameraPosition(new UnityEngine.Vector3(item.transform.position.x, UnityEngine.Camera.main.transform.position.y, POS_CAM_ROOM_DEFAULT));
-        if (_coroutineName != null) {
-            StopCoroutine(_coroutineName);
+        if (_coroutineFocus != null) {
+            StopCoroutine(_coroutineFocus);
         }
-        _coroutineName = StartCoroutine(MoveCameraRoutine(targetPos, 0f));
+        _coroutineFocus = StartCoroutine(MoveCameraRoutine(targetPos, 0f));
     }
 
     public System.Collections.IEnumerator MoveCameraRoutine(UnityEngine.Vector3 TargetPos, float delayTime, System.Nullable<float> moveSpeed = null, System.Action callback = null) {
@@ -357,10 +357,10 @@ public class RoomSceneManager : PBase {
                 UnityEngine.Vector3 targetPos = new UnityEngine.Vector3(area.transform.position.x, POS_ROOM_BOTTOM, UnityEngine.Camera.main.transform.position.z);
                 // Any earlier focus move is stopped so two moves do not pull the camera toward
                 // different targets.
-                if (_coroutineName != null) {
-                    StopCoroutine(_coroutineName);
+                if (_coroutineFocus != null) {
+                    StopCoroutine(_coroutineFocus);
                 }
-                _coroutineName = StartCoroutine(MoveCameraRoutine(targetPos, 0f));
+                _coroutineFocus = StartCoroutine(MoveCameraRoutine(targetPos, 0f));
                 return;
             }
         }
