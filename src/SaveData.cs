@@ -148,9 +148,9 @@ public class SaveData
         // set, "1970-1-1" is parsed. The day count runs from local midnight of that date.
         string[] datestr = PlayerPrefs.GetString(FirstLoginDateKey, "1970-1-1").Split('-');
         DateTime started_date = new DateTime(int.Parse(datestr[0]), int.Parse(datestr[1]), int.Parse(datestr[2]));
-        TimeSpan te = DateTime.Now - started_date;
-        int days = te.Days;
-        Debug.Log("===AF==="+started_date+"==="+te.Days);
+        TimeSpan elapsed = DateTime.Now - started_date;
+        int days = elapsed.Days;
+        Debug.Log("===AF==="+started_date+"==="+elapsed.Days);
         // Each retention event fires only if the app runs when the count is exactly that day, e.g.
         // 3 days after first login at any hour. The flag key stops a second send on later launches
         // that same day.
@@ -236,28 +236,28 @@ public class SaveData
     //达到关
     public static void ReportLevelAchievements()
     {
-        // The level index is zero-based, so d is the number of levels reached. Index 9 gives d =
-        // 10 and fires level_achieved_10.
-        int d = GetLevelIndex() + 1;
-        if (d >= 10 && PlayerPrefs.GetInt("level_achieved_10", 0) == 0)
+        // The level index is zero-based, so reached is the number of levels reached. Index 9 gives
+        // reached = 10 and fires level_achieved_10.
+        int reached = GetLevelIndex() + 1;
+        if (reached >= 10 && PlayerPrefs.GetInt("level_achieved_10", 0) == 0)
         {
             PlayerPrefs.SetInt("level_achieved_10", 1);
             PlayerPrefs.Save();
             FacebookEventHelper.LogEvent("level_achieved_10");
         }
-        if (d >= 20 && PlayerPrefs.GetInt("level_achieved_20", 0) == 0)
+        if (reached >= 20 && PlayerPrefs.GetInt("level_achieved_20", 0) == 0)
         {
             PlayerPrefs.SetInt("level_achieved_20", 1);
             PlayerPrefs.Save();
             FacebookEventHelper.LogEvent("level_achieved_20");
         }
-        if (d >= 50 && PlayerPrefs.GetInt("level_achieved_50", 0) == 0)
+        if (reached >= 50 && PlayerPrefs.GetInt("level_achieved_50", 0) == 0)
         {
             PlayerPrefs.SetInt("level_achieved_50", 1);
             PlayerPrefs.Save();
             FacebookEventHelper.LogEvent("level_achieved_50");
         }
-        if (d >= 100 && PlayerPrefs.GetInt("level_achieved_100", 0) == 0)
+        if (reached >= 100 && PlayerPrefs.GetInt("level_achieved_100", 0) == 0)
         {
             PlayerPrefs.SetInt("level_achieved_100", 1);
             PlayerPrefs.Save();
@@ -265,7 +265,7 @@ public class SaveData
         }
         // This compares against the total number of configured levels, so only passing the last
         // level (the index set to the level count) fires completed_all_levels.
-        if (d > LevelSetting.GetLevelSettingInstance().GetLevelList().Count && PlayerPrefs.GetInt("completed_all_levels", 0) == 0)
+        if (reached > LevelSetting.GetLevelSettingInstance().GetLevelList().Count && PlayerPrefs.GetInt("completed_all_levels", 0) == 0)
         {
             PlayerPrefs.SetInt("completed_all_levels", 1);
             PlayerPrefs.Save();
@@ -298,10 +298,10 @@ public class SaveData
     /// <summary>
     /// 设置数据版本
     /// </summary>
-    public static void SetDataVersion(int? set=null)
+    public static void SetDataVersion(int? version=null)
     {
         // A null argument bumps the version by one from the stored value: 0 when unset becomes 1.
-        PlayerPrefs.SetInt(DataVersionKey, set ?? GetDataVersion()+1);
+        PlayerPrefs.SetInt(DataVersionKey, version ?? GetDataVersion()+1);
         PlayerPrefs.Save();
     }
 
@@ -415,22 +415,22 @@ public class SaveData
     /// </summary>
     public static void UpdateLoginDate()
     {
-        string currt = $"{DateTime.Now.Year}-{DateTime.Now.Month}-{DateTime.Now.Day}";
-        var lastdt = GetLoginDate();
+        string today = $"{DateTime.Now.Year}-{DateTime.Now.Month}-{DateTime.Now.Day}";
+        var lastLoginDate = GetLoginDate();
 
         // The first-login date is written only once and is later read by ReportRetentionEvents.
         if (!PlayerPrefs.HasKey(FirstLoginDateKey))
         {
-            PlayerPrefs.SetString(FirstLoginDateKey, currt);
+            PlayerPrefs.SetString(FirstLoginDateKey, today);
             PlayerPrefs.Save();
         }
         //第二天以后
-        if (DateTime.Now.Year > lastdt.Year || DateTime.Now.Month > lastdt.Month || DateTime.Now.Day > lastdt.Day)
+        if (DateTime.Now.Year > lastLoginDate.Year || DateTime.Now.Month > lastLoginDate.Month || DateTime.Now.Day > lastLoginDate.Day)
         {
             // A new day clears the daily award claim flag and adds one login day.
             SetLoginAwardGet(false);
             PlayerPrefs.SetInt(LoginDaysKey, GetLoginDays() + 1);
-            PlayerPrefs.SetString(LoginDateKey, currt);
+            PlayerPrefs.SetString(LoginDateKey, today);
             PlayerPrefs.Save();
         }
     }
@@ -441,8 +441,7 @@ public class SaveData
     public static DateTime GetLoginDate()
     {
         string[] datestr = PlayerPrefs.GetString(LoginDateKey, "1970-1-1").Split('-');
-        DateTime started_date = new DateTime(int.Parse(datestr[0]), int.Parse(datestr[1]), int.Parse(datestr[2]));
-        return started_date;
+        return new DateTime(int.Parse(datestr[0]), int.Parse(datestr[1]), int.Parse(datestr[2]));
     }
 
     /// <summary>
@@ -602,15 +601,14 @@ public class SaveData
     /// </summary>
     public static string GetLevelData()
     {
-        var json = PlayerPrefs.GetString(LevelDataKey, "");
-        return json;
+        return PlayerPrefs.GetString(LevelDataKey, "");
     }
     /// <summary>
     /// 设置上次游玩关卡
     /// </summary>
-    public static void SetLevelLastPlay(int key)
+    public static void SetLevelLastPlay(int index)
     {
-        PlayerPrefs.SetInt(LevelLastPlayKey, key);
+        PlayerPrefs.SetInt(LevelLastPlayKey, index);
         PlayerPrefs.Save();
     }
 
@@ -625,12 +623,12 @@ public class SaveData
     /// <summary>
     /// 设置拥有关卡key
     /// </summary>
-    public static void SetKeysOwned(int key)
+    public static void SetKeysOwned(int count)
     {
         // Keys are capped at 3; there is no lower bound.
-        if(key>3)
-            key = 3;
-        PlayerPrefs.SetInt(KeysOwnedKey, key);
+        if(count>3)
+            count = 3;
+        PlayerPrefs.SetInt(KeysOwnedKey, count);
         PlayerPrefs.Save();
     }
 
@@ -645,9 +643,9 @@ public class SaveData
     /// <summary>
     /// 设置已经开启过转盘
     /// </summary>
-    public static void SetTurntablePlayed(int key=1)
+    public static void SetTurntablePlayed(int played=1)
     {
-        PlayerPrefs.SetInt(TurntablePlayedKey, key);
+        PlayerPrefs.SetInt(TurntablePlayedKey, played);
         PlayerPrefs.Save();
     }
     
