@@ -117,11 +117,11 @@ public class LocalizationSetting : ScriptableObject
         // of failing.
         if (Dic_Config.ContainsKey(key))
         {
-            return (string)Dic_Config[key];
+            return Dic_Config[key];
         }
         else
         {
-            Debug.LogError("Error-Localization Lost: : " + key);    
+            Debug.LogError(LOCALIZATION_LOST + ": " + key);    
         }
         
         return key;
