@@ -89,13 +89,13 @@ public class SkinManager : MonoBehaviour
 
     public int AddProgress(int value)
     {
-        int curP = myData.ProgressValue = Mathf.Clamp(myData.ProgressValue + value, 0, 100);       
+        int progress = myData.ProgressValue = Mathf.Clamp(myData.ProgressValue + value, 0, 100);       
         if (myData.ProgressValue >= 100)
         {
             ResetProgress();
         }
         SaveData();
-        return curP;
+        return progress;
     }
 
     public void AddOwnedSkin(string key)

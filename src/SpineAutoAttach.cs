@@ -152,8 +152,7 @@ public class SpineAutoAttach : MonoBehaviour
                 }
                 else
                 {
-                    RegionAttachment newAttachment = region.ToRegionAttachment(region.name, scale);
-                    slot.Attachment = newAttachment;
+                    slot.Attachment = region.ToRegionAttachment(region.name, scale);
                 }
                 // Recorded so the next skin change can reset this slot if needed.
                 changeSlotOld.Add(slot);

@@ -16,7 +16,7 @@ public class SpriteAtlasLoader
     /// 获取图集内的图片
     /// </summary>
     /// <returns></returns>
-    public static Sprite GetSprite2(SpriteAtlasKind atlasName, string key)
+    public static Sprite GetSprite(SpriteAtlasKind atlasName, string key)
     { 
         // 根据指定图集获取名称
         if (!atlasCache.ContainsKey(atlasName))
