@@ -6,7 +6,7 @@ public class ScrollRawUV : MonoBehaviour {
     public Vector2 Speed;
 
     private RawImage img;
-    private Rect render;
+    private Rect uvRect;
 
     // Use this for initialization
     void Start () {
@@ -15,10 +15,10 @@ public class ScrollRawUV : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        render = img.uvRect;
+        uvRect = img.uvRect;
         // Speed is in UV units per second. The offsets keep growing and are never wrapped here.
-        render.x += Speed.x * Time.deltaTime;
-        render.y += Speed.y * Time.deltaTime;
-        img.uvRect = render;
+        uvRect.x += Speed.x * Time.deltaTime;
+        uvRect.y += Speed.y * Time.deltaTime;
+        img.uvRect = uvRect;
     }
 }

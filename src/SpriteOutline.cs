@@ -24,8 +24,8 @@ public class SpriteOutline : PostEffectsBase
 
     public GameObject[] targets;
 
-    private MeshFilter[] m_MF1;
-    private SpriteRenderer[] m_SR1;
+    private MeshFilter[] m_MeshFilters;
+    private SpriteRenderer[] m_SpriteRenderers;
     private RenderTexture tempRt;
 
     void Awake()
@@ -63,32 +63,32 @@ public class SpriteOutline : PostEffectsBase
                 {
                     continue;
                 }
-                m_MF1 = targets[j].GetComponentsInChildren<MeshFilter>();
-                for (int i = 0; i < m_MF1.Length; i++)
+                m_MeshFilters = targets[j].GetComponentsInChildren<MeshFilter>();
+                for (int i = 0; i < m_MeshFilters.Length; i++)
                 {
                     // Moves this layer's bit to bit 31 and drops all others. For layer 3 and mask
                     // 8, 8>>3 is 1 and 1<<31 is nonzero, so it is drawn. Zero means the main
                     // camera skips this layer.
-                    if (TargetCamera.cullingMask >> m_MF1[i].gameObject.layer << 31 == 0)
+                    if (TargetCamera.cullingMask >> m_MeshFilters[i].gameObject.layer << 31 == 0)
                     {
                         continue;
                     }
                     // One draw per submesh, all with the same occupied material.
-                    for (int ij = 0; ij < m_MF1[i].sharedMesh.subMeshCount; ij++ )
+                    for (int subMesh = 0; subMesh < m_MeshFilters[i].sharedMesh.subMeshCount; subMesh++ )
                     {
-                        Graphics.DrawMesh(m_MF1[i].sharedMesh, m_MF1[i].transform.localToWorldMatrix, GetOccupiedMaterial(), LayerMask.NameToLayer("TransparentFX"), additionalCamera, ij);
+                        Graphics.DrawMesh(m_MeshFilters[i].sharedMesh, m_MeshFilters[i].transform.localToWorldMatrix, GetOccupiedMaterial(), LayerMask.NameToLayer("TransparentFX"), additionalCamera, subMesh);
                     }
                 }
 
-                m_SR1 = targets[j].GetComponentsInChildren<SpriteRenderer>();
-                for (int i = 0; i < m_SR1.Length; i++)
+                m_SpriteRenderers = targets[j].GetComponentsInChildren<SpriteRenderer>();
+                for (int i = 0; i < m_SpriteRenderers.Length; i++)
                 {
-                    if (TargetCamera.cullingMask >> m_SR1[i].gameObject.layer << 31 == 0)
+                    if (TargetCamera.cullingMask >> m_SpriteRenderers[i].gameObject.layer << 31 == 0)
                     {
                         continue;
                     }
-                    Mesh spriteMesh = createSpriteMesh(m_SR1[i].sprite);
-                    Graphics.DrawMesh(spriteMesh, m_SR1[i].transform.localToWorldMatrix, GetOccupiedMaterial(), LayerMask.NameToLayer("TransparentFX"), additionalCamera, 0);
+                    Mesh spriteMesh = createSpriteMesh(m_SpriteRenderers[i].sprite);
+                    Graphics.DrawMesh(spriteMesh, m_SpriteRenderers[i].transform.localToWorldMatrix, GetOccupiedMaterial(), LayerMask.NameToLayer("TransparentFX"), additionalCamera, 0);
                     // The Render below draws it before the deferred destroy frees this frame's mesh.
                     Destroy(spriteMesh);
                 }
@@ -128,12 +128,11 @@ public class SpriteOutline : PostEffectsBase
             triangles[i + 1] = sTriangles[(i + 1)];
             triangles[i + 2] = sTriangles[(i + 2)];
         }
-        Mesh result = new Mesh
+        return new Mesh
         {
             vertices = vertices,
             uv = sprite.uv,
             triangles = triangles
         };
-        return result;
     }
 }

@@ -14,12 +14,12 @@ public class WaterCreator : MonoBehaviour
 		// gives one per frame.
 		if (this.lastCreatTime + this.creatInterval < Time.time)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.Obj_Water);
-			UnityEngine.Object.Destroy(gameObject, this.lifeTime);
+			GameObject water = UnityEngine.Object.Instantiate<GameObject>(this.Obj_Water);
+			UnityEngine.Object.Destroy(water, this.lifeTime);
 			// Drops land uniformly inside a creatRange box centred on this object, the same box
 			// OnDrawGizmos draws.
-			gameObject.transform.position = new Vector2(UnityEngine.Random.Range(base.transform.position.x - this.creatRange.x / 2f, base.transform.position.x + this.creatRange.x / 2f), UnityEngine.Random.Range(base.transform.position.y - this.creatRange.y / 2f, base.transform.position.y + this.creatRange.y / 2f));
-			gameObject.transform.parent = base.transform;
+			water.transform.position = new Vector2(UnityEngine.Random.Range(base.transform.position.x - this.creatRange.x / 2f, base.transform.position.x + this.creatRange.x / 2f), UnityEngine.Random.Range(base.transform.position.y - this.creatRange.y / 2f, base.transform.position.y + this.creatRange.y / 2f));
+			water.transform.parent = base.transform;
 			this.lastCreatTime = Time.time;
 		}
 	}

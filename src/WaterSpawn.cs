@@ -9,9 +9,9 @@ public class WaterSpawn : MonoBehaviour
 		// OnDrawGizmos draws.
 		for (int i = 0; i < this.Num; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.waterPrefab);
-			gameObject.transform.position = new Vector2(UnityEngine.Random.Range(base.transform.position.x - this.range.x / 2f, base.transform.position.x + this.range.x / 2f), UnityEngine.Random.Range(base.transform.position.y - this.range.y / 2f, base.transform.position.y + this.range.y / 2f));
-			gameObject.transform.parent = base.transform;
+			GameObject water = UnityEngine.Object.Instantiate<GameObject>(this.waterPrefab);
+			water.transform.position = new Vector2(UnityEngine.Random.Range(base.transform.position.x - this.range.x / 2f, base.transform.position.x + this.range.x / 2f), UnityEngine.Random.Range(base.transform.position.y - this.range.y / 2f, base.transform.position.y + this.range.y / 2f));
+			water.transform.parent = base.transform;
 		}
 	}
 
