@@ -16,7 +16,7 @@ namespace TORVILOR
         {
             get
             {
-                if ((UnityEngine.Object)asset == null)
+                if (asset == null)
                     asset = Resources.Load<TAsset>(typeof(TAsset).Name) ?? UnityEngine.ScriptableObject.CreateInstance<TAsset>();
                 return asset;
             }
