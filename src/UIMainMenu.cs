@@ -105,7 +105,7 @@ public class UIMainMenu : UIWindowBase
         {
             foreach (VisitorConfig visitor in RoomSetting.GetRoomSettingInstance().VisitorConfigs)
             {
-                if (!RoomDataManager.GetInstance().HasVisitor(visitor.Key) && !visitor.IsUnlockLevelReached())
+                if (!RoomDataManager.GetInstance().HasVisitor(visitor.Key) && !visitor.IsVisitorLocked())
                 {
                     RedPoint_Visitor.SetActive(true);
                     break;

@@ -74,7 +74,7 @@ public class UIManager : MonoBehaviour
         m_RootWindow.offsetMax = FileUtils.bui() ? new Vector2(0, IPHONEX_OFFSET) : Vector2.zero;
         m_RootOther.offsetMax = m_RootWindow.offsetMax;
 
-        Root_FPS.SetActive(GameSetting.qc());
+        Root_FPS.SetActive(GameSetting.TestFps());
     }
 
     /// <summary>
