@@ -62,7 +62,7 @@ public partial class AdsManager : MonoBehaviour
     {
         /// <summary>
         /// Numbers are reported as placement ids. Names go to the Facebook events and to
-        /// FileUtils.bvw.
+        /// FileUtils.ShowRewardedVideo.
         /// </summary>
         GamePlaySkip = 1,               //游戏界面，跳过
         GameOverSkip = 2,               //游戏界面，跳过
@@ -133,18 +133,18 @@ public partial class AdsManager : MonoBehaviour
         isInitialized = true;
 
         // 绑定事件
-        FileUtils.bsw( OnInterstitialShown );
-        FileUtils.bsy( OnInterstitialDismissed );
-        FileUtils.bvq( OnRewardedVideoStarted );
-        FileUtils.bvo( OnRewardedVideoClosed );
-        FileUtils.btc( OnCrossShown );
-        FileUtils.bte( OnCrossDismissed );
-        FileUtils.btg( OnAdClicked );
+        FileUtils.SetInterstitialShownListener( OnInterstitialShown );
+        FileUtils.SetInterstitialDismissedListener( OnInterstitialDismissed );
+        FileUtils.SetRewardedVideoStartedListener( OnRewardedVideoStarted );
+        FileUtils.SetRewardedVideoClosedListener( OnRewardedVideoClosed );
+        FileUtils.SetCrossShownListener( OnCrossShown );
+        FileUtils.SetCrossDismissedListener( OnCrossDismissed );
+        FileUtils.SetAdClickedListener( OnAdClicked );
 
         // 初始化
         if ( !EventTracker.gt() )
         {
-            FileUtils.bsj();
+            FileUtils.StartAds();
         }
     }
 
@@ -153,7 +153,7 @@ public partial class AdsManager : MonoBehaviour
     public static void HideAllAds()
     {
         //设置当前时间为第一次广告时间  开屏后15秒显示广告
-        FileUtils.bsq( true );
+        FileUtils.HideAllAds( true );
 
       
             // The banner is destroyed rather than hidden. Only the cross-promotion view is hidden,
@@ -206,13 +206,13 @@ public partial class AdsManager : MonoBehaviour
     /// </summary>
     public static void HideBanner()
     {
-        FileUtils.bsl();
+        FileUtils.HideBanner();
     }
 
     //销毁Banner
     public static void DestroyBanner()
     {
-        FileUtils.bsm();
+        FileUtils.DestroyBanner();
     }
 
     /// <summary>
@@ -280,7 +280,7 @@ public partial class AdsManager : MonoBehaviour
         if ( ( DateTime.Now - lastInterstitialTime ).TotalSeconds > interstitialInterval || !SaveData.IsGdprAdsAllowed() || !SaveData.IsGdprAnalyticsAllowed() )
         {
 
-            if ( FileUtils.bti() )
+            if ( FileUtils.IsInterstitialReady() )
             {
 
                 // OnVisitorSuccess runs when the ad appears and OnNoVisitor runs when it closes.
@@ -389,11 +389,11 @@ public partial class AdsManager : MonoBehaviour
             RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.NetworkNotReachable );
         }
         //播放
-        else if ( FileUtils.bvv( false, "" ) )
+        else if ( FileUtils.IsRewardedVideoReady( false, "" ) )
         {
             // True means playback was requested. OnVisitorSuccess runs later, from
             // OnRewardedVideoStarted, when playback begins and not on completion.
-            FileUtils.bvw( type.ToString(), true );
+            FileUtils.ShowRewardedVideo( type.ToString(), true );
             return true;
         }
         else
@@ -434,7 +434,7 @@ public partial class AdsManager : MonoBehaviour
         // blocked.
         IsPlayingFreeRewardVideo = false;
         //观看是否完整结束 取得广告结果
-        bool playResult = FileUtils.bvs( adPlacement );
+        bool playResult = FileUtils.IsRewardedVideoCompleted( adPlacement );
 
         // playResult picks Finish or UserCancel and is passed on to OnNoVisitor.
         if ( playResult )

@@ -2,7 +2,7 @@
 // notifications and consent, under the names the game calls. Paths, LoadText (files under
 // StreamingAssets/), ids and the network state are computed; ads show and close on the frame loop,
 // and a rewarded ad is always watched to the end; the banner shows once the ad network is started
-// (bsj, not called for a no-ads owner) and until every ad is hidden (bsq); the store answers unpaid
+// (StartAds, not called for a no-ads owner) and until every ad is hidden (HideAllAds); the store answers unpaid
 // unless a test sets PurchasesPaid, and restores the SKUs in OwnedSkus. Toasts, notifications, URLs, native actions,
 // vibrations and the SKUs asked for are recorded in public lists, cleared when the engine resets.
 // Callbacks reach the game by name, the Unity way: GameObject.Find(name).SendMessage(method, arg).
@@ -124,30 +124,30 @@ public static class FileUtils
     public static void RemoveAuthenticationDateListener(Action a) => authenticationDate -= a;
 
     // ---------- ads ----------
-    public static void bsw(Action onShown) => interstitialShown = onShown;
-    public static void bsy(Action onDismissed) => interstitialDismissed = onDismissed;
-    public static void bvq(Action<string, int> onStarted) => rewardedStarted = onStarted;
-    public static void bvo(Action<string, int> onClosed) => rewardedClosed = onClosed;
-    public static void btc(Action onShown) { }
-    public static void bte(Action onDismissed) { }
-    public static void btg(Action<int> onClicked) { }
+    public static void SetInterstitialShownListener(Action onShown) => interstitialShown = onShown;
+    public static void SetInterstitialDismissedListener(Action onDismissed) => interstitialDismissed = onDismissed;
+    public static void SetRewardedVideoStartedListener(Action<string, int> onStarted) => rewardedStarted = onStarted;
+    public static void SetRewardedVideoClosedListener(Action<string, int> onClosed) => rewardedClosed = onClosed;
+    public static void SetCrossShownListener(Action onShown) { }
+    public static void SetCrossDismissedListener(Action onDismissed) { }
+    public static void SetAdClickedListener(Action<int> onClicked) { }
     /// <summary>Starts the ad network: the banner shows only once it runs and until every ad is hidden.</summary>
-    public static void bsj() => adsStarted = true;
+    public static void StartAds() => adsStarted = true;
     public static void ShowBanner(int position) => BannerShown = adsStarted && !adsHidden;
-    public static void bsl() => BannerShown = false;
-    public static void bsm() => BannerShown = false;
+    public static void HideBanner() => BannerShown = false;
+    public static void DestroyBanner() => BannerShown = false;
     /// <summary>Hides every ad when hide is true.</summary>
-    public static void bsq(bool hide) { adsHidden = hide; if (hide) BannerShown = false; }
-    public static bool bti() => AdsReady;
+    public static void HideAllAds(bool hide) { adsHidden = hide; if (hide) BannerShown = false; }
+    public static bool IsInterstitialReady() => AdsReady;
     /// <summary>Shows an interstitial: shown on the next frame, dismissed on the one after.</summary>
     public static void ShowInterstitial()
     {
         AdsShown.Add("interstitial");
         Later(() => { interstitialShown?.Invoke(); Later(() => interstitialDismissed?.Invoke()); });
     }
-    public static bool bvv(bool free, string tag) => AdsReady;
+    public static bool IsRewardedVideoReady(bool free, string tag) => AdsReady;
     /// <summary>Plays a rewarded ad: it starts on the next frame and closes, watched to the end, on the one after.</summary>
-    public static void bvw(string placement, bool play)
+    public static void ShowRewardedVideo(string placement, bool play)
     {
         AdsShown.Add("rewarded:" + placement);
         rewarded.Remove(placement);
@@ -158,7 +158,7 @@ public static class FileUtils
         });
     }
     /// <summary>Whether the last rewarded ad at this placement was watched to the end.</summary>
-    public static bool bvs(string placement) => rewarded.Contains(placement);
+    public static bool IsRewardedVideoCompleted(string placement) => rewarded.Contains(placement);
 
     // ---------- store ----------
     /// <summary>SKUs the player's store account owns: a paid purchase adds its SKU; a test may add one.</summary>
