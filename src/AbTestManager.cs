@@ -70,7 +70,7 @@ public class AbTestManager
         }
 
         // Until MarkTestAssigned stores 1 under TestPrefsKey, the group comes from the ratio table
-        // alone. After that it is derived from the string FileUtils.buw() returns.
+        // alone. After that it is derived from the string FileUtils.GetUserId() returns.
         if ( PlayerPrefs.GetInt( TestPrefsKey, 0 ) == 0 )
         {
             if ( !IsEligibleForTest() )       //老用户
@@ -108,7 +108,7 @@ public class AbTestManager
                 return;
             }
 
-            string str_uid = FileUtils.buw();
+            string str_uid = FileUtils.GetUserId();
 
             // The string needs at least six trailing hex characters. The parsed value is at most
             // 0xFFFFFF, so it fits an int.

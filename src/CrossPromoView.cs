@@ -52,12 +52,12 @@ public class CrossPromoView : MonoBehaviour
             if (color.Length > 0)
                 msg += ("," + color);
 
-            FileUtils.bqt(CrossPromoView.feedListShowAction, msg);
+            FileUtils.CallNativeAction(CrossPromoView.feedListShowAction, msg);
         }
 
         public override void HideFeedList()
         {
-            FileUtils.bqt(CrossPromoView.feedListHideAction, "");
+            FileUtils.CallNativeAction(CrossPromoView.feedListHideAction, "");
         }
 	}
 

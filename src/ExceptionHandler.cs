@@ -153,10 +153,10 @@ public class CrashReport
 	public static CrashReport Create( int code, string msg, string msg2 )
 	{
 		CrashReport request = new CrashReport();
-		request.UserId = FileUtils.buw();
+		request.UserId = FileUtils.GetUserId();
 		request.PackageName = "com.eldara.girlgenius2.int";
 		request.Platform = "Android";
-		request.Channel = FileUtils.bus();
+		request.Channel = FileUtils.GetChannel();
 		request.version = Application.version;
 
 		if ( AbTestManager.IsTestEnabled ) 

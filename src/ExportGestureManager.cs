@@ -28,11 +28,11 @@ public class ExportGestureManager : MonoBehaviour {
     GestureSaveData thisSaveData;
     void Awake() {
         Debug.Log("Application Persistant Path : " + Application.persistentDataPath);
-        Debug.Log("Application Cache Folder : " + FileUtils.brq(""));
+        Debug.Log("Application Cache Folder : " + FileUtils.GetCachePath(""));
 
         // Must be set before LoadSaveData reads it. The field is static, so all instances share
         // it.
-        GestureSaveFileName = FileUtils.brq("") + "/GestureData";
+        GestureSaveFileName = FileUtils.GetCachePath("") + "/GestureData";
         LoadSaveData();
     }
 

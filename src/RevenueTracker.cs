@@ -16,7 +16,7 @@ class RevenueTracker
     public static void InitAdjust( string appToken, string parameters )
     {
         //增加uid
-        Adjust.addSessionCallbackParameter( "oasis_uid", FileUtils.buw() );
+        Adjust.addSessionCallbackParameter( "oasis_uid", FileUtils.GetUserId() );
 
         ServerEnvironment environment = ServerEnvironment.Production;
         ey logLevel = ey.Suppress;

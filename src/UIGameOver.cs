@@ -135,7 +135,7 @@ public class UIGameOver : UIWindowBase
                     // set at the same time.
                     if (PlayerPrefs.GetInt("first_rate_show", 0) == 0)
                     {
-                        FileUtils.btz("", "", "market://details?id=com.example.puzzlegame");
+                        FileUtils.ShowRateDialog("", "", "market://details?id=com.example.puzzlegame");
                         PlayerPrefs.SetInt("first_rate_show", 1);
                         PlayerPrefs.Save();
                     }
@@ -146,7 +146,7 @@ public class UIGameOver : UIWindowBase
                     {
                         PlayerPrefs.SetInt("hasRegisterNotification", 1);
                         PlayerPrefs.Save();
-                        FileUtils.buy();
+                        FileUtils.RegisterNotifications();
                     }
 
                     break;

@@ -69,9 +69,9 @@ public class UIManager : MonoBehaviour
         else
             isTablet = false;
         
-        // When FileUtils.bui() is true both roots are trimmed 107 units from the top edge;
+        // When FileUtils.IsValid() is true both roots are trimmed 107 units from the top edge;
         // otherwise they fill the canvas.
-        var s = FileUtils.bui() ? new Vector2(0, IPHONEX_OFFSET) : Vector2.zero;
+        var s = FileUtils.IsValid() ? new Vector2(0, IPHONEX_OFFSET) : Vector2.zero;
         m_RootWindow.offsetMax = s;
         m_RootOther.offsetMax = m_RootWindow.offsetMax;
 

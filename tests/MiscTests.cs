@@ -157,7 +157,7 @@ public class DrawingTests
         Host.Tap("Pick");
         m.ButtonEvent_CreatAssetData();
         Assert.Equal("Save Success", m.Label_Info.text);
-        var saved = JsonUtility.FromJson<GestureSaveData>(File.ReadAllText(FileUtils.brq("") + "/GestureData"));
+        var saved = JsonUtility.FromJson<GestureSaveData>(File.ReadAllText(FileUtils.GetCachePath("") + "/GestureData"));
         var pattern = ScriptableObject.CreateInstance<GesturePattern>();
         JsonUtility.FromJsonOverwrite(saved.Datas.Single(), pattern);
         Assert.Equal("Star", pattern.id);

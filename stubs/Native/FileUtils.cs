@@ -84,19 +84,18 @@ public static class FileUtils
     public static void UpdateConsent(bool adsAllowed) => AdsConsent = adsAllowed;
 
     // ---------- ids, files, device ----------
-    public static string buw() => SystemInfo.deviceUniqueIdentifier;
+    public static string GetUserId() => SystemInfo.deviceUniqueIdentifier;
     public static string GetAdid() => SystemInfo.deviceUniqueIdentifier;
     public static string GetBuildType() => Application.platform == RuntimePlatform.IPhonePlayer ? "APP_STORE" : "GOOGLE_PLAY";
-    public static string bus() => GetBuildType();
+    public static string GetChannel() => GetBuildType();
     public static string GetDeviceModel() => SystemInfo.deviceModel;
     public static string GetWritablePath(string path) => Application.persistentDataPath + "/" + path;
-    public static string brq(string path) => Directory.CreateDirectory(Path.Combine(Application.temporaryCachePath, path)).FullName;
+    public static string GetCachePath(string path) => Directory.CreateDirectory(Path.Combine(Application.temporaryCachePath, path)).FullName;
     public static string LoadText(string path)
     {
         var file = Path.Combine(Application.streamingAssetsPath, path);
         return File.Exists(file) ? File.ReadAllText(file) : null;
     }
-    public static bool bui() => HasNotch;
     public static bool IsValid() => HasNotch;
     public static bool IsNetworkAvailable() => Application.internetReachability != NetworkReachability.NotReachable;
     public static void Vibrate(int type) => Vibrations.Add(type);
@@ -106,16 +105,16 @@ public static class FileUtils
     // ---------- notifications ----------
     public static void CancelAllNotifications() => Notifications.Clear();
     public static void ScheduleNotifications(string nextDay, string thirdDay, string fourthDay) => Notifications.AddRange(new[] { nextDay, thirdDay, fourthDay });
-    public static void buy() => NotificationsRegistered = true;
+    public static void RegisterNotifications() => NotificationsRegistered = true;
 
     // ---------- native actions and URLs ----------
-    public static void bqt(int code, string arg) => Actions.Add((code, arg));
+    public static void CallNativeAction(int code, string arg) => Actions.Add((code, arg));
     public static void OpenWindow(int code, string arg) => Actions.Add((code, arg));
     public static void OpenUrl(int code, string arg) => Actions.Add((code, arg));
     public static void GetMoreGames(int code, string arg) => Actions.Add((code, arg));
     public static void OpenUrl(string url, bool inApp) => Urls.Add(url);
     /// <summary>The rate prompt, pointing at the store page.</summary>
-    public static void btz(string title, string message, string url) => Urls.Add(url);
+    public static void ShowRateDialog(string title, string message, string url) => Urls.Add(url);
 
     // ---------- real-name authentication ----------
     public static void AddAuthenticationSuccessListener(Action a) => authenticationSuccess += a;
