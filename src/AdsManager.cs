@@ -258,13 +258,13 @@ public partial class AdsManager : MonoBehaviour
         currentInterstitialMode = type;          //记录当前广告类型
 
         //埋点需要 
-        RenveVanHelper.le();
+        RenveVanHelper.BeforeAdRequest();
 
         //判断网络是否可用 
         if ( Application.internetReachability == NetworkReachability.NotReachable )
         {
             Debug.Log( "网络不畅" );
-            RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NetworkNotReachable );
+            RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NetworkNotReachable );
 
             if ( OnNoVisitor != null )
             {
@@ -299,7 +299,7 @@ public partial class AdsManager : MonoBehaviour
             {
                 Debug.Log( "<color=red>广告未准备好</color>" );
                 //上报数据
-                RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NotReady );
+                RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NotReady );
 
                 if ( OnNoVisitor != null )
                 {
@@ -310,7 +310,7 @@ public partial class AdsManager : MonoBehaviour
         else
         {
             Debug.Log( "<color=red>播放插屏-广告太频繁</color>" );
-            RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.Cooldown );
+            RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.Cooldown );
             if ( OnNoVisitor != null )
             {
                 OnNoVisitor();
@@ -330,7 +330,7 @@ public partial class AdsManager : MonoBehaviour
     private static void OnInterstitialShown()
     {
         //上报广告埋点
-        RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Play, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
+        RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Play, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
 
         if ( onInterstitialShown != null )
         {
@@ -346,7 +346,7 @@ public partial class AdsManager : MonoBehaviour
     private static void OnInterstitialDismissed()
     {
         //上报
-        RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Finish, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
+        RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Finish, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
 
         if ( onInterstitialClosed != null )
         {
@@ -378,7 +378,7 @@ public partial class AdsManager : MonoBehaviour
         onRewardedClosed = OnNoVisitor;
 
         //埋点需要 
-        RenveVanHelper.le();
+        RenveVanHelper.BeforeAdRequest();
 
         //判断网络是否可用 
         if ( Application.internetReachability == NetworkReachability.NotReachable )
@@ -386,7 +386,7 @@ public partial class AdsManager : MonoBehaviour
             //提示
             UIManager.GetInstance().ShowFloatingTips( LocalizationSetting.GetInstance().GetText( "1030" ) );
             //上报广告数据
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.NetworkNotReachable );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.NetworkNotReachable );
         }
         //播放
         else if ( FileUtils.IsRewardedVideoReady( false, "" ) )
@@ -401,7 +401,7 @@ public partial class AdsManager : MonoBehaviour
             //提示
             UIManager.GetInstance().ShowFloatingTips( LocalizationSetting.GetInstance().GetText( "1032" ) );
             //上报广告数据
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.NotReady );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.NotReady );
 
         }
         return false;
@@ -415,10 +415,10 @@ public partial class AdsManager : MonoBehaviour
         Debug.Log( string.Format( "<color=red>{0}</color>", "开始播放激励视频" ) );
 
         //上报广告埋点--播放广告
-        RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Play, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
+        RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Play, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
 
         //facebook 埋点
-        FacebookEventHelper.LogRewardedVideoStart( currentRewardedPlacement.ToString(), RenveVanHelper.lf( AdsManager.AdType.rewardedVideo.ToString() ) );
+        FacebookEventHelper.LogRewardedVideoStart( currentRewardedPlacement.ToString(), RenveVanHelper.GetAdLevel( AdsManager.AdType.rewardedVideo.ToString() ) );
 
         if ( onRewardedStarted != null )
         {
@@ -440,17 +440,17 @@ public partial class AdsManager : MonoBehaviour
         if ( playResult )
         {
             //观看视频完成--上报--完成
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Finish, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Finish, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
             //埋点--SDK--完成
-            FacebookEventHelper.LogRewardedVideoRewardReceived( currentRewardedPlacement.ToString(), RenveVanHelper.lf( AdsManager.AdType.rewardedVideo.ToString() ) );
+            FacebookEventHelper.LogRewardedVideoRewardReceived( currentRewardedPlacement.ToString(), RenveVanHelper.GetAdLevel( AdsManager.AdType.rewardedVideo.ToString() ) );
         }
         else
         {
             //观看视频完成--上报--失败
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.UserCancel );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.UserCancel );
         }
         //包括未完成
-        FacebookEventHelper.LogRewardedVideoEnd( currentRewardedPlacement.ToString(), RenveVanHelper.lf( AdsManager.AdType.rewardedVideo.ToString() ) );
+        FacebookEventHelper.LogRewardedVideoEnd( currentRewardedPlacement.ToString(), RenveVanHelper.GetAdLevel( AdsManager.AdType.rewardedVideo.ToString() ) );
 
         if ( onRewardedClosed != null )
         {
@@ -479,7 +479,7 @@ public partial class AdsManager : MonoBehaviour
         //判断网络是否可用 
         if ( Application.internetReachability == NetworkReachability.NotReachable )
         {
-            RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NetworkNotReachable );
+            RenveVanHelper.ReportAd( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NetworkNotReachable );
             return;
         }
 
@@ -517,7 +517,7 @@ public partial class AdsManager : MonoBehaviour
                 currentNativePlacement = type;
 
                 //上报--开启
-                RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Play, (int)currentNativePlacement, RenveVanHelper.AdStatusReason.None );
+                RenveVanHelper.ReportAd( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Play, (int)currentNativePlacement, RenveVanHelper.AdStatusReason.None );
 
                 // Feed-list mode, so rotation is passed as 0 and the color string is forwarded.
                 CrossPromoView._instance.ShowPromoView( x, y, width, height, 0, true, color );
@@ -525,7 +525,7 @@ public partial class AdsManager : MonoBehaviour
                 return;
             }
             //上报--未开启
-            RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
+            RenveVanHelper.ReportAd( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
             Debug.Log( "Native is not ready" );
         }
     }
@@ -566,7 +566,7 @@ public partial class AdsManager : MonoBehaviour
         //判断网络是否可用 
         if ( Application.internetReachability == NetworkReachability.NotReachable )
         {
-            RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NetworkNotReachable );
+            RenveVanHelper.ReportAd( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NetworkNotReachable );
             return;
         }
 
@@ -590,14 +590,14 @@ public partial class AdsManager : MonoBehaviour
 
                 currentCrossPromoType = type;
                 //上报--显示
-                RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Play, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.None );
+                RenveVanHelper.ReportAd( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Play, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.None );
 
                 CrossPromoView._instance.ShowPromoView( posi.x, posi.y, width, height, -UIManager.GetInstance().m_CrossPromoView.localEulerAngles.z, false );
                 b_CrossIsOpening = true;
                 return;
             }
             //上报不可播控
-            RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
+            RenveVanHelper.ReportAd( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
 
             Debug.Log( "Cross is not ready" );
         }
@@ -630,32 +630,32 @@ public partial class AdsManager : MonoBehaviour
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "Banner" ) );
             //上报广告数据
-            RenveVanHelper.lt( AdsManager.AdType.banner.ToString(), (int)AdsManager.AdEventType.Click, 1, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.banner.ToString(), (int)AdsManager.AdEventType.Click, 1, RenveVanHelper.AdStatusReason.None );
         }
         else if ( type == 2 )
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "点击插屏" ) );
             //上报广告数据
-            RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Click, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Click, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
         }
         else if ( type == 3 )
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "点击激励" ) );
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Click, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Click, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
             //埋点--SDK--点击 facebook--埋点
-            FacebookEventHelper.LogRewardedVideoClick( currentRewardedPlacement.ToString(), RenveVanHelper.lf( AdsManager.AdType.rewardedVideo.ToString() ) );
+            FacebookEventHelper.LogRewardedVideoClick( currentRewardedPlacement.ToString(), RenveVanHelper.GetAdLevel( AdsManager.AdType.rewardedVideo.ToString() ) );
 
         }
         else if ( type == 4 )
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "点击交叉推广" ) );
-            RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Click, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Click, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.None );
 
         }
         else if ( type == 6 )
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "点击信息流广告" ) );
-            RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Click, (int)currentNativePlacement, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Click, (int)currentNativePlacement, RenveVanHelper.AdStatusReason.None );
         }
 
     }

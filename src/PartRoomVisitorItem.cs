@@ -28,7 +28,7 @@ public class PartRoomVisitorItem : MonoBehaviour
 			}
 			if (!UIRoomVisitor.GetInstance().GetFromOtherScene())
 			{
-				RenveVanHelper.kq("getItem", new object[]
+				RenveVanHelper.LogEvent("getItem", new object[]
 				{
 					this.visitorConfig.Key,
 					8
@@ -64,7 +64,7 @@ public class PartRoomVisitorItem : MonoBehaviour
 		{
 			if (!UIRoomVisitor.GetInstance().GetFromOtherScene())
 			{
-				RenveVanHelper.kq("itemPopup", new object[]
+				RenveVanHelper.LogEvent("itemPopup", new object[]
 				{
 					1,
 					this.visitorConfig.Key,
@@ -100,13 +100,13 @@ public class PartRoomVisitorItem : MonoBehaviour
 		{
 			if (!UIRoomVisitor.GetInstance().GetFromOtherScene())
 			{
-				RenveVanHelper.kq("itemPopup", new object[]
+				RenveVanHelper.LogEvent("itemPopup", new object[]
 				{
 					2,
 					this.visitorConfig.Key,
 					5
 				});
-				RenveVanHelper.kq("getItem", new object[]
+				RenveVanHelper.LogEvent("getItem", new object[]
 				{
 					this.visitorConfig.Key,
 					7
@@ -114,7 +114,7 @@ public class PartRoomVisitorItem : MonoBehaviour
 			}
 			else
 			{
-				RenveVanHelper.kq("getItem", new object[]
+				RenveVanHelper.LogEvent("getItem", new object[]
 				{
 					this.visitorConfig.Key,
 					12

@@ -86,7 +86,7 @@ public class PartSkinItem : MonoBehaviour
                      {
                          GetSkin();
                          //统计皮肤
-                         RenveVanHelper.kq("getItem", m_Config.Key, 2);
+                         RenveVanHelper.LogEvent("getItem", m_Config.Key, 2);
                      }
                  }
                 );
@@ -97,7 +97,7 @@ public class PartSkinItem : MonoBehaviour
                 // Coins are deducted by adding the negated price, after the skin has been granted.
                 SaveData.AddCoin(-m_Config.Price, null, true);
                 //统计皮肤
-                RenveVanHelper.kq("getItem", m_Config.Key, 1);
+                RenveVanHelper.LogEvent("getItem", m_Config.Key, 1);
             }
             else
             {

@@ -211,14 +211,14 @@ public class RoomSceneManager : PBase {
             if (UIManager.GetInstance() != null) {
                 UIManager.GetInstance().CloseAllWindows();
             }
-            RenveVanHelper.kq("roomGuide", new object[] { 1 });
+            RenveVanHelper.LogEvent("roomGuide", new object[] { 1 });
             return true;
         }
         return false;
     }
 
     public void CompleteRoomGuide() {
-        RenveVanHelper.kq("roomGuide", new object[] { 2 });
+        RenveVanHelper.LogEvent("roomGuide", new object[] { 2 });
         UIRoom.RoomGuideMT = true;
         UIManager.ShowRoomWindow();
     }

@@ -55,11 +55,11 @@ public class UIGDPR : UIWindowBase
         {
             if (!_bAllowAds && _bAllowAnalytics)
             {
-                RenveVanHelper.kq("gdpr", 1);
+                RenveVanHelper.LogEvent("gdpr", 1);
             }
             else if (_bAllowAds && _bAllowAnalytics)
             {
-                RenveVanHelper.kq("gdpr", 2);
+                RenveVanHelper.LogEvent("gdpr", 2);
             }
         }
     }
@@ -205,7 +205,7 @@ public class UIGDPR : UIWindowBase
         // opened.
         if (hasFocus == false)
         {
-            RenveVanHelper.kq("gdpr", 3);
+            RenveVanHelper.LogEvent("gdpr", 3);
         }
         
     }

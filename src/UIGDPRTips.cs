@@ -17,8 +17,8 @@ public class UIGDPRTips : UIWindowBase
         {
             // Outside HouseScene a level may be running, so it is ended as a failure before
             // windows are closed.
-            RenveVanHelper.li(RenveVanHelper.FailReason.Fail);
-            RenveVanHelper.lk();
+            RenveVanHelper.GameOverShow(RenveVanHelper.FailReason.Fail);
+            RenveVanHelper.GameOverClose();
             UIManager.GetInstance().CloseAllWindows();
             UIManager.GetInstance().ShowGdprPage(2, delegate { UIManager.GetInstance().ShowPreloading(null); });
         }

@@ -177,7 +177,7 @@ public class UIGameOver : UIWindowBase
     {
         base.Close();
         UIManager.InitAds();
-        RenveVanHelper.lk();
+        RenveVanHelper.GameOverClose();
     }
 
     private void SetTimeScalePaused(bool paused)

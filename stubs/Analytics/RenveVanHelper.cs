@@ -1,6 +1,6 @@
 // Stand-in for the game's analytics facade (RenveVanHelper), under the names the game calls:
 // every event is recorded in Events (cleared when the engine resets); GameOverShowed() turns true
-// once Launch() ran; lf() answers the current level, read from PlayerPrefs "LevelIndex".
+// once Launch() ran; GetAdLevel() answers the current level, read from PlayerPrefs "LevelIndex".
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,7 +31,6 @@ public static class RenveVanHelper
     public static bool GameOverShowed() => launched;
 
     // ---------- events ----------
-    public static void kq(string name, params object[] args) => Record(name, args);
     public static void Log(string name, params object[] args) => Record(name, args);
     public static void LogEvent(string name, params object[] args) => Record(name, args);
     public static void LogAppsFlyer(string name, params object[] args) => Record(name, args);
@@ -41,15 +40,14 @@ public static class RenveVanHelper
     // ---------- level flow ----------
     public static void GameLevelStart(StartType type) => Record("level_start", type);
     public static void GameOverShow(FailReason? reason = null) => Record("game_over", reason);
-    public static void li(FailReason reason) => GameOverShow(reason);
     /// <summary>The result screen closed.</summary>
-    public static void lk() => Record("game_over_close");
+    public static void GameOverClose() => Record("game_over_close");
 
     // ---------- ads ----------
     /// <summary>Before an ad is requested.</summary>
-    public static void le() { }
-    public static void lt(string adType, int code, int placement, AdStatusReason reason) => Record("ad", adType, code, placement, reason);
-    public static int lf(string adType) => PlayerPrefs.GetInt("LevelIndex", 0);
+    public static void BeforeAdRequest() { }
+    public static void ReportAd(string adType, int code, int placement, AdStatusReason reason) => Record("ad", adType, code, placement, reason);
+    public static int GetAdLevel(string adType) => PlayerPrefs.GetInt("LevelIndex", 0);
 
     // ---------- purchases ----------
     public static void ReportIAPDotEventCustom(string name, int step, object reason, int source) => Record(name, step, reason, source);
