@@ -19,7 +19,7 @@ class RevenueTracker
         Adjust.addSessionCallbackParameter( "oasis_uid", FileUtils.GetUserId() );
 
         ServerEnvironment environment = ServerEnvironment.Production;
-        ey logLevel = ey.Suppress;
+        AdjustLogLevel logLevel = AdjustLogLevel.Suppress;
 
         ApiEnvironment configPurchase = ApiEnvironment.Production;
 
@@ -30,14 +30,14 @@ class RevenueTracker
         // either way.
         if ( appToken.Length > 0 )
         {
-            es config = new es( appToken, environment, true );
+            AdjustConfig config = new AdjustConfig( appToken, environment, true );
             config.setLogLevel( logLevel );      //设置日志类型
             config.setSendInBackground( true );  //后台发送
 
 
             //初始化adjust配置
             new GameObject( "Adjust" ).AddComponent<Adjust>();     //初始化
-            Adjust.dbw( config );
+            Adjust.start( config );
 
             fk pconfig = new fk( appToken, configPurchase );
             pconfig.dhn( adjustPurchaseLogLevel );
@@ -63,12 +63,12 @@ class RevenueTracker
 
         // Every purchase uses this one event token. Revenue and currency are passed as given,
         // without conversion.
-        ev adjustEvent = new ev( l_ADJUST_BUY_TOKEN );
+        AdjustEvent adjustEvent = new AdjustEvent( l_ADJUST_BUY_TOKEN );
 
         adjustEvent.setRevenue( revenue, currency );//设置值和类型
         if ( transaction_id != null && transaction_id.Length > 0 )
         {
-            adjustEvent.dcv( transaction_id );  //设置交易ID
+            adjustEvent.setTransactionId( transaction_id );  //设置交易ID
         }
         Adjust.trackEvent( adjustEvent );          //记录事件
     }

@@ -1,6 +1,6 @@
-// Stand-in for the Adjust SDK (com.adjust.sdk, com.adjust.sdk.purchase) under the obfuscated names
-// the game calls: es = config, ey = log level, ev = event (dcv = transaction id), Adjust.dbw = start;
-// fk = purchase config (dhn = log level), AdjustPurchase.dhf = init. What was started and tracked is
+// Stand-in for the Adjust SDK (com.adjust.sdk, com.adjust.sdk.purchase): AdjustConfig, AdjustLogLevel,
+// AdjustEvent and Adjust under the SDK's names; the purchase SDK under the obfuscated names the game
+// calls: fk = purchase config (dhn = log level), AdjustPurchase.dhf = init. What was started and tracked is
 // recorded for tests; an event reaches Adjust.Tracked only once Adjust is started and enabled.
 // The environment and purchase log-level enums are the game's own, so they are taken as System.Enum.
 using System;
@@ -10,40 +10,40 @@ using UnityEngine;
 
 namespace com.adjust.sdk
 {
-    public enum ey { Info = 3, Suppress = 7 }
+    public enum AdjustLogLevel { Info = 3, Suppress = 7 }
 
-    public class es
+    public class AdjustConfig
     {
         public readonly string appToken;
         public readonly Enum environment;
         public readonly bool allowSuppressLogLevel;
-        public ey logLevel = ey.Info;
+        public AdjustLogLevel logLevel = AdjustLogLevel.Info;
         public bool sendInBackground;
-        public es(string appToken, Enum environment, bool allowSuppressLogLevel)
+        public AdjustConfig(string appToken, Enum environment, bool allowSuppressLogLevel)
         {
             this.appToken = appToken;
             this.environment = environment;
             this.allowSuppressLogLevel = allowSuppressLogLevel;
         }
-        public void setLogLevel(ey logLevel) => this.logLevel = logLevel;
+        public void setLogLevel(AdjustLogLevel logLevel) => this.logLevel = logLevel;
         public void setSendInBackground(bool sendInBackground) => this.sendInBackground = sendInBackground;
     }
 
-    public class ev
+    public class AdjustEvent
     {
         public readonly string eventToken;
         public double? revenue;
         public string currency, transactionId;
-        public ev(string eventToken) { this.eventToken = eventToken; }
+        public AdjustEvent(string eventToken) { this.eventToken = eventToken; }
         public void setRevenue(double amount, string currency) { revenue = amount; this.currency = currency; }
-        public void dcv(string transactionId) => this.transactionId = transactionId;
+        public void setTransactionId(string transactionId) => this.transactionId = transactionId;
     }
 
     public class Adjust : MonoBehaviour
     {
-        public static es Started { get; private set; }
+        public static AdjustConfig Started { get; private set; }
         public static bool Enabled { get; private set; } = true;
-        public static readonly List<ev> Tracked = new List<ev>();
+        public static readonly List<AdjustEvent> Tracked = new List<AdjustEvent>();
         public static readonly Dictionary<string, string> SessionCallbackParameters = new Dictionary<string, string>();
 
         static Adjust()
@@ -51,10 +51,10 @@ namespace com.adjust.sdk
             Engine.Resetting += () => { Started = null; Enabled = true; Tracked.Clear(); SessionCallbackParameters.Clear(); };
         }
 
-        public static void dbw(es config) => Started = config;
+        public static void start(AdjustConfig config) => Started = config;
         public static void setEnabled(bool enabled) => Enabled = enabled;
         public static void addSessionCallbackParameter(string key, string value) => SessionCallbackParameters[key] = value;
-        public static void trackEvent(ev adjustEvent)
+        public static void trackEvent(AdjustEvent adjustEvent)
         {
             if (Started != null && Enabled) Tracked.Add(adjustEvent);
         }
