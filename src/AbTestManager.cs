@@ -44,7 +44,7 @@ public class AbTestManager
     /// <returns></returns>
     public static bool IsEligibleForTest()
     {
-        if ( EventTracker.hl() )
+        if ( EventTracker.IsOldUser() )
         {
             return false;
         }

@@ -142,7 +142,7 @@ public partial class AdsManager : MonoBehaviour
         FileUtils.SetAdClickedListener( OnAdClicked );
 
         // 初始化
-        if ( !EventTracker.gt() )
+        if ( !EventTracker.HasNoAds() )
         {
             FileUtils.StartAds();
         }
@@ -197,7 +197,7 @@ public partial class AdsManager : MonoBehaviour
     /// </summary>                      
     public static void ShowBanner()
     {
-        EventTracker.gu( EventTracker.BannerPosition.Bottom );
+        EventTracker.ShowBanner( EventTracker.BannerPosition.Bottom );
 
     }
 
@@ -231,7 +231,7 @@ public partial class AdsManager : MonoBehaviour
     {
         // This exit and the level gate below call neither callback and send no report, unlike the
         // later failure paths.
-        if ( EventTracker.gt() )
+        if ( EventTracker.HasNoAds() )
         {
             return;
         }
@@ -292,7 +292,7 @@ public partial class AdsManager : MonoBehaviour
                 MarkInterstitialShown();
                 // The time stamp just above already blocks another request within the interval,
                 // before the shown callback arrives.
-                EventTracker.gy();
+                EventTracker.ShowInterstitial();
                 Debug.Log( "<color=red>播放插屏</color>" );
             }
             else
@@ -472,7 +472,7 @@ public partial class AdsManager : MonoBehaviour
     /// <param name="color">广告icon颜色</param>
     public static void ShowNativeAd( NativePlacement type, RectTransform rectTransform, Transform top, Transform bottom, Transform adLogoRect, string color = "FFFFFF" )
     {
-        if ( EventTracker.gt() )
+        if ( EventTracker.HasNoAds() )
         {
             return;
         }
@@ -559,7 +559,7 @@ public partial class AdsManager : MonoBehaviour
     //展示交叉推广信息流
     public static void ShowCrossPromo( AdCloseReason type )
     {
-        if ( EventTracker.gt() )
+        if ( EventTracker.HasNoAds() )
         {
             return;
         }

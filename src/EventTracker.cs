@@ -11,7 +11,7 @@ public static class EventTracker
         Bottom
     }
 
-    public static void ha(string key) => PlayCue(key);
+    public static void PlayOneShot(string key) => PlayCue(key);
     public static void Play(string key) => PlayCue(key);
     public static void Post(string key) => PlayCue(key);
     public static void PlayUIVioce(string key) => PlayCue(key);
@@ -26,7 +26,7 @@ public static class EventTracker
     /// <summary>
     /// Plays the cue as the background music.
     /// </summary>
-    public static void gz(string key)
+    public static void PlayBackground(string key)
     {
         MediaCue cue = MediaCue.FindExact(key);
         if (cue != null)
@@ -38,16 +38,16 @@ public static class EventTracker
     /// <summary>
     /// Ads are off once no-ads is bought.
     /// </summary>
-    public static bool gt() => SaveData.HasNoAds();
+    public static bool HasNoAds() => SaveData.HasNoAds();
 
-    public static void gu(BannerPosition position) => FileUtils.ShowBanner((int)position);
+    public static void ShowBanner(BannerPosition position) => FileUtils.ShowBanner((int)position);
 
-    public static void gy() => FileUtils.ShowInterstitial();
+    public static void ShowInterstitial() => FileUtils.ShowInterstitial();
 
     /// <summary>
     /// An old user, kept out of A/B tests.
     /// </summary>
-    public static bool hl() => SaveData.GetCurrentAbMode() == SaveData.AbTestMode.Mode_OldUser;
+    public static bool IsOldUser() => SaveData.GetCurrentAbMode() == SaveData.AbTestMode.Mode_OldUser;
 
     public static bool IsChineseRegion() => Application.systemLanguage == SystemLanguage.Chinese
         || Application.systemLanguage == SystemLanguage.ChineseSimplified

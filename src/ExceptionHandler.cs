@@ -59,7 +59,7 @@ public class ExceptionHandler : MonoBehaviour
 
             // The signature covers this exact JSON text plus the package name, so the body must be
             // this same string in UTF-8. The result is lowercased.
-            string sign = RequestSigner.cxm( str1 + "com.eldara.girlgenius2.int", System.Text.Encoding.UTF8 ).ToLower();
+            string sign = RequestSigner.Sign( str1 + "com.eldara.girlgenius2.int", System.Text.Encoding.UTF8 ).ToLower();
 
             byte[] data = System.Text.Encoding.UTF8.GetBytes( str1 );
             StartCoroutine( UploadLog( data, sign ) );

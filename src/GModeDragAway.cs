@@ -74,7 +74,7 @@ public class GModeDragAway : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
         worldPos = Camera.main.ScreenToWorldPoint(eventData.position);
         // Keeps the grab offset so the object does not jump its pivot onto the pointer.
         deltaDir = transform.position - worldPos;
-        EventTracker.ha("Common:button2");
+        EventTracker.PlayOneShot("Common:button2");
         Haptics.Vibrate(1);
     }
 

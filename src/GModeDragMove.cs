@@ -130,7 +130,7 @@ public class GModeDragMove : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
         b_IsDrag = true;
         worldPos = Camera.main.ScreenToWorldPoint(eventData.position);
         deltaDir = transform.position - worldPos;
-        EventTracker.ha("Common:button2");
+        EventTracker.PlayOneShot("Common:button2");
         Haptics.Vibrate(1);
     }
 

@@ -96,7 +96,7 @@ public class GModeMaskShow : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
 		});
 
         m_CheckObj.SetActive(true);
-        EventTracker.ha("Common:scan2");
+        EventTracker.PlayOneShot("Common:scan2");
 		yield return new WaitForSeconds(1.5f);
         m_CheckObj.SetActive(false);
 

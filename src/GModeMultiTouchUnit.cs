@@ -49,7 +49,7 @@ public class GModeMultiTouchUnit : MonoBehaviour, IPointerDownHandler, IPointerU
         if (isPressed && !IsClose())
         {
             Haptics.Vibrate(1);
-            EventTracker.ha("Common:stonedoor");
+            EventTracker.PlayOneShot("Common:stonedoor");
         }
 
         // lerpTime grows without bound; Lerp clamps it, so with speed 10 a move takes a tenth of a

@@ -80,7 +80,7 @@ public class PartRoomVisitorItem : MonoBehaviour
 		{
 			this.CollectReward();
 		}
-		EventTracker.ha("Common:button");
+		EventTracker.PlayOneShot("Common:button");
 		Haptics.Vibrate(1);
 	}
 

@@ -65,7 +65,7 @@ public class PartSkinItem : MonoBehaviour
     public void ButtonEvent_Click()
     {
 
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
         if (SkinManager.GetInstance().OwnsSkin(m_Config.Key))
         {

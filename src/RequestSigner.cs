@@ -7,5 +7,5 @@ using System.Text;
 /// </summary>
 public static class RequestSigner
 {
-    public static string cxm(string text, Encoding encoding) => Convert.ToHexString(MD5.HashData(encoding.GetBytes(text)));
+    public static string Sign(string text, Encoding encoding) => Convert.ToHexString(MD5.HashData(encoding.GetBytes(text)));
 }

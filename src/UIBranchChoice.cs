@@ -151,7 +151,7 @@ public class UIBranchChoice : MonoBehaviour
             // so each click reports its own option.
             HideDialogChoice();
             mChoiceAction(index);
-            EventTracker.ha("Common:button");
+            EventTracker.PlayOneShot("Common:button");
             Haptics.Vibrate(1);
         });
     }

@@ -170,7 +170,7 @@ public class UIGameOver : UIWindowBase
         // Game time is paused while an interstitial ad is shown and resumed when it closes.
         AdsManager.ShowInterstitial(isWin ? AdsManager.AdsShowMode.GameWin : AdsManager.AdsShowMode.GameFail, OnAdOpened, OnAdClosed);
         PlayReporter.ReportGameMatchEvent();
-        EventTracker.ha(isWin ? "Common:win" : "Common:fail");
+        EventTracker.PlayOneShot(isWin ? "Common:win" : "Common:fail");
     }
 
     public override void Close()
@@ -359,7 +359,7 @@ public class UIGameOver : UIWindowBase
                 Btn_MoreCoin.gameObject.SetActive(false);
             }
         });
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
     }
 
@@ -368,7 +368,7 @@ public class UIGameOver : UIWindowBase
         Close();
         UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.WinReplay;
         UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading, delegate(UIPreloading preloading) { preloading.Open(GameManager.CurrentLevel); });
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
     }
 
@@ -386,7 +386,7 @@ public class UIGameOver : UIWindowBase
             UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading, delegate(UIPreloading preloading) { preloading.Open(null); });
         }
 
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
     }
 
@@ -415,7 +415,7 @@ public class UIGameOver : UIWindowBase
             b_PauseCountDown = true;
         }
 
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
     }
 
@@ -440,7 +440,7 @@ public class UIGameOver : UIWindowBase
             b_PauseCountDown = true;
         }
 
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
     }
 
@@ -449,7 +449,7 @@ public class UIGameOver : UIWindowBase
         Close();
         UIGamePlay.GameLevelStartType = RenveVanHelper.StartType.FailClickReplay;
         UIManager.GetInstance().OpenWindow<UIPreloading>(UiWindowId.Preloading, delegate(UIPreloading preloading) { preloading.Open(GameManager.CurrentLevel); });
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
     }
 
@@ -457,7 +457,7 @@ public class UIGameOver : UIWindowBase
     {
         Close();
         UIManager.GetInstance().ShowPreloading(null);
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
     }
 
@@ -472,20 +472,20 @@ public class UIGameOver : UIWindowBase
             LevelConfig level = LevelSetting.GetLevelSettingInstance().GetLevelAt(GameManager.CurrentLevel.Index + 1);
             UIGameOver.EnterRoomFromWin(RoomSceneManager.CameraState.Normal, level, null);
         }, null);
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
     }
 
     public void ButtonEvent_NoAds()
     {
         ShopManager.BeginPurchase("NoAds", 3, delegate { UIManager.GetInstance().ShowFloatingTips(LocalizationSetting.GetInstance().GetText("1058")); }, null);
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
     }
 
     public void OpenRateApp()
     {
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Application.OpenURL("market://details?id=com.example.puzzlegame");
     }
 
@@ -495,13 +495,13 @@ public class UIGameOver : UIWindowBase
     public void ReturnToMap()
     {
         Haptics.Vibrate(1);
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         UIManager.ShareGame();
     }
 
     public void PlayButtonSound()
     {
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
     }
 
     private void OnAdOpened()

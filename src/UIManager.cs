@@ -113,7 +113,7 @@ public class UIManager : MonoBehaviour
         // here.
         Resources.UnloadUnusedAssets();
         
-        EventTracker.gz("Common:BG");
+        EventTracker.PlayBackground("Common:BG");
         
         var loadScene = SceneManager.GetActiveScene();
         switch (loadScene.name)
@@ -316,7 +316,7 @@ public class UIManager : MonoBehaviour
 
     public void OnPageButtonClick(int page)
     {
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
         ShowGdprPage(page, null);
     }

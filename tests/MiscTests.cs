@@ -310,7 +310,7 @@ public class SoundTests
         Assert.Equal(1, PlayerPrefs.GetInt("isSound2DMuteSoundEffect"));
         Assert.Equal(1, PlayerPrefs.GetInt("isSound2DMuteBackground"));
         WJSound2D.SetMuteSoundEffect(false);
-        EventTracker.ha("Common:win");
+        EventTracker.PlayOneShot("Common:win");
         Assert.Contains("win", AudioSource.PlayLog);
     }
 

@@ -87,7 +87,7 @@ public class ServicesTests
             context.Result.Response.Close();
             var report = JObject.Parse(body);
             Assert.Equal(("POST", "/v2/app_log"), (request.HttpMethod, request.Url.AbsolutePath));
-            Assert.Equal(RequestSigner.cxm(body + report["PackageName"], System.Text.Encoding.UTF8).ToLower(), request.Headers["sign"]);
+            Assert.Equal(RequestSigner.Sign(body + report["PackageName"], System.Text.Encoding.UTF8).ToLower(), request.Headers["sign"]);
             Assert.Equal((logType, "crash"), ((string)report["LogType"], (string)report["EventType"]));
             return report;
         }
