@@ -76,8 +76,7 @@ public class AbTestManager
             if ( !IsEligibleForTest() )       //老用户
             {
                 groupLetter = "a";
-                int temp = 0;
-                GroupIndex = temp.ToString();
+                GroupIndex = "0";
                 return;
             }
 
@@ -86,8 +85,7 @@ public class AbTestManager
             if ( groupRatios.Length == 1 && groupRatios[0] >= 1f )     //概率为1的情况
             {
                 groupLetter = GroupLetter( minLetterCode + (int)groupRatios[0] );
-                int temp = (int)groupRatios[0];
-                GroupIndex = temp.ToString();
+                GroupIndex = ( (int)groupRatios[0] ).ToString();
                 return;
             }
             //概率随机种子
@@ -95,51 +93,47 @@ public class AbTestManager
 
             // With more than one ratio, every user before marking gets the index one past the last
             // bucket. Two ratios give "c" above and "2" here.
-            int temp2 = groupRatios.Length;
-            GroupIndex = temp2.ToString();
+            GroupIndex = groupRatios.Length.ToString();
         }
         else
         {
             if ( !IsEligibleForTest() )       //老用户
             {
                 groupLetter = "a";
-                int temp3 = 0;
-                GroupIndex = temp3.ToString();
+                GroupIndex = "0";
                 return;
             }
 
-            string str_uid = FileUtils.GetUserId();
+            string uid = FileUtils.GetUserId();
 
             // The string needs at least six trailing hex characters. The parsed value is at most
             // 0xFFFFFF, so it fits an int.
-            int num = Convert.ToInt32( str_uid.Substring( str_uid.Length - 6, 6 ), 16 );
+            int uidNumber = Convert.ToInt32( uid.Substring( uid.Length - 6, 6 ), 16 );
             if ( groupRatios.Length == 1 && groupRatios[0] >= 1f )     //概率为1的情况
             {
-                // With {3f}, num % 3 spreads users over "a".."c".
-                num %= (int)groupRatios[0];
-                groupLetter = GroupLetter( minLetterCode + num );
+                // With {3f}, uidNumber % 3 spreads users over "a".."c".
+                uidNumber %= (int)groupRatios[0];
+                groupLetter = GroupLetter( minLetterCode + uidNumber );
 
-                int temp4 = num;
-                GroupIndex = temp4.ToString();
+                GroupIndex = uidNumber.ToString();
                 return;
             }
-            // With {0.5f, 0.5f}, num 37 gives 0.37 <= 0.5, which is "a"/"0". num 73 passes the
+            // With {0.5f, 0.5f}, uidNumber 37 gives 0.37 <= 0.5, which is "a"/"0". 73 passes the
             // first bucket and lands in "b"/"1". If the ratios sum below the drawn value, no group
             // is set.
-            num %= 100;
+            uidNumber %= 100;
 
-            float temp1 = num * 0.01f;
-            float temp2 = 0;
+            float roll = uidNumber * 0.01f;
+            float cumulativeRatio = 0;
             int sequence = 0;
-            foreach ( float info in groupRatios )
+            foreach ( float ratio in groupRatios )
             {
-                temp2 += info;
-                if ( temp1 <= temp2 )   //小于等于这个配置
+                cumulativeRatio += ratio;
+                if ( roll <= cumulativeRatio )   //小于等于这个配置
                 {
                     groupLetter = GroupLetter( minLetterCode + sequence );
 
-                    int temp = sequence;
-                    GroupIndex = temp.ToString();
+                    GroupIndex = sequence.ToString();
                     return;
                 }
                 ++sequence;

@@ -55,13 +55,13 @@ public class ExceptionHandler : MonoBehaviour
         // Only errors and exceptions are uploaded. Warnings, asserts and plain logs are ignored.
         if ( type == LogType.Exception || type == LogType.Error ) {
 
-            string str1 = JsonUtility.ToJson( CrashReport.Create( (int)type, log, stackTrace ) );
+            string json = JsonUtility.ToJson( CrashReport.Create( (int)type, log, stackTrace ) );
 
             // The signature covers this exact JSON text plus the package name, so the body must be
             // this same string in UTF-8. The result is lowercased.
-            string sign = RequestSigner.Sign( str1 + "com.eldara.girlgenius2.int", System.Text.Encoding.UTF8 ).ToLower();
+            string sign = RequestSigner.Sign( json + "com.eldara.girlgenius2.int", System.Text.Encoding.UTF8 ).ToLower();
 
-            byte[] data = System.Text.Encoding.UTF8.GetBytes( str1 );
+            byte[] data = System.Text.Encoding.UTF8.GetBytes( json );
             StartCoroutine( UploadLog( data, sign ) );
 
             if ( IsQuitWhenException ) 
@@ -150,60 +150,60 @@ public class CrashReport
 
 	public string Reserved6 = "";
 
-	public static CrashReport Create( int code, string msg, string msg2 )
+	public static CrashReport Create( int logType, string condition, string stackTrace )
 	{
-		CrashReport request = new CrashReport();
-		request.UserId = FileUtils.GetUserId();
-		request.PackageName = "com.eldara.girlgenius2.int";
-		request.Platform = "Android";
-		request.Channel = FileUtils.GetChannel();
-		request.version = Application.version;
+		CrashReport report = new CrashReport();
+		report.UserId = FileUtils.GetUserId();
+		report.PackageName = "com.eldara.girlgenius2.int";
+		report.Platform = "Android";
+		report.Channel = FileUtils.GetChannel();
+		report.version = Application.version;
 
 		if ( AbTestManager.IsTestEnabled ) 
 		{
-			request.VersionCode = AbTestManager.GroupIndex;
+			report.VersionCode = AbTestManager.GroupIndex;
 		}
 		else 
 		{
 			// Version digits are right-padded with zeros to four: "1.2" gives "1200" and "1.2.3"
 			// gives "1230". Longer results stay as they are.
-			string str2 = Application.version.Replace( ".", "" );
-			for ( int i = 0, length = 4 - str2.Length; i < length; i++ )
+			string versionDigits = Application.version.Replace( ".", "" );
+			for ( int i = 0, length = 4 - versionDigits.Length; i < length; i++ )
 			{
-				str2 += "0";
+				versionDigits += "0";
 			}
 
-            request.VersionCode = str2;
+            report.VersionCode = versionDigits;
 		}
 
-        request.EventType = "crash";
-		request.StackTrace = msg2;
-		request.DeviceModel = SystemInfo.deviceModel;
-		request.OperatingSystem = SystemInfo.operatingSystem;
-		request.LogTime = string.Format( "{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now );
+        report.EventType = "crash";
+		report.StackTrace = stackTrace;
+		report.DeviceModel = SystemInfo.deviceModel;
+		report.OperatingSystem = SystemInfo.operatingSystem;
+		report.LogTime = string.Format( "{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now );
 
 		DateTime nowUTC = DateTime.Now.ToUniversalTime();
 
-		TimeSpan tss = System.TimeZone.CurrentTimeZone.GetUtcOffset( nowUTC );
+		TimeSpan utcOffset = System.TimeZone.CurrentTimeZone.GetUtcOffset( nowUTC );
 		// The offset is left-aligned in 30 characters, so trailing spaces remain. +08:00:00
 		// becomes "GMT+08:00", -05:00:00 becomes "GMT-05:00", and +05:30:00 stays "GMT+05:30:00".
-		var temp = string.Format( OffsetFormat, tss );
-		temp = temp.Replace( ":00:00", ":00" );
-		if ( !temp.Contains( "-" ) )
+		var offsetText = string.Format( OffsetFormat, utcOffset );
+		offsetText = offsetText.Replace( ":00:00", ":00" );
+		if ( !offsetText.Contains( "-" ) )
 		{
-            temp = "GMT+" + temp;
+            offsetText = "GMT+" + offsetText;
 		}
 		else
 		{
-            temp = GmtPrefix + temp;
+            offsetText = GmtPrefix + offsetText;
         }
 		
-        request.TimeZoneOffset = temp;
+        report.TimeZoneOffset = offsetText;
 
         // This is Unity's LogType number: 0 for Error, 4 for Exception.
-        request.LogType = code.ToString();
-		request.Condition = msg;
+        report.LogType = logType.ToString();
+		report.Condition = condition;
 
-		return request;
+		return report;
 	}
 }
