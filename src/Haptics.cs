@@ -14,9 +14,9 @@ public static class Haptics
     public static string FormatMinutesSeconds(int second)
     {
         // For example, 125 gives "02:05". Minutes are not capped, so 3725 gives "62:05".
-        int min = second % 60;
-        int hour = second / 60;
-        return string.Format("{0}:{1}", hour.ToString().PadLeft(2, '0'), min.ToString().PadLeft(2, '0'));
+        int secs = second % 60;
+        int mins = second / 60;
+        return string.Format("{0}:{1}", mins.ToString().PadLeft(2, '0'), secs.ToString().PadLeft(2, '0'));
     }
     /// <summary>
     /// 倒计时、视频，h:m:s
@@ -81,7 +81,7 @@ public static class Haptics
     /// </summary>
     /// <param name="awardConfig"></param>
     /// <returns></returns>
-    static List<KeyValuePair<int, int>> GetAwardWeight(AwardConfig[] awardConfig)
+    static List<KeyValuePair<int, int>> RankAwardsByWeight(AwardConfig[] awardConfig)
     {
         // Starting at 1 keeps Random.Range(0, totalWeight) non-empty even when all weights are
         // zero. The int upper bound is exclusive.
@@ -90,7 +90,7 @@ public static class Haptics
         {
             totalWeight += item.Weight;
         }
-        List<KeyValuePair<int, int>> rdm = new List<KeyValuePair<int, int>>();
+        List<KeyValuePair<int, int>> scores = new List<KeyValuePair<int, int>>();
 
         for (int i = 0; i < awardConfig.Length; i++)
         {
@@ -98,39 +98,38 @@ public static class Haptics
             // the pick. With weights 3 and 1, the total is 5, and the scores are 4*r and 2*r with
             // r in 0..4.
             int value = (awardConfig[i].Weight + 1) * UnityEngine.Random.Range(0, totalWeight);
-            rdm.Add(new KeyValuePair<int, int>(i, value));
+            scores.Add(new KeyValuePair<int, int>(i, value));
         }
-        rdm.Sort((a, b) => { return b.Value - a.Value; });
-        return rdm;
+        scores.Sort((a, b) => { return b.Value - a.Value; });
+        return scores;
     }
     /// <summary>
     /// 根据权重计算多个奖励
     /// </summary>
     /// <param name="awardConfig"></param>
     /// <returns></returns>
-    public static List<AwardConfig> PickWeightedAwards(AwardConfig[] awardConfig, int num)
+    public static List<AwardConfig> PickWeightedAwards(AwardConfig[] awardConfig, int count)
     {
         int totalWeight = 1;//第0个
         foreach (var item in awardConfig)
         {
             totalWeight += item.Weight;
         }
-        List<KeyValuePair<int, int>> rdm = new List<KeyValuePair<int, int>>();
+        List<KeyValuePair<int, int>> scores = new List<KeyValuePair<int, int>>();
 
         for (int i = 0; i < awardConfig.Length; i++)
         {
             int value = (awardConfig[i].Weight + 1) * UnityEngine.Random.Range(0, totalWeight);
-            rdm.Add(new KeyValuePair<int, int>(i, value));
+            scores.Add(new KeyValuePair<int, int>(i, value));
         }
-        rdm.Sort((a, b) => { return b.Value - a.Value; });
-        List<AwardConfig> res = new List<AwardConfig>();
-        // num must not exceed awardConfig.Length, or the indexing throws.
-        for (int i = 0; i < num; i++)
+        scores.Sort((a, b) => { return b.Value - a.Value; });
+        List<AwardConfig> picked = new List<AwardConfig>();
+        // count must not exceed awardConfig.Length, or the indexing throws.
+        for (int i = 0; i < count; i++)
         {
-            var value = awardConfig[(int)rdm[i].Key];
-            res.Add(value);
+            picked.Add(awardConfig[scores[i].Key]);
         }
-        return res;
+        return picked;
     }
     /// <summary>
     /// 根据权重计算单个奖励
@@ -168,7 +167,7 @@ public static class Haptics
     /// <returns></returns>
     public static int PickWeightedIndex(AwardConfig[] awardConfig)
     {
-        return GetAwardWeight(awardConfig)[0].Key;
+        return RankAwardsByWeight(awardConfig)[0].Key;
     }
     /// <summary>
     /// 根据权重计算单个奖励
@@ -177,8 +176,7 @@ public static class Haptics
     /// <returns></returns>
     public static AwardConfig PickWeightedAward(AwardConfig[] awardConfig)
     {
-        var res=GetAwardWeight(awardConfig);
-        return awardConfig[(int)res[0].Key];
+        return awardConfig[RankAwardsByWeight(awardConfig)[0].Key];
     }
     /// <summary>
     /// 根据权重随机排序
@@ -187,9 +185,9 @@ public static class Haptics
     /// <returns></returns>
     public static AwardConfig[] ShuffleWeightedAwards(AwardConfig[] awardConfig)
     {
-        var res = GetAwardWeight(awardConfig);
+        var ranked = RankAwardsByWeight(awardConfig);
         var newAwardArr = new List<AwardConfig>();
-        res.ForEach(a =>
+        ranked.ForEach(a =>
         {
             newAwardArr.Add(awardConfig[a.Key]);
         });
@@ -213,7 +211,7 @@ public static class Haptics
     /// 手机震动
     /// </summary>
     /// <param name="type"></param>
-    public static void Vibrate(int type = 1)
+    public static void Vibrate(int type = VibrateLevel.one)
     {
         if (SaveData.IsVibrateOn())
         {
@@ -244,21 +242,21 @@ public static class Haptics
         return false;
     }
 
-    public static bool IsSwipeGestureValid(Vector2 resVector, Vector2 StarPoint, Vector2 EndPoint)
+    public static bool IsSwipeGestureValid(Vector2 resVector, Vector2 startPoint, Vector2 endPoint)
     {
         // When the start vector points against resVector, both magnitudes above the threshold
         // suffice. Otherwise the start must also be longer than resVector.
-        if (Vector2.Dot(resVector, StarPoint) < 0f)
+        if (Vector2.Dot(resVector, startPoint) < 0f)
         {
-            if (StarPoint.magnitude > GameSetting.RelativeSpeedThreshold() &&
-                EndPoint.magnitude > GameSetting.RelativeSpeedThreshold())
+            if (startPoint.magnitude > GameSetting.RelativeSpeedThreshold() &&
+                endPoint.magnitude > GameSetting.RelativeSpeedThreshold())
                 return true;
         }
         else
         {
-            if (StarPoint.magnitude > GameSetting.RelativeSpeedThreshold() &&
-                EndPoint.magnitude > GameSetting.RelativeSpeedThreshold() &&
-                StarPoint.magnitude > resVector.magnitude)
+            if (startPoint.magnitude > GameSetting.RelativeSpeedThreshold() &&
+                endPoint.magnitude > GameSetting.RelativeSpeedThreshold() &&
+                startPoint.magnitude > resVector.magnitude)
                 return true;
         }
         return false;
