@@ -45,8 +45,7 @@ public class AntiAddictSystem : MonoBehaviour
     public static bool IsOpenAuthentication()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.torvilor.modu.ModuHelper");
-        bool result = jc.CallStatic<bool>("isAllowIdAuth");
-        return result;
+        return jc.CallStatic<bool>("isAllowIdAuth");
     }
     //跳转实名认证 会自动判断SDK本地是否认证成功过一次，如果认证过 会显示已认证
     public static void OpenAuthentication()
@@ -59,8 +58,7 @@ public class AntiAddictSystem : MonoBehaviour
     public static bool IsOpenWriteOff()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.torvilor.modu.ModuHelper");
-        bool result = jc.CallStatic<bool>("isAllowWriteOff");
-        return result;
+        return jc.CallStatic<bool>("isAllowWriteOff");
     }
 
     public static void DoAuthentication(string name, string idnum, System.Action success = null, System.Action failed = null)

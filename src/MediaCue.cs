@@ -26,7 +26,7 @@ public class MediaCue
 
 		// At least one key is required: an empty argument list throws IndexOutOfRangeException
 		// here, and a null argument throws NullReferenceException when ToString() is called on it.
-		System.Text.StringBuilder bd = new System.Text.StringBuilder(keys[0].ToString());
+		System.Text.StringBuilder keyBuilder = new System.Text.StringBuilder(keys[0].ToString());
 
 		// With a single argument its text is used unchanged, so a caller may pass the whole
 		// "group:name" key at once.
@@ -34,17 +34,17 @@ public class MediaCue
 		{
 			for (int i = 1; i < keys.Length; i++)
 			{
-				bd.Append(":").Append(keys[i].ToString());
+				keyBuilder.Append(":").Append(keys[i].ToString());
 			}
 		}
 
-		MediaCue data;
+		MediaCue cue;
 
 		// The dictionary uses the default string comparer, which is ordinal and case-sensitive, so
 		// "Common:bg" does not find "Common:BG".
-		if (Cues.TryGetValue(bd.ToString(), out data))
+		if (Cues.TryGetValue(keyBuilder.ToString(), out cue))
 		{
-			return data;
+			return cue;
 		}
 
 		return null;
@@ -59,11 +59,11 @@ public class MediaCue
 		LoadCues();
 
 		// Each argument gets a trailing ":", so ("Common", "scan") becomes "Common:scan:".
-		string str = "";      //if no keys are given, return all datas
+		string prefix = "";      //if no keys are given, return all datas
 
 		foreach (var key in keys)
 		{
-			str += key.ToString() + ":";
+			prefix += key.ToString() + ":";
 		}
 
 		List<MediaCue> list = new List<MediaCue>();
@@ -77,7 +77,7 @@ public class MediaCue
 			// "Common:scan:") but not "Common:scan2" (tested as "Common:scan2:"). A partial
 			// segment such as "Com" becomes "Com:" and matches nothing. Every entry below uses the
 			// "Common" group, so ("Common") returns the whole table.
-			if (string.Concat(item.Key, ":").StartsWith(str))
+			if (string.Concat(item.Key, ":").StartsWith(prefix))
 			{
 				list.Add(item.Value);
 			}

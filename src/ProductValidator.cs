@@ -16,19 +16,19 @@ public class ProductValidator
     public static List<ProductValidator> FindProductsByKeyPrefix( params object[] keys )
     {
         EnsureCatalog();
-        string tempKey = "";
-        foreach ( object temp in keys ) {
-            tempKey += ( temp.ToString() + ":" );
+        string prefix = "";
+        foreach ( object segment in keys ) {
+            prefix += ( segment.ToString() + ":" );
         }
 
-        List<ProductValidator> ls = new List<ProductValidator>();
-        foreach ( KeyValuePair<string, ProductValidator> KVP in EnsureCatalog() ) {
-            if ( ( KVP.Key.ToString() + ":" ).StartsWith( tempKey ) ) {
-                ls.Add( KVP.Value );
+        List<ProductValidator> matches = new List<ProductValidator>();
+        foreach ( KeyValuePair<string, ProductValidator> entry in EnsureCatalog() ) {
+            if ( ( entry.Key.ToString() + ":" ).StartsWith( prefix ) ) {
+                matches.Add( entry.Value );
             }
         }
 
-        return ls;
+        return matches;
     }
 
     public static Dictionary<string, ProductValidator> EnsureCatalog()

@@ -87,11 +87,11 @@ public class RealNameAuthentication : MonoBehaviour
                 return;
             }
             // Saving and parsing both use the current culture's date format.
-            DateTime dateTime = Convert.ToDateTime(savedDate);
+            DateTime savedTime = Convert.ToDateTime(savedDate);
             DateTime now = DateTime.Now.Date;
             // The saved time is compared with today's midnight. Verified today at 15:00 gives a
             // positive value and no reward; from tomorrow's midnight on it is zero or less.
-            double totalSeconds = (dateTime - now).TotalSeconds;
+            double totalSeconds = (savedTime - now).TotalSeconds;
             //认证当天不发奖励，至少过了一整夜
             if (totalSeconds > 0)
             {
@@ -118,11 +118,11 @@ public class RealNameAuthentication : MonoBehaviour
 
     private void PlayBreathAnimation(float offset = 0.2f)
     {
-        Vector3 vector = this.originalScale + Vector3.one * offset;
+        Vector3 targetScale = this.originalScale + Vector3.one * offset;
         // The sign flips each call, so with scale 1 it goes 1.2, 0.8, 1.2 every 0.5 s until the
         // object is destroyed.
         offset*=-1;
-        this.transform.DOScale(vector, 0.5f).SetEase(Ease.Linear).OnComplete(delegate
+        this.transform.DOScale(targetScale, 0.5f).SetEase(Ease.Linear).OnComplete(delegate
         {
             this.PlayBreathAnimation(offset);
         });

@@ -23,14 +23,14 @@ public class RemoteConfig
         }
         localRemoteConfigKVDict = new Dictionary<string, string>();
 
-        string resCont = FileUtils.LoadText(rmtConfigFilePath);
+        string plistText = FileUtils.LoadText(rmtConfigFilePath);
 
-        List<object> plistList = (List<object>)JsonUtils.ReadFromString(System.Text.Encoding.UTF8.GetBytes(resCont));
+        List<object> plistList = (List<object>)JsonUtils.ReadFromString(System.Text.Encoding.UTF8.GetBytes(plistText));
 
-        foreach (Dictionary<string, object> d in plistList)
+        foreach (Dictionary<string, object> entry in plistList)
         {
-            string cdnName = (string)d["ConfigId"];
-            string cdnValue = (string)d["DefaultValue"]; 
+            string cdnName = (string)entry["ConfigId"];
+            string cdnValue = (string)entry["DefaultValue"]; 
 
             localRemoteConfigKVDict.Add(cdnName, cdnValue); 
         }

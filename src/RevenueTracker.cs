@@ -21,7 +21,7 @@ class RevenueTracker
         ServerEnvironment environment = ServerEnvironment.Production;
         AdjustLogLevel logLevel = AdjustLogLevel.Suppress;
 
-        ApiEnvironment configPurchase = ApiEnvironment.Production;
+        ApiEnvironment purchaseEnvironment = ApiEnvironment.Production;
 
 
         LogLevel adjustPurchaseLogLevel = LogLevel.Error;
@@ -39,13 +39,13 @@ class RevenueTracker
             new GameObject( "Adjust" ).AddComponent<Adjust>();     //初始化
             Adjust.start( config );
 
-            fk pconfig = new fk( appToken, configPurchase );
-            pconfig.dhn( adjustPurchaseLogLevel );
+            fk purchaseConfig = new fk( appToken, purchaseEnvironment );
+            purchaseConfig.dhn( adjustPurchaseLogLevel );
 
             new GameObject( "AdjustPurchase" ).AddComponent<AdjustPurchase>();
 
             //初始化净收入配置
-            AdjustPurchase.dhf( pconfig );
+            AdjustPurchase.dhf( purchaseConfig );
         }
     }
 
@@ -56,25 +56,25 @@ class RevenueTracker
     /// </summary>
     /// <param name="revenue">值</param>
     /// <param name="currency">货币</param>
-    /// <param name="transaction_id">交易编号</param>
-    public static void TrackPurchase( double revenue, string currency, string transaction_id = "" )
+    /// <param name="transactionId">交易编号</param>
+    public static void TrackPurchase( double revenue, string currency, string transactionId = "" )
     {
-        Debug.Log( "Adjust Track Purchase Event. Revenue : " + revenue + ", Currency : " + currency + ", Transaction ID : " + transaction_id );
+        Debug.Log( "Adjust Track Purchase Event. Revenue : " + revenue + ", Currency : " + currency + ", Transaction ID : " + transactionId );
 
         // Every purchase uses this one event token. Revenue and currency are passed as given,
         // without conversion.
-        AdjustEvent adjustEvent = new AdjustEvent( l_ADJUST_BUY_TOKEN );
+        AdjustEvent adjustEvent = new AdjustEvent( adjustBuyToken );
 
         adjustEvent.setRevenue( revenue, currency );//设置值和类型
-        if ( transaction_id != null && transaction_id.Length > 0 )
+        if ( transactionId != null && transactionId.Length > 0 )
         {
-            adjustEvent.setTransactionId( transaction_id );  //设置交易ID
+            adjustEvent.setTransactionId( transactionId );  //设置交易ID
         }
         Adjust.trackEvent( adjustEvent );          //记录事件
     }
 
     //buy 事件ID
-    static string l_ADJUST_BUY_TOKEN = "YOUR_ADJUST_EVENT_TOKEN";
+    static string adjustBuyToken = "YOUR_ADJUST_EVENT_TOKEN";
 
 
     public static void TrackSimpleEvent( string adData )

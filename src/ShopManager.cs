@@ -75,15 +75,15 @@ public class ShopManager : MonoBehaviour
             }
         }
 
-        string use1 = RoomDataManager.GetInstance().TryAssignVisitor("Visitor11");
-        if (!string.IsNullOrEmpty(use1) && RoomSceneManager.GetInstance() != null)
+        string visitor11Area = RoomDataManager.GetInstance().TryAssignVisitor("Visitor11");
+        if (!string.IsNullOrEmpty(visitor11Area) && RoomSceneManager.GetInstance() != null)
         {
-            RoomSceneManager.GetInstance().UpdateAreaAndFocus("Visitor11", use1, false);
+            RoomSceneManager.GetInstance().UpdateAreaAndFocus("Visitor11", visitor11Area, false);
         }
-        string use2 = RoomDataManager.GetInstance().TryAssignVisitor("Visitor13");
-        if (!string.IsNullOrEmpty(use2) && RoomSceneManager.GetInstance() != null)
+        string visitor13Area = RoomDataManager.GetInstance().TryAssignVisitor("Visitor13");
+        if (!string.IsNullOrEmpty(visitor13Area) && RoomSceneManager.GetInstance() != null)
         {
-            RoomSceneManager.GetInstance().UpdateAreaAndFocus("Visitor13", use2, false);
+            RoomSceneManager.GetInstance().UpdateAreaAndFocus("Visitor13", visitor13Area, false);
         }
 
         if (UIManager.GetInstance() != null)
