@@ -227,7 +227,7 @@ public partial class AdsManager : MonoBehaviour
     /// <summary>
     ///   显示插屏广告
     /// </summary>                 
-    public static void ShowInterstitial( AdsShowMode type, Action OnVisitorSuccess = null, Action OnNoVisitor = null )
+    public static void ShowInterstitial( AdsShowMode type, Action onShown = null, Action onClosed = null )
     {
         // This exit and the level gate below call neither callback and send no report, unlike the
         // later failure paths.
@@ -243,12 +243,12 @@ public partial class AdsManager : MonoBehaviour
         //如果插屏或激励视频播放
         if ( IsPlayingInterstitial || IsPlayingFreeRewardVideo )
         {
-            // An interstitial or rewarded video is already running, so the caller gets OnNoVisitor
+            // An interstitial or rewarded video is already running, so the caller gets onClosed
             // at once.
             Debug.Log( "<color=red>播放插屏-插屏或视频正在播放</color>" );
-            if ( OnNoVisitor != null )
+            if ( onClosed != null )
             {
-                OnNoVisitor();
+                onClosed();
             }
             return;
         }
@@ -266,9 +266,9 @@ public partial class AdsManager : MonoBehaviour
             Debug.Log( "网络不畅" );
             RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NetworkNotReachable );
 
-            if ( OnNoVisitor != null )
+            if ( onClosed != null )
             {
-                OnNoVisitor();
+                onClosed();
             }
 
             return;
@@ -283,10 +283,10 @@ public partial class AdsManager : MonoBehaviour
             if ( FileUtils.IsInterstitialReady() )
             {
 
-                // OnVisitorSuccess runs when the ad appears and OnNoVisitor runs when it closes.
+                // onShown runs when the ad appears and onClosed runs when it closes.
                 // Each runs at most once.
-                onInterstitialShown = OnVisitorSuccess;
-                onInterstitialClosed = OnNoVisitor;//无视插屏弹出情况下的广告回调
+                onInterstitialShown = onShown;
+                onInterstitialClosed = onClosed;//无视插屏弹出情况下的广告回调
 
                 //这里做广告埋点   可以判断是否有广告 这个广告明确能弹出
                 MarkInterstitialShown();
@@ -301,9 +301,9 @@ public partial class AdsManager : MonoBehaviour
                 //上报数据
                 RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NotReady );
 
-                if ( OnNoVisitor != null )
+                if ( onClosed != null )
                 {
-                    OnNoVisitor();
+                    onClosed();
                 }
             }
         }
@@ -311,9 +311,9 @@ public partial class AdsManager : MonoBehaviour
         {
             Debug.Log( "<color=red>播放插屏-广告太频繁</color>" );
             RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.Cooldown );
-            if ( OnNoVisitor != null )
+            if ( onClosed != null )
             {
-                OnNoVisitor();
+                onClosed();
             }
         }
     }
@@ -356,7 +356,7 @@ public partial class AdsManager : MonoBehaviour
         // The clock is reset on show and again on dismissal, so the cooldown counts from when the
         // ad closed.
         MarkInterstitialShown();
-        // Cleared after OnNoVisitor runs. A request made inside that callback still meets this
+        // Cleared after onClosed runs. A request made inside that callback still meets this
         // flag and the fresh time stamp.
         IsPlayingInterstitial = false;
 
@@ -366,16 +366,16 @@ public partial class AdsManager : MonoBehaviour
     ///  播放激励视频广告（免费广告）
     /// </summary>
     /// <param name="type">激励视频播放位置--上报埋点</param>
-    /// <param name="OnVisitorSuccess">观看视频完整回调</param>
-    /// <param name="OnNoVisitor">未观看视频回调</param> 
+    /// <param name="onStarted">观看视频完整回调</param>
+    /// <param name="onClosed">未观看视频回调</param> 
     /// <returns></returns>
-    public static bool ShowRewardedVideo( AdPlacement type, Action OnVisitorSuccess = null, Action<bool> OnNoVisitor = null )
+    public static bool ShowRewardedVideo( AdPlacement type, Action onStarted = null, Action<bool> onClosed = null )
     {
         // Callbacks are stored before the checks. On either failure path neither runs, so callers
         // must act on the false return.
         currentRewardedPlacement = type;
-        onRewardedStarted = OnVisitorSuccess;
-        onRewardedClosed = OnNoVisitor;
+        onRewardedStarted = onStarted;
+        onRewardedClosed = onClosed;
 
         //埋点需要 
         RenveVanHelper.BeforeAdRequest();
@@ -391,7 +391,7 @@ public partial class AdsManager : MonoBehaviour
         //播放
         else if ( FileUtils.IsRewardedVideoReady( false, "" ) )
         {
-            // True means playback was requested. OnVisitorSuccess runs later, from
+            // True means playback was requested. onStarted runs later, from
             // OnRewardedVideoStarted, when playback begins and not on completion.
             FileUtils.ShowRewardedVideo( type.ToString(), true );
             return true;
@@ -436,7 +436,7 @@ public partial class AdsManager : MonoBehaviour
         //观看是否完整结束 取得广告结果
         bool playResult = FileUtils.IsRewardedVideoCompleted( adPlacement );
 
-        // playResult picks Finish or UserCancel and is passed on to OnNoVisitor.
+        // playResult picks Finish or UserCancel and is passed on to onClosed.
         if ( playResult )
         {
             //观看视频完成--上报--完成
@@ -505,15 +505,15 @@ public partial class AdsManager : MonoBehaviour
                 //宽高计算
                 Camera camera = GameObject.Find( "UICamera" ).GetComponent<Camera>();
 
-                Vector2 pos = camera.WorldToScreenPoint( top.position ); //屏幕坐标
-                Vector2 pos2 = camera.WorldToScreenPoint( bottom.position ); //屏幕坐标
+                Vector2 topPos = camera.WorldToScreenPoint( top.position ); //屏幕坐标
+                Vector2 bottomPos = camera.WorldToScreenPoint( bottom.position ); //屏幕坐标
 
-                Vector2 leftpos = camera.WorldToScreenPoint( adLogoRect.position );
+                Vector2 logoPos = camera.WorldToScreenPoint( adLogoRect.position );
 
                 // Width is the screen-pixel span from top to bottom. Height is the absolute
                 // vertical span from top to the logo marker.
-                float width = pos2.x - pos.x;
-                float height = System.Math.Abs( leftpos.y - pos.y );
+                float width = bottomPos.x - topPos.x;
+                float height = System.Math.Abs( logoPos.y - topPos.y );
                 currentNativePlacement = type;
 
                 //上报--开启
@@ -585,14 +585,14 @@ public partial class AdsManager : MonoBehaviour
 
                 // The viewport position runs 0..1 from the bottom-left. The rotation passed below
                 // is the view's z angle negated.
-                Vector3 posi = UIManager.GetInstance().m_Camera.WorldToViewportPoint( UIManager.GetInstance().m_CrossPromoView.position );
+                Vector3 viewportPos = UIManager.GetInstance().m_Camera.WorldToViewportPoint( UIManager.GetInstance().m_CrossPromoView.position );
 
 
                 currentCrossPromoType = type;
                 //上报--显示
                 RenveVanHelper.ReportAd( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Play, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.None );
 
-                CrossPromoView._instance.ShowPromoView( posi.x, posi.y, width, height, -UIManager.GetInstance().m_CrossPromoView.localEulerAngles.z, false );
+                CrossPromoView._instance.ShowPromoView( viewportPos.x, viewportPos.y, width, height, -UIManager.GetInstance().m_CrossPromoView.localEulerAngles.z, false );
                 b_CrossIsOpening = true;
                 return;
             }
