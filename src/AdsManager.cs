@@ -62,7 +62,7 @@ public partial class AdsManager : MonoBehaviour
     {
         /// <summary>
         /// Numbers are reported as placement ids. Names go to the Facebook events and to
-        /// FileUtils.bvw.
+        /// FileUtils.ShowRewardedVideo.
         /// </summary>
         GamePlaySkip = 1,               //游戏界面，跳过
         GameOverSkip = 2,               //游戏界面，跳过
@@ -133,18 +133,18 @@ public partial class AdsManager : MonoBehaviour
         isInitialized = true;
 
         // 绑定事件
-        FileUtils.bsw( OnInterstitialShown );
-        FileUtils.bsy( OnInterstitialDismissed );
-        FileUtils.bvq( OnRewardedVideoStarted );
-        FileUtils.bvo( OnRewardedVideoClosed );
-        FileUtils.btc( OnCrossShown );
-        FileUtils.bte( OnCrossDismissed );
-        FileUtils.btg( OnAdClicked );
+        FileUtils.SetInterstitialShownListener( OnInterstitialShown );
+        FileUtils.SetInterstitialDismissedListener( OnInterstitialDismissed );
+        FileUtils.SetRewardedVideoStartedListener( OnRewardedVideoStarted );
+        FileUtils.SetRewardedVideoClosedListener( OnRewardedVideoClosed );
+        FileUtils.SetCrossShownListener( OnCrossShown );
+        FileUtils.SetCrossDismissedListener( OnCrossDismissed );
+        FileUtils.SetAdClickedListener( OnAdClicked );
 
         // 初始化
-        if ( !EventTracker.gt() )
+        if ( !EventTracker.HasNoAds() )
         {
-            FileUtils.bsj();
+            FileUtils.StartAds();
         }
     }
 
@@ -153,7 +153,7 @@ public partial class AdsManager : MonoBehaviour
     public static void HideAllAds()
     {
         //设置当前时间为第一次广告时间  开屏后15秒显示广告
-        FileUtils.bsq( true );
+        FileUtils.HideAllAds( true );
 
       
             // The banner is destroyed rather than hidden. Only the cross-promotion view is hidden,
@@ -197,7 +197,7 @@ public partial class AdsManager : MonoBehaviour
     /// </summary>                      
     public static void ShowBanner()
     {
-        EventTracker.gu( EventTracker.BannerPosition.Bottom );
+        EventTracker.ShowBanner( EventTracker.BannerPosition.Bottom );
 
     }
 
@@ -206,13 +206,13 @@ public partial class AdsManager : MonoBehaviour
     /// </summary>
     public static void HideBanner()
     {
-        FileUtils.bsl();
+        FileUtils.HideBanner();
     }
 
     //销毁Banner
     public static void DestroyBanner()
     {
-        FileUtils.bsm();
+        FileUtils.DestroyBanner();
     }
 
     /// <summary>
@@ -227,11 +227,11 @@ public partial class AdsManager : MonoBehaviour
     /// <summary>
     ///   显示插屏广告
     /// </summary>                 
-    public static void ShowInterstitial( AdsShowMode type, Action OnVisitorSuccess = null, Action OnNoVisitor = null )
+    public static void ShowInterstitial( AdsShowMode type, Action onShown = null, Action onClosed = null )
     {
         // This exit and the level gate below call neither callback and send no report, unlike the
         // later failure paths.
-        if ( EventTracker.gt() )
+        if ( EventTracker.HasNoAds() )
         {
             return;
         }
@@ -243,12 +243,12 @@ public partial class AdsManager : MonoBehaviour
         //如果插屏或激励视频播放
         if ( IsPlayingInterstitial || IsPlayingFreeRewardVideo )
         {
-            // An interstitial or rewarded video is already running, so the caller gets OnNoVisitor
+            // An interstitial or rewarded video is already running, so the caller gets onClosed
             // at once.
             Debug.Log( "<color=red>播放插屏-插屏或视频正在播放</color>" );
-            if ( OnNoVisitor != null )
+            if ( onClosed != null )
             {
-                OnNoVisitor();
+                onClosed();
             }
             return;
         }
@@ -258,17 +258,17 @@ public partial class AdsManager : MonoBehaviour
         currentInterstitialMode = type;          //记录当前广告类型
 
         //埋点需要 
-        RenveVanHelper.le();
+        RenveVanHelper.BeforeAdRequest();
 
         //判断网络是否可用 
         if ( Application.internetReachability == NetworkReachability.NotReachable )
         {
             Debug.Log( "网络不畅" );
-            RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NetworkNotReachable );
+            RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NetworkNotReachable );
 
-            if ( OnNoVisitor != null )
+            if ( onClosed != null )
             {
-                OnNoVisitor();
+                onClosed();
             }
 
             return;
@@ -280,40 +280,40 @@ public partial class AdsManager : MonoBehaviour
         if ( ( DateTime.Now - lastInterstitialTime ).TotalSeconds > interstitialInterval || !SaveData.IsGdprAdsAllowed() || !SaveData.IsGdprAnalyticsAllowed() )
         {
 
-            if ( FileUtils.bti() )
+            if ( FileUtils.IsInterstitialReady() )
             {
 
-                // OnVisitorSuccess runs when the ad appears and OnNoVisitor runs when it closes.
+                // onShown runs when the ad appears and onClosed runs when it closes.
                 // Each runs at most once.
-                onInterstitialShown = OnVisitorSuccess;
-                onInterstitialClosed = OnNoVisitor;//无视插屏弹出情况下的广告回调
+                onInterstitialShown = onShown;
+                onInterstitialClosed = onClosed;//无视插屏弹出情况下的广告回调
 
                 //这里做广告埋点   可以判断是否有广告 这个广告明确能弹出
                 MarkInterstitialShown();
                 // The time stamp just above already blocks another request within the interval,
                 // before the shown callback arrives.
-                EventTracker.gy();
+                EventTracker.ShowInterstitial();
                 Debug.Log( "<color=red>播放插屏</color>" );
             }
             else
             {
                 Debug.Log( "<color=red>广告未准备好</color>" );
                 //上报数据
-                RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NotReady );
+                RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.NotReady );
 
-                if ( OnNoVisitor != null )
+                if ( onClosed != null )
                 {
-                    OnNoVisitor();
+                    onClosed();
                 }
             }
         }
         else
         {
             Debug.Log( "<color=red>播放插屏-广告太频繁</color>" );
-            RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.Cooldown );
-            if ( OnNoVisitor != null )
+            RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.Cooldown );
+            if ( onClosed != null )
             {
-                OnNoVisitor();
+                onClosed();
             }
         }
     }
@@ -330,7 +330,7 @@ public partial class AdsManager : MonoBehaviour
     private static void OnInterstitialShown()
     {
         //上报广告埋点
-        RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Play, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
+        RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Play, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
 
         if ( onInterstitialShown != null )
         {
@@ -346,7 +346,7 @@ public partial class AdsManager : MonoBehaviour
     private static void OnInterstitialDismissed()
     {
         //上报
-        RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Finish, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
+        RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Finish, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
 
         if ( onInterstitialClosed != null )
         {
@@ -356,7 +356,7 @@ public partial class AdsManager : MonoBehaviour
         // The clock is reset on show and again on dismissal, so the cooldown counts from when the
         // ad closed.
         MarkInterstitialShown();
-        // Cleared after OnNoVisitor runs. A request made inside that callback still meets this
+        // Cleared after onClosed runs. A request made inside that callback still meets this
         // flag and the fresh time stamp.
         IsPlayingInterstitial = false;
 
@@ -366,19 +366,19 @@ public partial class AdsManager : MonoBehaviour
     ///  播放激励视频广告（免费广告）
     /// </summary>
     /// <param name="type">激励视频播放位置--上报埋点</param>
-    /// <param name="OnVisitorSuccess">观看视频完整回调</param>
-    /// <param name="OnNoVisitor">未观看视频回调</param> 
+    /// <param name="onStarted">观看视频完整回调</param>
+    /// <param name="onClosed">未观看视频回调</param> 
     /// <returns></returns>
-    public static bool ShowRewardedVideo( AdPlacement type, Action OnVisitorSuccess = null, Action<bool> OnNoVisitor = null )
+    public static bool ShowRewardedVideo( AdPlacement type, Action onStarted = null, Action<bool> onClosed = null )
     {
         // Callbacks are stored before the checks. On either failure path neither runs, so callers
         // must act on the false return.
         currentRewardedPlacement = type;
-        onRewardedStarted = OnVisitorSuccess;
-        onRewardedClosed = OnNoVisitor;
+        onRewardedStarted = onStarted;
+        onRewardedClosed = onClosed;
 
         //埋点需要 
-        RenveVanHelper.le();
+        RenveVanHelper.BeforeAdRequest();
 
         //判断网络是否可用 
         if ( Application.internetReachability == NetworkReachability.NotReachable )
@@ -386,14 +386,14 @@ public partial class AdsManager : MonoBehaviour
             //提示
             UIManager.GetInstance().ShowFloatingTips( LocalizationSetting.GetInstance().GetText( "1030" ) );
             //上报广告数据
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.NetworkNotReachable );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.NetworkNotReachable );
         }
         //播放
-        else if ( FileUtils.bvv( false, "" ) )
+        else if ( FileUtils.IsRewardedVideoReady( false, "" ) )
         {
-            // True means playback was requested. OnVisitorSuccess runs later, from
+            // True means playback was requested. onStarted runs later, from
             // OnRewardedVideoStarted, when playback begins and not on completion.
-            FileUtils.bvw( type.ToString(), true );
+            FileUtils.ShowRewardedVideo( type.ToString(), true );
             return true;
         }
         else
@@ -401,7 +401,7 @@ public partial class AdsManager : MonoBehaviour
             //提示
             UIManager.GetInstance().ShowFloatingTips( LocalizationSetting.GetInstance().GetText( "1032" ) );
             //上报广告数据
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.NotReady );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.NotReady );
 
         }
         return false;
@@ -415,10 +415,10 @@ public partial class AdsManager : MonoBehaviour
         Debug.Log( string.Format( "<color=red>{0}</color>", "开始播放激励视频" ) );
 
         //上报广告埋点--播放广告
-        RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Play, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
+        RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Play, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
 
         //facebook 埋点
-        FacebookEventHelper.LogRewardedVideoStart( currentRewardedPlacement.ToString(), RenveVanHelper.lf( AdsManager.AdType.rewardedVideo.ToString() ) );
+        FacebookEventHelper.LogRewardedVideoStart( currentRewardedPlacement.ToString(), RenveVanHelper.GetAdLevel( AdsManager.AdType.rewardedVideo.ToString() ) );
 
         if ( onRewardedStarted != null )
         {
@@ -434,23 +434,23 @@ public partial class AdsManager : MonoBehaviour
         // blocked.
         IsPlayingFreeRewardVideo = false;
         //观看是否完整结束 取得广告结果
-        bool playResult = FileUtils.bvs( adPlacement );
+        bool playResult = FileUtils.IsRewardedVideoCompleted( adPlacement );
 
-        // playResult picks Finish or UserCancel and is passed on to OnNoVisitor.
+        // playResult picks Finish or UserCancel and is passed on to onClosed.
         if ( playResult )
         {
             //观看视频完成--上报--完成
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Finish, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Finish, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
             //埋点--SDK--完成
-            FacebookEventHelper.LogRewardedVideoRewardReceived( currentRewardedPlacement.ToString(), RenveVanHelper.lf( AdsManager.AdType.rewardedVideo.ToString() ) );
+            FacebookEventHelper.LogRewardedVideoRewardReceived( currentRewardedPlacement.ToString(), RenveVanHelper.GetAdLevel( AdsManager.AdType.rewardedVideo.ToString() ) );
         }
         else
         {
             //观看视频完成--上报--失败
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.UserCancel );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Fail, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.UserCancel );
         }
         //包括未完成
-        FacebookEventHelper.LogRewardedVideoEnd( currentRewardedPlacement.ToString(), RenveVanHelper.lf( AdsManager.AdType.rewardedVideo.ToString() ) );
+        FacebookEventHelper.LogRewardedVideoEnd( currentRewardedPlacement.ToString(), RenveVanHelper.GetAdLevel( AdsManager.AdType.rewardedVideo.ToString() ) );
 
         if ( onRewardedClosed != null )
         {
@@ -472,14 +472,14 @@ public partial class AdsManager : MonoBehaviour
     /// <param name="color">广告icon颜色</param>
     public static void ShowNativeAd( NativePlacement type, RectTransform rectTransform, Transform top, Transform bottom, Transform adLogoRect, string color = "FFFFFF" )
     {
-        if ( EventTracker.gt() )
+        if ( EventTracker.HasNoAds() )
         {
             return;
         }
         //判断网络是否可用 
         if ( Application.internetReachability == NetworkReachability.NotReachable )
         {
-            RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NetworkNotReachable );
+            RenveVanHelper.ReportAd( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NetworkNotReachable );
             return;
         }
 
@@ -505,19 +505,19 @@ public partial class AdsManager : MonoBehaviour
                 //宽高计算
                 Camera camera = GameObject.Find( "UICamera" ).GetComponent<Camera>();
 
-                Vector2 pos = camera.WorldToScreenPoint( top.position ); //屏幕坐标
-                Vector2 pos2 = camera.WorldToScreenPoint( bottom.position ); //屏幕坐标
+                Vector2 topPos = camera.WorldToScreenPoint( top.position ); //屏幕坐标
+                Vector2 bottomPos = camera.WorldToScreenPoint( bottom.position ); //屏幕坐标
 
-                Vector2 leftpos = camera.WorldToScreenPoint( adLogoRect.position );
+                Vector2 logoPos = camera.WorldToScreenPoint( adLogoRect.position );
 
                 // Width is the screen-pixel span from top to bottom. Height is the absolute
                 // vertical span from top to the logo marker.
-                float width = pos2.x - pos.x;
-                float height = System.Math.Abs( leftpos.y - pos.y );
+                float width = bottomPos.x - topPos.x;
+                float height = System.Math.Abs( logoPos.y - topPos.y );
                 currentNativePlacement = type;
 
                 //上报--开启
-                RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Play, (int)currentNativePlacement, RenveVanHelper.AdStatusReason.None );
+                RenveVanHelper.ReportAd( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Play, (int)currentNativePlacement, RenveVanHelper.AdStatusReason.None );
 
                 // Feed-list mode, so rotation is passed as 0 and the color string is forwarded.
                 CrossPromoView._instance.ShowPromoView( x, y, width, height, 0, true, color );
@@ -525,7 +525,7 @@ public partial class AdsManager : MonoBehaviour
                 return;
             }
             //上报--未开启
-            RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
+            RenveVanHelper.ReportAd( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
             Debug.Log( "Native is not ready" );
         }
     }
@@ -559,14 +559,14 @@ public partial class AdsManager : MonoBehaviour
     //展示交叉推广信息流
     public static void ShowCrossPromo( AdCloseReason type )
     {
-        if ( EventTracker.gt() )
+        if ( EventTracker.HasNoAds() )
         {
             return;
         }
         //判断网络是否可用 
         if ( Application.internetReachability == NetworkReachability.NotReachable )
         {
-            RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NetworkNotReachable );
+            RenveVanHelper.ReportAd( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NetworkNotReachable );
             return;
         }
 
@@ -585,19 +585,19 @@ public partial class AdsManager : MonoBehaviour
 
                 // The viewport position runs 0..1 from the bottom-left. The rotation passed below
                 // is the view's z angle negated.
-                Vector3 posi = UIManager.GetInstance().m_Camera.WorldToViewportPoint( UIManager.GetInstance().m_CrossPromoView.position );
+                Vector3 viewportPos = UIManager.GetInstance().m_Camera.WorldToViewportPoint( UIManager.GetInstance().m_CrossPromoView.position );
 
 
                 currentCrossPromoType = type;
                 //上报--显示
-                RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Play, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.None );
+                RenveVanHelper.ReportAd( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Play, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.None );
 
-                CrossPromoView._instance.ShowPromoView( posi.x, posi.y, width, height, -UIManager.GetInstance().m_CrossPromoView.localEulerAngles.z, false );
+                CrossPromoView._instance.ShowPromoView( viewportPos.x, viewportPos.y, width, height, -UIManager.GetInstance().m_CrossPromoView.localEulerAngles.z, false );
                 b_CrossIsOpening = true;
                 return;
             }
             //上报不可播控
-            RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
+            RenveVanHelper.ReportAd( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Fail, (int)type, RenveVanHelper.AdStatusReason.NotReady );
 
             Debug.Log( "Cross is not ready" );
         }
@@ -630,32 +630,32 @@ public partial class AdsManager : MonoBehaviour
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "Banner" ) );
             //上报广告数据
-            RenveVanHelper.lt( AdsManager.AdType.banner.ToString(), (int)AdsManager.AdEventType.Click, 1, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.banner.ToString(), (int)AdsManager.AdEventType.Click, 1, RenveVanHelper.AdStatusReason.None );
         }
         else if ( type == 2 )
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "点击插屏" ) );
             //上报广告数据
-            RenveVanHelper.lt( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Click, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.interstitial.ToString(), (int)AdsManager.AdEventType.Click, (int)currentInterstitialMode, RenveVanHelper.AdStatusReason.None );
         }
         else if ( type == 3 )
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "点击激励" ) );
-            RenveVanHelper.lt( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Click, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.rewardedVideo.ToString(), (int)AdsManager.AdEventType.Click, (int)currentRewardedPlacement, RenveVanHelper.AdStatusReason.None );
             //埋点--SDK--点击 facebook--埋点
-            FacebookEventHelper.LogRewardedVideoClick( currentRewardedPlacement.ToString(), RenveVanHelper.lf( AdsManager.AdType.rewardedVideo.ToString() ) );
+            FacebookEventHelper.LogRewardedVideoClick( currentRewardedPlacement.ToString(), RenveVanHelper.GetAdLevel( AdsManager.AdType.rewardedVideo.ToString() ) );
 
         }
         else if ( type == 4 )
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "点击交叉推广" ) );
-            RenveVanHelper.lt( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Click, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.showCross.ToString(), (int)AdsManager.AdEventType.Click, (int)currentCrossPromoType, RenveVanHelper.AdStatusReason.None );
 
         }
         else if ( type == 6 )
         {
             Debug.Log( string.Format( "<color=red>{0}</color>", "点击信息流广告" ) );
-            RenveVanHelper.lt( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Click, (int)currentNativePlacement, RenveVanHelper.AdStatusReason.None );
+            RenveVanHelper.ReportAd( AdsManager.AdType.native.ToString(), (int)AdsManager.AdEventType.Click, (int)currentNativePlacement, RenveVanHelper.AdStatusReason.None );
         }
 
     }

@@ -16,12 +16,12 @@ class RevenueTracker
     public static void InitAdjust( string appToken, string parameters )
     {
         //增加uid
-        Adjust.addSessionCallbackParameter( "oasis_uid", FileUtils.buw() );
+        Adjust.addSessionCallbackParameter( "oasis_uid", FileUtils.GetUserId() );
 
         ServerEnvironment environment = ServerEnvironment.Production;
-        ey logLevel = ey.Suppress;
+        AdjustLogLevel logLevel = AdjustLogLevel.Suppress;
 
-        ApiEnvironment configPurchase = ApiEnvironment.Production;
+        ApiEnvironment purchaseEnvironment = ApiEnvironment.Production;
 
 
         LogLevel adjustPurchaseLogLevel = LogLevel.Error;
@@ -30,22 +30,22 @@ class RevenueTracker
         // either way.
         if ( appToken.Length > 0 )
         {
-            es config = new es( appToken, environment, true );
+            AdjustConfig config = new AdjustConfig( appToken, environment, true );
             config.setLogLevel( logLevel );      //设置日志类型
             config.setSendInBackground( true );  //后台发送
 
 
             //初始化adjust配置
             new GameObject( "Adjust" ).AddComponent<Adjust>();     //初始化
-            Adjust.dbw( config );
+            Adjust.start( config );
 
-            fk pconfig = new fk( appToken, configPurchase );
-            pconfig.dhn( adjustPurchaseLogLevel );
+            fk purchaseConfig = new fk( appToken, purchaseEnvironment );
+            purchaseConfig.dhn( adjustPurchaseLogLevel );
 
             new GameObject( "AdjustPurchase" ).AddComponent<AdjustPurchase>();
 
             //初始化净收入配置
-            AdjustPurchase.dhf( pconfig );
+            AdjustPurchase.dhf( purchaseConfig );
         }
     }
 
@@ -56,25 +56,25 @@ class RevenueTracker
     /// </summary>
     /// <param name="revenue">值</param>
     /// <param name="currency">货币</param>
-    /// <param name="transaction_id">交易编号</param>
-    public static void TrackPurchase( double revenue, string currency, string transaction_id = "" )
+    /// <param name="transactionId">交易编号</param>
+    public static void TrackPurchase( double revenue, string currency, string transactionId = "" )
     {
-        Debug.Log( "Adjust Track Purchase Event. Revenue : " + revenue + ", Currency : " + currency + ", Transaction ID : " + transaction_id );
+        Debug.Log( "Adjust Track Purchase Event. Revenue : " + revenue + ", Currency : " + currency + ", Transaction ID : " + transactionId );
 
         // Every purchase uses this one event token. Revenue and currency are passed as given,
         // without conversion.
-        ev adjustEvent = new ev( l_ADJUST_BUY_TOKEN );
+        AdjustEvent adjustEvent = new AdjustEvent( adjustBuyToken );
 
         adjustEvent.setRevenue( revenue, currency );//设置值和类型
-        if ( transaction_id != null && transaction_id.Length > 0 )
+        if ( transactionId != null && transactionId.Length > 0 )
         {
-            adjustEvent.dcv( transaction_id );  //设置交易ID
+            adjustEvent.setTransactionId( transactionId );  //设置交易ID
         }
         Adjust.trackEvent( adjustEvent );          //记录事件
     }
 
     //buy 事件ID
-    static string l_ADJUST_BUY_TOKEN = "YOUR_ADJUST_EVENT_TOKEN";
+    static string adjustBuyToken = "YOUR_ADJUST_EVENT_TOKEN";
 
 
     public static void TrackSimpleEvent( string adData )

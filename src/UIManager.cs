@@ -69,9 +69,9 @@ public class UIManager : MonoBehaviour
         else
             isTablet = false;
         
-        // When FileUtils.bui() is true both roots are trimmed 107 units from the top edge;
+        // When FileUtils.IsValid() is true both roots are trimmed 107 units from the top edge;
         // otherwise they fill the canvas.
-        m_RootWindow.offsetMax = FileUtils.bui() ? new Vector2(0, IPHONEX_OFFSET) : Vector2.zero;
+        m_RootWindow.offsetMax = FileUtils.IsValid() ? new Vector2(0, IPHONEX_OFFSET) : Vector2.zero;
         m_RootOther.offsetMax = m_RootWindow.offsetMax;
 
         Root_FPS.SetActive(GameSetting.TestFps());
@@ -112,7 +112,7 @@ public class UIManager : MonoBehaviour
         // here.
         Resources.UnloadUnusedAssets();
         
-        EventTracker.gz("Common:BG");
+        EventTracker.PlayBackground("Common:BG");
         
         var loadScene = SceneManager.GetActiveScene();
         switch (loadScene.name)
@@ -315,7 +315,7 @@ public class UIManager : MonoBehaviour
 
     public void OnPageButtonClick(int page)
     {
-        EventTracker.ha("Common:button");
+        EventTracker.PlayOneShot("Common:button");
         Haptics.Vibrate(1);
         ShowGdprPage(page, null);
     }

@@ -157,7 +157,7 @@ public class DrawingTests
         Host.Tap("Pick");
         m.ButtonEvent_CreatAssetData();
         Assert.Equal("Save Success", m.Label_Info.text);
-        var saved = JsonUtility.FromJson<GestureSaveData>(File.ReadAllText(FileUtils.brq("") + "/GestureData"));
+        var saved = JsonUtility.FromJson<GestureSaveData>(File.ReadAllText(FileUtils.GetCachePath("") + "/GestureData"));
         var pattern = ScriptableObject.CreateInstance<GesturePattern>();
         JsonUtility.FromJsonOverwrite(saved.Datas.Single(), pattern);
         Assert.Equal("Star", pattern.id);
@@ -310,7 +310,7 @@ public class SoundTests
         Assert.Equal(1, PlayerPrefs.GetInt("isSound2DMuteSoundEffect"));
         Assert.Equal(1, PlayerPrefs.GetInt("isSound2DMuteBackground"));
         WJSound2D.SetMuteSoundEffect(false);
-        EventTracker.ha("Common:win");
+        EventTracker.PlayOneShot("Common:win");
         Assert.Contains("win", AudioSource.PlayLog);
     }
 
